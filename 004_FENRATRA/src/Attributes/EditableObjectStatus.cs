@@ -1,0 +1,12 @@
+namespace FENRATRA.Attributes
+{
+	/// <summary>
+	/// ReadOnly and NotEditable are separate states.
+	/// </summary>
+	public enum EditableObjectStatus
+	{
+		Editable,
+		ReadOnly,
+		NotEditable
+	}
+}

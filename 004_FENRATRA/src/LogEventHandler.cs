@@ -1,0 +1,17 @@
+namespace FENRATRA
+{
+	public enum LogType
+	{
+		Debug,
+		Info,
+		Warn,
+		Error,
+		Fatal
+	}
+
+	/// <summary>
+	/// messageType is passed as an int, presumably matching LogType values, so receivers cast it
+	/// back.
+	/// </summary>
+	public delegate void LogEventHandler(int messageType, string loggerName, string message);
+}

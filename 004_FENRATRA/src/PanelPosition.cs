@@ -1,0 +1,14 @@
+namespace FENRATRA
+{
+	/// <summary>
+	/// Float means the panel is undocked rather than attached to an edge.
+	/// </summary>
+	public enum PanelPosition
+	{
+		Left,
+		Right,
+		Top,
+		Bottom,
+		Float
+	}
+}

@@ -1,0 +1,4 @@
+namespace FENRATRA
+{
+	public delegate void SelectionServiceSelectionChangingEventHandler();
+}

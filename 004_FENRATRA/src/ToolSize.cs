@@ -1,0 +1,8 @@
+namespace FENRATRA
+{
+	public enum ToolSize
+	{
+		Small,
+		Large
+	}
+}

@@ -1,0 +1,16 @@
+namespace FENRATRA
+{
+	/// <summary>
+	/// Kind of control the ribbon creates for a tool.
+	/// </summary>
+	public enum ToolType
+	{
+		Unknown,
+		Button,
+		StateButton,
+		UserControl,
+		ComboxBox,
+		TextBox,
+		CheckBox
+	}
+}

@@ -1,0 +1,30 @@
+using System;
+
+namespace FENRATRA
+{
+	/// <summary>
+	/// Tells which kind of property an undoable edit holds. Value is the plain case and the others
+	/// are structured properties.
+	/// </summary>
+	public enum UndoableEditType
+	{
+		Value,
+		Guid,
+		Sections,
+		PathCoordinates,
+		Coordinates,
+		PESensorIds,
+		ExclusionNodeList,
+		UserProperty,
+		BindingMappingExpression,
+		BindingMappingDisplay,
+		BindingExpression,
+		ExitPoints,
+		AllocationPoints,
+		SteppedRates,
+		ConveyorControlZoneProperty,
+		LayerTransform,
+		OperationMode,
+		UIControlOrder,
+	}
+}

@@ -1,0 +1,14 @@
+namespace FENRATRA
+{
+	public enum UserPropertyEventType
+	{
+		Add,
+		Remove,
+		Renamed,
+	}
+
+	/// <summary>
+	/// eventArgs tells whether the user property was added, removed or renamed.
+	/// </summary>
+	public delegate void UserPropertyChange(object sender, UserPropertyEvent eventArgs);
+}

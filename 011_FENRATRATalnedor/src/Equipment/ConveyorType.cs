@@ -1,0 +1,21 @@
+using System.ComponentModel;
+
+namespace FENRATRA.Talnedor.Equipment
+{
+    /// <summary>
+    /// Members have explicit numbers, so reordering them keeps each integer value.
+    /// </summary>
+    public enum ConveyorType
+    {
+        [Description("Straight")]
+        Straight = 0,
+        [Description("Curved")]
+        Curved = 1,
+        [Description("Freeform")]
+        Freeform = 2,
+        [Description("Skew")]
+        Skew = 3,
+        [Description("Spiral")]
+        Spiral = 4,
+    }
+}

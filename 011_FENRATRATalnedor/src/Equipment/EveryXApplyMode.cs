@@ -1,0 +1,15 @@
+using System.ComponentModel;
+
+namespace FENRATRA.Talnedor.Equipment
+{
+    /// <summary>
+    /// Paired with IDivertRule.EveryX and EveryXType; values are fixed explicitly.
+    /// </summary>
+    public enum EveryXApplyMode
+    {
+        [Description("Exam Before Condition")]
+        ExamBeforeCondition = 0,
+        [Description("Exam After Condition")]
+        ExamAfterCondition = 1,
+    }
+}

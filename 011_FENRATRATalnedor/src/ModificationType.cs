@@ -1,0 +1,14 @@
+namespace FENRATRA.Talnedor
+{
+    /// <summary>
+    /// Kind of change made to a user defined type.
+    /// </summary>
+    public enum ModificationType
+    {
+        Name,
+        AddField,
+        RemoveField,
+        ModifyField,
+        MoveField
+    }
+}

@@ -1,0 +1,8 @@
+namespace FENRATRA.Talnedor.Reports
+{
+    /// <summary>
+    /// Callback for a report counter update
+    /// </summary>
+    /// <param name="counter"></param>
+    public delegate void CounterValueChange(IReportCounter counter);
+}

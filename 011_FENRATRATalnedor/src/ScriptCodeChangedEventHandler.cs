@@ -1,0 +1,7 @@
+namespace FENRATRA.Talnedor
+{
+    /// <summary>
+    /// Raised when a script's code text changes.
+    /// </summary>
+    public delegate void ScriptCodeChangedEventHandler(object sender);
+}

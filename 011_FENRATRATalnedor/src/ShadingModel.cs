@@ -1,0 +1,11 @@
+namespace FENRATRA.Talnedor
+{
+    /// <summary>
+    /// Shading mode used for 3D rendering.
+    /// </summary>
+    public enum ShadingModel
+    {
+        ShadingSmooth,
+        ShadingFlat
+    }
+}

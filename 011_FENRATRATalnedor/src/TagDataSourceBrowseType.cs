@@ -1,0 +1,33 @@
+namespace FENRATRA.Talnedor
+{
+    /// <summary>
+    /// Output is 0 and Input is 1, the same values as OperatorTagIOType.
+    /// </summary>
+    public enum TagEquipmentIOType
+    {
+        Output = 0,
+        Input = 1
+    }
+
+    /// <summary>
+    /// OPCDA and OPCUA are 1 and 2. ALL is 3, the two combined.
+    /// </summary>
+    public enum TagDataSourceBrowseType
+    {
+        OPCDA = 1,
+        OPCUA = 2,
+        ALL = 3
+
+    }
+
+    /// <summary>
+    /// Bit values 1, 2 and 4. ALL is 7, all three combined.
+    /// </summary>
+    public enum TagNodeBrowseType
+    {
+        NODES = 1,
+        TAGS = 2,
+        PROPERTIES = 4,
+        ALL = 7
+    }
+}

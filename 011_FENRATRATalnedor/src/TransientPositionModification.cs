@@ -1,0 +1,14 @@
+namespace FENRATRA.Talnedor
+{
+    /// <summary>
+    /// Change applied to a transient position.
+    /// </summary>
+    public enum TransientPositionModification
+    {
+        Forward,
+        Backward,
+        Jam,
+        Unjam,
+        Lateral
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Runtime.InteropServices;
+using FENRATRA.Talnedor.Interfaces;
+
+namespace FENRATRA.Talnedor.Interop
+{
+    /// <summary>
+    /// Holds the native database device manager front. Its teardown body is empty, so Dispose does
+    /// not release that pointer here.
+    /// </summary>
+    internal class MSimulationDatabaseDeviceManager : ISimulationDatabaseDeviceManager, IDisposable
+    {
+        private unsafe IDatabaseDeviceManagerFront* m_Proxy;
+        public unsafe MSimulationDatabaseDeviceManager(IDatabaseDeviceManagerFront* p)
+        {
+            this.m_Proxy = p;
+        }
+        private void __dtor_MSimulationDatabaseDeviceManager()
+        {
+        }
+        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        {
+            if (A_0)
+            {
+                this.__dtor_MSimulationDatabaseDeviceManager();
+                return;
+            }
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            System.GC.SuppressFinalize(this);
+        }
+    }
+}

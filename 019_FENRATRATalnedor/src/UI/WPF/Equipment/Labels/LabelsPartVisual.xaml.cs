@@ -1,0 +1,28 @@
+using System.Windows.Controls;
+using System.Windows;
+
+using FENRATRA.Core;
+using FENRATRA.Talnedor.Core.Common;
+using FENRATRA.Talnedor.Interfaces.Common;
+using FENRATRA.Talnedor.Interfaces.Equipments;
+using FENRATRA.Talnedor.UI.WPF.Equipment.ACPowerTrain;
+
+namespace FENRATRA.Talnedor.UI.WPF.Equipment.Labels
+{
+    /// <summary>
+    /// Interaction logic for LabelsPartVisual.xaml
+    /// </summary>
+    public partial class LabelsPartVisual : UserControlBase
+    {
+        /// <summary>
+        /// Creates the control empty; the part visual layer and colour editor exist only once
+        /// InitializeComponent has run.
+        /// </summary>
+        public LabelsPartVisual()
+        {
+            // Builds the XAML tree, so myPartVisualLayer and colorEditor stay null until this call
+            // returns.
+            this.InitializeComponent();            
+        }
+    }
+}
