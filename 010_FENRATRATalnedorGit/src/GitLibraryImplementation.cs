@@ -1,6 +1,7 @@
 using FENRATRA.Talnedor.Git.DataModels;
 
 using LibGit2Sharp;
+using CommitLog = FENRATRA.Talnedor.Git.DataModels.CommitLog;
 
 using System;
 using System.IO;

@@ -1,0 +1,2 @@
+using Xunit;
+namespace FENRATRA.Tests.Git { public class Placeholder { [Fact] public void Builds() { } } }

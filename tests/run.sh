@@ -1,0 +1,21 @@
+#!/usr/bin/env bash
+# Builds the whole solution, then runs the xunit tests under Mono (and Xvfb, for the WinForms tests).
+# Ends with the line "N passed, N failed".
+set -eo pipefail
+cd "$(dirname "$0")/.."
+export MONO_IOMAP=all
+dotnet build FENRATRA.slnx -nologo -v q -clp:ErrorsOnly
+packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
+runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+set +e
+xvfb-run -a mono "$runner" bin/FENRATRA.Tests.dll -noshadow -parallel none "$@" | tee /tmp/xunit.out
+code=${PIPESTATUS[0]}
+set -e
+summary=$(grep -E "Total: [0-9]+" /tmp/xunit.out | tail -1)
+total=$(echo "$summary" | sed -E 's/.*Total: ([0-9]+).*/\1/')
+failed=$(echo "$summary" | sed -E 's/.*Failed: ([0-9]+).*/\1/')
+errors=$(echo "$summary" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
+skipped=$(echo "$summary" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
+[ -n "$total" ] || { echo "0 passed, 1 failed"; exit 1; }
+echo "$((total - failed - skipped)) passed, $((failed + errors)) failed"
+exit $code
