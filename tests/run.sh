@@ -7,11 +7,12 @@ export MONO_IOMAP=all
 dotnet build FENRATRA.slnx -nologo -v q -clp:ErrorsOnly
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+out=$(mktemp)
 set +e
-xvfb-run -a mono "$runner" bin/FENRATRA.Tests.dll -noshadow -parallel none "$@" | tee /tmp/xunit.out
+xvfb-run -a mono "$runner" bin/FENRATRA.Tests.dll -noshadow -parallel none "$@" | tee "$out"
 code=${PIPESTATUS[0]}
 set -e
-summary=$(grep -E "Total: [0-9]+" /tmp/xunit.out | tail -1)
+summary=$(grep -E "Total: [0-9]+" "$out" | tail -1)
 total=$(echo "$summary" | sed -E 's/.*Total: ([0-9]+).*/\1/')
 failed=$(echo "$summary" | sed -E 's/.*Failed: ([0-9]+).*/\1/')
 errors=$(echo "$summary" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
