@@ -38,14 +38,14 @@ namespace FENRATRA.Talnedor.Network.WebSocket
 
         public Client(string connectionString, int reconnectInterval = 2000)
         {
-            _websocket = new WebSocketSharp.WebSocket(connectionString);
+            _websocket = new WebSocketSharp.WebSocket(connectionString.ToLower());
             ReconnectInterval = reconnectInterval;
             Init();
         }
 
         public Client(string hostIp, int port, string topic, bool secure, int reconnectInterval = 2000)
         {
-            var connString = $"ws{(secure ? "s" : "")}://{hostIp}:{port}/{topic}";
+            var connString = $"ws{(secure ? "s" : "")}://{hostIp}:{port}/{topic.ToLower()}";
             _websocket = new WebSocketSharp.WebSocket(connString);
             ReconnectInterval = reconnectInterval;
             Init();
@@ -89,9 +89,8 @@ namespace FENRATRA.Talnedor.Network.WebSocket
             _websocket.OnError += _websocket_OnError;
             _websocket.OnOpen += _websocket_OnOpen;
             _websocket.OnClose += _websocket_OnClose;
-            // The interval is read here from ReconnectInterval, so Init must run after that
-            // property is set in the constructors.
-            _retryTimer = new System.Timers.Timer(ReconnectInterval);
+            // The interval is set from ReconnectInterval when a retry is scheduled; 0 means no retries.
+            _retryTimer = new System.Timers.Timer();
             _retryTimer.Elapsed += _retryTimer_Elapsed;
         }
 

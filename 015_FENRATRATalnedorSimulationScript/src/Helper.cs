@@ -188,7 +188,8 @@ namespace FENRATRA.Talnedor.SimulationScriptWebSocketHelper
         {
             // Posts to the thread recorded by SetSessionId. Until that is called, the thread id is
             // zero and the session id is zero.
-            PostThreadMessage(this._threadId, threadMessage, new UIntPtr((UInt32)_sessionId), new IntPtr(eventId));
+            // user32 is Windows-only; elsewhere the event stays queued without a notification.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT) PostThreadMessage(this._threadId, threadMessage, new UIntPtr((UInt32)_sessionId), new IntPtr(eventId));
         }
 
         #region Public Methods
@@ -202,7 +203,7 @@ namespace FENRATRA.Talnedor.SimulationScriptWebSocketHelper
             this._sessionId = sessionId;
             // Must be called on the simulation thread that will read the notifications, because
             // the id of the calling thread is stored.
-            this._threadId = GetCurrentThreadId();
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT) this._threadId = GetCurrentThreadId();
         }
 
         /// <summary>
