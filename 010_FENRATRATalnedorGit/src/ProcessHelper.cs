@@ -63,7 +63,9 @@ namespace FENRATRA.Talnedor.Git
           throw new TimeoutException("ERROR: Process time out");
         }
 
-        //required to use WaitForExist(timeout) as an infinate WaitForExit() doesn't complete for async processing
+        // WaitForExit(timeout) returns before the redirected output has been read; the untimed
+        // WaitForExit() after it waits for both streams to end, so no output is lost.
+        process.WaitForExit();
         process.CancelOutputRead();
         process.CancelErrorRead();
 

@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using FENRATRA.Talnedor.Git;
+using FENRATRA.Talnedor.Git.DataModels;
+using Xunit;
+
+namespace FENRATRA.Tests.Git
+{
+	/// <summary>
+	/// The jobs of 010 on a temporary folder: through GitService as the program joins it (on Linux it picks the
+	/// LibGit2Sharp implementation, as git.exe is not found) and through the command line implementation on Debian's git.
+	/// </summary>
+	public class GitServiceTests : IDisposable
+	{
+		readonly string dir = Path.Combine(Path.GetTempPath(), "fenratra-git-" + Guid.NewGuid().ToString("N"));
+		readonly string file;
+
+		public GitServiceTests() { Directory.CreateDirectory(dir); file = Path.Combine(dir, "model.txt"); }
+
+		public void Dispose() { Directory.Delete(dir, true); }
+
+		static IGitOperations Git(bool cmdLine) => cmdLine ? new GitCmdLineImplementation("git") : GitService.Instance;
+
+		// author and committer come through the code's own parameters, so no git config is needed
+		void Commit(IGitOperations git, string text)
+		{
+			File.WriteAllText(file, text);
+			var user = new GitUser("Tester", "tester@example.com", DateTimeOffset.Now);
+			git.CommitAll(dir, "save " + text, user, user);
+		}
+
+		// two commits, v1 then v2; returns their ids, oldest first
+		byte[][] TwoCommits(IGitOperations git)
+		{
+			git.InitialiseRepository(dir);
+			Commit(git, "v1");
+			Commit(git, "v2");
+			return git.GetLog(dir).Commits.Select(c => c.Id.RawId).Reverse().ToArray();
+		}
+
+		[Fact]
+		public void ServicePicksTheLibraryOnLinux() => Assert.IsType<GitLibraryImplementation>(GitService.Instance);
+
+		[Theory, InlineData(false), InlineData(true)]
+		public void InitialiseRepository(bool cmdLine)
+		{
+			var git = Git(cmdLine);
+			Assert.True(git.InitialiseRepository(dir));
+			Assert.True(git.IsRepository(dir));
+		}
+
+		[Theory, InlineData(false), InlineData(true)]
+		public void CommitAll(bool cmdLine)
+		{
+			var git = Git(cmdLine);
+			git.InitialiseRepository(dir);
+			Commit(git, "v1");
+			var commit = Assert.Single(git.GetLog(dir).Commits);
+			Assert.Equal("save v1", commit.MessageShort);
+			Assert.Equal("tester@example.com", commit.Author.EMail);
+		}
+
+		[Theory, InlineData(false), InlineData(true)]
+		public void GetLog(bool cmdLine)
+		{
+			var git = Git(cmdLine);
+			var ids = TwoCommits(git);
+			var log = git.GetLog(dir);
+			Assert.Equal(2, log.Commits.Count);
+			Assert.Equal(ids[1], log.Head.RawId);
+			Assert.Equal(ids[0], Assert.Single(log.Commits[0].Parents).RawId);
+			Assert.Equal("Tester", log.Commits[1].Committer.Name);
+		}
+
+		[Theory, InlineData(false), InlineData(true)]
+		public void CreateAndCheckoutBranch(bool cmdLine)
+		{
+			var git = Git(cmdLine);
+			var ids = TwoCommits(git);
+			git.CreateBranch(dir, "latest", ids[1]);
+			git.CreateBranchAndCheckout(dir, "old", ids[0]);
+			Assert.Equal("v1", File.ReadAllText(file));
+			git.CheckoutBranch(dir, "latest");
+			Assert.Equal("v2", File.ReadAllText(file));
+		}
+
+		[Theory, InlineData(false), InlineData(true)]
+		public void CheckoutCommit(bool cmdLine)
+		{
+			var git = Git(cmdLine);
+			var ids = TwoCommits(git);
+			git.CheckoutCommit(dir, ids[0]);
+			Assert.Equal("v1", File.ReadAllText(file));
+		}
+
+		// ProcessHelper must read all redirected output before it returns: GitService takes an empty version for "git is missing"
+		[Fact]
+		public void GetVersionNeverLosesOutput()
+		{
+			var git = new GitCmdLineImplementation("git");
+			for (int i = 0; i < 100; i++)
+				Assert.StartsWith("2.", git.GetVersion());
+		}
+	}
+}

@@ -1,2 +1,0 @@
-using Xunit;
-namespace FENRATRA.Tests.Git { public class Placeholder { [Fact] public void Builds() { } } }
