@@ -13,10 +13,8 @@ xvfb-run -a mono "$runner" bin/FENRATRA.Tests.dll -noshadow -parallel none "$@" 
 code=${PIPESTATUS[0]}
 set -e
 summary=$(grep -E "Total: [0-9]+" "$out" | tail -1)
-total=$(echo "$summary" | sed -E 's/.*Total: ([0-9]+).*/\1/')
-failed=$(echo "$summary" | sed -E 's/.*Failed: ([0-9]+).*/\1/')
-errors=$(echo "$summary" | sed -E 's/.*Errors: ([0-9]+).*/\1/')
-skipped=$(echo "$summary" | sed -E 's/.*Skipped: ([0-9]+).*/\1/')
-[ -n "$total" ] || { echo "0 passed, 1 failed"; exit 1; }
+field() { echo "$summary" | grep -oE "$1: [0-9]+" | grep -oE "[0-9]+" || echo 0; }
+total=$(field Total); failed=$(field Failed); errors=$(field Errors); skipped=$(field Skipped)
+[ -n "$summary" ] || { echo "0 passed, 1 failed"; exit 1; }
 echo "$((total - failed - skipped)) passed, $((failed + errors)) failed"
 exit $code
