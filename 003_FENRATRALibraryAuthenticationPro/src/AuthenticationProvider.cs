@@ -740,6 +740,9 @@ namespace FENRATRA.Library.Authentication.Provider
                 return CurrentUser;
 
             User user = null;
+            // Fault mended: a null context means the current one (as CacheAuthorizedUser stores it);
+            // without this, an authorisation cached that way was never found.
+            if (_context == null) _context = CurrentContext;
             lock(m_UserCache)
             {
                 // A match needs the same user and the same context; the == operators of User and
@@ -820,11 +823,13 @@ namespace FENRATRA.Library.Authentication.Provider
         public void UncacheUser(string _userName, string _context)
         {
             Identifier userId = new Identifier { Text = _userName };
-            UncacheUser(userId, new Identifier { Text = _context });
+            UncacheUser(userId, TryCreateIdentifier(_context));
         }
 
         public void UncacheUser(Identifier _id, Identifier _context)
         {
+            // Fault mended: a null context means the current one, as when the user was cached.
+            if (_context == null) _context = CurrentContext;
             lock (m_UserCache)
             {
                 User user = m_UserCache.Where(u => u == _id && u.ContextId == _context).FirstOrDefault();

@@ -202,6 +202,10 @@ namespace FENRATRA.Tests.Authentication
             Assert.Same(sup, m_Auth.GetAuthorizedUser("sup", "wrong", "Plant", null));
             m_Auth.UncacheUser("sup", "Plant");
             Assert.Throws<LogonFailedException>(() => m_Auth.GetAuthorizedUser("sup", "wrong", "Plant", null));
+            sup = m_Auth.CacheAuthorizedUser("sup", "s3cret", null, null);
+            Assert.Same(sup, m_Auth.GetAuthorizedUser("sup", "wrong", null, null));
+            m_Auth.UncacheUser("sup", null);
+            Assert.Throws<LogonFailedException>(() => m_Auth.GetAuthorizedUser("sup", "wrong", null, null));
             m_Auth.CacheAuthorizedUser("sup", "s3cret", "Plant", null);
             m_Auth.Logoff();
             m_Auth.Logon("Admin", "Admin", (string)null);
