@@ -6,7 +6,9 @@ namespace FENRATRA
 		Info,
 		Warn,
 		Error,
-		Fatal
+		Fatal,
+		// Name the callers use for Info.
+		Information = Info
 	}
 
 	/// <summary>

@@ -9,6 +9,8 @@ namespace FENRATRA
 		Right,
 		Top,
 		Bottom,
-		Float
+		Float,
+		// Name the callers use for Float.
+		Floating = Float
 	}
 }

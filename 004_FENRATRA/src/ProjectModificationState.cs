@@ -7,6 +7,9 @@ namespace FENRATRA
 	{
 		Untouched,
 		Modified,
-		Converted
+		Converted,
+		// Names the callers use for the states above.
+		Unmodified = Untouched,
+		Dirty = Modified
 	}
 }

@@ -34,5 +34,8 @@ namespace FENRATRA
 		/// a real quality.
 		/// </summary>
 		QUALITY_NOT_SET			= 0xffff,
+		// Names the callers use for the two main classes.
+		Bad = BAD,
+		Good = GOOD,
 	}
 }

@@ -11,6 +11,8 @@ namespace FENRATRA
 		UserControl,
 		ComboxBox,
 		TextBox,
-		CheckBox
+		CheckBox,
+		// Name the callers use for ComboxBox.
+		ComboBox = ComboxBox
 	}
 }

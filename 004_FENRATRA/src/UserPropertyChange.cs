@@ -5,6 +5,10 @@ namespace FENRATRA
 		Add,
 		Remove,
 		Renamed,
+		// Names the callers use for the events above.
+		Insert = Add,
+		Delete = Remove,
+		Rename = Renamed,
 	}
 
 	/// <summary>

@@ -7,7 +7,7 @@ namespace FENRATRA.Talnedor
     /// Defines when an alarm is raised: PrimaryTag is compared, through Operator, against either
     /// Threshold or SecondaryTag.
     /// </summary>
-    public interface IAlarmDefinition : FENRATRA.Talnedor.IBaseObject , ICloneable, IDisposable, System.ComponentModel.INotifyPropertyChanged, FENRATRA.Talnedor.IStorable
+    public interface IAlarmDefinition : FENRATRA.IBaseObject , ICloneable, IDisposable, System.ComponentModel.INotifyPropertyChanged, FENRATRA.IStorable
     {
         string PrimaryTag { get; set; }
 

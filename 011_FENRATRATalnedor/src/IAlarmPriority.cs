@@ -8,7 +8,7 @@ namespace FENRATRA.Talnedor
     /// Alarm priority: display colours for each acknowledged or unacknowledged, active or inactive
     /// state, plus a ranking.
     /// </summary>
-    public interface IAlarmPriority : FENRATRA.Talnedor.IBaseObject , ICloneable, IDisposable, System.ComponentModel.INotifyPropertyChanged, FENRATRA.Talnedor.IStorable
+    public interface IAlarmPriority : FENRATRA.IBaseObject , ICloneable, IDisposable, System.ComponentModel.INotifyPropertyChanged, FENRATRA.IStorable
     {
         /// <summary>
         /// There are four colours, one for each combination of active state and acknowledgement.

@@ -1,5 +1,3 @@
-using FENRATRA.Talnedor.Enums;
-using FENRATRA.Talnedor.Managers;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Windows.Media.Media3D;
 
 namespace FENRATRA.Talnedor
 {

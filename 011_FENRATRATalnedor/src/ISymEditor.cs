@@ -5,21 +5,11 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Forms;
 using FENRATRA.SAF;
-using FENRATRA.Talnedor.AlarmClient;
-using FENRATRA.Talnedor.EventLogs;
 using FENRATRA.Talnedor.Operator.Runtime;
-using FENRATRA.Talnedor.Resource;
 using FENRATRA.Talnedor.Equipment;
 
 namespace FENRATRA.Talnedor
 {
-    /// <summary>
-    /// Marker interface with no members, so the editor can expose the project explorer panel
-    /// without tying callers to its window type.
-    /// </summary>
-    public interface IPanelProjectExplorer
-    {
-    }
 
     /// <summary>
     /// Contract shared by the designer and operator editors. Actions report their outcome through

@@ -4,20 +4,11 @@ using System.Collections.ObjectModel;
 using System.Drawing;
 using FENRATRA.Talnedor.Operator.Runtime;
 using FENRATRA.SAF;
-using FENRATRA.Extensibility;
-using FENRATRA.Talnedor.Resource;
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.Talnedor.Datalog;
-using FENRATRA.Talnedor.MyEquipment;
-using ServiceHosting;
 using System.Linq;
 
 namespace FENRATRA.Talnedor
 {
-    /// <summary>
-    /// Only two states exist. Paused is not a separate state here.
-    /// </summary>
-    public enum SimulationRunningState { Stopped, Running };
 
     // Interface used to receive real time updates
     public interface ISimualtionElapsedReceiver
@@ -265,18 +256,6 @@ namespace FENRATRA.Talnedor
         void ClearDatabaseDevices();
     }
 
-    public interface IMouseOperations
-    {
-        /// <summary>
-        /// Sets the cursor's position.
-        /// </summary>
-        void SetCursorPosition(String strWindowTitle, double perX, double perY);
-
-        /// <summary>
-        /// Simulates a mouse-click
-        /// </summary>
-        void MouseClick(String strWindowTitle, double perX, double perY);
-    }
 
     public interface ISym3Tools
     {

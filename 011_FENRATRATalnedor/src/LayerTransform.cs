@@ -1,4 +1,4 @@
-namespace FENRATRA.Talnedor{using System;using System.ComponentModel;using FENRATRA.Talnedor;using System.Linq;using System.Xml.Linq;using System.Collections.Generic;using FENRATRA.Interfaces;using System.Xml;public class LayerTransform:ILayerTransformation, IMLayerTransformation, IStorable, INotifyPropertyChanged{
+namespace FENRATRA.Talnedor{using System;using System.ComponentModel;using FENRATRA.Talnedor;using System.Linq;using System.Xml.Linq;using System.Collections.Generic;using System.Xml;public class LayerTransform:ILayerTransformation, IMLayerTransformation, IStorable, INotifyPropertyChanged{
 /// <summary>
 /// Every setter adjusts its value and then raises PropertyChanged with the property name, even when
 /// the value has not changed. The name is not derived from the identifier, so changing LayerId

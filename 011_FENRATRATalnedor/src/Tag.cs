@@ -1,6 +1,4 @@
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.Talnedor.MyEquipment;
-using FENRATRA.Talnedor.Resource;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;

@@ -7,6 +7,12 @@ namespace FENRATRA.Attributes
 	{
 		Editable,
 		ReadOnly,
-		NotEditable
+		NotEditable,
+		// Members the callers name, added after the first three.
+		AlwaysOpen,
+		Disabled,
+		EDITABLE,
+		OnlyCreated,
+		Production
 	}
 }

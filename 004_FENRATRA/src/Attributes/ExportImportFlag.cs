@@ -8,6 +8,13 @@ namespace FENRATRA.Attributes
 		Export,
 		Import,
 		ExportImport,
-		Unknown
+		Unknown,
+		// Members the callers name, added after the first four.
+		None,
+		IGNORE,
+		ExcludeContent,
+		DontSaveOnExport,
+		AlwaysView,
+		Never
 	};
 }

@@ -8,6 +8,13 @@ namespace FENRATRA.Attributes
     {
         Editable,
         NotEditable,
-        Invisible
-    }
+        Invisible,
+        // Members the callers name, added after the first three.
+        FirstValue,
+        Ignore,
+        IgnoredAsEditOption,
+        RequireUpdate,
+        Same,
+        SingleLocation
+	}
 }

@@ -9,6 +9,29 @@ namespace FENRATRA.Attributes
 		Applicator,
 		UserProperty,
 		SystemProperty,
-		WindowControlProperty
+		WindowControlProperty,
+		// Members the callers name, added after the first five.
+		Unknown,
+		Default,
+		Value,
+		Read,
+		Dynamic,
+		Variable,
+		Bit,
+		CalculatedDecisionBinaryNetworkMsg,
+		Collection,
+		Command,
+		Current,
+		CustomProperty,
+		Decimal,
+		Double,
+		Edit,
+		Input,
+		ItemStateApply,
+		ItemStateUpdate,
+		SimpleGetter,
+		SimpleProperty,
+		Simulation,
+		WriteAccess
 	}
 }

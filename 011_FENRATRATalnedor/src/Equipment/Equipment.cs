@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
-using FENRATRA.Common;
-using FENRATRA.ExtensionTools;
 
 namespace FENRATRA.Talnedor.Equipment
 {
