@@ -55,12 +55,6 @@ namespace FENRATRA
 	{
 	}
 
-	/// <summary>Reads typed values out of an object's XML.</summary>
-	public interface IToolXmlToObjectHelper
-	{
-		XElement RootElement { get; }
-	}
-
 	/// <summary>Brings the XML of an older project file version up to the current one.</summary>
 	public interface IProjectCompatibilityConverter
 	{
@@ -78,11 +72,6 @@ namespace FENRATRA
 
 	/// <summary>The manager of the project's languages.</summary>
 	public interface ILanguageManager : IBaseManagerCollection
-	{
-	}
-
-	/// <summary>A named logger.</summary>
-	public interface ILogger
 	{
 	}
 

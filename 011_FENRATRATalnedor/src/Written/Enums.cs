@@ -28,8 +28,6 @@ namespace FENRATRA.Talnedor
 	public enum DesignSupport_HandleSet { }
 	public enum DesignSupport_HandleCoordinateSystemSet { }
 	public enum DeviceIOType { Input, Output }
-	/// <summary>The unit a project's distances are shown in.</summary>
-	public enum DistanceUnit { Metric, Imperial, Meter = Metric, Feet = Imperial }
 	public enum ExtensionLanguage { }
 	public enum ExtensionType { }
 	public enum FieldType { SInt32 }
