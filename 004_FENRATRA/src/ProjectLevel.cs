@@ -10,5 +10,7 @@ namespace FENRATRA
 		Preview = 2,
 		Running = 3,
 		RunningUnprotected = 4,
+		// Name the callers use for the editing level, where everything is allowed.
+		Full = Edition,
 	}
 }

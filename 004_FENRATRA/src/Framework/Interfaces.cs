@@ -1,4 +1,4 @@
-// Contracts of the project model: objects, managers, projects, their storage and comparison.
+// Contracts of the project model: objects, managers, projects, their storage and conversion.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +9,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA
 {
-	/// <summary>An object that writes itself as an XML fragment and reads itself back.</summary>
+	/// <summary>An object that writes itself as XML and reads itself back.</summary>
 	public interface IStorable
 	{
 		void Store(StreamWriter writer);
@@ -19,50 +19,98 @@ namespace FENRATRA
 		void FromXmlString(IToolXmlToObjectHelper helper);
 	}
 
-	/// <summary>Something that belongs to a project.</summary>
+	/// <summary>Something that is attached to a project.</summary>
 	public interface IProjectable
 	{
-		IBaseProject Project { get; set; }
+		bool AttachProject(IBaseProject project);
 	}
 
 	/// <summary>An object of the project model: an id, a name and its project.</summary>
-	public interface IBaseObject : IStorable, INotifyPropertyChanged
+	public interface IBaseObject : IStorable, INotifyPropertyChanged, ICloneable
 	{
+		Guid Id { get; set; }
+		string Name { get; set; }
+		string TypeName { get; }
+		string DisplayTypeName { get; }
+		object Image16 { get; }
+		object Image32 { get; }
+		IBaseProject BaseProject { get; }
+		bool IsDeletable { get; }
+		bool IsCutable { get; }
+		bool IsCopyable { get; }
+		bool IsRenamable { get; }
+		event ObjectNameChangingEventHandler OnObjectNameChanging;
+		event ObjectNameChangedEventHandler OnObjectNameChanged;
+		/// <summary>Called once all objects of the project are read, to resolve references.</summary>
+		void EndSerialization();
+		string ToCSVString(char splitter = ',');
+		bool FromCSVString(string[] values, int lineIndex, ref List<string> errorList);
+		void FromCSV(ref List<string> propertyDisplayNames, string line, int lineIndex, ref List<string> errorList, char splitter);
 	}
 
-	/// <summary>A manager of one kind of project object.</summary>
+	/// <summary>A manager of one kind of project object, saved in the project's compound file.</summary>
 	public interface IBaseManager : IBaseObject
 	{
+		string DisplayName { get; }
+		string ObjectBaseName { get; }
+		string CompoundFilePath { get; }
+		string CompoundFileMainNode { get; }
+		ObservableCollection<IBaseObject> Objects { get; }
+		void Add(IBaseObject obj);
+		IBaseObject Get(string name);
+		IBaseObject GetById(Guid id);
+		int Load(ref ICompoundFile compoundFile, ObjectReadCallback callBack, ref List<string> errorList);
+		void Save(ref ICompoundFile compoundFile, IList objectsTosave = null);
+		void SaveSubSystems(ref ICompoundFile compoundFile, List<string> subSystemNames);
 	}
 
-	/// <summary>A manager that keeps its objects in a list.</summary>
+	/// <summary>A manager that keeps its objects in a list and makes, copies and deletes them.</summary>
 	public interface IBaseManagerCollection : IBaseManager
 	{
+		event BaseObjectsEventHandler OnObjectsAdded;
+		event BaseObjectsEventHandler OnObjectsRemoved;
+		event BaseObjectsCancelEventHandler OnObjectsRemoving;
+		IBaseObject New(string name);
+		IBaseObject NewFromXml(string xml);
+		IBaseObject NewFromXml(XElement element);
+		IBaseObject CopyFromXml(string name, string xml);
+		IBaseObject Duplicate(Guid id);
+		void Remove(IBaseObject obj);
+		void RemoveMultiple(ICollection objects);
+		string GenerateNewName();
 	}
 
-	/// <summary>A manager whose objects are shown as a table.</summary>
+	/// <summary>A manager whose objects are grouped by type name.</summary>
 	public interface IBaseManagerTable : IBaseManagerCollection
 	{
+		Hashtable Table { get; }
 	}
 
-	/// <summary>A project: its managers and its file.</summary>
+	/// <summary>A project: its managers, its file, its state.</summary>
 	public interface IBaseProject : IStorable, INotifyPropertyChanged
 	{
+		string Name { get; }
+		string FileName { get; }
+		Sym3SuiteProduct Product { get; }
+		ProjectLevel Level { get; set; }
+		ProjectModificationState ModificationState { get; set; }
+		DistanceUnit DistanceUnit { get; set; }
+		int ProjectFileVersion { get; }
+		IBaseManagerCollection Types { get; }
+		event ProjectLevelChangedEventHandler OnProjectLevelChanged;
+		IBaseObject GetObjectById(Guid id);
+		bool RemoveObject(IBaseObject obj);
+		IBaseManager GetObjectManager(IBaseObject obj);
+		IBaseManager GetManagerByObjectTypeName(string objectTypeName);
+		void Open(string fileName, ObjectReadCallback callBack, ref List<string> errorList);
+		void SaveAs(string fileName);
 	}
 
-	/// <summary>One container file holding a stream (an XML document) per manager.</summary>
-	public interface ICompoundFile : IDisposable
-	{
-	}
-
-	/// <summary>Brings the XML of an older project file version up to the current one.</summary>
+	/// <summary>Reads a manager's objects from a project file of an older version.</summary>
 	public interface IProjectCompatibilityConverter
 	{
-	}
-
-	/// <summary>The outcome of comparing two objects.</summary>
-	public interface ICompareResult
-	{
+		int Load(IBaseManager manager, ref ICompoundFile compoundFile, ObjectReadCallback callBack, ref List<string> errorList);
+		void EndSerialization();
 	}
 
 	/// <summary>A language of the project's texts.</summary>
@@ -80,4 +128,7 @@ namespace FENRATRA
 
 	/// <summary>Raised with the objects added to or removed from a manager.</summary>
 	public delegate void BaseObjectsEventHandler(ICollection value);
+
+	/// <summary>Raised before objects are removed; setting Cancel keeps them.</summary>
+	public delegate void BaseObjectsCancelEventHandler(ICollection value, CancelEventArgs args);
 }

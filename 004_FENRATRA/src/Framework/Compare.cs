@@ -1,0 +1,45 @@
+// The outcome of comparing two objects of two projects, property by property.
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace FENRATRA
+{
+	/// <summary>The outcome of comparing two objects.</summary>
+	public interface ICompareResult
+	{
+		string ObjectType { get; set; }
+		IBaseObject LeftObject { get; set; }
+		IBaseObject RightObject { get; set; }
+		List<PropertyDifference> PropertyDifference { get; }
+	}
+
+	/// <summary>One property whose value differs between the left and the right object.</summary>
+	public class PropertyDifference
+	{
+		public PropertyInfo Property { get; private set; }
+		public string PropertyName { get; private set; }
+		public string LeftValueString { get; private set; }
+		public string RightValueString { get; private set; }
+		public object LeftValue { get; private set; }
+		public object RightValue { get; private set; }
+
+		public PropertyDifference(PropertyInfo property, string propertyName, string leftValueString, string rightValueString, object leftValue, object rightValue)
+		{
+			Property = property;
+			PropertyName = propertyName;
+			LeftValueString = leftValueString;
+			RightValueString = rightValueString;
+			LeftValue = leftValue;
+			RightValue = rightValue;
+		}
+	}
+
+	public class CompareResult : ICompareResult
+	{
+		private readonly List<PropertyDifference> differences = new List<PropertyDifference>();
+		public string ObjectType { get; set; }
+		public IBaseObject LeftObject { get; set; }
+		public IBaseObject RightObject { get; set; }
+		public List<PropertyDifference> PropertyDifference { get { return differences; } }
+	}
+}
