@@ -125,7 +125,7 @@ namespace FENRATRA
 			try
 			{
 				converted = ToolXmlToObjectHelper.ParseValue(value as string ?? ToolXmlFormatterHelper.FormatValue(value), type);
-				return converted != null || !type.IsValueType;
+				return converted != null || !type.IsValueType || Nullable.GetUnderlyingType(type) != null;
 			}
 			catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException)
 			{
