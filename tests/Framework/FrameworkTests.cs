@@ -35,6 +35,7 @@ namespace FENRATRA.Tests.Framework
 		public override string CompoundFileMainNode => "Conveyors";
 		protected override IBaseObject NewObject() => new Conveyor(baseProject);
 		protected override IBaseObject NewObjectFromXml(string xml) => new Conveyor(baseProject, xml);
+		protected override void InitConverters() => Converters.Add(0, new ConveyorsV0());
 	}
 
 	public class Camera : BaseObject
@@ -58,6 +59,19 @@ namespace FENRATRA.Tests.Framework
 		public CameraManager(IBaseProject project) : base(project) { }
 		public override Type ManagedObjectType => typeof(Camera);
 		public override string ObjectBaseName => "Camera";
+	}
+
+	/// <summary>Reads conveyors of file version 0, one ".conv" file each.</summary>
+	public class ConveyorsV0 : IProjectCompatibilityConverter
+	{
+		public int Load(IBaseManager manager, ref ICompoundFile compoundFile, ObjectReadCallback callBack, ref List<string> errorList)
+		{
+			var c = (IBaseManagerCollection)manager;
+			foreach (string path in compoundFile.GetItemsByExtension(".conv"))
+				c.New(Path.GetFileNameWithoutExtension(path));
+			return compoundFile.GetItemsByExtension(".conv").Length;
+		}
+		public void EndSerialization() { }
 	}
 
 	public class Plant : BaseProject
@@ -134,6 +148,24 @@ namespace FENRATRA.Tests.Framework
 			Assert.Equal(7, openedCam.Distance);
 			Assert.Same(opened.GetObjectById(c1.Id), openedCam.Target);
 			Assert.Equal(ProjectModificationState.Unmodified, opened.ModificationState);
+		}
+
+		[Fact]
+		public void OlderFileVersionIsReadThroughTheConverter()
+		{
+			string file = Path.Combine(dir, "old.s3d");
+			ICompoundFile cf = new CompoundFile();
+			cf.Create(file);
+			cf.AddFile(@"\Conveyors\Old1.conv", "");
+			cf.AddFile("Solution.xml", "<Solution><Version>0</Version></Solution>");
+			cf.Close();
+
+			var project = new Plant();
+			var errors = new List<string>();
+			project.Open(file, null, ref errors);
+
+			Assert.Equal(0, project.ProjectFileVersion);
+			Assert.Equal(new[] { "Old1" }, project.Conveyors.Objects.Select(o => o.Name));
 		}
 
 		[Fact]
