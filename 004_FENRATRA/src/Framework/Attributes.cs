@@ -77,6 +77,10 @@ namespace FENRATRA.Attributes
 	{
 		public bool ReadOnly { get; private set; }
 		public Sym3WatchableType WatchableType { get; private set; }
+		/// <summary>The same as WatchableType.</summary>
+		public Sym3WatchableType Type { get { return WatchableType; } }
+		/// <summary>Always true: the attribute marks a watchable property.</summary>
+		public bool Watchable { get { return true; } }
 		public Sym3WatchableAttribute() : this(false, Sym3WatchableType.Default) { }
 		public Sym3WatchableAttribute(bool readOnly) : this(readOnly, Sym3WatchableType.Default) { }
 		public Sym3WatchableAttribute(bool readOnly, Sym3WatchableType watchableType)
@@ -146,6 +150,8 @@ namespace FENRATRA.Talnedor.Attributes
 		public string TypeName { get; private set; }
 		public string DisplayName { get; private set; }
 		public string ImageName { get; private set; }
+		/// <summary>The equipment type class made for this equipment, when it has its own.</summary>
+		public Type EquipmentType { get; set; }
 		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName)
 		{
 			ModuleName = moduleName; TypeName = typeName; DisplayName = displayName; ImageName = imageName;
@@ -174,6 +180,8 @@ namespace FENRATRA.Talnedor.Attributes
 		public string DisplayName { get; private set; }
 		public string Image32Name { get; private set; }
 		public string Image16Name { get; private set; }
+		public string Image32 { get { return Image32Name; } }
+		public string Image16 { get { return Image16Name; } }
 		public Sym3ControlAttribute(string typeName, string displayName, string image32Name, string image16Name)
 		{
 			TypeName = typeName; DisplayName = displayName; Image32Name = image32Name; Image16Name = image16Name;
@@ -188,6 +196,8 @@ namespace FENRATRA.Talnedor.Attributes
 		public Sym3SuiteProduct Product { get; private set; }
 		public string Icon16 { get; private set; }
 		public string Icon32 { get; private set; }
+		/// <summary>The products (as a mask) the action is shown for; the same as Product.</summary>
+		public uint DisplayMask { get { return (uint)Product; } }
 		public ComponentActionAttribute(string displayName, Sym3SuiteProduct product)
 		{
 			DisplayName = displayName; Product = product;

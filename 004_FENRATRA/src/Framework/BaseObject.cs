@@ -72,16 +72,37 @@ namespace FENRATRA
 		public virtual bool IsCopyable { get { return true; } }
 		public virtual bool IsRenamable { get { return true; } }
 		public virtual bool IsNameReadOnly { get { return false; } }
+		/// <summary>Whether the object is selected in the editor.</summary>
+		public virtual bool Selected { get; set; }
 
 		public virtual void NotifyPropertyChanged(string propertyName)
 		{
 			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 		}
 
+		/// <summary>When false (e.g. while an undo puts values back), setters do not refuse values.</summary>
+		public bool PropertySetterExceptionsEnabled { get; set; } = true;
+
 		/// <summary>Refuses a value given through the user interface, with the message shown there.</summary>
 		protected void ThrowExceptionForUI(string message)
 		{
-			throw new ArgumentException(message);
+			if (PropertySetterExceptionsEnabled)
+				throw new ArgumentException(message);
+		}
+
+		/// <summary>
+		/// Records a property change with the undo manager in use (its value before and after);
+		/// the caller commits the operation.
+		/// </summary>
+		public void TrackUndoChange(string propertyName, object newValue, object oldValue)
+		{
+			IUndoManager undo = FENRATRA.Undo.UndoManager.Instance;
+			if (undo == null || !undo.Enabled) return;
+			IUndoableEdit before = MakeUndoableEdit(propertyName, oldValue);
+			IUndoableEdit after = MakeUndoableEdit(propertyName, newValue);
+			if (before == null || after == null) return;
+			undo.ObjectEditBefore(Id, propertyName, before);
+			undo.ObjectEditAfter(Id, propertyName, after);
 		}
 
 		#region XML
@@ -228,10 +249,10 @@ namespace FENRATRA
 			ReflectionSupport.SetPropertyValue(this, propertyName, change.GetEditValue(mode));
 		}
 
-		/// <summary>The edit that records the property's value; derived classes that record edits return one.</summary>
+		/// <summary>The edit that records the property's value; derived classes change how some properties are kept.</summary>
 		public virtual IUndoableEdit MakeUndoableEdit(string propertyName, object value)
 		{
-			return null;
+			return new FENRATRA.Undo.UndoableEdit { PropertyValue = value, EditType = UndoableEditType.Value };
 		}
 
 		public virtual void RecreateUndoableChildObject(IUndoableChildObject child)
@@ -244,7 +265,7 @@ namespace FENRATRA
 
 		#endregion
 
-		/// <summary>A copy with its own id, made from the object's XML.</summary>
+		/// <summary>A shallow copy with its own id and no event handlers.</summary>
 		public virtual object Clone()
 		{
 			var copy = (BaseObject)MemberwiseClone();
