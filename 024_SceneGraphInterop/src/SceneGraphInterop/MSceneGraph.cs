@@ -24,6 +24,8 @@ namespace SceneGraphInterop
             m_Proxy = proxy;
         }
 
+        protected MGeometry() { } // mended: the shape subclasses declare no constructor and need this one
+
         public unsafe FENRATRA.Talnedor.SceneGraph.IGeometry* GetProxy()
         {
             return m_Proxy;
