@@ -49,7 +49,10 @@ namespace FENRATRA.Talnedor.Interfaces
     public struct IServerLiveValueService { }
     public struct IServerMacroManager { }
     public struct IItemStateRecorder { }
-    public struct UnmanagedItemStateRecorderFactory { }
+    public unsafe struct UnmanagedItemStateRecorderFactory
+    {
+        public IItemStateRecorder* CreateItemStateRecorder() => NativeEngine.NativeHeap.New<IItemStateRecorder>(new NativeEngine.NativeObject());
+    }
     public struct UnmanagedItemStateRecorderCallback { }
 }
 

@@ -1,0 +1,202 @@
+// Stand-in for the native engine's observer (not rebuilt): the components of the simulation, each
+// a type, an id and its properties kept as strings, and the item state subscriptions made on them.
+// No simulation runs: time stands still and no item state changes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using FENRATRA.Talnedor.Interfaces;
+using NativeEngine;
+
+namespace NativeEngine
+{
+    public unsafe class ComponentFront : NativeObject
+    {
+        public readonly long Id;
+        public readonly string TypeName;
+        public readonly bool Transient;
+        public readonly Dictionary<string, string> Properties = new Dictionary<string, string>();
+        public readonly Dictionary<string, object> UserProperties = new Dictionary<string, object>();
+        public readonly List<string> Actions = new List<string>();
+        public long ParentId = -1, TargetId = -1;
+        public bool Selected;
+
+        public ComponentFront(long id, string typeName, bool transient) { Id = id; TypeName = typeName; Transient = transient; }
+
+        public string Name => GetProperty("name");
+
+        /// <summary>A property never set reads as an empty string.</summary>
+        public string GetProperty(string name) => name != null && Properties.TryGetValue(name, out string v) ? v : "";
+
+        public void SetPosition(double x, double y, double z)
+        {
+            Properties["x"] = x.ToString("r"); Properties["y"] = y.ToString("r"); Properties["z"] = z.ToString("r");
+        }
+
+        /// <summary>The component as XML: one element per property, named after it, under an element named after the type.</summary>
+        public string ToXml()
+        {
+            XElement root = new XElement("Component", new XAttribute("type", TypeName), new XAttribute("id", Id));
+            foreach (KeyValuePair<string, string> p in Properties)
+            {
+                XElement e = new XElement("property", new XAttribute("name", p.Key));
+                try { e.Add(XElement.Parse("<v>" + p.Value + "</v>").Nodes()); } catch (System.Xml.XmlException) { e.Value = p.Value; }
+                root.Add(e);
+            }
+            return root.ToString();
+        }
+
+        /// <summary>Reads properties from XML: each leaf element a value, each other element its inner XML.</summary>
+        public void FromXml(string xml)
+        {
+            if (string.IsNullOrEmpty(xml)) return;
+            foreach (XElement e in XElement.Parse(xml).Elements())
+            {
+                string name = (string)e.Attribute("name") ?? e.Name.LocalName;
+                Properties[name] = e.HasElements ? string.Concat(e.Nodes()) : e.Value;
+            }
+        }
+    }
+
+    public unsafe class ObserverFront : NativeObject
+    {
+        readonly Dictionary<long, IntPtr> components = new Dictionary<long, IntPtr>();
+        readonly List<IntPtr> receivers = new List<IntPtr>();
+        long lastId;
+        public readonly ItemStateSubscriberManager* Subscribers = NativeHeap.New<ItemStateSubscriberManager>(new Dictionary<int, object[]>());
+        public readonly Dictionary<string, object> SystemProperties = new Dictionary<string, object>();
+        public readonly Dictionary<string, string[]> CustomTypes = new Dictionary<string, string[]>();
+        public readonly Dictionary<string, string> ShapeTypes = new Dictionary<string, string>();
+        public readonly Dictionary<string, List<string>> NonCachedItemStates = new Dictionary<string, List<string>>();
+        public long SelectedTransient = -1, SimulationTime;
+        public bool Running, Paused;
+        public double WarpSpeed = 1;
+
+        /// <summary>Callbacks go to every receiver (ObserverFrontAsyncReceiver) attached.</summary>
+        public void Attach(ObserverFrontAsyncReceiver* receiver) => receivers.Add((IntPtr)receiver);
+        public void Detach(ObserverFrontAsyncReceiver* receiver) => receivers.Remove((IntPtr)receiver);
+
+        public void Raise(Action<IMObserverReceiver> call)
+        {
+            foreach (IntPtr r in receivers.ToArray())
+            {
+                IMObserverReceiver target = NativeHeap.Of<IMObserverReceiver>((void*)r);
+                if (target != null) call(target);
+            }
+        }
+
+        /// <summary>
+        /// Makes a component; a free id asked for is kept, else the next free one is given. An empty
+        /// type makes nothing and returns -1.
+        /// </summary>
+        public long Create(string typeName, string name, long id, string xml, bool transient = false)
+        {
+            if (string.IsNullOrEmpty(typeName)) return -1;
+            if (id <= 0 || components.ContainsKey(id)) id = lastId + 1;
+            lastId = Math.Max(lastId, id);
+            ComponentFront c = new ComponentFront(id, typeName, transient);
+            c.FromXml(xml);
+            if (!string.IsNullOrEmpty(name) || !c.Properties.ContainsKey("name")) c.Properties["name"] = string.IsNullOrEmpty(name) ? typeName + id : name;
+            components[id] = (IntPtr)NativeHeap.New<IComponentFront>(c);
+            return id;
+        }
+
+        public IComponentFront* Find(long id) => components.TryGetValue(id, out IntPtr p) ? (IComponentFront*)p : null;
+
+        public IComponentFront* Find(string name)
+        {
+            foreach (IntPtr p in components.Values)
+                if (NativeHeap.Of<ComponentFront>((void*)p).Name == name) return (IComponentFront*)p;
+            return null;
+        }
+
+        public ComponentFront State(long id) => NativeHeap.Of<ComponentFront>(Find(id));
+
+        public List<IntPtr> All => components.Values.ToList();
+
+        public bool Delete(long id)
+        {
+            if (!components.TryGetValue(id, out IntPtr p)) return false;
+            components.Remove(id);
+            NativeHeap.Free((void*)p);
+            if (SelectedTransient == id) SelectedTransient = -1;
+            return true;
+        }
+
+        public void DeleteTransients()
+        {
+            foreach (long id in components.Keys.ToList())
+                if (State(id).Transient && Delete(id)) Raise(r => r.Fire_OnComponent3DRemoved(id, true));
+        }
+
+        /// <summary>The engine imports the model and reports when it is done.</summary>
+        public void ImportModel(string modelType, string content, int defaultControlMode, int options)
+        {
+            Set("ImportedModelType", modelType);
+            Set("ImportedModel", content);
+            Raise(r => r.Fire_OnImportModelCompleted(!string.IsNullOrEmpty(content)));
+        }
+
+        public void Start(long startFrom) { Running = true; Paused = false; SimulationTime = startFrom; }
+
+        public void Stop() { Running = false; Paused = false; DeleteTransients(); }
+
+        /// <summary>Pausing or resuming a running simulation is reported back.</summary>
+        public void Pause(bool pause)
+        {
+            if (!Running || Paused == pause) return;
+            Paused = pause;
+            Raise(r => r.Fire_OnSimulationPaused(pause));
+        }
+
+        /// <summary>The smallest box holding every component's position: { xmin, xmax, ymin, ymax, zmin, zmax }.</summary>
+        public double[] Bounds(IEnumerable<long> ids)
+        {
+            double[] b = null;
+            foreach (long id in ids)
+            {
+                ComponentFront c = State(id);
+                if (c == null) continue;
+                double[] p = { Number(c, "x"), Number(c, "y"), Number(c, "z") };
+                if (b == null) b = new[] { p[0], p[0], p[1], p[1], p[2], p[2] };
+                for (int i = 0; i < 3; i++) { b[2 * i] = Math.Min(b[2 * i], p[i]); b[2 * i + 1] = Math.Max(b[2 * i + 1], p[i]); }
+            }
+            return b ?? new double[6];
+        }
+
+        public double[] Bounds() => Bounds(components.Keys);
+
+        static double Number(ComponentFront c, string name) => double.TryParse(c.GetProperty(name), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double v) ? v : 0;
+    }
+}
+
+namespace FENRATRA.Talnedor.Interfaces
+{
+    /// <summary>Item state subscriptions by id: { kind, callback, arguments... }. No item state changes without a simulation, so none is called.</summary>
+    public static unsafe class ItemStateSubscriberManagerUtils
+    {
+        static int lastId;
+
+        static int Add(ItemStateSubscriberManager* manager, params object[] subscription)
+        {
+            Dictionary<int, object[]> all = NativeHeap.Of<Dictionary<int, object[]>>(manager);
+            if (all == null || subscription[1] == null) return -1;
+            int id = System.Threading.Interlocked.Increment(ref lastId);
+            all[id] = subscription;
+            return id;
+        }
+
+        static void Remove(ItemStateSubscriberManager* manager, int id) => NativeHeap.Of<Dictionary<int, object[]>>(manager)?.Remove(id);
+
+        public static int itemStateSubscribe(ItemStateSubscriberManager* m, object callback, long componentId, string componentType, string itemStateValueName) => Add(m, "update", callback, componentId, componentType, itemStateValueName);
+        public static void itemStateUnsubscribe(ItemStateSubscriberManager* m, int id) => Remove(m, id);
+        public static int itemStateApplySubscribe(ItemStateSubscriberManager* m, object callback, long componentId, string componentType, string applicatorName) => Add(m, "apply", callback, componentId, componentType, applicatorName);
+        public static void itemStateApplyUnsubscribe(ItemStateSubscriberManager* m, int id) => Remove(m, id);
+        public static int itemStateUserPropertySubscribe(ItemStateSubscriberManager* m, object callback, long componentId, string componentType, string itemStateValueName) => Add(m, "userProperty", callback, componentId, componentType, itemStateValueName);
+        public static void itemStateUserPropertyUnsubscribe(ItemStateSubscriberManager* m, int id) => Remove(m, id);
+        public static int simulationSubscribe(ItemStateSubscriberManager* m, object callback, object interval) => Add(m, "simTime", callback, interval);
+        public static void simulationUnsubscribe(ItemStateSubscriberManager* m, int id) => Remove(m, id);
+        public static int systemPropertySubscribe(ItemStateSubscriberManager* m, object callback, string propertyName) => Add(m, "systemProperty", callback, propertyName);
+        public static void systemPropertyUnsubscribe(ItemStateSubscriberManager* m, int id) => Remove(m, id);
+    }
+}
