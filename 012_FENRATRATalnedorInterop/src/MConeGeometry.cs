@@ -5,7 +5,7 @@ namespace FENRATRA.Talnedor.Interop
     /// <summary>
     /// Wraps a native cone geometry pointer; this class never releases the native object.
     /// </summary>
-    public class MConeGeometry : IMConeGeometry
+    public partial class MConeGeometry : IMConeGeometry
     {
         public unsafe MConeGeometry(FENRATRA.Talnedor.SceneGraph.IConeGeometry * proxy)
         {

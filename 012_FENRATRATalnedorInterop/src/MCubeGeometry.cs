@@ -5,7 +5,7 @@ namespace FENRATRA.Talnedor.Interop
     /// <summary>
     /// Holds a native cube geometry pointer without owning or releasing the native object.
     /// </summary>
-    public class MCubeGeometry : IMCubeGeometry
+    public partial class MCubeGeometry : IMCubeGeometry
     {
         public unsafe MCubeGeometry(FENRATRA.Talnedor.SceneGraph.ICubeGeometry * proxy)
         {

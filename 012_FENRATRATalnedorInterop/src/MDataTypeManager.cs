@@ -8,7 +8,7 @@ namespace FENRATRA.Talnedor.Interop
     /// Holds the native data type manager front. Its teardown body is empty, so Dispose does not
     /// release that pointer here.
     /// </summary>
-    internal class MDataTypeManager : IDataTypeManager, IDisposable
+    internal partial class MDataTypeManager : IDataTypeManager, IDisposable
     {
         private unsafe IDataTypeManagerFront* m_Proxy;
         public unsafe MDataTypeManager(IDataTypeManagerFront* p)

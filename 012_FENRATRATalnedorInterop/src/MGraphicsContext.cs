@@ -5,7 +5,7 @@ namespace FENRATRA.Talnedor.Interop
     /// <summary>
     /// Wraps a native graphics context pointer; the wrapper has no cleanup of its own.
     /// </summary>
-    public class MGraphicsContext : IMGraphicsContext
+    public partial class MGraphicsContext : IMGraphicsContext
     {
         public unsafe MGraphicsContext(FENRATRA.Talnedor.SceneGraph.IGraphicsContext * proxy)
         {

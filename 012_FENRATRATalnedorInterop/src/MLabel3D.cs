@@ -6,7 +6,7 @@ namespace FENRATRA.Talnedor.Interop
     /// Wraps a native label pointer so managed code can pass it around; the pointer is stored as
     /// given.
     /// </summary>
-    internal class MLabel3D : ILabel3D
+    internal partial class MLabel3D : ILabel3D
     {
         public unsafe MLabel3D(FENRATRA.Talnedor.Interfaces.ILabel3D* p)
         {

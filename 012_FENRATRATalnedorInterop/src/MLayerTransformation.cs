@@ -8,7 +8,7 @@ namespace FENRATRA.Talnedor.Interop
     /// Placement offsets for one layer, identified by LayerId. Setters store values without checks,
     /// so a caller can set a zero or negative scale.
     /// </summary>
-    internal class MLayerTransformation : IMLayerTransformation, IDisposable
+    public class MLayerTransformation : IMLayerTransformation, IDisposable
     {
         private uint layerId;
         private double xOffset;

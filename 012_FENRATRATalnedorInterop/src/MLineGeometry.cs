@@ -5,7 +5,7 @@ namespace FENRATRA.Talnedor.Interop
     /// <summary>
     /// Wraps a native line geometry pointer; nothing here checks it or frees it.
     /// </summary>
-    public class MLineGeometry : IMLineGeometry
+    public partial class MLineGeometry : IMLineGeometry
     {
         public unsafe MLineGeometry(FENRATRA.Talnedor.SceneGraph.ILineGeometry * proxy)
         {

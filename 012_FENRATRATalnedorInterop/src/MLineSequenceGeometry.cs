@@ -6,7 +6,7 @@ namespace FENRATRA.Talnedor.Interop
     /// Holds a native line sequence geometry pointer for passing back to native calls; no ownership
     /// is taken.
     /// </summary>
-    public class MLineSequenceGeometry : IMLineSequenceGeometry
+    public partial class MLineSequenceGeometry : IMLineSequenceGeometry
     {
         public unsafe MLineSequenceGeometry(FENRATRA.Talnedor.SceneGraph.ILineSequenceGeometry * proxy)
         {

@@ -8,7 +8,7 @@ namespace FENRATRA.Talnedor.Interop
     /// Holds the native messenger front. Its teardown body is empty, so Dispose does not release
     /// that pointer here.
     /// </summary>
-    public class MMessenger : IMessenger, IDisposable
+    public partial class MMessenger : IMessenger, IDisposable
     {
         private unsafe IMessengerFront* m_Proxy;
         public unsafe MMessenger(IMessengerFront* p)

@@ -5,7 +5,7 @@ namespace FENRATRA.Talnedor.Interop
     /// <summary>
     /// Wraps a native model geometry pointer; the wrapper has no cleanup of its own.
     /// </summary>
-    public class MModelGeometry : IMModelGeometry
+    public partial class MModelGeometry : IMModelGeometry
     {
         public unsafe MModelGeometry(FENRATRA.Talnedor.SceneGraph.IModelGeometry * proxy)
         {

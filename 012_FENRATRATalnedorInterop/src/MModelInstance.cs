@@ -5,7 +5,7 @@ namespace FENRATRA.Talnedor.Interop
     /// <summary>
     /// Holds a native model instance pointer; this wrapper never frees what it points to.
     /// </summary>
-    public class MModelInstance : IMModelInstance
+    public partial class MModelInstance : IMModelInstance
     {
         public unsafe MModelInstance(FENRATRA.Talnedor.SceneGraph.IModelInstance * proxy)
         {

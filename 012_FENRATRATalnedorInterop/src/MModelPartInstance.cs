@@ -5,7 +5,7 @@ namespace FENRATRA.Talnedor.Interop
     /// <summary>
     /// Holds a native model part instance pointer for handing back across the managed boundary.
     /// </summary>
-    public class MModelPartInstance : IMModelPartInstance
+    public partial class MModelPartInstance : IMModelPartInstance
     {
         public unsafe MModelPartInstance(FENRATRA.Talnedor.SceneGraph.IModelPartInstance * proxy)
         {

@@ -5,7 +5,7 @@ namespace FENRATRA.Talnedor.Interop
     /// <summary>
     /// Holds a native model part prototype pointer without owning or freeing it.
     /// </summary>
-    public class MModelPartPrototype : IMModelPartPrototype
+    public partial class MModelPartPrototype : IMModelPartPrototype
     {
         public unsafe MModelPartPrototype(FENRATRA.Talnedor.SceneGraph.IModelPartPrototype * proxy)
         {

@@ -5,7 +5,7 @@ namespace FENRATRA.Talnedor.Interop
     /// <summary>
     /// Holds a native model prototype pointer without taking ownership of it.
     /// </summary>
-    public class MModelPrototype : IMModelPrototype
+    public partial class MModelPrototype : IMModelPrototype
     {
         public unsafe MModelPrototype(FENRATRA.Talnedor.SceneGraph.IModelPrototype * proxy)
         {

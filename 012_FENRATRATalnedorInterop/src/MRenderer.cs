@@ -5,7 +5,7 @@ namespace FENRATRA.Talnedor.Interop
     /// <summary>
     /// Wraps a native renderer pointer; nothing here checks or releases it.
     /// </summary>
-    internal class MRenderer : IRenderer
+    internal partial class MRenderer : IRenderer
     {
         public unsafe MRenderer(FENRATRA.Talnedor.Interfaces.IRenderer* p)
         {

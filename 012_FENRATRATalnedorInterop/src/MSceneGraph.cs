@@ -7,7 +7,7 @@ namespace FENRATRA.Talnedor.Interop
     /// Wraps a native framework scene graph pointer, which is stored as given and never released
     /// here.
     /// </summary>
-    public class MSceneGraph : IMSceneGraph
+    public partial class MSceneGraph : IMSceneGraph
     {
         public unsafe MSceneGraph(FENRATRA.Talnedor.SceneGraph.IFrameworkSceneGraph * p)
         {

@@ -8,10 +8,10 @@ namespace FENRATRA.Talnedor.Interop
     /// Holds the native live value service. Its teardown body is empty, so Dispose does not release
     /// that pointer here.
     /// </summary>
-    public class MServerLiveValueService : IMServerLiveValueService, IDisposable
+    public partial class MServerLiveValueService : IMServerLiveValueService, IDisposable
     {
-        private unsafe IServerLiveValueService* m_ServerLiveValueService;
-        public unsafe MServerLiveValueService(IServerLiveValueService* serverLiveValueService)
+        private unsafe FENRATRA.Talnedor.Interfaces.IServerLiveValueService* m_ServerLiveValueService;
+        public unsafe MServerLiveValueService(FENRATRA.Talnedor.Interfaces.IServerLiveValueService* serverLiveValueService)
         {
             this.m_ServerLiveValueService = serverLiveValueService;
         }

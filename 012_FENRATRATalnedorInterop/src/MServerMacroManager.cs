@@ -8,7 +8,7 @@ namespace FENRATRA.Talnedor.Interop
     /// Holds the native server macro manager. Its teardown body is empty, so Dispose does not
     /// release that pointer here.
     /// </summary>
-    public class MServerMacroManager : IMServerMacroManager, IDisposable
+    public partial class MServerMacroManager : IMServerMacroManager, IDisposable
     {
         private unsafe IServerMacroManager* m_ServerMacroManager;
         public unsafe MServerMacroManager(IServerMacroManager* serverMacroManager)

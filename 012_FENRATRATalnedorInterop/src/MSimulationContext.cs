@@ -9,7 +9,7 @@ namespace FENRATRA.Talnedor.Interop
     /// Managed view of a native simulation context. EngineFactory.DestroySimulationContext casts to
     /// this type, so contexts it receives must be instances of this class.
     /// </summary>
-    internal class MSimulationContext : ISimulationContext
+    internal partial class MSimulationContext : ISimulationContext
     {
         /// <summary>
         /// Native context pointer; after DestroySimulationContext it must not be used again.

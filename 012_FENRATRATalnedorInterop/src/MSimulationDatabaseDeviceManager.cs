@@ -8,7 +8,7 @@ namespace FENRATRA.Talnedor.Interop
     /// Holds the native database device manager front. Its teardown body is empty, so Dispose does
     /// not release that pointer here.
     /// </summary>
-    internal class MSimulationDatabaseDeviceManager : ISimulationDatabaseDeviceManager, IDisposable
+    internal partial class MSimulationDatabaseDeviceManager : ISimulationDatabaseDeviceManager, IDisposable
     {
         private unsafe IDatabaseDeviceManagerFront* m_Proxy;
         public unsafe MSimulationDatabaseDeviceManager(IDatabaseDeviceManagerFront* p)

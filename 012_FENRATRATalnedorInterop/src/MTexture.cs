@@ -5,7 +5,7 @@ namespace FENRATRA.Talnedor.Interop
     /// <summary>
     /// Wraps a native texture pointer without taking ownership or releasing it.
     /// </summary>
-    public class MTexture : IMTexture
+    public partial class MTexture : IMTexture
     {
         public unsafe MTexture(FENRATRA.Talnedor.SceneGraph.ITexture * proxy)
         {

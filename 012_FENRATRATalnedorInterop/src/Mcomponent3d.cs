@@ -7,7 +7,7 @@ using System.Text;
 
 namespace FENRATRA.Talnedor.Interop;
 
-public unsafe class DebugTools
+public unsafe partial class DebugTools
 {
   public static void WriteMiniDump()
   {

@@ -5,7 +5,7 @@ using FENRATRA.Talnedor.Config;
 
 namespace FENRATRA.Talnedor.Interop
 {
-    public class EngineFactory
+    public partial class EngineFactory
     {
         /// <summary>
         /// A null context is ignored. Any other type that is not MSimulationContext throws

@@ -138,13 +138,12 @@ namespace NativeEngine
     public unsafe class PLCDeviceManagerFront : NativeObject
     {
         public readonly Dictionary<string, Dictionary<int, string>> Devices = new Dictionary<string, Dictionary<int, string>>();
-        public IPLCPingResponse* PingResponse;
 
         /// <summary>A ping always reports back; with no driver and no device, it reports failure.</summary>
-        public void Ping(string guid)
+        public void Ping(string guid, IPLCPingResponse* response)
         {
             string message = Devices.ContainsKey(guid) ? "PLC " + guid + " did not answer: no device driver" : "Unknown PLC " + guid;
-            NativeHeap.Of<IPLCPingReceiver>(PingResponse)?.PingComplete(message, false);
+            NativeHeap.Of<IPLCPingReceiver>(response)?.PingComplete(message, false);
         }
     }
 
@@ -187,13 +186,13 @@ namespace NativeEngine
             return t;
         }
 
-        /// <summary>Returns { tag handle, subscription handle }; a tag that has a value reports it at once.</summary>
+        /// <summary>Returns { tag handle, subscription handle }; a tag that has a value reports it soon after.</summary>
         public int[] Subscribe(string tagName, ushort updateRate)
         {
             Tag t = Find(tagName, true);
             int subscription = ++lastHandle;
             t.Subscriptions.Add(subscription);
-            if (t.Time != 0) Report(t, subscription);
+            if (t.Time != 0) System.Threading.ThreadPool.QueueUserWorkItem(_ => Report(t, subscription));
             return new[] { t.Handle, subscription };
         }
 

@@ -13,6 +13,7 @@ namespace NativeEngine
     {
         public readonly string Kind;
         public string Name;
+        public SceneGraphFront Graph;
         public readonly List<IntPtr> Children = new List<IntPtr>();
         public SceneObject(string kind, string name = null) { Kind = kind; Name = name; }
     }
@@ -24,7 +25,7 @@ namespace NativeEngine
 
         public T* Create<T>(string kind, string name = null) where T : unmanaged
         {
-            T* p = NativeHeap.New<T>(new SceneObject(kind, name));
+            T* p = NativeHeap.New<T>(new SceneObject(kind, name) { Graph = this });
             Objects.Add((IntPtr)p);
             return p;
         }
