@@ -98,6 +98,8 @@ internal unsafe partial class MComponent3D
   public virtual void SetColor(string partName, Color color) => OnPart(partName, "Color", color);
   public virtual void SetVisible(string partName, bool bVisible) => OnPart(partName, "Visible", bVisible);
 
+  public virtual Component3DGeometry Geometry => Front.Get<Component3DGeometry>("Geometry");
+
   public virtual long GetCompositeParentID() => Front.ParentId;
   public virtual void SetParent(Int64 parentId) => Front.ParentId = parentId;
 

@@ -112,6 +112,8 @@ namespace FENRATRA.Talnedor.Interop
 
         public virtual void SetNonCachedItemStates(string typeName, List<string> nonCachedItemStates) => Front.NonCachedItemStates[typeName] = new List<string>(nonCachedItemStates);
 
+        public virtual void ValidateProjectVersion(string projectGuid, bool serverLicense) => Front.ValidateProjectVersion(projectGuid, serverLicense);
+
         public virtual void ImportModel(string modelType, string fileContent, int defaultControlMode, int options) => Front.ImportModel(modelType, fileContent, defaultControlMode, options);
 
         /// <summary>The stand-in engine runs no scripts: the call is kept.</summary>

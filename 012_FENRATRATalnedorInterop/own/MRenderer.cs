@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Windows.Media.Media3D;
 using System.Linq;
 using FENRATRA.Talnedor.Interfaces;
 using NativeEngine;

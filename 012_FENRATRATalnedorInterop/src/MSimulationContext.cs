@@ -1,7 +1,5 @@
 using System;
-using FENRATRA.Talnedor.Config;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Events;
 
 namespace FENRATRA.Talnedor.Interop
 {

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Config;
 
 namespace FENRATRA.Talnedor.Interop
 {

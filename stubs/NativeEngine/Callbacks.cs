@@ -9,6 +9,7 @@ namespace FENRATRA.Talnedor.Interfaces
         void Fire_OnImportModelCompleted(bool success);
         void Fire_OnSimulationPaused(bool paused);
         void Fire_OnConnectionStateChange(bool connected);
+        void Fire_ClientValidation(byte result);
     }
 
     public interface IMPickingCallback

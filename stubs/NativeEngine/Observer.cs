@@ -137,6 +137,13 @@ namespace NativeEngine
             Raise(r => r.Fire_OnImportModelCompleted(!string.IsNullOrEmpty(content)));
         }
 
+        /// <summary>The licence behind a client's validation is never granted here: the answer is always a refusal (0).</summary>
+        public void ValidateProjectVersion(string projectGuid, bool serverLicense)
+        {
+            Set("ValidatedProject", projectGuid);
+            Raise(r => r.Fire_ClientValidation(0));
+        }
+
         public void Start(long startFrom) { Running = true; Paused = false; SimulationTime = startFrom; }
 
         public void Stop() { Running = false; Paused = false; DeleteTransients(); }

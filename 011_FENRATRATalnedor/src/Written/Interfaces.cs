@@ -30,7 +30,20 @@ namespace FENRATRA.Talnedor
 	public interface ITypeControl : ITypeBase { }
 	public interface ITypeEquipment : ITypeBase { }
 	public interface IUserManager : IBaseManagerCollection { }
-	public interface IView3DData { }
+	public interface IView3DData
+	{
+		double RotateX { get; set; }
+		double RotateY { get; set; }
+		double RotateZ { get; set; }
+		double Angle { get; set; }
+		double ScaleX { get; set; }
+		double ScaleY { get; set; }
+		double ScaleZ { get; set; }
+		double TranslateX { get; set; }
+		double TranslateY { get; set; }
+		double TranslateZ { get; set; }
+		double Distance { get; set; }
+	}
 	public interface IViewManager : IBaseManagerCollection { }
 }
 
