@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Windows.Media.Media3D;
+using Point3D = FENRATRA.Talnedor.View3DPoint; // not WPF's Point3D: a view must load under Mono
 
 namespace FENRATRA.Talnedor
 {

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Windows.Media.Media3D;
 using System.Linq;
 using FENRATRA.Talnedor.Interfaces;
 using NativeEngine;
@@ -127,9 +126,9 @@ namespace FENRATRA.Talnedor.Interop
 
         public virtual string ViewName { get => Front.Name; set => Front.Name = value; }
 
-        public virtual Point3D Center
+        public virtual View3DPoint Center
         {
-            get { double[] c = Front.Center; return new Point3D(c[0], c[1], c[2]); }
+            get { double[] c = Front.Center; return new View3DPoint(c[0], c[1], c[2]); }
             set => Front.Center = new[] { value.X, value.Y, value.Z };
         }
 

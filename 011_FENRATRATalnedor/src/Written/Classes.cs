@@ -7,6 +7,8 @@ namespace FENRATRA.Talnedor
 	public class LoginResult { }
 	public class SpeedTuningData { }
 	public class ExclusionNodeList { }
+	/// <summary>A point in the 3D scene (IMView3D.Center), free of WPF so that views load under Mono.</summary>
+	public struct View3DPoint { public double X, Y, Z; public View3DPoint(double x, double y, double z) { X = x; Y = y; Z = z; } }
 }
 
 namespace FENRATRA.Talnedor.Reports

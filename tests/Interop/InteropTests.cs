@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using FENRATRA.Talnedor;
+using FENRATRA.Talnedor.Interop;
+using NativeEngine;
+using Xunit;
+
+namespace FENRATRA.Tests.Interop
+{
+    public class InteropTests : IDisposable
+    {
+        private readonly ISimulationContext context = EngineFactory.CreateSimulationContext(0, "", 1, ".sym3", "", 0, true);
+
+        public void Dispose() => EngineFactory.DestroySimulationContext(context);
+
+        [Fact]
+        public void EngineFactoryCreatesContextWithItsManagers()
+        {
+            Assert.NotNull(context.FutureObserver);
+            Assert.NotNull(context.Renderer);
+            Assert.NotNull(context.GetSceneGraph());
+            Assert.NotNull(context.TagSubscriptionManager);
+            Assert.NotEqual(IntPtr.Zero, context.GetSceneGraphInterface());
+
+            ISimulationContext without3D = EngineFactory.CreateSimulationContext(0, "", 1, ".sym3", "", 0, false);
+            Assert.Null(without3D.Renderer);
+            Assert.Null(without3D.GetSceneGraph());
+            EngineFactory.DestroySimulationContext(without3D);
+        }
+
+        [Fact]
+        public void ComponentKeepsTypedPropertiesAndPosition()
+        {
+            long id = context.FutureObserver.CreateComponent(true, "Conveyor", 1.5, -2, 0, -1);
+            IMComponent3D component = context.FutureObserver.GetComponent(id);
+            component.SetPropertyDouble("length", 2.25);
+            component.SetPropertyBoolean("running", true);
+            component.Name = "C1";
+
+            IMComponent3D again = context.FutureObserver.GetComponent("C1");
+            Assert.Equal(id, again.ID);
+            Assert.Equal("Conveyor", again.TypeName);
+            Assert.Equal(2.25, again.GetPropertyDouble("length"));
+            Assert.True(again.GetPropertyBoolean("running"));
+            Assert.Equal(-2, again.GetPropertyDouble("y"));
+            Assert.Equal(-1, again.GetPropertyInteger("never set"));
+        }
+
+        [Fact]
+        public void CollectionPropertyReadsBackItsItems()
+        {
+            IMComponent3D component = context.FutureObserver.GetComponent(context.FutureObserver.CreateComponent(true, "Conveyor"));
+            component.SetPropertyCollection("unitList_1", new List<object> { 7, null, 12 }, true);
+
+            Assert.Equal(new[] { "7", "12" }, component.GetPropertyCollection("unitList_1", true));
+            Assert.Equal(2, component.GetCollectionCount("unitList_1"));
+        }
+
+        [Fact]
+        public void ViewDataGoesToTheViewCameraAndViewsAreDestroyed()
+        {
+            IView3DData data = EngineFactory.CreateViewData();
+            Assert.Equal(50, data.Distance);
+            data.Distance = 30;
+            data.RotateZ = 0.5;
+
+            IMView3D view = context.Renderer.AddView(context.FutureObserver, IntPtr.Zero, View3DType.Default, "Top");
+            IMView3D other = context.Renderer.AddView(context.FutureObserver, IntPtr.Zero, View3DType.Default, "Side");
+            view.Matrix = data;
+            data.Distance = 99;
+            view.ZoomIn();
+            Assert.Equal(20, view.Matrix.Distance);
+            Assert.Equal(0.5, view.Matrix.RotateZ);
+            Assert.Equal(50, other.Matrix.Distance);
+            Assert.False(view.IsSameAs(other));
+
+            context.Renderer.RemoveView(view);
+            ((IDisposable)other).Dispose();
+            Assert.True(view.IsSameAs(other));
+            ((IDisposable)data).Dispose();
+        }
+
+        [Fact]
+        public unsafe void SceneGraphCreatesCubeGeometryInAModelPart()
+        {
+            IMSceneGraph sceneGraph = context.GetSceneGraph();
+            MCubeGeometry cube = Assert.IsType<MCubeGeometry>(sceneGraph.CreateCubeGeometry());
+            cube.SetDimensions(2, 1, 0.5);
+            IMModelPrototype prototype = sceneGraph.CreateModelPrototype();
+            MModelPartPrototype part = (MModelPartPrototype)prototype.CreateModelPart("belt");
+            part.AddGeometry(cube);
+
+            Assert.Equal(new[] { 2, 1, 0.5 }, SceneGraphFront.Of(cube.get()).Get<double[]>("Dimensions"));
+            Assert.Contains((IntPtr)cube.get(), SceneGraphFront.Of(part.get()).Children);
+            Assert.Equal(1u, prototype.GetNumModelParts());
+            Assert.NotNull(prototype.CreateModelInstance("i1", null).GetModelPartInstance("belt"));
+        }
+
+        [Fact]
+        public void ImportReportsCompletionAndPauseOnlyWhileRunning()
+        {
+            List<string> events = new List<string>();
+            context.FutureObserver.OnImportModelCompleted += ok => events.Add("import " + ok);
+            context.FutureObserver.OnSimulationPaused += paused => events.Add("paused " + paused);
+
+            context.FutureObserver.ImportModel("xml", "<model/>", 0, 0);
+            context.FutureObserver.PauseSimulation();
+            context.FutureObserver.StartSimulation(0, new Dictionary<string, string>(), false, null, "p", false);
+            context.FutureObserver.PauseSimulation();
+            context.FutureObserver.ResumeSimulation();
+
+            Assert.Equal(new[] { "import True", "paused True", "paused False" }, events);
+        }
+
+        [Fact]
+        public void PingReportsFailureOnceThenDropsItsHandlers()
+        {
+            List<bool> results = new List<bool>();
+            context.PLCDeviceManager.CreatePLC("plc1");
+            context.PLCDeviceManager.OnPingMessageTestComplete += (message, success) => results.Add(success);
+
+            context.PLCDeviceManager.PingPLCWithMessage("plc1");
+            context.PLCDeviceManager.PingPLCWithMessage("plc1");
+
+            Assert.Equal(new[] { false }, results);
+        }
+
+        [Fact]
+        public void ClientValidationIsRefused()
+        {
+            List<byte> results = new List<byte>();
+            context.FutureObserver.OnClientValidation += result => results.Add((byte)result);
+
+            context.FutureObserver.ValidateProjectVersion(Guid.NewGuid().ToString(), true);
+
+            Assert.Equal(new byte[] { 0 }, results);
+        }
+    }
+}
