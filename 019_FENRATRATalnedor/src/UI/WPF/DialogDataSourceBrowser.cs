@@ -7,12 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using Infragistics.Controls.Menus;
-using Infragistics.Controls.Interactions;
-using FENRATRA.Talnedor.Core.Services;
-using FENRATRA.Talnedor.OpcDAClient;
-using FENRATRA.Talnedor.Core.Parsers;
-using FENRATRA.Talnedor.Interfaces.Tags;
-using FENRATRA.Talnedor.Interfaces.Db;
 
 namespace FENRATRA.Talnedor.UI.WPF
 {

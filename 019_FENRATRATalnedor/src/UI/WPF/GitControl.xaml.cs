@@ -1,5 +1,3 @@
-using FENRATRA.Interfaces;
-using FENRATRA.ProjectManager;
 using FENRATRA.Talnedor.UI.WPF.Git;
 
 using Microsoft.Win32;

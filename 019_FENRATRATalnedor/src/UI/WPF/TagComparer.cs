@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using FENRATRA.Logging;
 using System.Collections;
 
 namespace FENRATRA.Talnedor.UI.WPF

@@ -1,4 +1,3 @@
-using FENRATRA.Interfaces;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Undo;
 
@@ -10,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using static FENRATRA.ToolMath;
 
 namespace FENRATRA.Talnedor.UI.WPF
 {

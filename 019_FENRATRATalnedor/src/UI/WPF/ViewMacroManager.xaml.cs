@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Controls;
 using FENRATRA.Talnedor;
-using FENRATRA.Talnedor.UI.WPF.Dialogs;
 using FENRATRA.Talnedor.UI.WPF.Controls;
-using FENRATRA.Talnedor.UI.WPF.Selectors;
 using System.Collections;
 using System.Windows;
 

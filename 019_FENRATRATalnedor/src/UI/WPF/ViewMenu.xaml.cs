@@ -6,8 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using FENRATRA;
-using FENRATRA.Controls;
-using FENRATRA.Editors;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.ResourceManager;
 using FENRATRA.UI;

@@ -6,7 +6,6 @@ using System.Windows.Media.Media3D;
 using System.Collections.ObjectModel;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Undo;
-using FENRATRA.UI.Views;
 using System.Windows.Threading;
 
 namespace FENRATRA.Talnedor.UI.WPF

@@ -1,9 +1,6 @@
-using FENRATRA.Interfaces;
-using FENRATRA.Interfaces.Enumerations;
 
 using System.Windows;
 
-using static FENRATRA.ToolMath;
 
 namespace FENRATRA.Talnedor.UI.WPF
 {

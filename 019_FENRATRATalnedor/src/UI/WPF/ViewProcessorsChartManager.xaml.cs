@@ -2,10 +2,8 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Timers;
-using FENRATRA.Talnedor.Alarm.Contracts;
 using Infragistics.Windows.DataPresenter;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Interfaces;
 
 namespace FENRATRA.Talnedor.UI.WPF
 {

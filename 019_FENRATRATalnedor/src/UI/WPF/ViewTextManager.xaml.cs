@@ -1,6 +1,5 @@
 namespace FENRATRA.Talnedor.UI.WPF {
     using FENRATRA.Talnedor.UI.WPF.Controls;
-    using FENRATRA.Talnedor.Undo;
     using System;
     using System.Collections;
     using System.ComponentModel;

@@ -1,5 +1,4 @@
 using System.Windows;
-using FENRATRA.UI.Views;
 
 
 namespace FENRATRA.Talnedor.UI.WPF

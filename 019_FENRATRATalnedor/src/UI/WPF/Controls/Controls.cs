@@ -1,6 +1,5 @@
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.UI.WPF;
-using FENRATRA.Talnedor.UI.WPF.ViewModels;
 using FENRATRA.UI;
 using FENRATRA.Undo;
 using Infragistics.Controls.Editors;

@@ -1,4 +1,3 @@
-using FENRATRA.Alarms.Models;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.UI.WPF;

@@ -1,6 +1,5 @@
 using FENRATRA.Talnedor.UI.WPF.Controls;
 using FENRATRA.Talnedor.UI.WPF.Equipment;
-using FENRATRA.Talnedor.UI.WPF.ResourcesDictionary;
 using Infragistics.Windows.DataPresenter;
 using System;
 using System.Windows;

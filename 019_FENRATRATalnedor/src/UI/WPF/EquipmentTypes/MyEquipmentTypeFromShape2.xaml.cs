@@ -4,14 +4,7 @@ using System.Windows.Controls;
 
 using System.IO;
 
-using FENRATRA.Client.Sim.Controls;
-using FENRATRA.Client.Sim.ViewsHelp;
 using Infragistics.Windows.DataPresenter;
-using Infragistics.Windows.Editors;
-using FENRATRA.Talnedor.Frames;
-using FENRATRA.Talnedor.Panels;
-using FENRATRA.Talnedor.Dialogs;
-using FENRATRA.Talnedor.Converts;
 using System.Drawing.Imaging;
 
 namespace FENRATRA.Talnedor.UI.WPF.EquipmentTypes

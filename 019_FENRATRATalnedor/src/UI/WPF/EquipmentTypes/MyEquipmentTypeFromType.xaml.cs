@@ -1,12 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using FENRATRA.Client.ViewPresentation.ViewDialog;
-using FENRATRA.Talnedor.Converts;
-using FENRATRA.Talnedor.Dialogs;
-using FENRATRA.Talnedor.Frames;
-using FENRATRA.Talnedor.Panels;
 using Infragistics.Windows.DataPresenter;
-using FENRATRA.Talnedor.Helps;
 
 
 namespace FENRATRA.Talnedor.UI.WPF.EquipmentTypes

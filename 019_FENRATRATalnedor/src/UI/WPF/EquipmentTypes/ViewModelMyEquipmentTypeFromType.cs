@@ -1,14 +1,8 @@
-using FENRATRA.Client.Sim.Helps;
-using FENRATRA.Client.Sim.Panels;
 using Infragistics.Windows.DataPresenter;
-using Infragistics.Windows.Editors;
 using System.Collections.Generic;
 using System.Collections;
 using System.Windows;
-using FENRATRA.Client.ViewPresentation.ViewModel;
-using FENRATRA.Common.Definitions;
 using System.Drawing;
-using FENRATRA.Talnedor.Helps;
 
 namespace FENRATRA.Talnedor.UI.WPF.EquipmentTypes
 {

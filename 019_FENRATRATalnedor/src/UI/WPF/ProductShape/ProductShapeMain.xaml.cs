@@ -11,7 +11,6 @@ using Microsoft.Win32;
 using Infragistics.Windows.DataPresenter;
 using FENRATRA.Talnedor.Interop;
 using FENRATRA.Talnedor.UI.WPF.Shared;
-using static FENRATRA.Talnedor.UI.WPF.SchemaSelection.SchemaSelectionBase;
 using FENRATRA.UI;
 
 namespace FENRATRA.Talnedor.UI.WPF.ProductShape

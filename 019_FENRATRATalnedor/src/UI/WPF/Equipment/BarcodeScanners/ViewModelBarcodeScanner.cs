@@ -1,8 +1,6 @@
 using System.Windows;
-using FENRATRA.Common;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.UI.WPF.ViewModels;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.BarcodeScanners
 {

@@ -1,4 +1,3 @@
-using FENRATRA.WPF.UI;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.BasicShapes
 {

@@ -1,5 +1,4 @@
 using FENRATRA.Talnedor.UI.WPF.Shared;
-using FENRATRA.WPF.UI;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.Composites
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 
-using FENRATRA.WPF.UI;
 using FENRATRA.Talnedor.Equipment;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.Composites

@@ -1,6 +1,5 @@
 using System.Windows;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Interfaces;
 using FENRATRA.Talnedor.Interop;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.ConveyorControllers

@@ -2,7 +2,6 @@ using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.UI;
 using System.Windows;
 using System.Windows.Controls;
-using Infragistics.Windows.Editors;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.ConveyorControllers
 {

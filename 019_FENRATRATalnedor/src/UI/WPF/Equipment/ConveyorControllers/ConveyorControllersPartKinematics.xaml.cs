@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
-using FENRATRA.WPF.UI;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 using FENRATRA.Talnedor.Equipment;
 

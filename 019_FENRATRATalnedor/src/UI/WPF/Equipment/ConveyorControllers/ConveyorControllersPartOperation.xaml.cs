@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 
-using FENRATRA.WPF.UI;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 using FENRATRA.Talnedor.Equipment;
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.WPF.UI;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.ConveyorControllers

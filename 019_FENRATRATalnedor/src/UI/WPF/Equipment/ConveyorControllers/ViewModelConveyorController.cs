@@ -1,4 +1,3 @@
-using FENRATRA.Interfaces;
 using FENRATRA.Talnedor.Core;
 using FENRATRA.Talnedor.Interfaces;
 using System.Windows;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows;
-using FENRATRA.Interfaces;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.Interfaces;
 

@@ -4,20 +4,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
-using FENRATRA.Talnedor.Application;
 using FENRATRA.Talnedor.UI.WPF.Main;
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.Talnedor.Project;
-using FENRATRA.Talnedor.Common.Conveyance;
-using FENRATRA.Talnedor.Common.Geom;
 using System.Windows.Interop;
-using FENRATRA.Talnedor.Common.Layout;
-using FENRATRA.Talnedor.Common.Warehouse;
 using FENRATRA.Talnedor.UI.WPF.Shared;
-using FENRATRA.Talnedor.EquipSearch;
-using FENRATRA.Talnedor.Search;
-using FENRATRA.Talnedor.PropSearch;
-using FENRATRA.Talnedor.Common.Geom.Constraints;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.CustomComponents
 {

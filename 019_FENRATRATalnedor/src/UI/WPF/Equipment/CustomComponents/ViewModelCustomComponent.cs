@@ -1,20 +1,7 @@
-using FENRATRA.Talnedor.Common;
-using FENRATRA.Talnedor.Common.Conveyance;
-using FENRATRA.Talnedor.Common.Geom;
-using FENRATRA.Talnedor.Common.Geom.Constraints;
-using FENRATRA.Talnedor.Common.Layout;
-using FENRATRA.Talnedor.Common.Resource;
-using FENRATRA.Talnedor.Common.Rockwell;
-using FENRATRA.Talnedor.Common.Warehouse;
-using FENRATRA.Talnedor.EquipSearch;
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.Talnedor.OpcDAClient;
-using FENRATRA.Talnedor.PropSearch;
-using FENRATRA.Talnedor.Search;
 using FENRATRA.UI;
 using INGEAR.NET.Logix;
 using System.Windows;
-using FENRATRA.Data;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.CustomComponents
 {

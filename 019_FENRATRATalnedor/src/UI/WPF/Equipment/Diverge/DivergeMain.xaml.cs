@@ -1,11 +1,9 @@
 #region Using Directives
 
 using FENRATRA.Talnedor.UI.WPF.Converters;
-using FENRATRA.Talnedor.UI.WPF.Infrastructures;
 using Infragistics.Windows.DataPresenter;
 using System.Windows;
 using System.Windows.Controls;
-using FENRATRA.Talnedor.UI.WPF.Controls.Dialog;
 
 #endregion // Using Directives
 

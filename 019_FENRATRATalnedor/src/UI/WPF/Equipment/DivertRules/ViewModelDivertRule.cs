@@ -2,7 +2,6 @@ using FENRATRA;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Interfaces.Sym3NET;
 using System.Windows;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.DivertRules

@@ -4,8 +4,6 @@ using FENRATRA;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.Talnedor.Interfaces.Sym3NET;
-using FENRATRA.Talnedor.OpcDAClient;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.Diverters

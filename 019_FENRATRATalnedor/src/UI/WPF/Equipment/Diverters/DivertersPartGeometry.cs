@@ -1,11 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using Infragistics.Windows.DataPresenter;
-using Infragistics.Windows.Editors;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 using FENRATRA.Talnedor.Core;
-using FENRATRA.Interfaces;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.Diverters
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Infragistics.Windows.DataPresenter;
-using Infragistics.Windows.Editors;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.Core;
 using FENRATRA.UI;

@@ -1,10 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using Infragistics.Windows.DataPresenter;
-using Infragistics.Windows.Editors;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.Core;
-using FENRATRA.Interfaces;
 using FENRATRA.UI;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 

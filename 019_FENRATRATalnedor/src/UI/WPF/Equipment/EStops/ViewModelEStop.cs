@@ -2,8 +2,6 @@ using FENRATRA;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Interfaces.Sym3NET;
-using FENRATRA.Talnedor.OpcDAClient;
 using System.Windows;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.EStops

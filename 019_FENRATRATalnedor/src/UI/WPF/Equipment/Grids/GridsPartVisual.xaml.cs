@@ -1,24 +1,8 @@
-using FENRATRA.Core.Clone;
-using FENRATRA.Talnedor.Core.Equipments.Grids;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Interfaces.VOPartVisual;
-using FENRATRA.Talnedor.UI.WPF.Shared.Converters;
-using FENRATRA.Talnedor.UI.WPF.Shared.VOResourceBuilder;
-using FENRATRA.UI.Shared.Converters;
-using FENRATRA.UI.ToolBox.ToolTip;
-using FENRATRA.UI.ToolBox.UserControls;
-using FENRATRA.UI.ToolBox.UserControls.Toast;
-using FENRATRA.UI.Shared.ResReader;
-using FENRATRA.UI.WPF.ToolBox.UserControls;
-using Infragistics.Controls.Grids;
 using Infragistics.Windows.DataPresenter;
 using System.Windows;
 using System.Windows.Controls;
-using FENRATRA.Talnedor.UI.WPF.Shared.ResourceView;
-using FENRATRA.Talnedor.Core.Controls.ResourceView;
 using FENRATRA.Talnedor.Interop;
-using FENRATRA.Talnedor.UI.WPF.Shared.VOResourceBuilder.Base;
-using FENRATRA.UI.WPF.ToolBox.UserControls.ToolColorPicker;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 
 

@@ -1,7 +1,6 @@
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.HTRTransfer
 {
     using FENRATRA.Talnedor.Interfaces;
-    using FENRATRA.WPF.UI.Validators;
     using Infragistics.Windows.DataPresenter;
     using System.Windows;
     using System.Windows.Controls;

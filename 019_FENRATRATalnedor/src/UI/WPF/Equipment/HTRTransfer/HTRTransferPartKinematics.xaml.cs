@@ -1,4 +1,3 @@
-using FENRATRA.Talnedor.UI.WPF.Common;
 using System.Windows.Controls;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.HTRTransfer

@@ -2,9 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FENRATRA.Talnedor.Equipment;
 using Interfaces = FENRATRA.Talnedor.Interfaces;
-using InterfacesDiag = FENRATRA.Talnedor.Interfaces.Diagnostics;
-using InterfacesPLC = FENRATRA.Talnedor.Interfaces.Simulation.PlcInterface;
-using FENRATRA.PlugInManagement;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.HandlerGroups
 {

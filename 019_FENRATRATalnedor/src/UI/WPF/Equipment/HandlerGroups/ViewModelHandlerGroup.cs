@@ -1,7 +1,6 @@
 using FENRATRA.Talnedor.Equipment;
 using System.Windows;
 using Interfaces = FENRATRA.Talnedor.Interfaces;
-using InterfacesPLC = FENRATRA.Talnedor.Interfaces.Simulation.PlcInterface;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.HandlerGroups
 {

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using FENRATRA.Talnedor.Application;
 using FENRATRA.Talnedor.UI.WPF.Main;
 using FENRATRA.Talnedor.Equipment;
 

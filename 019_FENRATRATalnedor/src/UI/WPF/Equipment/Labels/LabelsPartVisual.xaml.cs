@@ -1,11 +1,6 @@
 using System.Windows.Controls;
 using System.Windows;
 
-using FENRATRA.Core;
-using FENRATRA.Talnedor.Core.Common;
-using FENRATRA.Talnedor.Interfaces.Common;
-using FENRATRA.Talnedor.Interfaces.Equipments;
-using FENRATRA.Talnedor.UI.WPF.Equipment.ACPowerTrain;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.Labels
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Infragistics.Windows.DataPresenter;
-using FENRATRA.WPF.UI.Validators;
 using FENRATRA.Talnedor.Interfaces;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.Merge

@@ -8,9 +8,6 @@ using FENRATRA.Talnedor.UI.WPF.Controls;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.DataPresenter.Events;
-using Infragistics.Windows.Editors;
-using Infragistics.Windows.Editors.Events;
-using Infragistics.Windows.Controls.Events;
 
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.OperatorGroups

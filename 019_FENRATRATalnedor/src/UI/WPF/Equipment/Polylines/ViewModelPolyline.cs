@@ -1,6 +1,4 @@
 using System.Windows;
-using FENRATRA.Talnedor.Editors.Designer;
-using FENRATRA.Talnedor.UI.WPF.Processor;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 using System.Collections.ObjectModel;

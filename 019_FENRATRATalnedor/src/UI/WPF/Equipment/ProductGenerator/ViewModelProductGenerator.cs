@@ -1,5 +1,4 @@
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.Talnedor.UI.WPF.Processor;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.ProductGenerator
 {

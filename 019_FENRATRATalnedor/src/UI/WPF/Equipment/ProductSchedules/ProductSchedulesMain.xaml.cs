@@ -8,7 +8,6 @@ using System.Windows.Data;
 using FENRATRA;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.UI.WPF.Controls;
-using FENRATRA.Talnedor.Core.Equipment;
 using Infragistics.Windows.Chart;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.ProductSchedules

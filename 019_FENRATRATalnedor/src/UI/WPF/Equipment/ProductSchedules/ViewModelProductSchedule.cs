@@ -1,7 +1,5 @@
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.Talnedor.Editors.Designer;
 using System;
-using FENRATRA.Talnedor.UI.WPF.Processor;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.ProductSchedules
 {

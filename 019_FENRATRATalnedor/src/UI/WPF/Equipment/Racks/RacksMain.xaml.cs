@@ -3,7 +3,6 @@ using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Interop;
 using FENRATRA.Talnedor.UI.WPF;
 using FENRATRA.Talnedor.UI.WPF.Shared;
-using FENRATRA.UI.WPF;
 using System.Windows;
 using System.Windows.Controls;
 

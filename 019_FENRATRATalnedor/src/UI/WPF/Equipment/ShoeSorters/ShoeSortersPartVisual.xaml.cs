@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.Core;
-using FENRATRA.Interfaces;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.ShoeSorters
 {

@@ -1,6 +1,5 @@
 using FENRATRA.Talnedor.Interop;
 using FENRATRA.UI;
-using FENRATRA.UI.WPF;
 using Infragistics.Controls.Menus;
 using INGEAR.NET.Logix;
 using System.Drawing;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 using FENRATRA.Talnedor.UI.WPF.Equipment;
-using FENRATRA.Talnedor.View.WPF.TiltTray;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.TiltTraySorters
 {

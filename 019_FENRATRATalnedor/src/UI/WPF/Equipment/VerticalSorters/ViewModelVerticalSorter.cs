@@ -1,8 +1,4 @@
-using FENRATRA.Talnedor.Common.Rockwell;
-using FENRATRA.Talnedor.EquipSearch;
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.Talnedor.PropSearch;
-using FENRATRA.Talnedor.Search;
 using FENRATRA.UI;
 using System.Windows;
 
