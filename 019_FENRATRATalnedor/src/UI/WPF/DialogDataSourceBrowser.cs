@@ -9,6 +9,7 @@ using System.Windows.Input;
 using Infragistics.Controls.Menus;
 
 namespace FENRATRA.Talnedor.UI.WPF
+using FENRATRA.Talnedor.OpcDAClient;
 {
     /// <summary>
     /// Interaction logic for DialogDataSourceBrowser.xaml

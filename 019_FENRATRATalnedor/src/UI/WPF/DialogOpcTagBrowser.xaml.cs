@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using Infragistics.Windows.DataPresenter;
 
+using FENRATRA.Talnedor.OpcDAClient;
 using FENRATRA.Talnedor.UI.WPF;
 
 using Logix;

@@ -10,6 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Data;
+using FENRATRA.Talnedor.OpcDAClient;
 using FENRATRA.UI.Forms;
 using FENRATRA.Talnedor.UI.WPF.Controls;
 

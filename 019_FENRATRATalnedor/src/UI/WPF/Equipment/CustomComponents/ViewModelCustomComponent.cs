@@ -1,4 +1,5 @@
 using FENRATRA.Talnedor.Equipment;
+using FENRATRA.Talnedor.OpcDAClient;
 using FENRATRA.UI;
 using INGEAR.NET.Logix;
 using System.Windows;

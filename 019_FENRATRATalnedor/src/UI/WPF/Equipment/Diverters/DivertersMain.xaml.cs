@@ -5,6 +5,7 @@ using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.UI.WPF.Shared;
+using FENRATRA.Talnedor.OpcDAClient;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.Diverters
 {

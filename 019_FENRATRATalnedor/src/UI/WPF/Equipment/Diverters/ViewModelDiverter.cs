@@ -3,6 +3,7 @@ using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.Interfaces;
 using System.Windows;
+using FENRATRA.Talnedor.OpcDAClient;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.Diverters
 {

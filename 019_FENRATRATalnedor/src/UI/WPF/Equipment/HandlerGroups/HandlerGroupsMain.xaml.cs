@@ -15,7 +15,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.HandlerGroups
         /// Constructor initializes component and sets context
         /// </summary>
         /// <param name="editor"></param>
-        public HandlerGroupsMain(Talnedor.Interfaces.ISym3BaseEditor editor)
+        public HandlerGroupsMain(ISym3BaseEditor editor)
         {
             InitializeComponent();
             this.DataContext = new ViewModelHandlerGroup(editor);

@@ -14,7 +14,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.HandlerGroups
         /// HandlerGroup view model constructor
         /// </summary>
         /// <param name="editor"></param>
-        public ViewModelHandlerGroup(Talnedor.Interfaces.ISym3BaseEditor editor) : base(editor)
+        public ViewModelHandlerGroup(ISym3BaseEditor editor) : base(editor)
         {
 
         }

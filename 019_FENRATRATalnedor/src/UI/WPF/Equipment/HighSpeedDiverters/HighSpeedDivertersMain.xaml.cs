@@ -16,7 +16,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.HighSpeedDiverters
         /// Constructor initializes component and sets context
         /// </summary>
         /// <param name="editor"></param>
-        public HighSpeedDivertersMain(Talnedor.Interfaces.ISym3BaseEditor editor)
+        public HighSpeedDivertersMain(ISym3BaseEditor editor)
         {
             // UpdateUIText runs after InitializeComponent because the named headers it writes only
             // exist once the XAML has been loaded.
