@@ -152,6 +152,12 @@ namespace FENRATRA.Talnedor.Attributes
 		public string ImageName { get; private set; }
 		/// <summary>The equipment type class made for this equipment, when it has its own.</summary>
 		public Type EquipmentType { get; set; }
+		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName, Type equipmentType)
+			: this(moduleName, typeName, displayName, imageName)
+		{
+			EquipmentType = equipmentType;
+		}
+
 		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName)
 		{
 			ModuleName = moduleName; TypeName = typeName; DisplayName = displayName; ImageName = imageName;
@@ -196,11 +202,13 @@ namespace FENRATRA.Talnedor.Attributes
 		public Sym3SuiteProduct Product { get; private set; }
 		public string Icon16 { get; private set; }
 		public string Icon32 { get; private set; }
-		/// <summary>The products (as a mask) the action is shown for; the same as Product.</summary>
-		public uint DisplayMask { get { return (uint)Product; } }
-		public ComponentActionAttribute(string displayName, Sym3SuiteProduct product)
+		/// <summary>The operation modes (bits) the action is shown in; all by default.</summary>
+		public uint DisplayMask { get; private set; }
+		public ComponentActionAttribute(string displayName) : this(displayName, 0xFFFFFFFF, Sym3SuiteProduct.All) { }
+		public ComponentActionAttribute(string displayName, Sym3SuiteProduct product) : this(displayName, 0xFFFFFFFF, product) { }
+		public ComponentActionAttribute(string displayName, uint displayMask, Sym3SuiteProduct product)
 		{
-			DisplayName = displayName; Product = product;
+			DisplayName = displayName; DisplayMask = displayMask; Product = product;
 		}
 	}
 

@@ -113,6 +113,10 @@ namespace FENRATRA
 
 		public IVersionControl VersionControl { get; set; }
 
+		/// <summary>The user property manager, when the project has one.</summary>
+		protected IUserPropertyManager userPropertyManager;
+		public IUserPropertyManager UserProperties { get { return userPropertyManager; } }
+
 		public virtual IBaseManagerCollection Types { get { return null; } }
 
 		public IEnumerable<IBaseManager> Managers { get { return managers.Values; } }
@@ -162,7 +166,7 @@ namespace FENRATRA
 
 		#region Change notification
 
-		public virtual void NotifyPropertyChanged(string propertyName)
+		public virtual void NotifyPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
 		{
 			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 			if (propertyName != "ModificationState" && propertyName != "FileName" && propertyName != "Level")

@@ -97,6 +97,7 @@ namespace FENRATRA
 		DistanceUnit DistanceUnit { get; set; }
 		int ProjectFileVersion { get; }
 		IBaseManagerCollection Types { get; }
+		IUserPropertyManager UserProperties { get; }
 		event ProjectLevelChangedEventHandler OnProjectLevelChanged;
 		IBaseObject GetObjectById(Guid id);
 		bool RemoveObject(IBaseObject obj);

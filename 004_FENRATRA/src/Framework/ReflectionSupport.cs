@@ -8,8 +8,38 @@ using FENRATRA.Attributes;
 
 namespace FENRATRA
 {
-	public static class ReflectionSupport
+	/// <summary>A public property of a project type, as the scripts and the property lists see it.</summary>
+	public interface ISym3Property
 	{
+		string Name { get; }
+		string DisplayName { get; }
+		Type PropertyType { get; }
+		/// <summary>True when scripts can both read and write it.</summary>
+		bool IsScriptable { get; }
+		PropertyInfo PropertyInfo { get; }
+	}
+
+	public class Sym3Property : ISym3Property
+	{
+		public Sym3Property(PropertyInfo property) { PropertyInfo = property; }
+		public PropertyInfo PropertyInfo { get; private set; }
+		public string Name { get { return PropertyInfo.Name; } }
+		public string DisplayName { get { return ReflectionSupport.GetPropertyDisplayName(PropertyInfo); } }
+		public Type PropertyType { get { return PropertyInfo.PropertyType; } }
+		public bool IsScriptable { get { return PropertyInfo.GetGetMethod() != null && PropertyInfo.GetSetMethod() != null; } }
+		public override string ToString() { return Name; }
+	}
+
+	public class ReflectionSupport
+	{
+		/// <summary>The object whose properties are read and written.</summary>
+		public object Target { get; private set; }
+
+		public ReflectionSupport(object target)
+		{
+			Target = target;
+		}
+
 		public static T GetAttribute<T>(MemberInfo member, bool inherit = true) where T : Attribute
 		{
 			if (member == null) return null;
@@ -36,17 +66,22 @@ namespace FENRATRA
 		}
 
 		/// <summary>The public instance properties that can be shown (not [Browsable(false)]).</summary>
-		public static List<PropertyInfo> GetPublicProperties(Type type)
+		public static List<ISym3Property> GetPublicProperties(Type type)
 		{
-			if (type == null) return new List<PropertyInfo>();
-			return type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-				.Where(p => p.GetIndexParameters().Length == 0 && GetPropertyBrowsable(p)).ToList();
+			return BrowsableProperties(type).Select(p => (ISym3Property)new Sym3Property(p)).ToList();
 		}
 
-		/// <summary>The public properties that take part in CSV export: those marked [Sym3ExportImport].</summary>
-		public static List<PropertyInfo> GetPublicPropertiesCSV(Type type)
+		private static IEnumerable<PropertyInfo> BrowsableProperties(Type type)
 		{
-			return GetPublicProperties(type).Where(p => IsExported(p)).ToList();
+			if (type == null) return Enumerable.Empty<PropertyInfo>();
+			return type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+				.Where(p => p.GetIndexParameters().Length == 0 && GetPropertyBrowsable(p));
+		}
+
+		/// <summary>The display names of the properties that take part in CSV export: those marked [Sym3ExportImport].</summary>
+		public static List<string> GetPublicPropertiesCSV(Type type)
+		{
+			return BrowsableProperties(type).Where(p => IsExported(p)).Select(GetPropertyDisplayName).ToList();
 		}
 
 		/// <summary>

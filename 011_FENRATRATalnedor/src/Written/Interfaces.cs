@@ -18,19 +18,51 @@ namespace FENRATRA.Talnedor
 	public interface IMacroManager : IBaseManagerCollection { }
 	public interface IMessageManager : IBaseManagerCollection { }
 	public interface IMyEquipmentInstanceBase : IBaseEquipment { }
-	public interface IOPCTag { }
+	/// <summary>An OPC item: its value is read and written as a TagValue, and changes are raised.</summary>
+	public interface IOPCTag
+	{
+		event OnTagValueChangedEventHandler OnTagValueChanged;
+		TagValue ReadValue();
+		void WriteValue(TagValue value);
+	}
 	public interface IObservableCollectionEx<T> : IList<T>, INotifyCollectionChanged, INotifyPropertyChanged { }
 	public interface IPermissionManager : IBaseManagerCollection { }
-	public interface IProductShape : IBaseObject { }
+	/// <summary>The shape of a product: a model file with its texture.</summary>
+	public interface IProductShape : IBaseObject
+	{
+		string ModelFile { get; set; }
+		string ModelExtension { get; set; }
+		string TextureFile { get; set; }
+		void RemoveUserModel();
+	}
 	public interface IProductShapeManager : IBaseManagerCollection { }
 	public interface IProgammableLogicController : IBaseObject { }
 	public interface IResourceMenuManager : IBaseManagerCollection { }
 	public interface IStaticModel : IBaseObject { }
-	public interface ISym3Property { }
+	public interface IBooleanIdentifierPair : INotifyPropertyChanged
+	{
+		long Identifier { get; set; }
+		bool IsSelected { get; set; }
+		string Name { get; set; }
+	}
 	public interface ITypeControl : ITypeBase { }
 	public interface ITypeEquipment : ITypeBase { }
 	public interface IUserManager : IBaseManagerCollection { }
-	public interface IView3DData { }
+	/// <summary>Where a 3D view looks from: rotations (radians), scale, translation, angle and distance.</summary>
+	public interface IView3DData
+	{
+		double RotateX { get; set; }
+		double RotateY { get; set; }
+		double RotateZ { get; set; }
+		double Angle { get; set; }
+		double ScaleX { get; set; }
+		double ScaleY { get; set; }
+		double ScaleZ { get; set; }
+		double TranslateX { get; set; }
+		double TranslateY { get; set; }
+		double TranslateZ { get; set; }
+		double Distance { get; set; }
+	}
 	public interface IViewManager : IBaseManagerCollection { }
 }
 
