@@ -23,6 +23,7 @@ namespace FENRATRA
 	public interface IProjectable
 	{
 		bool AttachProject(IBaseProject project);
+		bool DetachProject();
 	}
 
 	/// <summary>An object of the project model: an id, a name and its project.</summary>
@@ -98,6 +99,7 @@ namespace FENRATRA
 		int ProjectFileVersion { get; }
 		IBaseManagerCollection Types { get; }
 		IUserPropertyManager UserProperties { get; }
+		IVersionControl VersionControl { get; }
 		event ProjectLevelChangedEventHandler OnProjectLevelChanged;
 		IBaseObject GetObjectById(Guid id);
 		bool RemoveObject(IBaseObject obj);

@@ -16,6 +16,9 @@ namespace FENRATRA
 	{
 		public UserPropertyEventType EventType { get; set; }
 		public IUserProperty UserProperty { get; set; }
+		/// <summary>For a rename: the name before and after.</summary>
+		public string OldName { get; set; }
+		public string NewName { get; set; }
 
 		public UserPropertyEvent(UserPropertyEventType eventType, IUserProperty userProperty)
 		{

@@ -33,7 +33,11 @@ namespace FENRATRA.Talnedor
 		string ModelFile { get; set; }
 		string ModelExtension { get; set; }
 		string TextureFile { get; set; }
+		ObservableCollection<IModelPart> ModelParts { get; set; }
 		void RemoveUserModel();
+		void UpdateUserModel(string typeName);
+		void SetModelFromFile(string sourceFilePath, bool splitParts);
+		void SetTextureFromFile(string sourceFilePath);
 	}
 	public interface IProductShapeManager : IBaseManagerCollection { }
 	public interface IProgammableLogicController : IBaseObject { }
