@@ -186,8 +186,7 @@ namespace FENRATRA
 
 		public virtual void Add(IBaseObject obj)
 		{
-			if (obj == null || m_objects.Contains(obj)) return;
-			AddObject(obj);
+			if (!AddObject(obj)) return;
 			OnObjectsAdded?.Invoke(new[] { obj });
 			ProjectChanged("Objects");
 		}
@@ -197,19 +196,21 @@ namespace FENRATRA
 			var added = new List<IBaseObject>();
 			foreach (IBaseObject obj in objects)
 			{
-				if (obj == null || m_objects.Contains(obj)) continue;
-				AddObject(obj);
-				added.Add(obj);
+				if (AddObject(obj))
+					added.Add(obj);
 			}
 			if (added.Count == 0) return;
 			OnObjectsAdded?.Invoke(added);
 			ProjectChanged("Objects");
 		}
 
-		protected virtual void AddObject(IBaseObject obj)
+		/// <summary>Puts the object in the list; false when it is null or already there.</summary>
+		protected virtual bool AddObject(IBaseObject obj)
 		{
+			if (obj == null || m_objects.Contains(obj)) return false;
 			m_objects.Add(obj);
 			obj.PropertyChanged += Object_PropertyChanged;
+			return true;
 		}
 
 		public virtual void Remove(IBaseObject obj)
@@ -425,13 +426,14 @@ namespace FENRATRA
 		/// <summary>Type name to ObservableCollection&lt;IBaseObject&gt; of the objects of that type.</summary>
 		public Hashtable Table { get { return m_table; } }
 
-		protected override void AddObject(IBaseObject obj)
+		protected override bool AddObject(IBaseObject obj)
 		{
-			base.AddObject(obj);
+			if (!base.AddObject(obj)) return false;
 			var list = m_table[obj.TypeName] as ObservableCollection<IBaseObject>;
 			if (list == null)
 				m_table[obj.TypeName] = list = new ObservableCollection<IBaseObject>();
 			list.Add(obj);
+			return true;
 		}
 
 		protected override bool RemoveObject(IBaseObject obj)
