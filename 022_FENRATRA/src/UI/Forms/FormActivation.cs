@@ -817,7 +817,7 @@ namespace FENRATRA.UI.Forms
             {
                 // Deactivation goes ahead only when the confirmation returns DialogResult.None.
                 // Any other result goes back to the deactivate method screen.
-                if (TextManager.Current.ShowMessageConfirmation(Resources.ActivationResources.ResourceManager, "StringActivation_DEACTIVATE_ARE_YOU_SURE") == DialogResult.None)
+                if (TextManager.Current.ShowMessageConfirmation(Resources.ActivationResources.ResourceManager, "StringActivation_DEACTIVATE_ARE_YOU_SURE") == MessageResult.Yes)
                 {
                     try
                     {
@@ -873,7 +873,7 @@ namespace FENRATRA.UI.Forms
                 {
                     if (IsNumeric(sActivationCode))
                     {
-                        if (TextManager.Current.ShowMessageConfirmation(Resources.ActivationResources.ResourceManager, "StringActivation_DEACTIVATE_ARE_YOU_SURE") == DialogResult.None)
+                        if (TextManager.Current.ShowMessageConfirmation(Resources.ActivationResources.ResourceManager, "StringActivation_DEACTIVATE_ARE_YOU_SURE") == MessageResult.Yes)
                         {
                             try
                             {

@@ -8,6 +8,7 @@ using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinTabbedMdi;
 using Infragistics.Win.UltraWinToolbars;
+using Sym3GradientStyle = Infragistics.Win.GradientStyle;
 
 namespace FENRATRA.UI.Forms;
 
