@@ -1,10 +1,6 @@
 using FENRATRA.Attributes;
-using FENRATRA.Logging;
-using FENRATRA.Talnedor.Alarm.Contracts;
-using FENRATRA.Talnedor.BCSDB;
 using FENRATRA.Talnedor.Converters;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.OPC;
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;

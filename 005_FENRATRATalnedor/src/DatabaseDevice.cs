@@ -1,6 +1,5 @@
 using FENRATRA;
 using FENRATRA.Attributes;
-using FENRATRA.IDataStore;
 using FENRATRA.Talnedor.Interop;
 using System;
 using System.ComponentModel;

@@ -2,17 +2,11 @@ using System;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Reflection;
-using FENRATRA.SuperTool;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Alarm.Contracts;
-using FENRATRA.Talnedor.Services.Live;
 
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Reports;
 using FENRATRA.Talnedor.ResourceManager;
-using FENRATRA.Talnedor.Analytics.Service;
-using FENRATRA.Talnedor.ClientCommunicationContracts;
-using FENRATRA.Talnedor.Analytics;
 
 namespace FENRATRA.Talnedor
 {

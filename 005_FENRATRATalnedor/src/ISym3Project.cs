@@ -2,7 +2,6 @@ namespace FENRATRA.Talnedor
 {
     using FENRATRA.Talnedor.Equipment;
     using FENRATRA.Talnedor.SceneGraph;
-    using FENRATRA.Talnedor.Scripting.NetJs;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

@@ -1,4 +1,3 @@
-using FENRATRA.Talnedor.Xml;
 using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor

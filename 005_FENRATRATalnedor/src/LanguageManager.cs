@@ -2,7 +2,6 @@ namespace FENRATRA.Talnedor
 {
   using System;
 
-  using FENRATRA.Talnedor.Xml;
   using FENRATRA.Attributes;
 
   /// <summary>

@@ -7,12 +7,9 @@ using System.Text;
 using System.ComponentModel;
 using FENRATRA.Talnedor.Converters;
 using FENRATRA.Attributes;
-using FENRATRA.Utils;
 using System.Windows;
 using System.Runtime.InteropServices;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Enums;
-using FENRATRA.Interfaces;
 
 namespace FENRATRA.Talnedor
 {

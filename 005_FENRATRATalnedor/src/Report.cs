@@ -12,15 +12,9 @@ using System.Drawing;
 using FENRATRA;
 using FENRATRA.Attributes;
 using FENRATRA.Resources;
-using FENRATRA.Interfaces;
 using FENRATRA.Talnedor;
-using FENRATRA.Talnedor.Alarm;
-using FENRATRA.Talnedor.Alarm.Contracts;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Viewables;
 using FENRATRA.Talnedor.Controls;
-using FENRATRA.Talnedor.Logic.Records;
-using FENRATRA.Talnedor.Logic.Initialization;
 using FENRATRA.Talnedor.Reports;
 
 namespace FENRATRA.Talnedor

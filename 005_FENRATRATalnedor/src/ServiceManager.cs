@@ -1,6 +1,5 @@
 using FENRATRA;
 using FENRATRA.Attributes;
-using FENRATRA.IDataStore;
 using System;
 using System.Security.Principal;
 

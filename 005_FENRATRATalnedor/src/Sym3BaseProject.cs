@@ -1,15 +1,10 @@
 namespace FENRATRA.Talnedor
 {
-    using FENRATRA.Network;
-    using FENRATRA.Talnedor.Alarm.Contracts;
     using FENRATRA.Talnedor.Converters;
     using FENRATRA.Talnedor.Equipment;
     using FENRATRA.Talnedor.Exceptions;
     using FENRATRA.Talnedor.Interop;
-    using FENRATRA.Talnedor.Script;
     using FENRATRA.Talnedor.SceneGraph;
-    using FENRATRA.Talnedor.Scripting;
-    using FENRATRA.Talnedor.Scripting.NetJs;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using System.Xml.Schema;
 using FENRATRA.Talnedor.Exceptions;
-using FENRATRA.DataAccess;
 using FENRATRA.Attributes;
-using FENRATRA.IO.PLC;
 using FENRATRA.Talnedor.Properties;
 using SchemaLevel = FENRATRA.Talnedor.Properties.Settings.SchemaLevel;
 

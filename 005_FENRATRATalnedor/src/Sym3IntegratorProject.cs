@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Xml.Schema;
 using FENRATRA.Talnedor.Exceptions;
-using FENRATRA.DataAccess;
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Properties;
 

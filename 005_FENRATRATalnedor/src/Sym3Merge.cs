@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FENRATRA.Talnedor.Interop;
-using FENRATRA.Talnedor.Interop.Equipment;
 
 using FENRATRA.Talnedor.Equipment;
 

@@ -4,10 +4,8 @@ using System.Windows;
 using System.Xml.Linq;
 using System.Xml.Schema;
 using FENRATRA.Talnedor.Exceptions;
-using FENRATRA.DataAccess;
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Properties;
-using FENRATRA.Talnedor.Programmable;
 
 namespace FENRATRA.Talnedor
 {

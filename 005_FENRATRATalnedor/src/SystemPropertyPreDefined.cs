@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Xml.Linq;
 using FENRATRA.Talnedor.Exceptions;
-using FENRATRA.DataAccess;
 using FENRATRA.Attributes;
 
 namespace FENRATRA.Talnedor

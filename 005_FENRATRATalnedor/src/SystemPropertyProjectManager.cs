@@ -1,6 +1,4 @@
 using FENRATRA.Attributes;
-using FENRATRA.Contracts;
-using FENRATRA.Talnedor.Contracts;
 using System;
 using System.Collections;
 using System.Collections.Generic;

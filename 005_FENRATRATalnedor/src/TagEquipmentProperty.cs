@@ -1,7 +1,6 @@
 using FENRATRA;
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.Talnedor.EquipmentProperty;
 using System;
 using System.ComponentModel;
 using System.IO;

@@ -1,5 +1,3 @@
-using FENRATRA.Talnedor.Services;
-using FENRATRA.Util;
 using System;
 using System.Linq;
 using System.ServiceModel;

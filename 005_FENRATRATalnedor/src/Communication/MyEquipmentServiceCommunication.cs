@@ -1,4 +1,3 @@
-using FENRATRA.Talnedor.Services;
 using System.ServiceModel;
 using System;
 

@@ -1,5 +1,4 @@
 using FENRATRA.Attributes;
-using FENRATRA.Talnedor.Drawing;
 using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Converters

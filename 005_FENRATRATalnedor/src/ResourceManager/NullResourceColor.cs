@@ -1,5 +1,4 @@
 using System.Drawing;
-using FENRATRA.Contracts;
 using System;
 using System.CodeDom.Compiler;
 using FENRATRA.Attributes;

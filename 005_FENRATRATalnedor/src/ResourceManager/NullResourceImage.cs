@@ -2,7 +2,6 @@ namespace FENRATRA.Talnedor.ResourceManager
 {
     using System.Drawing;
     using FENRATRA.Attributes;
-    using FENRATRA.Contracts;
 
     /// <summary>
     /// Placeholder image with zero size and null image, preview and extension; setters and

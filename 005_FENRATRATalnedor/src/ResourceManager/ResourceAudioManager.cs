@@ -1,5 +1,3 @@
-using FENRATRA.ConfigurationElements;
-using FENRATRA.Utilities;
 using System;
 using System.IO;
 using System.Xml;

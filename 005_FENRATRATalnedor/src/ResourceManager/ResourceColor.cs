@@ -1,5 +1,4 @@
 using FENRATRA.Attributes;
-using FENRATRA.Talnedor.Interfaces.ResourceManager;
 using System;
 using System.ComponentModel;
 using System.Collections;

@@ -6,7 +6,6 @@ namespace FENRATRA.Talnedor.ResourceManager
 	using System.Windows.Controls;
 	using System.Windows.Media;
 	using FENRATRA.Attributes;
-	using FENRATRA.Interop;
 
 	[Sym3ExplorableAttribute(true)]
     public class ResourceColorManager : Sym3BaseManagerCollection, IResourceColorManager

@@ -1,4 +1,3 @@
-using FENRATRA.Talnedor.Interfaces.ResourceManager;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -1,4 +1,3 @@
-using FENRATRA.Talnedor.Interfaces.ResourceManager;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
