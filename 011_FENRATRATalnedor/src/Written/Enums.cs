@@ -29,7 +29,6 @@ namespace FENRATRA.Talnedor
 	public enum DesignSupport_HandleCoordinateSystemSet { }
 	public enum DeviceIOType { Input, Output }
 	/// <summary>The unit a project's distances are shown in.</summary>
-	public enum DistanceUnit { Metric, Imperial, Meter = Metric, Feet = Imperial }
 	public enum ExtensionLanguage { }
 	public enum ExtensionType { }
 	public enum FieldType { SInt32 }
@@ -49,4 +48,10 @@ namespace FENRATRA.Talnedor
 {
 	/// <summary>The server's answer to a client's connection, passed from the engine as a byte.</summary>
 	public enum ClientValidation : byte { }
+}
+
+namespace FENRATRA
+{
+	// Callers name it FENRATRA.DistanceUnit (Factory, the equipment editor).
+	public enum DistanceUnit { Metric, Imperial, Meter = Metric, Feet = Imperial }
 }
