@@ -7,6 +7,7 @@ using System.Text;
 using System.Web.Http;
 using System.Web.Http.Owin;
 using System.Xml.Linq;
+using FENRATRA.Attributes;
 
 namespace FENRATRA.Talnedor
 {

@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Resources;
 using FENRATRA.Resources;
 
 namespace FENRATRA.Talnedor.Properties
@@ -10,9 +9,9 @@ namespace FENRATRA.Talnedor.Properties
 	/// </summary>
 	public static class Resources
 	{
-		private static ResourceManager resourceManager;
+		private static System.Resources.ResourceManager resourceManager;
 
-		public static ResourceManager ResourceManager
+		public static System.Resources.ResourceManager ResourceManager
 		{
 			get { return resourceManager ?? (resourceManager = new StaticResourceManager(typeof(Resources))); }
 		}

@@ -11,7 +11,7 @@ namespace FENRATRA.Talnedor.ResourceManager
      *  ResourceImage.cs
      *  Purpose: contains image content and defines necessary methods
      */
-    [Attributes.Sym3ExplorableAttribute(true)]
+    [FENRATRA.Attributes.Sym3ExplorableAttribute(true)]
     public class ResourceImage : Sym3BaseObject, IResourceImage
     { 
         private ToolCompressedImage m_compressedImage = null;

@@ -14,7 +14,7 @@ namespace FENRATRA.Talnedor.ResourceManager
      *  ResourceImageManager.cs
      *  Purpose: Manages images. Allows user to add more images to the project(import).
      */
-    [Attributes.Sym3ExplorableAttribute(true)]
+    [FENRATRA.Attributes.Sym3ExplorableAttribute(true)]
     public class ResourceImageManager : Sym3BaseManagerCollection,  IResourceImageManager
     {
         #region constructors
