@@ -28,7 +28,10 @@ namespace FENRATRA.Talnedor
 	public enum DesignSupport_HandleSet { }
 	public enum DesignSupport_HandleCoordinateSystemSet { }
 	public enum DeviceIOType { Input, Output }
+<<<<<<< HEAD
 	/// <summary>The unit a project's distances are shown in.</summary>
+=======
+>>>>>>> framework
 	public enum ExtensionLanguage { }
 	public enum ExtensionType { }
 	public enum FieldType { SInt32 }
