@@ -1,11 +1,10 @@
 using System.Windows.Forms;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Config;
 
 namespace FENRATRA.Talnedor.Interop
 {
-    public class EngineFactory
+    public partial class EngineFactory
     {
         /// <summary>
         /// A null context is ignored. Any other type that is not MSimulationContext throws
