@@ -204,8 +204,6 @@ namespace FENRATRA.Talnedor
 
         // Members of the fuller copy in 005 (ISym3Project.cs, left out of the build there), which the
         // core's callers use; Engine3D stays on Sym3BaseProject (its type is the core's).
-        byte ProjectFileVersion { get; }
-        byte CurrentProjectVersion { get; }
         ISimulationContext SimulationContext { get; }
         ILanguage CurrentLanguage { get; set; }
         bool DoNotLoadTags { get; set; }
@@ -213,7 +211,6 @@ namespace FENRATRA.Talnedor
         decimal Throughput { get; }
         void StartClientSimulation();
         void ImportPropertiesLine(ref List<string> propertyDisplayNames, string line, int lineIndex, ref List<string> errorList);
-        IBaseManager GetObjectManager(IBaseObject obj);
         IMView3D CreateOpenGLView(IntPtr handle, View3DType viewType, string name, bool withAxis);
         void SetFrameRateCap(int cap);
         string GetEventProcessorStats();
