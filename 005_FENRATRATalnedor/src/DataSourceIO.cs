@@ -464,5 +464,31 @@ namespace FENRATRA.Talnedor
 			}
 		}
 		#endregion SimPLC Related Methods
+
+		/// <summary>
+		/// Reads the comma-separated fields GetDataForExport writes: equipment name, equipment type,
+		/// identifier, script handler, IO type, data source name and address. Returns false when a
+		/// field is missing or the IO type is unknown.
+		/// </summary>
+		public bool ConfigureFromImport(string data)
+		{
+			string[] fields = data.Split(',');
+			DataSourceIOType ioType;
+			if (fields.Length < 7 || !Enum.TryParse(fields[4], out ioType))
+				return false;
+			this.EquipmentName = fields[0];
+			this.EquipmentType = fields[1];
+			this.Identifier = fields[2];
+			this.ScriptHandler = fields[3];
+			this.DataSourceIOType = ioType;
+			this.DataSourceName = fields[5];
+			this.Address = fields[6];
+			return true;
+		}
+
+		public string GetDataForExport()
+		{
+			return string.Join(",", this.EquipmentName, this.EquipmentType, this.Identifier, this.ScriptHandler, this.DataSourceIOType, this.DataSourceName, this.Address);
+		}
 	}
 }
