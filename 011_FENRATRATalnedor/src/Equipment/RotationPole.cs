@@ -3,20 +3,21 @@ using System.ComponentModel;
 namespace FENRATRA.Talnedor.Equipment
 {
     /// <summary>
-    /// Specifies the rotation pole of rotating equipment
+    /// Specifies the rotation pole of rotating equipment: enumerated values that represent the
+    /// orientation of the Cam Pusher. Stored by integer value (0 direct, 1 reversed).
     /// </summary>
     public enum RotationPole
     {
         /// <summary>
-        /// North Pole
+        /// Direct pushing.
         /// </summary>
-        [Description("North Pole")]
-        NorthPole,
-        
+        [Description("Direct Pusher")]
+        DirectPusher = 0,
+
         /// <summary>
-        /// South Pole
+        /// Reversed pushing.
         /// </summary>
-        [Description("South Pole")]
-        SouthPole
+        [Description("Reversed Pusher")]
+        ReversedPusher = 1,
     }
 }

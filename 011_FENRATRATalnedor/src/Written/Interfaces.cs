@@ -30,7 +30,6 @@ namespace FENRATRA.Talnedor
 	public interface ITypeControl : ITypeBase { }
 	public interface ITypeEquipment : ITypeBase { }
 	public interface IUserManager : IBaseManagerCollection { }
-	public interface IView3DData { }
 	public interface IViewManager : IBaseManagerCollection { }
 }
 
