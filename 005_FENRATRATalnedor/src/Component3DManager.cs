@@ -1,6 +1,5 @@
 using System;
 using FENRATRA;
-using FENRATRA.Interfaces;
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Equipment;
 using Jint;
@@ -19,7 +18,6 @@ using System.Xml.Linq;
 using T = FENRATRA.Talnedor.Equipment.Conveyor;
 using FENRATRA.Talnedor.Interop;
 using System.Threading;
-using FENRATRA.Talnedor.Services;
 
 
 namespace FENRATRA.Talnedor

@@ -1,7 +1,5 @@
 using FENRATRA.Attributes;
-using FENRATRA.Contracts;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Contracts;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using FENRATRA.Model;
 using System.Xml.Linq;
 using FENRATRA;
 using System.Drawing;

@@ -1,4 +1,3 @@
-using FENRATRA.Talnedor.Common;
 using FENRATRA.Talnedor.Equipment;
 using System;
 using System.Linq;

@@ -1,7 +1,4 @@
 using FENRATRA.Attributes;
-using FENRATRA.Contracts;
-using FENRATRA.Talnedor.ClassFactories;
-using FENRATRA.Talnedor.Contracts;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

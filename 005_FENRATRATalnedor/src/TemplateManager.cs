@@ -1,6 +1,4 @@
 using FENRATRA.Attributes;
-using FENRATRA.Talnedor.ClassFactories;
-using FENRATRA.Talnedor.Contracts;
 using FENRATRA.Talnedor.Properties;
 using System;
 using System.Collections;

@@ -13,7 +13,6 @@ using FENRATRA.Talnedor.Controls;
 using FENRATRA.Talnedor.Interop;
 using Jint;
 using Jint.Runtime.Interop;
-using EquipmentContainer = FENRATRA.Talnedor.Equipment.EquipmentContainer;
 
 namespace FENRATRA.Talnedor
 {

@@ -9,7 +9,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Collections.Specialized;
 
-using FENRATRA.Resources;
 
 namespace FENRATRA.Talnedor
 {

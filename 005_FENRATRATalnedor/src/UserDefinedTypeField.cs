@@ -13,7 +13,7 @@ namespace FENRATRA.Talnedor
     /// Describes the type of a single field within a UserDefinedType.
     /// </summary>
     [Sym3Explorable(true)]
-    public class UserDefinedTypeField: FENRATRA.Talnedor.Interfaces.IUserDefinedTypeField, FENRATRA.IStorable, INotifyPropertyChanged
+    public class UserDefinedTypeField: IUserDefinedTypeField, FENRATRA.IStorable, INotifyPropertyChanged
     {
         public UserDefinedTypeField()
         {
@@ -143,7 +143,7 @@ namespace FENRATRA.Talnedor
 
         #endregion
 
-        public FENRATRA.ICompareResult Compare(FENRATRA.Talnedor.Interfaces.IUserDefinedTypeField rightUserDefinedTypeField)
+        public FENRATRA.ICompareResult Compare(IUserDefinedTypeField rightUserDefinedTypeField)
         {
             // The argument must be a UserDefinedTypeField, because its properties are read by
             // reflection below.

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.TypeDescriptor;
 using FENRATRA.Talnedor.Properties;
 using System.ComponentModel;
 using System.Xml.Linq;

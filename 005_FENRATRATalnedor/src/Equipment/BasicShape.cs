@@ -1,7 +1,6 @@
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Interfaces.Equipment.BasicShape;
 using FENRATRA.Talnedor.Interop;
 using FENRATRA.Talnedor.Properties;
 using System;

@@ -1,9 +1,5 @@
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Items;
-using FENRATRA.Talnedor.Models;
-using FENRATRA.Talnedor.Resources.Application;
-using FENRATRA.Talnedor.Resources.Management;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -11,26 +7,6 @@ using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Equipment
 {	
-	#region RotationPole Enumeration
-
-	/// <summary>
-	/// Specifies enumerated values that represent orientation of the Cam Pusher.
-	/// </summary>
-	public enum RotationPole
-	{
-		/// <summary>
-		/// Direct pushing.
-		/// </summary>
-		DirectPusher = 0,
-
-		/// <summary>
-		/// Reversed pushing.
-		/// </summary>
-		ReversedPusher = 1,
-	};
-
-	#endregion
-
     /// <summary>
     /// Represents a Cam Pusher equipment.
     /// </summary>

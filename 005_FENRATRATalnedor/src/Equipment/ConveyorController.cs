@@ -6,18 +6,11 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using FENRATRA.Attributes;
-using FENRATRA.Common3D;
-using FENRATRA.Extensions;
-using FENRATRA.Extrudables;
-using FENRATRA.Talnedor.Client;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Services.Common;
 using FENRATRA.Undo;
-using FENRATRA.Geometry;
 using System.Windows;
 using System.Xml;
 using System.ComponentModel;
-using FENRATRA.Component3DEditor;
 
 namespace FENRATRA.Talnedor.Equipment
 {

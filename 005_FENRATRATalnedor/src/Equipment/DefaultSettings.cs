@@ -228,7 +228,7 @@ namespace FENRATRA.Talnedor.Equipment
         /// <summary>
         /// Rotation Pole of the Pusher
         /// </summary>
-        public static RotationPole PusherRotationPole { get { return RotationPole.PositiveX; } }
+        public static RotationPole PusherRotationPole { get { return RotationPole.DirectPusher; } }
 
         #endregion Pusher
 

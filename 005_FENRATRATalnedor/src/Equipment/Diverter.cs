@@ -6,12 +6,7 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
 using FENRATRA.Attributes;
-using FENRATRA.Enumerations;
-using FENRATRA.Extensions;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Editors;
-using FENRATRA.Talnedor.Helper;
-using FENRATRA.Talnedor.Managers;
 using FENRATRA.Talnedor.Properties;
 using System.Windows.Media.Media3D;
 

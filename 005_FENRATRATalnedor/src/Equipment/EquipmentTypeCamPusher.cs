@@ -1,5 +1,3 @@
-using FENRATRA.Core.Extensions;
-using FENRATRA.Talnedor.Interfaces.Extensions;
 
 namespace FENRATRA.Talnedor.Equipment
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Media.Media3D;
 using System.Reflection;
 using System.Windows;
-using FENRATRA.Talnedor.Support;
 using FENRATRA.Talnedor.Attributes;
 using FENRATRA.Talnedor.Properties;
 

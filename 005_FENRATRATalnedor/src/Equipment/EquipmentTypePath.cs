@@ -1,5 +1,4 @@
 using System;
-using FENRATRA.Talnedor.Controllers;
 using FENRATRA.Talnedor.Properties;
 
 

@@ -3,7 +3,6 @@ namespace FENRATRA.Talnedor.Equipment
     using System;
 
     using FENRATRA.Attributes;
-    using FENRATRA.Talnedor.SimulationData;
 
     /// <summary>
     /// EquipmentType for Product

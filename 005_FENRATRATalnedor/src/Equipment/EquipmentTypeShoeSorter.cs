@@ -1,6 +1,3 @@
-using FENRATRA.Core;
-using FENRATRA.Core.Extensions;
-using FENRATRA.Talnedor.Interfaces.Extensions;
 
 namespace FENRATRA.Talnedor.Equipment
 {

@@ -6,10 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using FENRATRA;
-using FENRATRA.Talnedor.Dependencies.MissionProcessing;
-using FENRATRA.Talnedor.Dependencies.Diagnostics;
-using FENRATRA.Dependencies.Licensing;
-using FENRATRA.Talnedor.Services;
 
 namespace FENRATRA.Talnedor.Equipment
 {

@@ -2,7 +2,6 @@ using FENRATRA.Attributes;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Attributes;
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.Talnedor.EventArgs;
 using FENRATRA.Talnedor.Properties;
 using System.CodeDom;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using System.Data.SqlClient;
 using System.Xml;
 using FENRATRA.Talnedor.Attributes;
 using System.ComponentModel;
-using FENRATRA.Talnedor.Support;
 using System.Windows.Media.Media3D;
 using FENRATRA.Attributes;
 

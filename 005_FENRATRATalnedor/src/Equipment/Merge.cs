@@ -9,16 +9,11 @@ using System.Text;
 using System.Xml.Linq;
 using FENRATRA;
 using FENRATRA.Attributes;
-using FENRATRA.Comms.Structures;
-using FENRATRA.Project;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Attributes;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.Interop;
 using FENRATRA.Talnedor.Properties;
-using FENRATRA.Talnedor.Services;
-using FENRATRA.Talnedor.Simulation;
-using FENRATRA.Xml;
 
 namespace FENRATRA.Talnedor.Equipment;
 

@@ -4,17 +4,8 @@ using System.Windows.Forms.Design;
 
 using FENRATRA;
 using FENRATRA.Attributes;
-using FENRATRA.Classe.Equipment;
-using FENRATRA.SimProject.Equipment;
-using FENRATRA.SimScript;
-using FENRATRA.Talnedor.Classes.Project;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.WinForm.Event;
-using FENRATRA.WinForm.Form.Simulation;
-using FENRATRA.Talnedor.Kernel;
-using FENRATRA.Talnedor.Services.Alarms;
-using FENRATRA.Talnedor.Variables;
 
 namespace FENRATRA.Talnedor.Equipment
 {

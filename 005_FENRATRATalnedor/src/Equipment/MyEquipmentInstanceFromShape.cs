@@ -12,9 +12,7 @@ using System.Xml.Linq;
 using FENRATRA;
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor;
-using FENRATRA.Talnedor.Interop.Sym3Vis;
 using FENRATRA.Talnedor.Properties;
-using FENRATRA.Talnedor.Services;
 
 namespace FENRATRA.Talnedor.Equipment
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using FENRATRA.Talnedor.Properties;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Protocols;
 using FENRATRA.Attributes;
 
 namespace FENRATRA.Talnedor.Equipment

@@ -1,5 +1,4 @@
 using FENRATRA.Attributes;
-using FENRATRA.Extensions;
 using FENRATRA.Talnedor.Attributes;
 using FENRATRA.Talnedor.Equipment.Helpers;
 using FENRATRA.Undo;

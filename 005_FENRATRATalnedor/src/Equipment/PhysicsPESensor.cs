@@ -4,9 +4,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Resources;
-using FENRATRA.Talnedor.Connectivity;
-using FENRATRA.Talnedor.Containers;
-using FENRATRA.Talnedor.Messaging;
 using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment

@@ -1,7 +1,6 @@
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Attributes;
 using FENRATRA.Talnedor.Properties;
-using FENRATRA.Talnedor.Undo;
 using FENRATRA.Undo;
 using System;
 using System.Collections.Generic;

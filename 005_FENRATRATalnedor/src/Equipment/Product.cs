@@ -8,10 +8,6 @@ namespace FENRATRA.Talnedor.Equipment
     using FENRATRA.Attributes;
     using FENRATRA.Talnedor;
     using FENRATRA.Talnedor.Attributes;
-    using FENRATRA.Talnedor.Runtime;
-    using FENRATRA.Talnedor.SimulationData;
-    using FENRATRA.Talnedor.SimulationData.Io.Events;
-    using FENRATRA.Trace;
 
     /// <summary>
     /// Product

@@ -2,9 +2,7 @@ using FENRATRA;
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Physics;
 using FENRATRA.Undo;
-using FENRATRA.Utilities;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,8 +14,6 @@ using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using Color = System.Drawing.Color;
-using Normal = FENRATRA.Talnedor.Normal;
-using Point = FENRATRA.Talnedor.Point;
 
 namespace FENRATRA.Talnedor.Equipment
 {

@@ -10,9 +10,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using FENRATRA.Attributes;
-using FENRATRA.Design;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.TypeDescriptor;
 
 namespace FENRATRA.Talnedor.Equipment
 {
