@@ -8,7 +8,7 @@ namespace FENRATRA.Attributes
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
 	public class Sym3ExportImportAttribute : Attribute
 	{
-		public ExportImportFlag Flag { get; private set; }
+		public ExportImportFlag Flag { get; set; }
 		public Sym3ExportImportAttribute() : this(ExportImportFlag.ExportImport) { }
 		public Sym3ExportImportAttribute(ExportImportFlag flag) { Flag = flag; }
 	}
@@ -54,11 +54,13 @@ namespace FENRATRA.Attributes
 		public string EditorName { get; private set; }
 		public string AssemblyName { get; private set; }
 		public string Parameter { get; private set; }
-		public Sym3EditorAttribute(string editorName) : this(editorName, null, null) { }
-		public Sym3EditorAttribute(string editorName, string assemblyName) : this(editorName, assemblyName, null) { }
-		public Sym3EditorAttribute(string editorName, string assemblyName, string parameter)
+		public Sym3EditorAttribute(string editorName) : this(editorName, (string[])null, null) { }
+		public Sym3EditorAttribute(string editorName, string assemblyName) : this(editorName, (string[])null, null) { AssemblyName = assemblyName; }
+		public string[] Parameters { get; private set; }
+		public Sym3EditorAttribute(string editorName, string[] parameters) : this(editorName, parameters, null) { }
+		public Sym3EditorAttribute(string editorName, string[] parameters, string parameter)
 		{
-			EditorName = editorName; AssemblyName = assemblyName; Parameter = parameter;
+			EditorName = editorName; Parameters = parameters; Parameter = parameter;
 		}
 	}
 
@@ -83,6 +85,7 @@ namespace FENRATRA.Attributes
 		{
 			ReadOnly = readOnly; WatchableType = watchableType;
 		}
+		public bool Watchable { get; set; } = true;
 	}
 
 	/// <summary>Marks a property that a merge of two projects leaves alone.</summary>
@@ -150,6 +153,13 @@ namespace FENRATRA.Talnedor.Attributes
 		{
 			ModuleName = moduleName; TypeName = typeName; DisplayName = displayName; ImageName = imageName;
 		}
+		/// <summary>The equipment type class made for this equipment, when it is not one of the standard ones.</summary>
+		public Type EquipmentType { get; private set; }
+		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName, Type equipmentType)
+			: this(moduleName, typeName, displayName, imageName)
+		{
+			EquipmentType = equipmentType;
+		}
 	}
 
 	/// <summary>Marks a physics equipment type.</summary>
@@ -192,6 +202,13 @@ namespace FENRATRA.Talnedor.Attributes
 		{
 			DisplayName = displayName; Product = product;
 		}
+		/// <summary>The operation modes (bits) in which the action is offered; every mode unless given.</summary>
+		public uint DisplayMask { get; private set; } = 0xFFFFFFFF;
+		public ComponentActionAttribute(string displayName) : this(displayName, Sym3SuiteProduct.All) { }
+		public ComponentActionAttribute(string displayName, uint displayMask, Sym3SuiteProduct product) : this(displayName, product)
+		{
+			DisplayMask = displayMask;
+		}
 	}
 
 	/// <summary>Marks a type whose objects carry user properties, under the given names.</summary>
@@ -203,6 +220,12 @@ namespace FENRATRA.Talnedor.Attributes
 		public SupportsUserPropertiesAttribute(string displayName, string typeName)
 		{
 			DisplayName = displayName; TypeName = typeName;
+		}
+		/// <summary>Several type names under one display name; TypeName is the first.</summary>
+		public string[] TypeNames { get; private set; }
+		public SupportsUserPropertiesAttribute(string displayName, string[] typeNames) : this(displayName, typeNames != null && typeNames.Length > 0 ? typeNames[0] : null)
+		{
+			TypeNames = typeNames;
 		}
 	}
 }
