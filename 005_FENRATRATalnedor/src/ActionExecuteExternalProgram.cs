@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Documents;
 using System.Xml.Linq;
-using FENRATRA.Talnedor.Operator.Core;
 
 namespace FENRATRA.Talnedor
 {

@@ -1,6 +1,5 @@
 using System.Xml.Linq;
 using FENRATRA.Talnedor.Operator.Runtime;
-using FENRATRA.Talnedor.Operator.DesignTime;
 using Jint.Parser.Ast;
 
 namespace FENRATRA.Talnedor

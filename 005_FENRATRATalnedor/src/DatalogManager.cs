@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using FENRATRA;
 using FENRATRA.Attributes;
-using FENRATRA.Talnedor.Alarm.Contracts;
 
 namespace FENRATRA.Talnedor
 {

@@ -5,7 +5,6 @@ using System.Xml.Linq;
 using FENRATRA;
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Operator.Runtime;
-using FENRATRA.Talnedor.Operator.Runtime.Contracts;
 
 namespace FENRATRA.Talnedor
 {

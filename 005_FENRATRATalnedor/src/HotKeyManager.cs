@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FENRATRA;
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Operator.Runtime;
-using FENRATRA.Talnedor.Operator.Runtime.Contracts;
 
 namespace FENRATRA.Talnedor
 {

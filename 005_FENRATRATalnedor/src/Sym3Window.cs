@@ -1,7 +1,5 @@
 using FENRATRA.Attributes;
-using FENRATRA.Resources;
 using FENRATRA.Talnedor.Controls;
-using FENRATRA.Canvas;
 using FENRATRA.Undo;
 using System;
 using System.Collections;

@@ -1,9 +1,6 @@
 using FENRATRA.Attributes;
-using FENRATRA.Talnedor.Alarm.Contracts;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Extensions;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Enums;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -1,6 +1,4 @@
 using FENRATRA.Attributes;
-using FENRATRA.Extensions;
-using FENRATRA.Talnedor.Animators;
 using FENRATRA.Undo;
 using System;
 using System.Collections;

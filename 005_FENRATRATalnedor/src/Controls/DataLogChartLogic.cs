@@ -2,9 +2,6 @@ using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Attributes;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.Properties;
-using FENRATRA.Talnedor.Views;
-using FENRATRA.Talnedor.Views.Windows;
-using FENRATRA.Utilities;
 using System.Text;
 using System.Xml.Linq;
 

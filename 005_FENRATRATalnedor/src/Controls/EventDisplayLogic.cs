@@ -1,12 +1,8 @@
 using FENRATRA.Attributes;
-using FENRATRA.Interfaces;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Attributes;
 using FENRATRA.Talnedor.Controls;
-using FENRATRA.Talnedor.Controls.Logging;
-using FENRATRA.Talnedor.Controls.TypeConverters;
 using FENRATRA.Talnedor.Properties;
-using FENRATRA.Talnedor.Utility.Converters;
 using System;
 using System.ComponentModel;
 using System.Drawing;

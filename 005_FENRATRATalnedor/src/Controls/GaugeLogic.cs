@@ -1,10 +1,7 @@
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Commands;
-using FENRATRA.Talnedor.EventArguments;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Models;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 
 using FENRATRA.Attributes;
-using FENRATRA.Talnedor.Services;
 using FENRATRA.Talnedor.Reports;
 using FENRATRA.Talnedor.Attributes;
 

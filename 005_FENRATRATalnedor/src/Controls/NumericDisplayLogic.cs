@@ -1,6 +1,5 @@
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Serializers;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -1,20 +1,9 @@
 using System.Xml.Linq;
 using FENRATRA.Talnedor;
-using FENRATRA.Talnedor.Alarms;
-using FENRATRA.ApplicationHost;
 using System.Collections.ObjectModel;
-using FENRATRA.Templates;
 
 namespace FENRATRA.Talnedor.Controls
 {
-    /// <summary>
-    /// Contract for text displays whose value may be locked against operator edits.
-    /// </summary>
-    public interface IControlTextDisplayBase : ISingleStateControlLogic
-    {
-        bool IsReadOnly { get; set; }
-    }
-
     /// <summary>
     /// Text display logic carrying read-only mode, a permission set and an optional log entry
     /// written when the value changes.

@@ -1,6 +1,5 @@
 using System;
 using FENRATRA.Attributes;
-using FENRATRA.Interfaces;
 using FENRATRA.Talnedor.Attributes;
 using FENRATRA.Talnedor.Interfaces;
 

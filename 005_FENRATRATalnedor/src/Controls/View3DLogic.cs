@@ -7,12 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
 using FENRATRA.Talnedor;
-using FENRATRA.Talnedor.Alarms;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Dialogs;
-using FENRATRA.Talnedor.Primitive;
-using FENRATRA.ApplicationHost;
-using FENRATRA.Templates;
 using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Controls

@@ -1,19 +1,11 @@
 using System.ComponentModel;
 using System.Xml.Linq;
+using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.ApplicationHost;
 using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Controls
 {
-    /// <summary>
-    /// Contract for a control showing a web page from a URL.
-    /// </summary>
-    public interface IControlWebBrowser : INotifyPropertyChanged
-    {
-        string URL { get; set; }
-    }
-
     /// <summary>
     /// Toolbox control that is excluded from templates.
     /// </summary>

@@ -1,7 +1,5 @@
 using System;
 
-using FENRATRA.Interfaces;
-using FENRATRA.Talnedor.Alarm.Contracts;
 using FENRATRA.Talnedor.Interfaces;
 
 namespace FENRATRA.Talnedor.Operator.Server

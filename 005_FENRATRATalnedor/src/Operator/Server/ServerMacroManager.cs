@@ -5,9 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Timers;
 
-using FENRATRA.Interfaces;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Internal;
 using Jint;
 using Jint.Native;
 

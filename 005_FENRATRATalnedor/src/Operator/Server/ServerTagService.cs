@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
-using FENRATRA.Interfaces;
 using FENRATRA.Talnedor.Interfaces;
 using Jint.Native;
 using SFSG = FENRATRA.Talnedor.SceneGraph;
