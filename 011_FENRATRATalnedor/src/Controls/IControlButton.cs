@@ -23,7 +23,9 @@ namespace FENRATRA.Talnedor.Controls
         Dash = 1,           // DashStyle.Dash,
         Dot = 2,            // DashStyle.Dot,
         DashDot = 3,        // DashStyle.DashDot,
-        DashDotDot = 4       // DashStyle.DashDotDot
+        DashDotDot = 4,      // DashStyle.DashDotDot
+        // Frame styles the control logic and the WPF border converter name.
+        None = -1, FixedSingle = 5, Fixed3D, Fixed3DRaised, Fixed3DStock, Rounded
     }
 
     /// <summary>
