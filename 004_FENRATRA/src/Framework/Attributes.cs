@@ -19,7 +19,7 @@ namespace FENRATRA.Attributes
 	{
 		public bool Templatable { get; private set; }
 		public Sym3TemplatableAttribute() : this(true) { }
-		public Sym3TemplatableAttribute(bool templatable) { Templatable = templatable; }
+		public Sym3TemplatableAttribute(bool template) { Templatable = template; }
 	}
 
 	/// <summary>Marks a property that can be bound to a tag expression.</summary>
