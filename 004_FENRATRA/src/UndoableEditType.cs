@@ -26,5 +26,14 @@ namespace FENRATRA
 		LayerTransform,
 		OperationMode,
 		UIControlOrder,
+		// Names the equipment uses: the same kinds as above, and the further ones it records.
+		Section = Sections,
+		PeSensor = PESensorIds,
+		ExclusionNode = ExclusionNodeList,
+		UndoableProperty2 = UIControlOrder + 1,
+		Xml,
+		Complex,
+		ChangeCollectionItem,
+		ExtendedEquipmentPlugin,
 	}
 }
