@@ -112,9 +112,13 @@ namespace FENRATRA.Attributes
 	}
 
 	/// <summary>Marks a type whose objects can be imported and exported as CSV.</summary>
-	[AttributeUsage(AttributeTargets.Class, Inherited = true)]
+	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Property, Inherited = true)]
 	public class CsvImporterExporterAttribute : Attribute
 	{
+		/// <summary>The CSV text of a property's value.</summary>
+		public virtual string Export(object value) { return value == null ? string.Empty : value.ToString(); }
+		/// <summary>The property's value read from its CSV text.</summary>
+		public virtual object Import(string value) { return value; }
 	}
 }
 

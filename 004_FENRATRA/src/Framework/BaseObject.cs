@@ -146,6 +146,11 @@ namespace FENRATRA
 			FromXmlString(helper);
 		}
 
+		/// <summary>Called once a new object is made and added; nothing to set up here.</summary>
+		public virtual void Initialize()
+		{
+		}
+
 		/// <summary>Called once every object of the project is read; nothing to resolve here.</summary>
 		public virtual void EndSerialization()
 		{
