@@ -1,4 +1,3 @@
-using FENRATRA.Talnedor.Interfaces.ResourceManager;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -12,7 +11,7 @@ namespace FENRATRA.Talnedor.ResourceManager
      *  ResourceImage.cs
      *  Purpose: contains image content and defines necessary methods
      */
-    [Attributes.Sym3ExplorableAttribute(true)]
+    [FENRATRA.Attributes.Sym3ExplorableAttribute(true)]
     public class ResourceImage : Sym3BaseObject, IResourceImage
     { 
         private ToolCompressedImage m_compressedImage = null;
