@@ -81,8 +81,6 @@ namespace FENRATRA.Attributes
 		public Sym3WatchableType WatchableType { get; private set; }
 		/// <summary>The same as WatchableType.</summary>
 		public Sym3WatchableType Type { get { return WatchableType; } }
-		/// <summary>Always true: the attribute marks a watchable property.</summary>
-		public bool Watchable { get { return true; } }
 		public Sym3WatchableAttribute() : this(false, Sym3WatchableType.Default) { }
 		public Sym3WatchableAttribute(bool readOnly) : this(readOnly, Sym3WatchableType.Default) { }
 		public Sym3WatchableAttribute(bool readOnly, Sym3WatchableType watchableType)
@@ -153,14 +151,12 @@ namespace FENRATRA.Talnedor.Attributes
 		public string TypeName { get; private set; }
 		public string DisplayName { get; private set; }
 		public string ImageName { get; private set; }
-		/// <summary>The equipment type class made for this equipment, when it has its own.</summary>
-		public Type EquipmentType { get; set; }
 		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName)
 		{
 			ModuleName = moduleName; TypeName = typeName; DisplayName = displayName; ImageName = imageName;
 		}
 		/// <summary>The equipment type class made for this equipment, when it is not one of the standard ones.</summary>
-		public Type EquipmentType { get; private set; }
+		public Type EquipmentType { get; set; }
 		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName, Type equipmentType)
 			: this(moduleName, typeName, displayName, imageName)
 		{
@@ -206,8 +202,6 @@ namespace FENRATRA.Talnedor.Attributes
 		public Sym3SuiteProduct Product { get; private set; }
 		public string Icon16 { get; private set; }
 		public string Icon32 { get; private set; }
-		/// <summary>The products (as a mask) the action is shown for; the same as Product.</summary>
-		public uint DisplayMask { get { return (uint)Product; } }
 		public ComponentActionAttribute(string displayName, Sym3SuiteProduct product)
 		{
 			DisplayName = displayName; Product = product;
