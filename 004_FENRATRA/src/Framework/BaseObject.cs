@@ -75,7 +75,7 @@ namespace FENRATRA
 		/// <summary>Whether the object is selected in the editor.</summary>
 		public virtual bool Selected { get; set; }
 
-		public virtual void NotifyPropertyChanged(string propertyName)
+		protected virtual void NotifyPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
 		{
 			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 		}
