@@ -70,6 +70,7 @@ namespace FENRATRA
 		event BaseObjectsEventHandler OnObjectsAdded;
 		event BaseObjectsEventHandler OnObjectsRemoved;
 		event BaseObjectsCancelEventHandler OnObjectsRemoving;
+		IBaseObject New();
 		IBaseObject New(string name);
 		IBaseObject NewFromXml(string xml);
 		IBaseObject NewFromXml(XElement element);
