@@ -8,8 +8,14 @@ using FENRATRA.Attributes;
 
 namespace FENRATRA
 {
-	public static class ReflectionSupport
+	public class ReflectionSupport
 	{
+		private readonly object target;
+
+		/// <summary>Reads and writes the properties of one object (callers also use the statics).</summary>
+		public ReflectionSupport(object target) { this.target = target; }
+		public object GetPropertyValue(string propertyName) { return GetPropertyValue(target, propertyName); }
+		public bool SetPropertyValue(string propertyName, object value) { return SetPropertyValue(target, propertyName, value); }
 		public static T GetAttribute<T>(MemberInfo member, bool inherit = true) where T : Attribute
 		{
 			if (member == null) return null;
