@@ -40,7 +40,9 @@ namespace FENRATRA.Talnedor.Controls
         ForwardDiagonal = 2,// LinearGradientMode.ForwardDiagonal,
         BackwardDiagonal = 3,// LinearGradientMode.BackwardDiagonal,
         Radial = 4,// Not supported by Windows LinearGradientMode.
-        RadialInverse = 5
+        RadialInverse = 5,
+        // Named by the control logic (no style chosen yet) and 019's gradient converter.
+        Undefined = -2, LightToDark = 6, DarkToLight = 7
     }
 
     /// <summary>
