@@ -14,6 +14,8 @@ namespace FENRATRA.Talnedor
         Int64 = 4,
         Double = 5,
         String = 6,
-        Date = 7
+        Date = 7,
+        // A datalog's default kind of stored value.
+        Decimal = 8
     }
 }
