@@ -14,6 +14,23 @@ namespace FENRATRA
 		void Warn(string message);
 		void Error(string message);
 		void Fatal(string message);
+		/// <summary>The same, with the text made by string.Format(format, args).</summary>
+		void Info(string format, params object[] args);
+		void Warn(string format, params object[] args);
+		void Error(string format, params object[] args);
+	}
+
+	/// <summary>A logger that drops everything (until a real one is made).</summary>
+	public class NullLogger : ILogger
+	{
+		public void Debug(string message) { }
+		public void Info(string message) { }
+		public void Warn(string message) { }
+		public void Error(string message) { }
+		public void Fatal(string message) { }
+		public void Info(string format, params object[] args) { }
+		public void Warn(string format, params object[] args) { }
+		public void Error(string format, params object[] args) { }
 	}
 
 	/// <summary>Creates the named loggers, all of them on log4net.</summary>
@@ -52,6 +69,9 @@ namespace FENRATRA
 			public void Warn(string message) { log.Warn(message); }
 			public void Error(string message) { log.Error(message); }
 			public void Fatal(string message) { log.Fatal(message); }
+			public void Info(string format, params object[] args) { log.InfoFormat(format, args); }
+			public void Warn(string format, params object[] args) { log.WarnFormat(format, args); }
+			public void Error(string format, params object[] args) { log.ErrorFormat(format, args); }
 		}
 	}
 }
