@@ -124,8 +124,8 @@ namespace FENRATRA.Talnedor
             ActionChangeLanguage saResult = rightBaseAction as ActionChangeLanguage;
             CompareResult result = new CompareResult();
             result.ObjectType = "ChangeLanguage";
-            result.LeftObject = this as ActionChangeLanguage;
-            result.RightObject = rightBaseAction as ActionChangeLanguage;
+            result.LeftObject = this as IBaseObject;
+            result.RightObject = rightBaseAction as IBaseObject;
 
             List<System.Reflection.PropertyInfo> props = typeof(ActionChangeLanguage)
                 .GetProperties().Where(pi => pi.GetCustomAttributes<BrowsableAttribute>().Contains(BrowsableAttribute.Yes)).ToList();

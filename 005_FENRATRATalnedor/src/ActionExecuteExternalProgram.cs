@@ -125,8 +125,8 @@ namespace FENRATRA.Talnedor
             ActionExecuteExternalProgram saResult = rightBaseAction as ActionExecuteExternalProgram;
             CompareResult result = new CompareResult();
             result.ObjectType = "ExecuteExternalProgram";
-            result.LeftObject = this as ActionExecuteExternalProgram;
-            result.RightObject = rightBaseAction as ActionExecuteExternalProgram;
+            result.LeftObject = this as IBaseObject;
+            result.RightObject = rightBaseAction as IBaseObject;
 
             // Only properties marked Browsable(true) are compared, so a new property needs that
             // attribute to show up in differences.

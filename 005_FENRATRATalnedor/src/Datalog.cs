@@ -8,6 +8,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Datalog entries are hidden from the explorer, while their manager is shown there.
     /// </summary>

@@ -6,6 +6,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     #region Frame
 
     [Sym3Explorable(true)]

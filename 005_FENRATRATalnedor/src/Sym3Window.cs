@@ -1,4 +1,5 @@
 using FENRATRA.Attributes;
+using FENRATRA.Resources;
 using FENRATRA.Talnedor.Controls;
 using FENRATRA.Undo;
 using System;

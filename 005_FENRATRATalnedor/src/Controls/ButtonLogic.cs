@@ -12,6 +12,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Controls
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     [Sym3Control(TYPE_NAME, DISPLAY_NAME, "ImageComponentButton16", "ImageComponentButton32")]
     [Sym3Templatable]
     [Sym3Toolbox]

@@ -7,6 +7,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Controls
 {
+	using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
 	[Sym3Control(TYPE_NAME, DISPLAY_NAME, nameof(Resources.ImageComponentChart16), nameof(Resources.ImageComponentChart32))]
 	[Sym3Templatable]
 	[Sym3Toolbox]

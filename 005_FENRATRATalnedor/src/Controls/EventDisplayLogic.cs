@@ -12,6 +12,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Controls
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Logic class for the EventDisplay component
     /// </summary>

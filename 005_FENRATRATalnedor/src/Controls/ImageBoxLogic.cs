@@ -8,6 +8,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Controls
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
   /// <summary>
   /// Picture element that shows one image from the project's image library. Only the image's id is
   /// stored, and the image is looked up from the library on every read.

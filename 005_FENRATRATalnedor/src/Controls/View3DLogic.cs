@@ -12,6 +12,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Controls
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Registers the control under its type name with 16 and 32 pixel toolbox icons.
     /// </summary>
@@ -131,7 +132,7 @@ namespace FENRATRA.Talnedor.Controls
                 {
                     Camera.PropertyChanged += new PropertyChangedEventHandler(camera_PropertyChanged);
                     // Resolved without a caller; SetCamera resolves again passing one.
-                    m_cameraTarget = TextVariables.Resolve(this.Sym3Project, null, Camera.Target, Camera);
+                    m_cameraTarget = TextVariables.Resolve(this.Sym3Project, null, Camera.Target, Camera, null);
                 }
                 else
                 {
@@ -445,7 +446,7 @@ namespace FENRATRA.Talnedor.Controls
             // under the camera's own property name.
             if (e.PropertyName == "Target")
             {
-                CameraTarget = TextVariables.Resolve(this.Sym3Project, null, Camera.Target, Camera);
+                CameraTarget = TextVariables.Resolve(this.Sym3Project, null, Camera.Target, Camera, null);
                 return;
             }
 

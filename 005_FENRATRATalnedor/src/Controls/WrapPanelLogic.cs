@@ -10,6 +10,7 @@ using System.Security.Principal;
 
 namespace FENRATRA.Talnedor.Controls
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// This is an wrap panel panel control for the Talnedor system
     /// </summary>
