@@ -8,14 +8,41 @@ using FENRATRA.Attributes;
 
 namespace FENRATRA
 {
+	/// <summary>A public property of a project type, as the scripts and the property lists see it.</summary>
+	public interface ISym3Property
+	{
+		string Name { get; }
+		string DisplayName { get; }
+		Type PropertyType { get; }
+		/// <summary>True when scripts can both read and write it.</summary>
+		bool IsScriptable { get; }
+		PropertyInfo PropertyInfo { get; }
+	}
+
+	public class Sym3Property : ISym3Property
+	{
+		public Sym3Property(PropertyInfo property) { PropertyInfo = property; }
+		public PropertyInfo PropertyInfo { get; private set; }
+		public string Name { get { return PropertyInfo.Name; } }
+		public string DisplayName { get { return ReflectionSupport.GetPropertyDisplayName(PropertyInfo); } }
+		public Type PropertyType { get { return PropertyInfo.PropertyType; } }
+		public bool IsScriptable { get { return PropertyInfo.GetGetMethod() != null && PropertyInfo.GetSetMethod() != null; } }
+		public override string ToString() { return Name; }
+	}
+
 	public class ReflectionSupport
 	{
-		private readonly object target;
+		/// <summary>The object whose properties are read and written.</summary>
+		public object Target { get; private set; }
 
-		/// <summary>Reads and writes the properties of one object (callers also use the statics).</summary>
-		public ReflectionSupport(object target) { this.target = target; }
-		public object GetPropertyValue(string propertyName) { return GetPropertyValue(target, propertyName); }
-		public bool SetPropertyValue(string propertyName, object value) { return SetPropertyValue(target, propertyName, value); }
+		public ReflectionSupport(object target)
+		{
+			Target = target;
+		}
+
+		public object GetPropertyValue(string propertyName) { return GetPropertyValue(Target, propertyName); }
+		public bool SetPropertyValue(string propertyName, object value) { return SetPropertyValue(Target, propertyName, value); }
+
 		public static T GetAttribute<T>(MemberInfo member, bool inherit = true) where T : Attribute
 		{
 			if (member == null) return null;
@@ -42,17 +69,22 @@ namespace FENRATRA
 		}
 
 		/// <summary>The public instance properties that can be shown (not [Browsable(false)]).</summary>
-		public static List<PropertyInfo> GetPublicProperties(Type type)
+		public static List<ISym3Property> GetPublicProperties(Type type)
 		{
-			if (type == null) return new List<PropertyInfo>();
-			return type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
-				.Where(p => p.GetIndexParameters().Length == 0 && GetPropertyBrowsable(p)).ToList();
+			return BrowsableProperties(type).Select(p => (ISym3Property)new Sym3Property(p)).ToList();
 		}
 
-		/// <summary>The public properties that take part in CSV export: those marked [Sym3ExportImport].</summary>
-		public static List<PropertyInfo> GetPublicPropertiesCSV(Type type)
+		private static IEnumerable<PropertyInfo> BrowsableProperties(Type type)
 		{
-			return GetPublicProperties(type).Where(p => IsExported(p)).ToList();
+			if (type == null) return Enumerable.Empty<PropertyInfo>();
+			return type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+				.Where(p => p.GetIndexParameters().Length == 0 && GetPropertyBrowsable(p));
+		}
+
+		/// <summary>The display names of the properties that take part in CSV export: those marked [Sym3ExportImport].</summary>
+		public static List<string> GetPublicPropertiesCSV(Type type)
+		{
+			return BrowsableProperties(type).Where(p => IsExported(p)).Select(GetPropertyDisplayName).ToList();
 		}
 
 		/// <summary>
