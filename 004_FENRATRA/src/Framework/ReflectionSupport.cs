@@ -40,6 +40,9 @@ namespace FENRATRA
 			Target = target;
 		}
 
+		public object GetPropertyValue(string propertyName) { return GetPropertyValue(Target, propertyName); }
+		public bool SetPropertyValue(string propertyName, object value) { return SetPropertyValue(Target, propertyName, value); }
+
 		public static T GetAttribute<T>(MemberInfo member, bool inherit = true) where T : Attribute
 		{
 			if (member == null) return null;
