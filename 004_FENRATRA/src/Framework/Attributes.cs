@@ -19,7 +19,7 @@ namespace FENRATRA.Attributes
 	{
 		public bool Templatable { get; private set; }
 		public Sym3TemplatableAttribute() : this(true) { }
-		public Sym3TemplatableAttribute(bool templatable) { Templatable = templatable; }
+		public Sym3TemplatableAttribute(bool template) { Templatable = template; }
 	}
 
 	/// <summary>Marks a property that can be bound to a tag expression.</summary>
@@ -113,9 +113,13 @@ namespace FENRATRA.Attributes
 	}
 
 	/// <summary>Marks a type whose objects can be imported and exported as CSV.</summary>
-	[AttributeUsage(AttributeTargets.Class, Inherited = true)]
+	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Property, Inherited = true)]
 	public class CsvImporterExporterAttribute : Attribute
 	{
+		/// <summary>The CSV text of a property's value.</summary>
+		public virtual string Export(object value) { return value == null ? string.Empty : value.ToString(); }
+		/// <summary>The property's value read from its CSV text.</summary>
+		public virtual object Import(string value) { return value; }
 	}
 }
 

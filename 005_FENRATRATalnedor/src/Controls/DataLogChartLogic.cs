@@ -2,14 +2,12 @@ using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Attributes;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.Properties;
-using FENRATRA.Talnedor.Views;
-using FENRATRA.Talnedor.Views.Windows;
-using FENRATRA.Utilities;
 using System.Text;
 using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Controls
 {
+	using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
 	[Sym3Control(TYPE_NAME, DISPLAY_NAME, nameof(Resources.ImageComponentChart16), nameof(Resources.ImageComponentChart32))]
 	[Sym3Templatable]
 	[Sym3Toolbox]

@@ -23,7 +23,9 @@ namespace FENRATRA.Talnedor.Controls
         Dash = 1,           // DashStyle.Dash,
         Dot = 2,            // DashStyle.Dot,
         DashDot = 3,        // DashStyle.DashDot,
-        DashDotDot = 4       // DashStyle.DashDotDot
+        DashDotDot = 4,      // DashStyle.DashDotDot
+        // Frame styles the control logic and the WPF border converter name.
+        None = -1, FixedSingle = 5, Fixed3D, Fixed3DRaised, Fixed3DStock, Rounded
     }
 
     /// <summary>
@@ -38,7 +40,9 @@ namespace FENRATRA.Talnedor.Controls
         ForwardDiagonal = 2,// LinearGradientMode.ForwardDiagonal,
         BackwardDiagonal = 3,// LinearGradientMode.BackwardDiagonal,
         Radial = 4,// Not supported by Windows LinearGradientMode.
-        RadialInverse = 5
+        RadialInverse = 5,
+        // Named by the control logic (no style chosen yet) and 019's gradient converter.
+        Undefined = -2, LightToDark = 6, DarkToLight = 7
     }
 
     /// <summary>
