@@ -47,5 +47,35 @@ namespace FENRATRA.Talnedor
         {
             m_PartPrototypes.Add(partPrototype);
         }
+
+        // A model read from a file names its parts; it is drawn by no scene graph.
+        int m_RenderingHint;
+
+        public IMModelPartPrototype CreateModelPart(string partName)
+        {
+            ModelPartPrototype part = new ModelPartPrototype(partName);
+            AddModelPartPrototype(part);
+            return part;
+        }
+
+        public void DeleteModelPart(int partIdx)
+        {
+            m_PartPrototypes.RemoveAt(partIdx);
+        }
+
+        public IMModelInstance CreateModelInstance(string name, IMModelInstance parent)
+        {
+            throw new InvalidOperationException("A model prototype read from a file has no scene graph to make instance '" + name + "' in");
+        }
+
+        public void SetRenderingHint(int p)
+        {
+            m_RenderingHint = p;
+        }
+
+        public void Destroy()
+        {
+            m_PartPrototypes.Clear();
+        }
     }
 }
