@@ -44,7 +44,7 @@ namespace FENRATRA.Talnedor
             // fails; failures go to errorList.
             foreach (string filePath in compoundFile.GetItemsByExtension(".sty"))
             {
-                string objectName = Path.GetFileNameWithoutExtension(filePath);
+                string objectName = System.IO.Path.GetFileNameWithoutExtension(filePath);
 
                 try
                 {

@@ -143,7 +143,7 @@ namespace FENRATRA.Talnedor.Controls
         protected virtual void Clone(IControlLogic source)
         {
             //We clone the Bound Property in all the derived object.
-            CloneBoundProperties(source);
+            CloneBoundProperties(source as IBindableObject);
 
 
 
@@ -1279,7 +1279,7 @@ namespace FENRATRA.Talnedor.Controls
             }
         }
 
-        protected override void NotifyPropertyChanged(string info)
+        protected override void NotifyPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string info = null)
         {
             base.NotifyPropertyChanged(info);
         }

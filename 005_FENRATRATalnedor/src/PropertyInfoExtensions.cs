@@ -1,0 +1,27 @@
+using System.ComponentModel;
+using System.Reflection;
+
+namespace FENRATRA.Talnedor
+{
+    // Written from WatchableProperty's calls (the extension methods were missing): a property's
+    // unmanaged name, display name and description read from its attributes.
+    internal static class PropertyInfoExtensions
+    {
+        public static string GetPropertyUnmanagedName(this PropertyInfo property)
+        {
+            return ToolSym3ReflectionSupport.GetPropertyUnmanagedName(property);
+        }
+
+        public static string GetPropertyDisplayName(this PropertyInfo property)
+        {
+            return ReflectionSupport.GetPropertyDisplayName(property);
+        }
+
+        /// <summary>The [Description] of the property, else an empty text.</summary>
+        public static string GetPropertyDescription(this PropertyInfo property)
+        {
+            var description = ReflectionSupport.GetAttribute<DescriptionAttribute>(property);
+            return description != null ? description.Description : "";
+        }
+    }
+}
