@@ -79,13 +79,16 @@ namespace FENRATRA.Attributes
 	{
 		public bool ReadOnly { get; private set; }
 		public Sym3WatchableType WatchableType { get; private set; }
+		/// <summary>The same as WatchableType.</summary>
+		public Sym3WatchableType Type { get { return WatchableType; } }
+		/// <summary>True unless set otherwise: the attribute marks a watchable property.</summary>
+		public bool Watchable { get; set; } = true;
 		public Sym3WatchableAttribute() : this(false, Sym3WatchableType.Default) { }
 		public Sym3WatchableAttribute(bool readOnly) : this(readOnly, Sym3WatchableType.Default) { }
 		public Sym3WatchableAttribute(bool readOnly, Sym3WatchableType watchableType)
 		{
 			ReadOnly = readOnly; WatchableType = watchableType;
 		}
-		public bool Watchable { get; set; } = true;
 	}
 
 	/// <summary>Marks a property that a merge of two projects leaves alone.</summary>
@@ -153,16 +156,17 @@ namespace FENRATRA.Talnedor.Attributes
 		public string TypeName { get; private set; }
 		public string DisplayName { get; private set; }
 		public string ImageName { get; private set; }
-		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName)
-		{
-			ModuleName = moduleName; TypeName = typeName; DisplayName = displayName; ImageName = imageName;
-		}
-		/// <summary>The equipment type class made for this equipment, when it is not one of the standard ones.</summary>
-		public Type EquipmentType { get; private set; }
+		/// <summary>The equipment type class made for this equipment, when it has its own.</summary>
+		public Type EquipmentType { get; set; }
 		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName, Type equipmentType)
 			: this(moduleName, typeName, displayName, imageName)
 		{
 			EquipmentType = equipmentType;
+		}
+
+		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName)
+		{
+			ModuleName = moduleName; TypeName = typeName; DisplayName = displayName; ImageName = imageName;
 		}
 	}
 
@@ -188,6 +192,8 @@ namespace FENRATRA.Talnedor.Attributes
 		public string DisplayName { get; private set; }
 		public string Image32Name { get; private set; }
 		public string Image16Name { get; private set; }
+		public string Image32 { get { return Image32Name; } }
+		public string Image16 { get { return Image16Name; } }
 		public Sym3ControlAttribute(string typeName, string displayName, string image32Name, string image16Name)
 		{
 			TypeName = typeName; DisplayName = displayName; Image32Name = image32Name; Image16Name = image16Name;
@@ -202,16 +208,13 @@ namespace FENRATRA.Talnedor.Attributes
 		public Sym3SuiteProduct Product { get; private set; }
 		public string Icon16 { get; private set; }
 		public string Icon32 { get; private set; }
-		public ComponentActionAttribute(string displayName, Sym3SuiteProduct product)
+		/// <summary>The operation modes (bits) the action is shown in; all by default.</summary>
+		public uint DisplayMask { get; private set; }
+		public ComponentActionAttribute(string displayName) : this(displayName, 0xFFFFFFFF, Sym3SuiteProduct.All) { }
+		public ComponentActionAttribute(string displayName, Sym3SuiteProduct product) : this(displayName, 0xFFFFFFFF, product) { }
+		public ComponentActionAttribute(string displayName, uint displayMask, Sym3SuiteProduct product)
 		{
-			DisplayName = displayName; Product = product;
-		}
-		/// <summary>The operation modes (bits) in which the action is offered; every mode unless given.</summary>
-		public uint DisplayMask { get; private set; } = 0xFFFFFFFF;
-		public ComponentActionAttribute(string displayName) : this(displayName, Sym3SuiteProduct.All) { }
-		public ComponentActionAttribute(string displayName, uint displayMask, Sym3SuiteProduct product) : this(displayName, product)
-		{
-			DisplayMask = displayMask;
+			DisplayName = displayName; DisplayMask = displayMask; Product = product;
 		}
 	}
 
