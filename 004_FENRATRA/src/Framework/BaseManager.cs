@@ -23,7 +23,8 @@ namespace FENRATRA
 		protected Dictionary<int, IProjectCompatibilityConverter> Converters = new Dictionary<int, IProjectCompatibilityConverter>();
 
 		/// <summary>The column names of the CSV export, in order.</summary>
-		protected List<string> CSVHeaderList = new List<string>();
+		private readonly List<string> csvHeaderList = new List<string>();
+		protected virtual List<string> CSVHeaderList { get { return csvHeaderList; } }
 
 		public event BaseObjectsEventHandler OnObjectsAdded;
 		public event BaseObjectsEventHandler OnObjectsRemoved;

@@ -65,6 +65,24 @@ namespace FENRATRA
 		public virtual string DisplayTypeName { get { return TypeName; } }
 		public virtual object Image16 { get { return null; } }
 		public virtual object Image32 { get { return null; } }
+		/// <summary>Text a derived object adds after its name where it is shown; none here.</summary>
+		public virtual string NameSuffix { get { return string.Empty; } }
+
+		/// <summary>A CSV column of the object by its header, the display name of a property.</summary>
+		public virtual object this[string propertyDisplayName]
+		{
+			get
+			{
+				PropertyInfo property = ReflectionSupport.GetPropertyByDisplayName(this, propertyDisplayName);
+				return property == null ? null : property.GetValue(this, null);
+			}
+			set
+			{
+				PropertyInfo property = ReflectionSupport.GetPropertyByDisplayName(this, propertyDisplayName);
+				if (property != null)
+					ReflectionSupport.SetPropertyValue(this, property.Name, value);
+			}
+		}
 		public virtual int ImageClosedIndex { get { return 0; } }
 		public virtual int ImageOpenedIndex { get { return 0; } }
 		public virtual bool IsDeletable { get { return true; } }

@@ -68,6 +68,9 @@ namespace FENRATRA
 		}
 
 		public virtual Sym3SuiteProduct Product { get { return Sym3SuiteProduct.None; } }
+		public virtual string DisplayTypeName { get { return GetType().Name; } }
+		public virtual object Image16 { get { return null; } }
+		public virtual object Image32 { get { return null; } }
 
 		/// <summary>The access level; a change raises OnProjectLevelChanged with both levels.</summary>
 		public virtual ProjectLevel Level
