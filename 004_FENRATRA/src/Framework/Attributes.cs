@@ -8,7 +8,7 @@ namespace FENRATRA.Attributes
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
 	public class Sym3ExportImportAttribute : Attribute
 	{
-		public ExportImportFlag Flag { get; private set; }
+		public ExportImportFlag Flag { get; set; }
 		public Sym3ExportImportAttribute() : this(ExportImportFlag.ExportImport) { }
 		public Sym3ExportImportAttribute(ExportImportFlag flag) { Flag = flag; }
 	}
@@ -54,11 +54,13 @@ namespace FENRATRA.Attributes
 		public string EditorName { get; private set; }
 		public string AssemblyName { get; private set; }
 		public string Parameter { get; private set; }
-		public Sym3EditorAttribute(string editorName) : this(editorName, null, null) { }
-		public Sym3EditorAttribute(string editorName, string assemblyName) : this(editorName, assemblyName, null) { }
-		public Sym3EditorAttribute(string editorName, string assemblyName, string parameter)
+		public string[] Parameters { get; private set; }
+		public Sym3EditorAttribute(string editorName) : this(editorName, (string[])null, null) { }
+		public Sym3EditorAttribute(string editorName, string assemblyName) : this(editorName, (string[])null, null) { AssemblyName = assemblyName; }
+		public Sym3EditorAttribute(string editorName, string[] parameters) : this(editorName, parameters, null) { }
+		public Sym3EditorAttribute(string editorName, string[] parameters, string parameter)
 		{
-			EditorName = editorName; AssemblyName = assemblyName; Parameter = parameter;
+			EditorName = editorName; Parameters = parameters; Parameter = parameter;
 		}
 	}
 
@@ -225,6 +227,12 @@ namespace FENRATRA.Talnedor.Attributes
 		public SupportsUserPropertiesAttribute(string displayName, string typeName)
 		{
 			DisplayName = displayName; TypeName = typeName;
+		}
+		/// <summary>Several type names under one display name; TypeName is the first.</summary>
+		public string[] TypeNames { get; private set; }
+		public SupportsUserPropertiesAttribute(string displayName, string[] typeNames) : this(displayName, typeNames != null && typeNames.Length > 0 ? typeNames[0] : null)
+		{
+			TypeNames = typeNames;
 		}
 	}
 }
