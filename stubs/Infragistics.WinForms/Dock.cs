@@ -469,21 +469,60 @@ namespace Infragistics.Win.UltraWinDock
     internal sealed class PaneView : Panel
     {
         private readonly DockableControlPane pane;
-        private readonly Label caption;
+        private readonly CaptionBar caption;
 
         internal PaneView(UltraDockManager manager, DockableControlPane pane)
         {
             this.pane = pane;
             Dock = DockStyle.Fill;
-            var bar = new Panel { Dock = DockStyle.Top, Height = 20, BackColor = Office2007ColorTable.Back };
-            caption = new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleLeft, Font = new Font(Font, FontStyle.Bold) };
-            var close = new Button { Dock = DockStyle.Right, Width = 20, Text = "x", FlatStyle = FlatStyle.Flat, Name = "Close" };
-            close.FlatAppearance.BorderSize = 0;
-            close.Click += (s, e) => manager.OnPaneButton(pane, PaneButton.Close);
-            bar.Controls.Add(caption);
-            bar.Controls.Add(close);
-            Controls.Add(bar);
+            caption = new CaptionBar(() => manager.OnPaneButton(pane, PaneButton.Close)) { Dock = DockStyle.Top, Height = 20 };
+            Controls.Add(caption);
             Name = pane.Key;
+        }
+
+        /// <summary>The caption of a pane: its title, and a close glyph on the right that closes it.</summary>
+        private sealed class CaptionBar : Control
+        {
+            private readonly Action close;
+
+            internal CaptionBar(Action close)
+            {
+                this.close = close;
+                DoubleBuffered = true;
+                ResizeRedraw = true;
+            }
+
+            private Rectangle CloseBox
+            {
+                get { return new Rectangle(Width - 18, 2, 16, Height - 4); }
+            }
+
+            protected override void OnMouseClick(MouseEventArgs e)
+            {
+                base.OnMouseClick(e);
+                if (CloseBox.Contains(e.Location))
+                    close();
+            }
+
+            protected override void OnTextChanged(EventArgs e)
+            {
+                base.OnTextChanged(e);
+                Invalidate();
+            }
+
+            protected override void OnPaint(PaintEventArgs e)
+            {
+                using (var back = new SolidBrush(Office2007ColorTable.Back))
+                    e.Graphics.FillRectangle(back, ClientRectangle);
+                using (var bold = new Font(Font, FontStyle.Bold))
+                    TextRenderer.DrawText(e.Graphics, Text, bold, new Rectangle(4, 0, Width - 26, Height), ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+                Rectangle r = CloseBox;
+                using (var pen = new Pen(ForeColor, 2))
+                {
+                    e.Graphics.DrawLine(pen, r.Left + 4, r.Top + 4, r.Right - 4, r.Bottom - 4);
+                    e.Graphics.DrawLine(pen, r.Left + 4, r.Bottom - 4, r.Right - 4, r.Top + 4);
+                }
+            }
         }
 
         internal DockableControlPane Pane
@@ -556,8 +595,11 @@ namespace Infragistics.Win.UltraWinDock
                 tabs.TabPages.Clear();
                 content.Controls.Remove(tabs);
                 foreach (PaneView v in shown)
+                {
                     if (v.Parent == content)
                         content.Controls.Remove(v);
+                    v.Visible = false;
+                }
                 shown.Clear();
                 shown.AddRange(visible);
                 if (visible.Count == 1)
@@ -579,7 +621,10 @@ namespace Infragistics.Win.UltraWinDock
                 content.ResumeLayout(true);
             }
             foreach (PaneView v in visible)
+            {
+                v.Visible = true;
                 v.Sync();
+            }
             SetShown(visible.Count > 0 && !area.Closed);
         }
 

@@ -38,7 +38,7 @@ namespace Infragistics.Win.UltraWinStatusBar
         }
     }
 
-    public class UltraStatusBar : Control
+    public class UltraStatusBar : Control, System.ComponentModel.ISupportInitialize
     {
         private Appearance appearance = new Appearance();
 
@@ -52,6 +52,14 @@ namespace Infragistics.Win.UltraWinStatusBar
         }
 
         public UltraStatusPanelsCollection Panels { get; private set; }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
+        }
         public ViewStyle ViewStyle { get; set; }
 
         public Appearance Appearance

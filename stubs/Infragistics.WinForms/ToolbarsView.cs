@@ -205,7 +205,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
         private Control BuildGroup(RibbonGroup group)
         {
-            var box = new GroupBox { Text = group.Caption ?? group.Key, Name = group.Key, Height = 108, Padding = new Padding(2), Tag = group };
+            var box = new GroupBox { Text = group.Caption ?? group.Key, Name = group.Key, Height = 90, Padding = new Padding(2), Tag = group };
             var flow = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = true };
             foreach (ToolBase tool in group.Tools)
             {
@@ -297,14 +297,14 @@ namespace Infragistics.Win.UltraWinToolbars
             if (large)
             {
                 b.TextImageRelation = TextImageRelation.ImageAboveText;
-                b.Size = new Size(Math.Max(56, TextRenderer.MeasureText(b.Text ?? "", b.Font).Width + 10), 78);
+                b.Size = new Size(Math.Max(56, TextRenderer.MeasureText(b.Text ?? "", b.Font).Width + 10), 60);
             }
             else
             {
                 b.TextImageRelation = TextImageRelation.ImageBeforeText;
                 b.ImageAlign = ContentAlignment.MiddleLeft;
                 b.TextAlign = ContentAlignment.MiddleLeft;
-                b.Size = new Size(TextRenderer.MeasureText(b.Text ?? "", b.Font).Width + (img == null ? 10 : 30), 24);
+                b.Size = new Size(TextRenderer.MeasureText(b.Text ?? "", b.Font).Width + (img == null ? 10 : 30), 20);
             }
         }
 

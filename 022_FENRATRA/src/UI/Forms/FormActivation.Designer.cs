@@ -260,7 +260,7 @@ namespace FENRATRA.UI.Forms
             // 
             // imageList1
             // 
-            this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+            this.imageList1.Images.AddStrip(global::FENRATRA.Resources.SharedResources.Blank("FormActivation.imageList1", 48, 16)); // no .resx: blank copy/cut/paste images
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList1.Images.SetKeyName(0, "buttonCopy16.bmp");
             this.imageList1.Images.SetKeyName(1, "buttonCut16.bmp");
@@ -487,7 +487,7 @@ namespace FENRATRA.UI.Forms
             this.Controls.Add(this._FormActivation_Toolbars_Dock_Area_Top);
             this.Controls.Add(this._FormActivation_Toolbars_Dock_Area_Bottom);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
-            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+            this.Icon = System.Drawing.SystemIcons.Application; // no .resx: the default icon
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "FormActivation";
