@@ -483,7 +483,7 @@ namespace FENRATRA.SAF
 			{
 				// Parsing uses the current culture. Text written by ToString under another
 				// culture, such as decimals, may fail to parse and gives null.
-				obj = Convert.ChangeType(pNode.InnerText, pType);
+				obj = pType.IsEnum ? Enum.Parse(pType, pNode.InnerText) : Convert.ChangeType(pNode.InnerText, pType); // ChangeType cannot make enums
 			}
 			catch(Exception)
 			{
