@@ -279,7 +279,7 @@ namespace FENRATRA.SAF
                 }
                 else
                 {
-                    return ToolType.None;
+                    return ToolType.Unknown;
                 }
         }
         #endregion
@@ -635,7 +635,7 @@ namespace FENRATRA.SAF
         private string m_Key = "";
         private string m_DisplayName = "";
         private string m_ToolTip = "";
-        private ToolType m_ToolType = ToolType.None;
+        private ToolType m_ToolType = ToolType.Unknown;
         private ToolSize m_ToolSize = ToolSize.Small;
         private string m_ToolShortcut = "";
 
