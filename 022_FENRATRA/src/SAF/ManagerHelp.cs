@@ -68,6 +68,7 @@ namespace FENRATRA.SAF
 
         private static string GetDefaultBrowserPath()
         {
+            if (Environment.OSVersion.Platform == PlatformID.Unix) return "xdg-open"; // no registry under Mono: the desktop's opener
             string key = @"http\shell\open\command";
             // Reads the default value of the http open command; a missing key or value makes this
             // throw rather than return null.
