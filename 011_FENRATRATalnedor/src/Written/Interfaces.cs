@@ -18,18 +18,41 @@ namespace FENRATRA.Talnedor
 	public interface IMacroManager : IBaseManagerCollection { }
 	public interface IMessageManager : IBaseManagerCollection { }
 	public interface IMyEquipmentInstanceBase : IBaseEquipment { }
-	public interface IOPCTag { }
+	/// <summary>An OPC item: its value is read and written as a TagValue, and changes are raised.</summary>
+	public interface IOPCTag
+	{
+		event OnTagValueChangedEventHandler OnTagValueChanged;
+		TagValue ReadValue();
+		void WriteValue(TagValue value);
+	}
 	public interface IObservableCollectionEx<T> : IList<T>, INotifyCollectionChanged, INotifyPropertyChanged { }
 	public interface IPermissionManager : IBaseManagerCollection { }
-	public interface IProductShape : IBaseObject { }
+	/// <summary>The shape of a product: a model file with its texture.</summary>
+	public interface IProductShape : IBaseObject
+	{
+		string ModelFile { get; set; }
+		string ModelExtension { get; set; }
+		string TextureFile { get; set; }
+		ObservableCollection<IModelPart> ModelParts { get; set; }
+		void RemoveUserModel();
+		void UpdateUserModel(string typeName);
+		void SetModelFromFile(string sourceFilePath, bool splitParts);
+		void SetTextureFromFile(string sourceFilePath);
+	}
 	public interface IProductShapeManager : IBaseManagerCollection { }
 	public interface IProgammableLogicController : IBaseObject { }
 	public interface IResourceMenuManager : IBaseManagerCollection { }
 	public interface IStaticModel : IBaseObject { }
-	public interface ISym3Property { }
+	public interface IBooleanIdentifierPair : INotifyPropertyChanged
+	{
+		long Identifier { get; set; }
+		bool IsSelected { get; set; }
+		string Name { get; set; }
+	}
 	public interface ITypeControl : ITypeBase { }
 	public interface ITypeEquipment : ITypeBase { }
 	public interface IUserManager : IBaseManagerCollection { }
+	/// <summary>Where a 3D view looks from: rotations (radians), scale, translation, angle and distance.</summary>
 	public interface IView3DData
 	{
 		double RotateX { get; set; }
