@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using FENRATRA.Talnedor.TourControl;
 
 namespace FENRATRA.Talnedor.StatePlayer {
     /// <summary>
