@@ -1,6 +1,6 @@
-#if INTEROP_BUILT // 017 TourManager needs 012 (Interop): compiled once 012 builds
 using System;
 using System.Collections.Generic;
+using FENRATRA.Talnedor.Interop;
 using FENRATRA.Talnedor.TourControl;
 using Xunit;
 
@@ -29,7 +29,8 @@ namespace FENRATRA.Tests.Tours
 
         static ViewData View(double angle)
         {
-            return new ViewData(angle, 1, 2, 3, 1, 1, 1, 10, 20, 30, 50, 1, null, new List<uint> { 7 });
+            var layer = new MLayerTransformation { LayerId = 7, XOffset = 2.5 };
+            return new ViewData(angle, 1, 2, 3, 1, 1, 1, 10, 20, 30, 50, 1, new List<MLayerTransformation> { layer }, new List<uint> { 7 });
         }
 
         /// <summary>A tour with waypoints at 0 s, 2 s and 4 s (default dwell).</summary>
@@ -64,6 +65,7 @@ namespace FENRATRA.Tests.Tours
             Assert.Equal(10, wp.ViewData.angle);
             Assert.Equal(30, wp.ViewData.translateZ);
             Assert.Equal(new List<uint> { 7 }, wp.ViewData.layers);
+            Assert.Equal(2.5, wp.ViewData.layerTransforms[0].XOffset);
         }
 
         [Fact]
@@ -113,4 +115,3 @@ namespace FENRATRA.Tests.Tours
         }
     }
 }
-#endif
