@@ -15,6 +15,10 @@ namespace FENRATRA.Talnedor
         labelStylePointLeftBackdrop = 2,//  NO Border, backcolor filled.
         labelStyleAnnotation = 3,      //  Black Border, white backcolor.
         labelStyleTooltip = 4,           //  Border Line, backcolor filled.
+        None = labelStyleNoBackdrop,     //  Equipment labels: plain, or a one-colour font with an outline or a drop shadow.
+        SingleColorFont = 5,
+        SingleColorFontWithOutline = 6,
+        SingleColorFontWithDropShadow = 7,
     }
 
     /// <summary>

@@ -17,5 +17,9 @@ namespace FENRATRA.Talnedor.Equipment
         Skew = 3,
         [Description("Spiral")]
         Spiral = 4,
+        [Description("Vertical")]
+        Vertical = 5,
+        [Description("Pallet")]
+        Pallet = 6,
     }
 }

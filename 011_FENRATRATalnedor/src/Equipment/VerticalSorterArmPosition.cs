@@ -18,6 +18,11 @@ namespace FENRATRA.Talnedor.Equipment
         /// <summary>
         /// Arm up position.
         /// </summary>
-        Up
+        Up,
+
+        /// <summary>
+        /// Arm middle position.
+        /// </summary>
+        Middle
     }
 }
