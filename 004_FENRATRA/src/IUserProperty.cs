@@ -11,7 +11,8 @@ namespace FENRATRA
 		String,
 		Integer,
 		Double,
-		Boolean
+		Boolean,
+		Picture
 	};
 
 	/// <summary>
