@@ -6,6 +6,7 @@ using FENRATRA;
 using System.Xml.Linq;
 using FENRATRA.Talnedor.Equipment;
 using System.IO;
+using Path = System.IO.Path;
 using System.Diagnostics;
 using FENRATRA.Attributes;
 using System.Drawing;

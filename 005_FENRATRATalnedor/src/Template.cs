@@ -7,6 +7,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// A template holds property setters applied to either a control type or an equipment type;
     /// only one of the two target references is expected to be set.

@@ -131,7 +131,7 @@ namespace FENRATRA.Talnedor
 
             if (SimulationContext.DataTypeManager != null)
             {
-                SimulationContext.DataTypeManager.ModifyType(this.Id, this.Name, ModificationType.ChangeProperty, item.ID.Value, -1, item.FieldDataType, item.Name, (Int32)item.FieldSize);
+                SimulationContext.DataTypeManager.ModifyType(this.Id, this.Name, ModificationType.ModifyField, item.ID.Value, -1, item.FieldDataType, item.Name, (Int32)item.FieldSize);
             }
         }
         #endregion

@@ -8,6 +8,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Barcode scanner equipment. Each property reads and writes the 3D component when one exists.
     /// Otherwise it uses the private fields, which also serve as the defaults and as the store

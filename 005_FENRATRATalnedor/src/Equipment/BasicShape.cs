@@ -9,6 +9,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// This class represents a basic shape equipment.
     /// </summary>  

@@ -17,6 +17,7 @@ using FENRATRA.Talnedor.Interfaces;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     [Sym3Equipment(
         "Chute",
         "Chute",

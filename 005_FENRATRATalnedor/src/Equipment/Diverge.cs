@@ -9,6 +9,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     [Sym3TemplatableAttribute]
     [Sym3Equipment("Diverge", "Diverge", "Diverge(Beta)", "Icon_Equipment_Diverge")]
     [Sym3Toolbox]

@@ -12,6 +12,7 @@ using System.Windows.Media.Media3D;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
 	[Sym3Equipment("Plough", TYPE_NAME, DISPLAY_NAME, "Icon_Equipment_Diverter")]
 	[Sym3Toolbox]
 	[SupportsUserProperties(TYPE_NAME, DISPLAY_NAME)]

@@ -10,6 +10,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
 	/// <summary>
 	/// Equipment type for ATR units; it only supplies a fixed type name and reuses the barcode
 	/// scanner icons at both sizes.

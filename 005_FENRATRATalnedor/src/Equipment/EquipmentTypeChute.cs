@@ -10,6 +10,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
 	/// <summary>
 	/// Equipment type for chutes; it supplies the fixed type name "Chute" and the chute icons, with
 	/// everything else inherited.

@@ -10,6 +10,7 @@ using FENRATRA.Talnedor.Attributes;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
 	/// <summary>
 	/// Equipment type for composites; it only overrides the icons and keeps the inherited type
 	/// name.

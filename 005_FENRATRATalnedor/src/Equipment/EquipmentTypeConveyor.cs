@@ -11,6 +11,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
 	/// <summary>
 	/// Equipment type for conveyors, carrying the stopped, running forward and running backward
 	/// line colours as type defaults.

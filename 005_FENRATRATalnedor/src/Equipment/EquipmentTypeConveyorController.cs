@@ -4,6 +4,7 @@ using System.Reflection;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Conveyor controller equipment type
     /// </summary>

@@ -11,6 +11,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
 	/// <summary>
 	/// Equipment type for cross-belt sorters, carrying the free and occupied belt colours.
 	/// </summary>

@@ -4,6 +4,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Photo-eye sensor equipment type. Only the type name and the toolbox icons differ from the
     /// standard type.

@@ -7,6 +7,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Equipment type for the high-speed diverter. It reports a fixed type name and reuses the
     /// standard diverter icons at 16 and 32 pixels.

@@ -4,6 +4,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Equipment type for paths, supplying a fixed display name and the path icons.
     /// </summary>

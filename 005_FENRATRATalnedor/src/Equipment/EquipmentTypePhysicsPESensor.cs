@@ -5,6 +5,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Class that represents a physics PESensor type of equipment in the structure of a project.
     /// </summary>

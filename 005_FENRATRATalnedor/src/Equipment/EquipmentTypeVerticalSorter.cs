@@ -5,6 +5,7 @@ using System.Reflection;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
   /// <summary>
   /// Describes the vertical sorter equipment type: its fixed type name and its 16 and 32 pixel
   /// icons.

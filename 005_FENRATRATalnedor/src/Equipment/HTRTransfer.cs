@@ -10,6 +10,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// <para>
     /// A <see cref="HTRTransfer"/> is the 3D representation of the transfer equipment which can access left , right and straight.

@@ -1123,7 +1123,7 @@ namespace FENRATRA.Talnedor.Equipment
             // The property value is an XML list string in the MoveListToXmlString layout. It is
             // rebuilt into equipment here because the list properties are not restored by the
             // base.
-            object v = ((mode == UndoEditMode.UndoMode) ? change.Before.PropertyValue : change.After.PropertyValue);
+            object v = ((mode == UndoEditMode.Undo) ? change.Before.PropertyValue : change.After.PropertyValue);
             if (propertyName == "MoveFrom")
             {
                 MoveFrom = MoveListFromXmlString("MoveFrom", v as string);

@@ -16,6 +16,7 @@ using FENRATRA.Talnedor.Interop;
 using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment;
+using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
 
 [Sym3Equipment("Merge", "Merge", "Merge(Beta)", "Icon_Equipment_Merge")]
 [SupportsUserProperties("Merge(Beta)", new string[] { "Merge" })]

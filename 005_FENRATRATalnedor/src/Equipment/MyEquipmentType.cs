@@ -11,6 +11,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     [Sym3EditableObject(EditableObjectStatus.EDITABLE)]
     public class MyEquipmentType : TypeBase, ITypeMyEquipment
     {

@@ -547,7 +547,7 @@ namespace FENRATRA.Talnedor.Equipment
             string instanceTempFolder = CreateTempFolderGuid();
             // A fresh GUID name under this object's Id folder keeps repeated imports from
             // overwriting each other.
-            string instanceTempPath = Path.Combine(instanceTempFolder, Guid.NewGuid().ToString() + Path.GetExtension(sourceFilePath));
+            string instanceTempPath = System.IO.Path.Combine(instanceTempFolder, Guid.NewGuid().ToString() + System.IO.Path.GetExtension(sourceFilePath));
 
             File.Copy(sourceFilePath, instanceTempPath, true);
             // ConvertModel may return a different path or extension, so ModelExtension is taken
@@ -562,7 +562,7 @@ namespace FENRATRA.Talnedor.Equipment
                 IsValid = true;
             }
 
-            this.ModelExtension = Path.GetExtension(ModelFile);
+            this.ModelExtension = System.IO.Path.GetExtension(ModelFile);
             
             // A model with no parts gets a single light-grey "All" part with no model reference.
             if (this.ModelParts.Count == 0)
@@ -601,7 +601,7 @@ namespace FENRATRA.Talnedor.Equipment
             }
 
             string instanceTempFolder = CreateTempFolderGuid();
-            string instanceTempPath = Path.Combine(instanceTempFolder, Guid.NewGuid().ToString() + Path.GetExtension(sourceFilePath));
+            string instanceTempPath = System.IO.Path.Combine(instanceTempFolder, Guid.NewGuid().ToString() + System.IO.Path.GetExtension(sourceFilePath));
 
             // Overwrites any file with the same name. A copy failure throws after the old texture
             // has already been deleted.
@@ -613,7 +613,7 @@ namespace FENRATRA.Talnedor.Equipment
                 IsValid = true;
             }
 
-            this.TextureExtension = Path.GetExtension(TextureFile);
+            this.TextureExtension = System.IO.Path.GetExtension(TextureFile);
 
             NotifyPropertyChanged("TextureFile");
         }

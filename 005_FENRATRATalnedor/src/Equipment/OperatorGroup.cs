@@ -10,6 +10,7 @@ using FENRATRA.Attributes;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     [Sym3Equipment("HandlerGroup", "OperatorGroup", "Screening Operator Group", "Icon_Equipment_OperatorGroup")]
     [Sym3Toolbox]
     [Sym3Product(FENRATRA.Sym3SuiteProduct.TALNEDOR_BUILD)]
@@ -644,7 +645,7 @@ namespace FENRATRA.Talnedor.Equipment
             {
                 // Without a component there is no result to report, so Undefined is returned.
                 if (MComponent3D == null)
-                    return ScreeningData.Undefined;
+                    return ScreeningData.NoData;
                 // The stored integer is cast to the enum unchecked, so any value the component
                 // holds passes through.
                 return (ScreeningData)MComponent3D.GetPropertyInteger("lastScreeningResultL2");
@@ -937,7 +938,7 @@ namespace FENRATRA.Talnedor.Equipment
             get
             {
                 if (MComponent3D == null)
-                    return ScreeningData.Undefined;
+                    return ScreeningData.NoData;
                 return (ScreeningData)MComponent3D.GetPropertyInteger("lastScreeningResultL3");
             }
         }

@@ -9,6 +9,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// An engine PE Sensor
     /// </summary>

@@ -8,6 +8,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Class that represents a PE sensor.
     /// </summary>
@@ -214,7 +215,7 @@ namespace FENRATRA.Talnedor.Equipment
                 if (FreePositioning && Parent != null)
                 {
                     //path distance is really only used with parents. X, Y, Z and Direction was only changed if the location of the PE sensor has changed.
-                    if (Parent is IConveyor conveyor && conveyor.ConveyorType == ConveyorType.SpiralConveyor)
+                    if (Parent is IConveyor conveyor && conveyor.ConveyorType == ConveyorType.Spiral)
                     {
                         NotifyPropertyChanged("PathDistance");
                     }
@@ -384,7 +385,7 @@ namespace FENRATRA.Talnedor.Equipment
                 bool spiralCoveyorParent = false;
                 // A spiral conveyor sets the sensor's height itself, so only on other parents is Z
                 // snapped to the project default height.
-                if (Parent is IBaseConveyor pConveyor && pConveyor.ConveyorType == ConveyorType.SpiralConveyor)
+                if (Parent is IBaseConveyor pConveyor && pConveyor.ConveyorType == ConveyorType.Spiral)
                 {
                     spiralCoveyorParent = true;
                 }
@@ -491,7 +492,7 @@ namespace FENRATRA.Talnedor.Equipment
 
                 //XY
                 bool spiralConveyor = false;
-                if (Parent is IBaseConveyor pConveyor && pConveyor.ConveyorType == ConveyorType.SpiralConveyor)
+                if (Parent is IBaseConveyor pConveyor && pConveyor.ConveyorType == ConveyorType.Spiral)
                 {
                     spiralConveyor = true;
                 }

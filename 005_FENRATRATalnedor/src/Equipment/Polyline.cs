@@ -13,6 +13,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     [Sym3Equipment("Polyline", "Polyline", "Polyline", "Icon_Equipment_Polyline")]
     [Sym3Toolbox]
     [SupportsUserProperties("Polyline", "Polyline")]
@@ -320,12 +321,12 @@ namespace FENRATRA.Talnedor.Equipment
 
                 // Continuous mode forces the width to 0. Directional mode needs a positive width,
                 // so 0.1 is used when none is set.
-                if (LineMode == LineMode.Continuous)
+                if (LineMode == LineMode.Line)
                 {
                     LineWidth = 0.0;
                 }
                 
-                if (LineMode == LineMode.Directional && LineWidth <= 0)
+                if (LineMode == LineMode.Quad && LineWidth <= 0)
                 {
                     LineWidth = 0.1;
                 }
@@ -359,14 +360,14 @@ namespace FENRATRA.Talnedor.Equipment
             set
             {
                 // Directional mode rejects a width of zero or less.
-                if (value <= 0 && LineMode == LineMode.Directional)
+                if (value <= 0 && LineMode == LineMode.Quad)
                 {
                     ThrowExceptionForUI("Line Width must > 0");
                 }
 
                 // A positive width is stored only in Directional mode. In Continuous mode only a
                 // width of zero or less is stored.
-                if (value <= 0 || LineMode == LineMode.Directional)
+                if (value <= 0 || LineMode == LineMode.Quad)
                 {
                     double valueInMeter = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
 

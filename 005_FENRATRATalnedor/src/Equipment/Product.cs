@@ -446,7 +446,7 @@ namespace FENRATRA.Talnedor.Equipment
                 // its lateral offset, so a predicted position can be recomputed.
                 if (this.SimulationContext != null && this.SimulationContext.FutureObserver != null)
                 {
-                    this.SimulationContext.FutureObserver.ModifySelectedTransientPosition(TransientPositionModification.ProductLateralOffset);
+                    this.SimulationContext.FutureObserver.ModifySelectedTransientPosition(TransientPositionModification.Lateral);
                 }
             }
         }

@@ -45,7 +45,7 @@ namespace FENRATRA.Talnedor.Equipment
         private double m_maxLateralOffset = 0;
         private int m_maxQueueSize = 0;
         private double m_minLateralOffset = 0;
-        private ProfileType m_profileType = ProfileType.Constant;
+        private ProfileType m_profileType = ProfileType.Uniform;
         private long m_startTimeLong = 0;
         private bool m_maxProductsEnabled = false;
         private String m_destinationName = "";
@@ -63,7 +63,7 @@ namespace FENRATRA.Talnedor.Equipment
         private double m_minProductHeight = 0.2;
         private double m_minProductLength = 0.6;
         private double m_minProductWidth = 0.5;
-        private ProductOrientation m_productOrientation = ProductOrientation.Landscape;
+        private ProductOrientation m_productOrientation = ProductOrientation.Fixed;
         private String m_productShape = "";
         private double m_totalProducts = 60;
         private List<Int64> m_entryComponentsIdentifier = new List<Int64>();

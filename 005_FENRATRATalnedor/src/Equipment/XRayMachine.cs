@@ -7,6 +7,7 @@ using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     [Sym3Equipment(TYPE_NAME, "XRayMachine", DISPLAY_NAME, @"Icon_Equipment_XRayMachine")]
     [Sym3Toolbox()]
     [SupportsUserProperties(DISPLAY_NAME, TYPE_NAME)]
