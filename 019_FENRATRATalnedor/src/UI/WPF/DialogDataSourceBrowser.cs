@@ -7,9 +7,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using Infragistics.Controls.Menus;
+using FENRATRA.Talnedor.OpcDAClient;
 
 namespace FENRATRA.Talnedor.UI.WPF
-using FENRATRA.Talnedor.OpcDAClient;
 {
     /// <summary>
     /// Interaction logic for DialogDataSourceBrowser.xaml

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using FENRATRA.UI.Editors;
 
 namespace FENRATRA.Talnedor.UI.WPF
 {

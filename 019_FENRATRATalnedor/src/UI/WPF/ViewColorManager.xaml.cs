@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FENRATRA;
 using FENRATRA.Talnedor;
-using FENRATRA.UI.Editors;
 using FENRATRA.Talnedor.UI.WPF.Controls;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 

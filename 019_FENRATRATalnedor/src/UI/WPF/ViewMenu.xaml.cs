@@ -9,7 +9,6 @@ using FENRATRA;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.ResourceManager;
 using FENRATRA.UI;
-using FENRATRA.UI.Editors;
 using FENRATRA.Undo;
 
 namespace FENRATRA.Talnedor.UI.WPF
