@@ -117,11 +117,6 @@ namespace FENRATRA.Talnedor.UI.WPF
             get { return CurrentProject; }
         }
 
-        IBaseProject IProjectable.BaseProject
-        {
-            get { return CurrentProject; }
-        }
-
         public ISym3Project OperatorProject
         {
             get { return CurrentProject; }
