@@ -9,7 +9,16 @@ namespace FENRATRA.Talnedor
         MiliHour,
         MicroHour,
         NanoHour,
-        PicoHour    
+        PicoHour,
+
+        // The intervals the property change manager keeps its subscribers under.
+        OneSeconde,
+        TwoSeconds,
+        FifteenSecond,
+        ThirtySecond,
+        OneMinute,
+        OneSecond = OneSeconde,
+        Seconds = OneSeconde
     }
 
 }

@@ -12,7 +12,8 @@ namespace FENRATRA.Talnedor
         Default = 0,
         VirtualReality = 1,
         Video2D = 2,
-        VideoOmniDirectionalStereo = 3
+        VideoOmniDirectionalStereo = 3,
+        Edit = Default
     }
 
     /// <summary>

@@ -7,6 +7,9 @@ namespace FENRATRA.Talnedor
     {
         OpcTcp,
         Http,
-        Https
+        Https,
+        opctcp = OpcTcp,
+        http = Http,
+        https = Https
     }
 }

@@ -7,6 +7,22 @@ namespace FENRATRA.Talnedor
     {
         Stopped = 0,
         Running = 1,
-        Paused = 2,        
+        Paused = 2,
+
+        // The names callers give the same states. Starting is the state a start is announced in
+        // (OnSimulationStateChanging), before the project is running.
+        SimulationStopped = Stopped,
+        Stoped = Stopped,
+        NotRunning = Stopped,
+        Idle = Stopped,
+        Inactive = Stopped,
+        NONE = Stopped,
+        Starting = Stopped,
+        SimulationStarted = Running,
+        Started = Running,
+        RUNNING = Running,
+        Simulating = Running,
+        SimulationPaused = Paused,
+        PAUSED = Paused,
     }
 }

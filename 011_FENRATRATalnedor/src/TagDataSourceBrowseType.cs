@@ -6,7 +6,8 @@ namespace FENRATRA.Talnedor
     public enum TagEquipmentIOType
     {
         Output = 0,
-        Input = 1
+        Input = 1,
+        Addressed_by_a_MyEquipment_script_API = 2
     }
 
     /// <summary>

@@ -13,6 +13,17 @@ namespace FENRATRA.Talnedor
         Config,
         UseOnMessageReceivedHandler,
         OnMessageReceivedHandler,
-        LogicalProcessorName
+        LogicalProcessorName,
+
+        // The names the core's callers give these updates.
+        TypeName = Type,
+        Configuration = Config,
+        InstanceId = ID,
+        HasOnMessageReceivedHandler = UseOnMessageReceivedHandler,
+        LogicalProcessor = LogicalProcessorName,
+        PLC_NAME = Name,
+        PLC_TYPE = Type,
+        PLC_COMM_STR = Config,
+        PLC_ID = ID
     }
 }

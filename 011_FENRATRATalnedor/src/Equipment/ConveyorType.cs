@@ -17,5 +17,9 @@ namespace FENRATRA.Talnedor.Equipment
         Skew = 3,
         [Description("Spiral")]
         Spiral = 4,
+        CurvedConveyor = Curved,
+        SpiralConveyor = Spiral,
+        // Chained sections, each with its own arc and length.
+        Sorter = Freeform,
     }
 }

@@ -14,6 +14,8 @@ namespace FENRATRA.Talnedor.Reports
         /// <summary>
         /// Draw a bar at each data points on the graph 
         /// </summary>
-        Column
+        Column,
+        X_Is_Time = Line,
+        XY_Scatter = Column
     }
 }

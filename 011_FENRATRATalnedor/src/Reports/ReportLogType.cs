@@ -18,6 +18,8 @@ namespace FENRATRA.Talnedor.Reports
         /// <summary>
         /// SQL Database
         /// </summary>
-        SQL
+        SQL,
+        Comma_Separated_Values = CSV,
+        Text = TXT
     }
 }

@@ -61,6 +61,8 @@ namespace FENRATRA.Talnedor.Reports
         /// <summary>
         /// Update every 1024 sec
         /// </summary>
-        Every1024 = 1024
+        Every1024 = 1024,
+
+        EveryValueChange = All
     }
 }
