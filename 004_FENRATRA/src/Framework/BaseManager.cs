@@ -15,7 +15,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA
 {
-	public class BaseManagerCollection : BaseObject, IBaseManagerCollection
+	public class BaseManagerCollection : BaseObject, IBaseManagerCollection, IEnumerable<IBaseObject>
 	{
 		protected ObservableCollection<IBaseObject> m_objects = new ObservableCollection<IBaseObject>();
 
@@ -23,8 +23,8 @@ namespace FENRATRA
 		protected Dictionary<int, IProjectCompatibilityConverter> Converters = new Dictionary<int, IProjectCompatibilityConverter>();
 
 		/// <summary>The column names of the CSV export, in order.</summary>
-		private readonly List<string> csvHeaderList = new List<string>();
-		protected virtual List<string> CSVHeaderList { get { return csvHeaderList; } }
+		protected List<string> _CSVHeaderList = new List<string>();
+		protected virtual List<string> CSVHeaderList { get { return _CSVHeaderList; } }
 
 		public event BaseObjectsEventHandler OnObjectsAdded;
 		public event BaseObjectsEventHandler OnObjectsRemoved;
@@ -194,6 +194,12 @@ namespace FENRATRA
 
 		public virtual void AddMultiple(ICollection objects)
 		{
+			AddMultiple(objects, true);
+		}
+
+		/// <summary>Adds the objects; the project counts as modified only when asked (not while a file is read).</summary>
+		public virtual void AddMultiple(ICollection objects, bool setModified)
+		{
 			var added = new List<IBaseObject>();
 			foreach (IBaseObject obj in objects)
 			{
@@ -202,7 +208,8 @@ namespace FENRATRA
 			}
 			if (added.Count == 0) return;
 			OnObjectsAdded?.Invoke(added);
-			ProjectChanged("Objects");
+			if (setModified)
+				ProjectChanged("Objects");
 		}
 
 		/// <summary>Puts the object in the list; false when it is null or already there.</summary>
@@ -247,9 +254,27 @@ namespace FENRATRA
 
 		protected virtual bool RemoveObject(IBaseObject obj)
 		{
-			obj.PropertyChanged -= Object_PropertyChanged;
-			return m_objects.Remove(obj);
+			return ReleaseObject(obj) && m_objects.Remove(obj);
 		}
+
+		/// <summary>Lets the object go before it leaves the list: its changes no longer reach the project.</summary>
+		protected virtual bool ReleaseObject(IBaseObject obj)
+		{
+			if (obj == null) return false;
+			obj.PropertyChanged -= Object_PropertyChanged;
+			return true;
+		}
+
+		/// <summary>Called when a user property of the project is added, renamed or removed; nothing to do here.</summary>
+		protected virtual void UserPropertyChanged(object sender, UserPropertyEvent args)
+		{
+		}
+
+		public IBaseObject this[int index] { get { return m_objects[index]; } }
+
+		public IEnumerator<IBaseObject> GetEnumerator() { return m_objects.GetEnumerator(); }
+
+		IEnumerator IEnumerable.GetEnumerator() { return m_objects.GetEnumerator(); }
 
 		public virtual IBaseObject Get(string name)
 		{
@@ -367,6 +392,36 @@ namespace FENRATRA
 		protected virtual string GetCSVHeader(char splitter = ',')
 		{
 			return string.Join(splitter.ToString(), CSVHeaderList);
+		}
+
+		/// <summary>True when the line is the header the manager writes; else the expected header goes to the errors.</summary>
+		protected virtual bool ReadCsvHeader(string line, ref List<string> errorList, char splitter = ',')
+		{
+			string expected = GetCSVHeader(splitter);
+			if (line != null && line.Trim() == expected.Trim())
+				return true;
+			errorList.Add(string.Format("The first line must be the header '{0}'.", expected));
+			return false;
+		}
+
+		/// <summary>The number of lines of the file.</summary>
+		protected int GetNumberOfLine(string fileName)
+		{
+			return File.ReadLines(fileName).Count();
+		}
+
+		/// <summary>A new object read from the values of one CSV line, not yet added; null (with errors) when the line does not read.</summary>
+		protected virtual IBaseObject CreateFromCsv(string[] values, int lineIndex, ref List<string> errorList)
+		{
+			IBaseObject obj = NewObject();
+			if (obj == null || !obj.FromCSVString(values, lineIndex, ref errorList))
+				return null;
+			return obj;
+		}
+
+		protected virtual IBaseObject NewFromCsv(string[] values, int lineIndex, ref List<string> errorList, char splitter = ',')
+		{
+			return CreateFromCsv(values, lineIndex, ref errorList);
 		}
 
 		/// <summary>Writes the header and one line per object.</summary>

@@ -34,6 +34,13 @@ namespace FENRATRA
 		}
 
 		public IBaseProject BaseProject { get { return baseProject; } }
+		protected IBaseProject m_baseProject { get { return baseProject; } }
+
+		/// <summary>Raises OnObjectNameChanged, so the shown name (with its suffix) is drawn again.</summary>
+		protected void FireObjectNameChange(string oldName)
+		{
+			OnObjectNameChanged?.Invoke(this, oldName);
+		}
 
 		public virtual Guid Id
 		{

@@ -66,8 +66,10 @@ namespace FENRATRA
 	}
 
 	/// <summary>A manager that keeps its objects in a list and makes, copies and deletes them.</summary>
-	public interface IBaseManagerCollection : IBaseManager
+	public interface IBaseManagerCollection : IBaseManager, IEnumerable<IBaseObject>
 	{
+		int Count { get; }
+		IBaseObject this[int index] { get; }
 		event BaseObjectsEventHandler OnObjectsAdded;
 		event BaseObjectsEventHandler OnObjectsRemoved;
 		event BaseObjectsCancelEventHandler OnObjectsRemoving;
