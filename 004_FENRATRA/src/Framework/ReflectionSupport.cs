@@ -34,6 +34,7 @@ namespace FENRATRA
 	{
 		/// <summary>The object whose properties are read and written.</summary>
 		public object Target { get; private set; }
+		protected object _selectedObject { get { return Target; } }
 
 		public ReflectionSupport(object target)
 		{
