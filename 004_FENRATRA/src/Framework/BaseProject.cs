@@ -110,7 +110,7 @@ namespace FENRATRA
 		}
 
 		/// <summary>True while a file is being read; changes then do not mark the project modified.</summary>
-		public bool IsLoading { get; protected set; }
+		public bool IsLoading { get; set; }
 
 		public int ProjectFileVersion { get { return m_projectFileVersion; } }
 
@@ -122,7 +122,7 @@ namespace FENRATRA
 
 		public virtual IBaseManagerCollection Types { get { return null; } }
 
-		public IEnumerable<IBaseManager> Managers { get { return managers.Values; } }
+		public ManagerCollection Managers { get { return new ManagerCollection(managers.Values); } }
 
 		/// <summary>Adds a manager, loaded and saved with the project in the order added.</summary>
 		public virtual void AddManager(IBaseManager manager)
@@ -145,6 +145,17 @@ namespace FENRATRA
 		{
 			if (obj == null) return null;
 			return managers.Values.FirstOrDefault(m => m.Objects != null && m.Objects.Contains(obj));
+		}
+
+		/// <summary>The first object of that name in the managers (in the order added), or null.</summary>
+		public virtual IBaseObject Get(string name)
+		{
+			foreach (IBaseManager manager in managers.Values)
+			{
+				IBaseObject obj = manager.Get(name);
+				if (obj != null) return obj;
+			}
+			return null;
 		}
 
 		/// <summary>The object with the id in any manager, or null.</summary>
@@ -343,5 +354,30 @@ namespace FENRATRA
 			ReleaseManagedResources();
 			GC.SuppressFinalize(this);
 		}
+	}
+
+	/// <summary>The managers of a project, also found by the base name of their objects (e.g. "Color").</summary>
+	public class ManagerCollection : IEnumerable<IBaseManager>
+	{
+		private readonly List<IBaseManager> managers;
+
+		public ManagerCollection(IEnumerable<IBaseManager> managers)
+		{
+			this.managers = managers.ToList();
+		}
+
+		public bool Contains(string objectBaseName)
+		{
+			return this[objectBaseName] != null;
+		}
+
+		public IBaseManager this[string objectBaseName]
+		{
+			get { return managers.FirstOrDefault(m => m.ObjectBaseName == objectBaseName); }
+		}
+
+		public IEnumerator<IBaseManager> GetEnumerator() { return managers.GetEnumerator(); }
+
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return managers.GetEnumerator(); }
 	}
 }

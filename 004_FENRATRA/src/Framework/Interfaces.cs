@@ -40,6 +40,7 @@ namespace FENRATRA
 		bool IsCutable { get; }
 		bool IsCopyable { get; }
 		bool IsRenamable { get; }
+		bool Selected { get; set; }
 		event ObjectNameChangingEventHandler OnObjectNameChanging;
 		event ObjectNameChangedEventHandler OnObjectNameChanged;
 		/// <summary>Called once all objects of the project are read, to resolve references.</summary>
@@ -103,8 +104,11 @@ namespace FENRATRA
 		IBaseManagerCollection Types { get; }
 		IUserPropertyManager UserProperties { get; }
 		IVersionControl VersionControl { get; }
+		ManagerCollection Managers { get; }
+		bool IsLoading { get; set; }
 		event ProjectLevelChangedEventHandler OnProjectLevelChanged;
 		IBaseObject GetObjectById(Guid id);
+		IBaseObject Get(string name);
 		bool RemoveObject(IBaseObject obj);
 		IBaseManager GetObjectManager(IBaseObject obj);
 		IBaseManager GetManagerByObjectTypeName(string objectTypeName);

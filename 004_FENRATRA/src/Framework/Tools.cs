@@ -201,3 +201,29 @@ namespace FENRATRA
 		}
 	}
 }
+
+namespace FENRATRA
+{
+	public static class StringExtensions
+	{
+		public static bool IsNullOrEmpty(this string value)
+		{
+			return string.IsNullOrEmpty(value);
+		}
+
+		/// <summary>Writes the text to the trace listeners.</summary>
+		public static void Trace(this string message)
+		{
+			System.Diagnostics.Trace.WriteLine(message);
+		}
+	}
+
+	public static class ObjectExtensions
+	{
+		/// <summary>The value of the object's property of that name; null when there is none.</summary>
+		public static object GetPropertyValue(this object target, string propertyName)
+		{
+			return ReflectionSupport.GetPropertyValue(target, propertyName);
+		}
+	}
+}
