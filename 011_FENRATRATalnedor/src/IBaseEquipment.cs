@@ -12,6 +12,10 @@ namespace FENRATRA.Talnedor
     /// </summary>
     public interface IBaseEquipment : ISplitableBaseObject, IBindableObject, IServerLiveValueUpdate
     {
+        /// <summary>The equipment's instance of the user property of that name, or null.</summary>
+        IUserPropertyInstance GetUserPropertyInstance(string name);
+        /// <summary>The value of the equipment's user property of that name, or null.</summary>
+        object GetUserPropertyValue(string name);
         // Used internally on Editor and Operator
         IMComponent3D ManagedComponent3D { get; }
 

@@ -20,6 +20,8 @@ namespace FENRATRA.Talnedor
     /// </summary>
     public interface IEquipmentManager : IBaseManagerTable
     {
+        /// <summary>The equipment of that type (its type name) and name, or null.</summary>
+        IBaseObject GetByType(string typeName, string name);
         /// <summary> List of barcode scanners from the model.</summary>
         List<IATR> BarcodeScanners { get; }
         /// <summary> List of basic shapes from the model.</summary>

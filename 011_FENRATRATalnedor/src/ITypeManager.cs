@@ -10,6 +10,8 @@ namespace FENRATRA.Talnedor
     /// </summary>
     public interface ITypeManager : IDisposable
     {
+        /// <summary>Builds the categories the component types are listed under.</summary>
+        void InitComponentCategories();
         /// <summary>
         /// Project whose types this manager exposes.
         /// </summary>
