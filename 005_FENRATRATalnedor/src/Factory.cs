@@ -1376,6 +1376,14 @@ namespace FENRATRA.Talnedor
         /// any reason required
         /// </summary>
         public static void DoNothing() { }
+
+        /// <summary>
+        /// Create the container a project file is read from and written to (one stream per manager).
+        /// </summary>
+        public static ICompoundFile CreateCompoundFile()
+        {
+            return new CompoundFile();
+        }
         /// <summary>
         /// Verify that access to the Talnedor system is authorized thru the purchase of a Sym 3 license.
         /// </summary>

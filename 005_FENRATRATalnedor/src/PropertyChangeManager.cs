@@ -8,7 +8,7 @@ using FENRATRA.Talnedor;
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Interfaces;
 
-namespace FENRATRA.Talnedor
+namespace FENRATRA.Talnedor.Reports
 {
     /// <summary>
     /// This class collects SIM property changes and dispatch them back in order to not spam the result collectors
