@@ -52,6 +52,9 @@ namespace FENRATRA
 		{
 			baseProject = this;
 			DistanceUnit = units;
+			// The user property definitions load first, before the objects that hold values of them.
+			userPropertyManager = new UserPropertyManager(this);
+			AddManager(userPropertyManager);
 		}
 
 		public virtual string Name { get { return m_name; } }
