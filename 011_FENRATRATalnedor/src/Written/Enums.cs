@@ -4,8 +4,8 @@ using System;
 namespace FENRATRA.Talnedor
 {
 	public enum ActionDisplayMessageType { Information, Warning, Error, OK }
-	public enum AlarmCompareMode { Threshold }
-	public enum AlarmOperator { }
+	public enum AlarmCompareMode { Threshold, OtherTag }
+	public enum AlarmOperator { Equal, NotEqual, Greater, GreaterOrEqual, Less, LessOrEqual }
 	public enum AttachedLabelStyle { SingleColorFont, SingleColorFontWithOutline, SingleColorFontWithDropShadow }
 	/// <summary>What a bound property is bound to.</summary>
 	public enum BindingType { Tag, OneWay }
