@@ -323,10 +323,10 @@ namespace FENRATRA.Talnedor
             //Add here the properties as headers to the CSV file ehilst avoiding comma breaks
             foreach (string headerItem in CSVHeaderList)
             {
-                // AppendLine adds Environment.NewLine, which is "\r\n" on .NET Framework. The next
-                // line removes those two characters.
+                // AppendLine adds Environment.NewLine; the next line removes it (mended: it removed
+                // two characters, the last letter of the header under Mono's "\n").
                 csvString.AppendLine(headerItem.Replace(",", "&#44;"));
-                csvString.Remove(csvString.Length - 2, 2);
+                csvString.Remove(csvString.Length - Environment.NewLine.Length, Environment.NewLine.Length);
                 csvString.Append(",");
             }
             csvString.Append("Id");

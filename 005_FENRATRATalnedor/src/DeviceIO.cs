@@ -226,7 +226,7 @@ namespace FENRATRA.Talnedor
         {
             get
             {
-                return Resources.PLC_IO_16;
+                return Properties.Resources.PLC_IO_16;
             }
         }
 
@@ -234,7 +234,7 @@ namespace FENRATRA.Talnedor
         {
             get
             {
-                return Resources.PLC_IO_32;
+                return Properties.Resources.PLC_IO_32;
             }
         }
         #endregion

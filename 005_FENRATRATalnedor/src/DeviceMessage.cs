@@ -268,7 +268,7 @@ namespace FENRATRA.Talnedor
         {
             get
             {
-                return Resources.MessageManager_16;
+                return Properties.Resources.MessageManager_16;
             }
         }
 
@@ -277,7 +277,7 @@ namespace FENRATRA.Talnedor
         {
             get
             {
-                return Resources.MessageManager_32;
+                return Properties.Resources.MessageManager_32;
             }
         }
 

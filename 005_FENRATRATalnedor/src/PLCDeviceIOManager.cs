@@ -368,9 +368,9 @@ namespace FENRATRA.Talnedor
                 }
 
                 // Removes the line break after the last row so the file does not end with an empty
-                // line. This assumes AppendLine writes two characters, which holds for the Windows
-                // newline.
-                dataStr.Remove(dataStr.Length - 2, 2);
+                // line (mended: it assumed the two characters of the Windows newline, and cut the last
+                // character of the data under Mono's "\n").
+                dataStr.Remove(dataStr.Length - Environment.NewLine.Length, Environment.NewLine.Length);
 
                 ToolCSVFile.WriteToFile(fileName, dataStr, isBomFormat);
             }

@@ -72,9 +72,9 @@ namespace FENRATRA.Talnedor
             get { return 4; }
         }
 
-        public override object Image16 => Resources.Talnedor_Tag_16;
+        public override object Image16 => Properties.Resources.Talnedor_Tag_16;
 
-        public override object Image32 => Resources.Talnedor_Tag_32;
+        public override object Image32 => Properties.Resources.Talnedor_Tag_32;
 
         public override string Name
         {

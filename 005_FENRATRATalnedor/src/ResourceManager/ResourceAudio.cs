@@ -108,7 +108,7 @@ namespace FENRATRA.Talnedor.ResourceManager
         {
             get
             {
-                return Resources.Talnedor_Audio_16;
+                return Properties.Resources.Talnedor_Audio_16;
             }
         }
 
@@ -116,7 +116,7 @@ namespace FENRATRA.Talnedor.ResourceManager
         {
             get
             {
-                return Resources.Talnedor_Audio_32;
+                return Properties.Resources.Talnedor_Audio_32;
             }
         }
 

@@ -71,9 +71,9 @@ namespace FENRATRA.Talnedor.ResourceManager
 
         public override int ImageClosedIndex => 41;
 
-        public override object Image16 => Resources.Talnedor_Menu_16 as object;
+        public override object Image16 => Properties.Resources.Talnedor_Menu_16 as object;
 
-        public override object Image32 => Resources.Talnedor_Menu_32 as object;
+        public override object Image32 => Properties.Resources.Talnedor_Menu_32 as object;
 
         #endregion // Icon Block
 

@@ -78,9 +78,9 @@ namespace FENRATRA.Talnedor.ResourceManager
 
         public override int ImageClosedIndex => 4;
 
-        public override object Image16 => Resources.Talnedor_Text_16 as object;
+        public override object Image16 => Properties.Resources.Talnedor_Text_16 as object;
 
-        public override object Image32 => Resources.Talnedor_Text_32 as object;
+        public override object Image32 => Properties.Resources.Talnedor_Text_32 as object;
 
         #endregion // Icon Block
 
