@@ -121,15 +121,24 @@ namespace FENRATRA
 			return NewFromXml(element);
 		}
 
-		/// <summary>Adds a copy read from the XML, with a new id and the given name (a new one when taken).</summary>
-		public virtual IBaseObject CopyFromXml(string name, string xml)
+		/// <summary>
+		/// Adds the object read from the XML (a pasted or recreated one): it keeps its id and name
+		/// unless another object holds them, then it gets a new id or a copy name.
+		/// </summary>
+		public virtual IBaseObject CopyFromXml(string xml)
 		{
 			IBaseObject obj = NewObjectFromXml(xml);
 			if (obj == null) return null;
-			obj.Id = GenerateNewId();
-			obj.Name = string.IsNullOrEmpty(name) || Get(name) != null ? GenerateNewCopyName(obj.Name) : name;
+			if (GetById(obj.Id) != null) obj.Id = GenerateNewId();
+			if (string.IsNullOrEmpty(obj.Name) || Get(obj.Name) != null) obj.Name = GenerateNewCopyName(obj.Name);
 			Add(obj);
 			return obj;
+		}
+
+		/// <summary>The same for a manager of several types; typeName names the object's type.</summary>
+		public virtual IBaseObject CopyFromXml(string typeName, string xml)
+		{
+			return CopyFromXml(xml);
 		}
 
 		/// <summary>Adds a copy of the object with the id, under a new id and a copy name; null when there is none.</summary>

@@ -78,7 +78,8 @@ namespace FENRATRA
 		IBaseObject New(string name);
 		IBaseObject NewFromXml(string xml);
 		IBaseObject NewFromXml(XElement element);
-		IBaseObject CopyFromXml(string name, string xml);
+		IBaseObject CopyFromXml(string xml);
+		IBaseObject CopyFromXml(string typeName, string xml);
 		IBaseObject Duplicate(Guid id);
 		void Remove(IBaseObject obj);
 		void RemoveMultiple(ICollection objects);

@@ -40,7 +40,8 @@ namespace FENRATRA.Talnedor
 		void SetTextureFromFile(string sourceFilePath);
 	}
 	public interface IProductShapeManager : IBaseManagerCollection { }
-	public interface IProgammableLogicController : IBaseObject { }
+	/// <summary>The former name of a device (DeviceIO.PLCDevice, obsolete).</summary>
+	public interface IProgammableLogicController : IDevice { }
 	public interface IResourceMenuManager : IBaseManagerCollection { }
 	public interface IStaticModel : IBaseObject { }
 	public interface IBooleanIdentifierPair : INotifyPropertyChanged
