@@ -242,9 +242,9 @@ namespace FENRATRA.Talnedor
                 // User properties, commands and calculated network messages are subscribed by
                 // their plain property name, while other kinds need the unmanaged name looked up
                 // from the project types.
-                if ((W.WatchedType != Attributes.Sym3WatchableType.UserProperty) &&
-                            (W.WatchedType != Attributes.Sym3WatchableType.Command) &&
-                            (W.WatchedType != Attributes.Sym3WatchableType.CalculatedDecisionBinaryNetworkMsg))
+                if ((W.WatchedType != FENRATRA.Attributes.Sym3WatchableType.UserProperty) &&
+                            (W.WatchedType != FENRATRA.Attributes.Sym3WatchableType.Command) &&
+                            (W.WatchedType != FENRATRA.Attributes.Sym3WatchableType.CalculatedDecisionBinaryNetworkMsg))
                 {
                     W.UnmanagedName = GetUnmanagedName(equipment, W.WatchedPropertyName);
                 }
@@ -255,7 +255,7 @@ namespace FENRATRA.Talnedor
 
                 // A simple getter may hold several comma separated names, and each name gets its
                 // own subscription; empty entries, such as from a trailing comma, are skipped.
-                string[] propertyNames = (W.WatchedType == Attributes.Sym3WatchableType.SimpleGetter) ? W.UnmanagedName.Split(',') : new string[] {W.UnmanagedName};
+                string[] propertyNames = (W.WatchedType == FENRATRA.Attributes.Sym3WatchableType.SimpleGetter) ? W.UnmanagedName.Split(',') : new string[] {W.UnmanagedName};
                 
                 foreach(var propName in propertyNames)
                 {
@@ -275,8 +275,8 @@ namespace FENRATRA.Talnedor
 
                 if (equipment != null)
                 {
-                    if ((W.WatchedType == Attributes.Sym3WatchableType.SimpleProperty) ||
-                        (W.WatchedType == Attributes.Sym3WatchableType.SimpleGetter))
+                    if ((W.WatchedType == FENRATRA.Attributes.Sym3WatchableType.SimpleProperty) ||
+                        (W.WatchedType == FENRATRA.Attributes.Sym3WatchableType.SimpleGetter))
                     {
                         FENRATRA.ReflectionSupport refectionSupport = new FENRATRA.ReflectionSupport(equipment);
                         // The start value is read through the managed property name, not the
@@ -284,7 +284,7 @@ namespace FENRATRA.Talnedor
                         this.Init(GetValueAsDouble(refectionSupport.GetPropertyValue(W.WatchedPropertyName)), time);
                             
                     }
-                    else if (W.WatchedType == Attributes.Sym3WatchableType.UserProperty)
+                    else if (W.WatchedType == FENRATRA.Attributes.Sym3WatchableType.UserProperty)
                     {
                         this.Init(GetValueAsDouble(equipment.GetUserPropertyValue(W.WatchedPropertyName)), time);
                     }
@@ -359,7 +359,7 @@ namespace FENRATRA.Talnedor
 
             // Commands always keep their property name as the unmanaged name, overriding any name
             // found above.
-            if (data.WatchedType == Attributes.Sym3WatchableType.Command)
+            if (data.WatchedType == FENRATRA.Attributes.Sym3WatchableType.Command)
             {
                 data.UnmanagedName = data.WatchedPropertyName;
             }

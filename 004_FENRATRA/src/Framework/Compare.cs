@@ -10,11 +10,21 @@ namespace FENRATRA
 		string ObjectType { get; set; }
 		IBaseObject LeftObject { get; set; }
 		IBaseObject RightObject { get; set; }
-		List<PropertyDifference> PropertyDifference { get; }
+		List<IPropertyDifference> PropertyDifference { get; }
 	}
 
 	/// <summary>One property whose value differs between the left and the right object.</summary>
-	public class PropertyDifference
+	public interface IPropertyDifference
+	{
+		PropertyInfo Property { get; }
+		string PropertyName { get; }
+		string LeftValueString { get; }
+		string RightValueString { get; }
+		object LeftValue { get; }
+		object RightValue { get; }
+	}
+
+	public class PropertyDifference : IPropertyDifference
 	{
 		public PropertyInfo Property { get; private set; }
 		public string PropertyName { get; private set; }
@@ -36,10 +46,10 @@ namespace FENRATRA
 
 	public class CompareResult : ICompareResult
 	{
-		private readonly List<PropertyDifference> differences = new List<PropertyDifference>();
+		private readonly List<IPropertyDifference> differences = new List<IPropertyDifference>();
 		public string ObjectType { get; set; }
 		public IBaseObject LeftObject { get; set; }
 		public IBaseObject RightObject { get; set; }
-		public List<PropertyDifference> PropertyDifference { get { return differences; } }
+		public List<IPropertyDifference> PropertyDifference { get { return differences; } }
 	}
 }

@@ -127,7 +127,7 @@ namespace FENRATRA.Talnedor.Reports
 					name += d.WatchedObject.Name + ", ";
 					watchedPropertyName = d.WatchedPropertyName;
 				}
-				else if (d.WatchedType == Attributes.Sym3WatchableType.Simulation)
+				else if (d.WatchedType == FENRATRA.Attributes.Sym3WatchableType.Simulation)
 				{
 					name += "System Property, ";
 					watchedPropertyName = d.WatchedPropertyName;

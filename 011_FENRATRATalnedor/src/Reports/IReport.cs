@@ -8,7 +8,7 @@ namespace FENRATRA.Talnedor.Reports
     /// A container containing counters (at most 3) and generating a single result value for each performed time calculation
     /// </summary>
     /// <status>Reviewed 28/11/17</status>
-    public interface IReport : Talnedor.Controls.IControlLogic
+    public interface IReport : Talnedor.Controls.IControlLogic, IApplicationTab
     {
         #region Fields (3) 
 
