@@ -83,7 +83,12 @@ namespace NativeEngine
         public void SetOnline(bool online)
         {
             Set("Online", online);
-            NativeHeap.Of<TagSubscriptionFront>(TagSubscriptionManager).Online = online;
+            TagSubscriptionFront tags = NativeHeap.Of<TagSubscriptionFront>(TagSubscriptionManager);
+            tags.Online = online;
+            // The server's services and clients share the context's tags.
+            NativeHeap.Of<ServerTagService>(LiveValueService)?.Share(tags);
+            NativeHeap.Of<ServerTagService>(MacroManager)?.Share(tags);
+            OperatorServerLink.Serve(this, tags, online);
             NativeHeap.Of<ServerTagService>(LiveValueService)?.Online?.Invoke(online);
             NativeHeap.Of<ServerTagService>(MacroManager)?.Online?.Invoke(online);
         }
@@ -92,6 +97,7 @@ namespace NativeEngine
         public void ConnectToServer(bool primary)
         {
             Set("ConnectedToPrimary", primary);
+            if (OperatorServerLink.Connect(this, NativeHeap.Of<TagSubscriptionFront>(TagSubscriptionManager))) return;
             ObserverState.Raise(r => r.Fire_OnConnectionStateChange(true));
         }
 
@@ -175,6 +181,10 @@ namespace NativeEngine
         public bool Online;
         /// <summary>Holds an Action&lt;int, int, object, ushort, long&gt;: tag handle, subscription, value, quality, time.</summary>
         public TagValueCallback* ValueCallback;
+        /// <summary>Raised on every value set: tag name, value, quality.</summary>
+        public event Action<string, object, ushort> Changed;
+        /// <summary>When connected to an operator server, subscriptions and writes go there.</summary>
+        public OperatorServerLink.Client Remote;
 
         Tag Find(string name, bool create)
         {
@@ -189,9 +199,15 @@ namespace NativeEngine
         /// <summary>Returns { tag handle, subscription handle }; a tag that has a value reports it soon after.</summary>
         public int[] Subscribe(string tagName, ushort updateRate)
         {
-            Tag t = Find(tagName, true);
-            int subscription = ++lastHandle;
-            t.Subscriptions.Add(subscription);
+            Tag t;
+            int subscription;
+            lock (tags)
+            {
+                t = Find(tagName, true);
+                subscription = ++lastHandle;
+                t.Subscriptions.Add(subscription);
+            }
+            Remote?.Subscribe(tagName);
             if (t.Time != 0) System.Threading.ThreadPool.QueueUserWorkItem(_ => Report(t, subscription));
             return new[] { t.Handle, subscription };
         }
@@ -201,14 +217,50 @@ namespace NativeEngine
             if (byHandle.TryGetValue(tagHandle, out Tag t)) t.Subscriptions.Remove(subscriptionHandle);
         }
 
-        public bool SetValue(int tagHandle, object value) => byHandle.TryGetValue(tagHandle, out Tag t) && Set(t, value);
-
-        public bool SetValue(string tagName, object value) => !string.IsNullOrEmpty(tagName) && Set(Find(tagName, true), value);
-
-        bool Set(Tag t, object value)
+        public bool SetValue(int tagHandle, object value)
         {
-            t.Value = value; t.Quality = GoodQuality; t.Time = DateTime.UtcNow.ToFileTimeUtc();
-            foreach (int s in t.Subscriptions.ToArray()) Report(t, s);
+            Tag t;
+            lock (tags) if (!byHandle.TryGetValue(tagHandle, out t)) return false;
+            return Remote != null ? Remote.Set(t.Name, value) : Set(t, value, GoodQuality);
+        }
+
+        public bool SetValue(string tagName, object value)
+        {
+            if (string.IsNullOrEmpty(tagName)) return false;
+            if (Remote != null) return Remote.Set(tagName, value);
+            Tag t;
+            lock (tags) t = Find(tagName, true);
+            return Set(t, value, GoodQuality);
+        }
+
+        /// <summary>A value the operator server sent.</summary>
+        public void Receive(string tagName, object value, ushort quality)
+        {
+            Tag t;
+            lock (tags) t = Find(tagName, true);
+            Set(t, value, quality);
+        }
+
+        public bool TryGetValue(string tagName, out object value, out ushort quality)
+        {
+            lock (tags)
+            {
+                Tag t = Find(tagName, false);
+                value = t?.Value; quality = t?.Quality ?? BadQuality;
+                return t != null && t.Time != 0;
+            }
+        }
+
+        bool Set(Tag t, object value, ushort quality)
+        {
+            int[] subscriptions;
+            lock (tags)
+            {
+                t.Value = value; t.Quality = quality; t.Time = DateTime.UtcNow.ToFileTimeUtc();
+                subscriptions = t.Subscriptions.ToArray();
+            }
+            foreach (int s in subscriptions) Report(t, s);
+            Changed?.Invoke(t.Name, value, quality);
             return true;
         }
 
@@ -230,22 +282,41 @@ namespace NativeEngine
         readonly Dictionary<int, string> subscriptions = new Dictionary<int, string>();
         public readonly Dictionary<string, object> Values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase), Overrides = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         int lastServerId;
+        TagSubscriptionFront shared;
+
+        /// <summary>Takes the context's tags: their changes reach this service's subscriptions, its writes go to them.</summary>
+        public void Share(TagSubscriptionFront tags)
+        {
+            if (shared == tags) return;
+            shared = tags;
+            tags.Changed += (name, value, quality) =>
+            {
+                List<KeyValuePair<int, string>> to;
+                lock (subscriptions) to = new List<KeyValuePair<int, string>>(subscriptions);
+                foreach (KeyValuePair<int, string> s in to)
+                    if (string.Equals(s.Value, name, StringComparison.OrdinalIgnoreCase)) ValueUpdate?.Invoke(s.Key, value);
+            };
+        }
 
         public void Subscribe(string tagName, int clientId, int updateRate)
         {
-            subscriptions[clientId] = tagName;
+            lock (subscriptions) subscriptions[clientId] = tagName;
             SubscriptionComplete?.Invoke(clientId, ++lastServerId);
-            if (Values.TryGetValue(tagName, out object v)) ValueUpdate?.Invoke(clientId, v);
+            object v;
+            if (shared != null ? shared.TryGetValue(tagName, out v, out ushort _) : Values.TryGetValue(tagName, out v)) ValueUpdate?.Invoke(clientId, v);
         }
 
         public void Unsubscribe(int clientId, int serverId)
         {
-            if (subscriptions.Remove(clientId)) UnsubscriptionComplete?.Invoke(clientId, serverId);
+            bool removed;
+            lock (subscriptions) removed = subscriptions.Remove(clientId);
+            if (removed) UnsubscriptionComplete?.Invoke(clientId, serverId);
         }
 
         public bool SetTag(string tagName, object value, bool isOverride)
         {
             if (string.IsNullOrEmpty(tagName)) return false;
+            if (shared != null && !isOverride) return shared.SetValue(tagName, value);
             (isOverride ? Overrides : Values)[tagName] = value;
             foreach (KeyValuePair<int, string> s in new List<KeyValuePair<int, string>>(subscriptions))
                 if (string.Equals(s.Value, tagName, StringComparison.OrdinalIgnoreCase)) ValueUpdate?.Invoke(s.Key, value);
