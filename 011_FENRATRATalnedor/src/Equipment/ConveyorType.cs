@@ -21,5 +21,9 @@ namespace FENRATRA.Talnedor.Equipment
         SpiralConveyor = Spiral,
         // Chained sections, each with its own arc and length.
         Sorter = Freeform,
+        [Description("Vertical")]
+        Vertical = 5,
+        [Description("Pallet")]
+        Pallet = 6,
     }
 }
