@@ -51,6 +51,8 @@ namespace FENRATRA.Talnedor.Operator.Server
 
         public ServerMacroManager(ILogger logger)
         {
+            // The script's logging and errors went to the NullLogger only (fault): they use the given logger.
+            m_Logger = logger ?? m_Logger;
             Server = new Sym3OperatorServer(logger, this);
             _tagService = Server.Tags as ServerTagService;
 

@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using FENRATRA.Talnedor;
+using FENRATRA.Talnedor.Controls;
+using FENRATRA.Talnedor.Operator.Runtime;
+using FENRATRA.Talnedor.Operator.Server;
+using Xunit;
+
+namespace FENRATRA.Tests.Controls
+{
+    /// <summary>The jobs of the operator runtime: screens, actions, hot keys, the server and datalogs.</summary>
+    public class OperatorJobTests
+    {
+        [Fact]
+        public void WindowControlsShowTheLiveValuesOfTheirTags()
+        {
+            ISym3Project project = Operator.NewProject();
+            IWindow window = (IWindow)project.Windows.New("Main");
+            IControlLogic bar = window.NewControl("ControlBar"), gauge = window.NewControl("ControlGauge"),
+                numeric = window.NewControl("ControlNumericDisplay"), text = window.NewControl("ControlTextDisplay"),
+                button = window.NewControl("ControlButton");
+            IControlLogic label = ((IControlContainer)window.NewControl("ControlPanel")).NewControl("ControlLabel");
+            foreach (IControlLogic c in new[] { bar, gauge, numeric }) Operator.Bind(c, "Value", "Speed");
+            Operator.Bind(text, "Value", "State");
+            Operator.Bind(button, "Active", "Running");
+            Operator.Bind(label, "Visible", "Shown");
+
+            using (Sym3OperatorClient client = Operator.NewClient(project))
+            {
+                client.Layout.SetMonitorWindow(window, 0);
+                client.Layout.Show();
+                client.Connections.ConnectToOperatorServer();
+                IMTagSubscriptionManager tags = project.SimulationContext.TagSubscriptionManager;
+                tags.SetTagValue("Speed", 42.5);
+                tags.SetTagValue("State", "Running");
+                tags.SetTagValue("Running", true);
+                tags.SetTagValue("Shown", false);
+
+                Assert.True(Operator.Pump(() => ((IControlTextDisplay)text).Value == "Running" && !label.Visible));
+                Assert.Equal(42.5, ((IControlBar)bar).Value);
+                Assert.Equal(42.5, ((IControlGauge)gauge).Value);
+                Assert.Equal(42.5, ((IControlNumericDisplay)numeric).Value);
+                Assert.True(((IControlButton)button).Active);
+            }
+        }
+
+        [Fact]
+        public void ButtonActionsOpenAWindowChangeTheLanguageAndAcknowledgeSelectedAlarms()
+        {
+            ISym3Project project = Operator.NewProject();
+            IWindow main = (IWindow)project.Windows.New("Main"), details = (IWindow)project.Windows.New("Details");
+            ILanguage french = (ILanguage)project.Languages.New("French");
+            IControlButton button = (IControlButton)main.NewControl("ControlButton");
+            button.OnActiveAction = new ActionOpenWindow { Project = project, WindowId = details.Id };
+            button.OnInactiveAction = new ActionChangeLanguage { Project = project, LanguageId = french.Id };
+
+            using (Sym3OperatorClient client = Operator.NewClient(project))
+            {
+                Assert.Equal(true, button.OnActiveAction.Execute(button, client, button.PermissionSet));
+                Assert.Contains(client.Layout.Windows, w => w.Window == details);
+
+                button.OnInactiveAction.Execute(button, client, button.PermissionSet);
+                Assert.Same(french, client.CurrentLanguage);
+                Assert.Same(french, project.CurrentLanguage);
+
+                AlarmClientService alarms = (AlarmClientService)client.Alarms;
+                RuntimeAlarm selected = new RuntimeAlarm(1, (IAlarmDefinition)project.Alarms.New("High"), DateTime.Now);
+                RuntimeAlarm other = new RuntimeAlarm(2, (IAlarmDefinition)project.Alarms.New("Low"), DateTime.Now);
+                alarms.Raise(selected);
+                alarms.Raise(other);
+                IBaseAction acknowledge = new ActionAcknowledgeSelectedAlarms { Project = project };
+                Assert.Equal(true, acknowledge.Execute(new SelectingAlarmDisplay(new List<IRuntimeAlarm> { selected }), client, button.PermissionSet));
+                Assert.Equal(AlarmState.OnAcknowledged, selected.AlarmState);
+                Assert.Equal(AlarmState.OnUnacknowledged, other.AlarmState);
+            }
+        }
+
+        [Fact]
+        public void ButtonActionIsRefusedToAUserWithoutItsPermission()
+        {
+            ISym3Project project = Operator.NewProject();
+            IWindow main = (IWindow)project.Windows.New("Main"), details = (IWindow)project.Windows.New("Details");
+            IPermission operate = (IPermission)project.Permissions.New("Operate");
+            Role viewer = (Role)project.Roles.New("Viewer");
+            User bob = (User)project.Users.New("Bob");
+            bob.Password = "secret";
+            bob.Role = viewer;
+            IControlButton button = (IControlButton)main.NewControl("ControlButton");
+            button.Permissions.Add(operate);
+            button.OnActiveAction = new ActionOpenWindow { Project = project, WindowId = details.Id };
+
+            using (Sym3OperatorClient client = Operator.NewClient(project))
+            {
+                AuthenticationService authentication = (AuthenticationService)client.Authentication;
+                bool loginAsked = false;
+                authentication.ShowLogonDialog = sender => loginAsked = true;
+                Assert.NotNull(authentication.Logon("Bob", "secret"));
+
+                Assert.Null(button.OnActiveAction.Execute(button, client, button.PermissionSet));
+                Assert.True(loginAsked);
+                Assert.Empty(client.Layout.Windows);
+
+                viewer.AddPermission(operate);
+                Assert.Equal(true, button.OnActiveAction.Execute(button, client, button.PermissionSet));
+            }
+        }
+
+        [Fact]
+        public void HotKeyRunsItsActionAndLogsTheKey()
+        {
+            ISym3Project project = Operator.NewProject();
+            ILanguage german = (ILanguage)project.Languages.New("German");
+            IHotKey f5 = project.HotKeys.New(HotKeyType.F5);
+            f5.ActionDown = new ActionChangeLanguage { Project = project, LanguageId = german.Id };
+            f5.OnKeyPressedEventLogEnabled = true;
+            f5.OnKeyPressedEventLogText = "F5 pressed";
+
+            using (Sym3OperatorClient client = Operator.NewClient(project))
+            {
+                project.HotKeys.ExecuteDown(client, "F5");
+                Assert.Same(german, client.CurrentLanguage);
+                project.HotKeys.ExecuteUp(client, "F5");
+                Assert.Equal("F5 pressed", ((EventLogEntry)client.Events.Logs.Single()).Text);
+            }
+        }
+
+        [Fact]
+        public void OperatorServerServesATagToAClientAndRunsItsMacro()
+        {
+            string config = "ServerHost=127.0.0.1\nServerPort=" + Operator.FreePort();
+            ISym3Project serverProject = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);
+            IBaseScript script = (IBaseScript)serverProject.ServerScripts.New("Main");
+            script.SourceCode = @"
+                var ticks = 0;
+                function OnServerStart() { SetTimerEx(1, 20, 'OnTick', 'x'); SubscribeToTag('Speed', null, OnSpeed); }
+                function OnTick(id, p) { ticks++; if (ticks == 2) LogInfo('ticked twice ' + p); }
+                function OnSpeed(name, id, value, quality, obj) { LogInfo('macro saw ' + name + '=' + value); }";
+            RecordingLogger log = new RecordingLogger();
+
+            using (Sym3OperatorServerService server = new Sym3OperatorServerService(serverProject, config, log))
+            {
+                server.Start();
+                using (Sym3OperatorClient client = Operator.NewClient(Operator.NewProject(config)))
+                {
+                    client.Connections.ConnectToOperatorServer();
+                    Assert.True(client.Connections.IsConnectedToOperatorServer);
+                    object received = null;
+                    client.Tags.Subscribe2("Speed", null, (name, id, value, quality, o) => received = value);
+
+                    server.LiveValues.SetTag("Speed", 12.5);
+                    Assert.True(Operator.Pump(() => Equals(received, 12.5)));
+                    client.Tags.Set("Speed", 20.0);
+                    Assert.True(Operator.Pump(() => Equals(received, 20.0)));
+                    Assert.True(Operator.Pump(() => log.Has("macro saw Speed=20")));
+                    Assert.True(Operator.Pump(() => log.Has("ticked twice x")));
+                }
+            }
+        }
+
+        [Fact]
+        public void DatalogRecordsTheValuesOfItsTagInItsStoreType()
+        {
+            ISym3Project project = Factory.CreateOperatorProject(true, ContextType.HMIDatalogger, DistanceUnit.Metric);
+            ((Sym3OperatorProject)project).CreateSimulationContext("");
+            IDatalog speedLog = (IDatalog)project.Datalogs.New("SpeedLog");
+            speedLog.Expression = "Speed";
+            speedLog.StoreDataType = StoreDataType.Double;
+            string folder = Path.Combine(Path.GetTempPath(), "datalogs-" + Guid.NewGuid().ToString("N"));
+
+            using (DatalogRecorder recorder = new DatalogRecorder(project, folder))
+            {
+                recorder.Start();
+                project.SimulationContext.TagSubscriptionManager.SetTagValue("Speed", 3);
+                project.SimulationContext.TagSubscriptionManager.SetTagValue("Speed", 4.5);
+                Assert.True(Operator.Pump(() => recorder.Read(speedLog).Count == 2));
+                Assert.Equal(new object[] { 3.0, 4.5 }, recorder.Read(speedLog).Select(r => r.Value));
+            }
+            Directory.Delete(folder, true);
+        }
+    }
+}
