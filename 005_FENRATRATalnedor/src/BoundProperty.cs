@@ -31,7 +31,7 @@ namespace FENRATRA.Talnedor
         String _ResolvedExpression = null;
 
         #region --- constructor ---
-        public BoundProperty(ISym3Project project, Object targetObject, String name)
+        public BoundProperty(ISym3Project project, Object targetObject, String name = null)
         {
             //  Make sure the property exist in the target object
             if (name != null)
