@@ -185,6 +185,13 @@ namespace FENRATRA
 			FromXmlString(helper);
 		}
 
+		/// <summary>Gives the object a new id (a copy must not share its source's) and returns it.</summary>
+		public Guid GenerateNewId()
+		{
+			m_id = Guid.NewGuid();
+			return m_id;
+		}
+
 		/// <summary>Called once a new object is made and added; nothing to set up here.</summary>
 		public virtual void Initialize()
 		{
