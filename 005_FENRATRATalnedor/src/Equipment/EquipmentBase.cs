@@ -124,14 +124,6 @@ namespace FENRATRA.Talnedor.Equipment
         [ReadOnly(true)]
         public long Identifier => m_identifier;
 
-        /// <summary>
-        /// A new project-wide id (the engine identifier stays).
-        /// </summary>
-        public void GenerateNewId()
-        {
-            m_id = Guid.NewGuid();
-        }
-
         [Browsable(true)]
         [Category("General")]
         [DisplayName("Name")]
