@@ -55,6 +55,18 @@ namespace FENRATRA.Talnedor
             }
         }
 
+        /// <summary>
+        /// The type of the property on the template's target type; unknown without one.
+        /// </summary>
+        public Type PropertyType
+        {
+            get
+            {
+                PropertyInfo property = TargetProperty;
+                return property == null ? null : property.PropertyType;
+            }
+        }
+
         public object Value
         {
             get { return m_value; }

@@ -21,7 +21,8 @@ namespace FENRATRA.Talnedor.Equipment
     public class EquipmentBase : Sym3BaseObject, IBaseEquipment
     {
         protected long m_identifier;
-        private IMComponent3D m_component;
+        protected IMComponent3D m_component;
+        protected long m_cachedComponentIdentifier = -1;
         private bool m_enableChildParentUpdate = true;
 
         private double m_x, m_y, m_z, m_direction, m_tilt, m_roll;
@@ -30,6 +31,7 @@ namespace FENRATRA.Talnedor.Equipment
         private IResourceColor m_color;
         private bool m_visible = true;
         private bool m_selectable = true;
+        private bool m_selected;
         private bool m_displayBackFace;
         private string m_alias = string.Empty;
         private string m_billboardText = string.Empty;
@@ -39,7 +41,7 @@ namespace FENRATRA.Talnedor.Equipment
 
         protected long m_parentIdentifier;
         private IBaseEquipment m_parent;
-        private readonly List<IBaseEquipment> m_children = new List<IBaseEquipment>();
+        private List<IBaseEquipment> m_children = new List<IBaseEquipment>();
         private ITypeEquipment m_typeEquipment;
         private string m_typeEquipmentName;
         private Guid? m_templateId;
@@ -97,15 +99,16 @@ namespace FENRATRA.Talnedor.Equipment
         {
             get
             {
-                if (m_component == null && m_identifier > 0 && Sym3Project != null)
+                if ((m_component == null || m_cachedComponentIdentifier != m_identifier) && m_identifier > 0 && Sym3Project != null)
                 {
                     ISimulationContext context = SimulationContext;
                     if (context != null && context.FutureObserver != null)
                     {
                         m_component = context.FutureObserver.GetComponent(m_identifier);
+                        m_cachedComponentIdentifier = m_component == null ? -1 : m_identifier;
                     }
                 }
-                return m_component;
+                return m_identifier > 0 ? m_component : null;
             }
         }
 
@@ -276,7 +279,11 @@ namespace FENRATRA.Talnedor.Equipment
         }
 
         [Browsable(false)]
-        public List<IBaseEquipment> Children => m_children;
+        public List<IBaseEquipment> Children
+        {
+            get { return m_children; }
+            protected set { m_children = value ?? new List<IBaseEquipment>(); }
+        }
 
         public virtual void AddChild(IBaseEquipment childEquipment)
         {
@@ -701,6 +708,18 @@ namespace FENRATRA.Talnedor.Equipment
             }
         }
 
+        [Browsable(false)]
+        public bool Selected
+        {
+            get { return m_selected; }
+            set
+            {
+                MComponent3D?.SetSelected(value);
+                m_selected = value;
+                NotifyPropertyChanged("Selected");
+            }
+        }
+
         [Browsable(true), Category("Visual"), DisplayName("Display Back Face"), Sym3ExportImport]
         public virtual bool DisplayBackFace
         {
@@ -990,11 +1009,7 @@ namespace FENRATRA.Talnedor.Equipment
             if (helper.Exists("Identifier"))
             {
                 long identifier = helper.GetLong("Identifier");
-                if (identifier != m_identifier)
-                {
-                    m_identifier = identifier;
-                    m_component = null;
-                }
+                m_identifier = identifier;
             }
             if (helper.Exists("TypeEquipment"))
             {
