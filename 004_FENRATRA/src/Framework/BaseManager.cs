@@ -46,6 +46,7 @@ namespace FENRATRA
 
 		public ObservableCollection<IBaseObject> Objects { get { return m_objects; } }
 		public int Count { get { return m_objects.Count; } }
+		public IBaseObject this[int index] { get { return m_objects[index]; } }
 
 		public virtual Type ManagedObjectType { get { return null; } }
 		public virtual string ObjectBaseName { get { return ManagedObjectType != null ? ManagedObjectType.Name : "Object"; } }
