@@ -182,12 +182,12 @@ namespace FENRATRA.Talnedor
             returnList.AddRange(ToolSym3ReflectionSupport.GetWatchableProperties(reflectionType));
 
             // Custom fields
-            foreach (var userProperty in Project.UserProperties.Objects)
+            foreach (IUserProperty userProperty in Project.UserProperties.Objects)
             {
                 // If it belongs to the type add it
                 if (userProperty.OwnerTypeName == componentTypeName && userProperty.PropertyType != UserPropertyType.Picture)
                 {
-                    var watchableProperty = Factory.CreateWatchableProperty(userProperty);
+                    var watchableProperty = Factory.CreateWatchableProperty(userProperty, Sym3WatchableType.UserProperty);
                     returnList.Add(watchableProperty);
                 }
             }
@@ -203,12 +203,12 @@ namespace FENRATRA.Talnedor
             var returnList = new List<IWatchableProperty>();
 
             // Custom fields
-            foreach (var userProperty in Project.UserProperties.Objects)
+            foreach (IUserProperty userProperty in Project.UserProperties.Objects)
             {
                 // If it belongs to the type add it
                 if (userProperty.OwnerTypeName == type.DisplayTypeName)
                 {
-                    var watchableProperty = Factory.CreateWatchableProperty(userProperty);
+                    var watchableProperty = Factory.CreateWatchableProperty(userProperty, Sym3WatchableType.UserProperty);
                     returnList.Add(watchableProperty);
                 }
             }

@@ -758,7 +758,7 @@ namespace FENRATRA.Talnedor.Equipment
       {
         Guid? idColor = helper.GetGuid("ButtonTopColor");
         // A colour id that is not found, or an empty id, leaves the button with no colour.
-        this.ButtonColor = idColor != null ? this.Sym3Project.Colors.GetById(idColor.Value) : null;
+        this.ButtonColor = idColor != null ? this.Sym3Project.Colors.GetById(idColor.Value) as IResourceColor : null;
       }
 
       if (helper.Exists("ButtonTopVisible"))
@@ -786,19 +786,19 @@ namespace FENRATRA.Talnedor.Equipment
       if (helper.Exists("BaseColor"))
       {
         Guid? idColor = helper.GetGuid("BaseColor");
-        this.BaseColor = idColor != null ? this.Sym3Project.Colors.GetById(idColor.Value) : null;
+        this.BaseColor = idColor != null ? this.Sym3Project.Colors.GetById(idColor.Value) as IResourceColor : null;
       }
 
       if (helper.Exists("StemColor"))
       {
         Guid? idColor = helper.GetGuid("StemColor");
-        this.StemColor = idColor != null ? this.Sym3Project.Colors.GetById(idColor.Value) : null;
+        this.StemColor = idColor != null ? this.Sym3Project.Colors.GetById(idColor.Value) as IResourceColor : null;
       }
 
       if (helper.Exists("ButtonColor"))
       {
         Guid? idColor = helper.GetGuid("ButtonColor");
-        this.ButtonColor = idColor != null ? this.Sym3Project.Colors.GetById(idColor.Value) : null;
+        this.ButtonColor = idColor != null ? this.Sym3Project.Colors.GetById(idColor.Value) as IResourceColor : null;
       }
 
       // Call the base class to initialise

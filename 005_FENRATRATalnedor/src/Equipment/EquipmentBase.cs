@@ -536,8 +536,8 @@ namespace FENRATRA.Talnedor.Equipment
             get
             {
                 uint id = MComponent3D != null ? MComponent3D.LogicalProcessorId : m_logicalProcessorId;
-                if (Sym3Project == null || Sym3Project.LogicalProcessors == null) return null;
-                return Sym3Project.LogicalProcessors.OfType<ILogicalProcessor>().FirstOrDefault(p => p.Identifier == id);
+                if (id == 0 || Sym3Project == null || Sym3Project.LogicalProcessors == null) return null;
+                return Sym3Project.LogicalProcessors.GetByInternalId(id);
             }
             set
             {
@@ -794,6 +794,49 @@ namespace FENRATRA.Talnedor.Equipment
             return true;
         }
 
+        /// <summary>
+        /// The colours the component keeps by index in an array property (one per part), in order.
+        /// </summary>
+        protected IEnumerable<IResourceColor> GetColorsFromArray(string unmanagedName)
+        {
+            if (MComponent3D == null || Sym3Project == null || Sym3Project.Colors == null) return Enumerable.Empty<IResourceColor>();
+            ushort[] indices = MComponent3D.GetPropertyUShortArray(unmanagedName) ?? new ushort[0];
+            List<IResourceColor> colors = Sym3Project.Colors.Objects.OfType<IResourceColor>().ToList();
+            return indices.Select(i => i == 0 ? null : colors.FirstOrDefault(c => c.Index == i)).ToList();
+        }
+
+        /// <summary>
+        /// The one colour every element of an array property has; none when they differ.
+        /// </summary>
+        protected IResourceColor GetColorFromArray(string unmanagedName)
+        {
+            List<IResourceColor> colors = GetColorsFromArray(unmanagedName).ToList();
+            if (colors.Count == 0 || colors.Any(c => c != colors[0])) return null;
+            return colors[0];
+        }
+
+        /// <summary>
+        /// Paints one part of the component in the colour's primary colour.
+        /// </summary>
+        public void UpdatePartColor(string partName, IResourceColor color)
+        {
+            if (MComponent3D == null || color == null) return;
+            MComponent3D.SetColor(partName, color.PrimaryColor);
+        }
+
+        /// <summary>
+        /// The binding of a property and the item state (component property) of the visual
+        /// property that shows it; false when either is missing.
+        /// </summary>
+        protected bool ResolveVisualBinding(string propertyName, string visualPropertyName, out IBoundProperty boundProperty, out string itemStateName)
+        {
+            boundProperty = GetBoundProperty(propertyName);
+            PropertyInfo visual = GetType().GetProperty(visualPropertyName);
+            VisualItemStateAttribute state = visual == null ? null : visual.GetCustomAttributes(typeof(VisualItemStateAttribute), true).OfType<VisualItemStateAttribute>().FirstOrDefault();
+            itemStateName = state == null ? null : state.ItemStateName;
+            return boundProperty != null && itemStateName != null;
+        }
+
         public void SetPartColor(string partName, int red, int green, int blue, int alpha)
         {
             MComponent3D?.SetColor(partName, red, green, blue, alpha);
@@ -889,8 +932,9 @@ namespace FENRATRA.Talnedor.Equipment
         public IWatchableProperty GetWatchableProperty(string typeName, string propertyName)
         {
             PropertyInfo property = GetType().GetProperty(propertyName);
-            if (property == null || property.GetCustomAttributes(typeof(Sym3WatchableAttribute), true).Length == 0) return null;
-            return new WatchableProperty(property);
+            Sym3WatchableAttribute watchable = property == null ? null : property.GetCustomAttributes(typeof(Sym3WatchableAttribute), true).OfType<Sym3WatchableAttribute>().FirstOrDefault();
+            if (watchable == null) return null;
+            return Factory.CreateWatchableProperty(property, watchable.WatchableType);
         }
 
         /// <summary>
@@ -1053,6 +1097,19 @@ namespace FENRATRA.Talnedor.Equipment
                 template.TemplateChanged += Template_TemplateChanged;
                 m_templateSubscribed = true;
             }
+        }
+
+        /// <summary>
+        /// A custom equipment with a simulation script is made in the script's start as
+        /// "var _(name) = new (type)("(name)", "(equipment)");": a new name makes it there under the new name.
+        /// </summary>
+        protected void RenameSimulationScript(string oldName, string newName)
+        {
+            ITypeMyEquipment type = TypeEquipment as ITypeMyEquipment;
+            if (type == null || !type.HasSimulationScript || oldName == newName || Sym3Project == null || Sym3Project.SimulationScripts == null) return;
+            string equipmentName = type is ITypeMyEquipmentFromType fromType && fromType.BasedOnEquipmentType != null ? fromType.BasedOnEquipmentType.ComponentDisplayName : type.Name;
+            Sym3Project.SimulationScripts.DeleteFromOnSimulationStart(string.Format("    var _{0} = new {1}(\"{0}\", \"{2}\");\n", oldName, type.Name, equipmentName));
+            Sym3Project.SimulationScripts.AddToOnSimulationStart(string.Format("    var _{0} = new {1}(\"{0}\", \"{2}\");\n", newName, type.Name, equipmentName));
         }
 
         /// <summary>

@@ -461,7 +461,7 @@ namespace FENRATRA.Talnedor.Equipment
       if (helper.Exists("Color"))
       {
         Guid? idColor = helper.GetGuid("Color");
-        this.Color = idColor != null ? this.Sym3Project.Colors.GetById(idColor.Value) : null;
+        this.Color = idColor != null ? this.Sym3Project.Colors.GetById(idColor.Value) as IResourceColor : null;
       }
 
       // Call the base class to initialise

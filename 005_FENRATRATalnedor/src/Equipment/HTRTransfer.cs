@@ -1141,9 +1141,9 @@ namespace FENRATRA.Talnedor.Equipment
             if ( helper.Exists( "SurfaceVisible" ) ) { this.SurfaceVisible = helper.GetBoolean( "SurfaceVisible" ); }
             if ( helper.Exists( "BaseVisible" ) ) { this.BaseVisible = helper.GetBoolean( "BaseVisible" ); }
             if ( helper.Exists( "LineVisible" ) ) { this.LineVisible = helper.GetBoolean( "LineVisible" ); }
-            if ( helper.Exists( "SurfaceColor" ) ) { var id = helper.GetGuid( "SurfaceColor" ); this.SurfaceColor = id.HasValue ? this.Sym3Project.Colors.GetById( id.Value ) : null; }
-            if ( helper.Exists( "BaseColor" ) ) { var id = helper.GetGuid( "BaseColor" ); this.BaseColor = id.HasValue ? this.Sym3Project.Colors.GetById( id.Value ) : null; }
-            if ( helper.Exists( "LineColor" ) ) { var id = helper.GetGuid( "LineColor" ); this.LineColor = id.HasValue ? this.Sym3Project.Colors.GetById( id.Value ) : null; }
+            if ( helper.Exists( "SurfaceColor" ) ) { var id = helper.GetGuid( "SurfaceColor" ); this.SurfaceColor = id.HasValue ? this.Sym3Project.Colors.GetById( id.Value ) as IResourceColor : null; }
+            if ( helper.Exists( "BaseColor" ) ) { var id = helper.GetGuid( "BaseColor" ); this.BaseColor = id.HasValue ? this.Sym3Project.Colors.GetById( id.Value ) as IResourceColor : null; }
+            if ( helper.Exists( "LineColor" ) ) { var id = helper.GetGuid( "LineColor" ); this.LineColor = id.HasValue ? this.Sym3Project.Colors.GetById( id.Value ) as IResourceColor : null; }
             // A saved "StraightLeadConveyor" id is not restored. The equipment with that id is
             // removed from the project, so the loaded unit keeps only its straight and transfer
             // conveyors.

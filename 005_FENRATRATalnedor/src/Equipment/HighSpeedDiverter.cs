@@ -1047,7 +1047,7 @@ namespace FENRATRA.Talnedor.Equipment
             if (helper.Exists("Color"))
             {
                 Guid? id = helper.GetGuid("Color");
-                this.Color = id.HasValue ? Sym3Project.Colors.GetById(id.Value) : null;
+                this.Color = id.HasValue ? Sym3Project.Colors.GetById(id.Value) as IResourceColor : null;
             }
 
             base.FromXmlString(helper);

@@ -223,7 +223,7 @@ namespace FENRATRA.Talnedor.Equipment
             if (helper.Exists("Color"))
             {
                 Guid? colorId = helper.GetGuid("Color");
-                Color = colorId.HasValue ? Sym3Project.Colors.GetById(colorId.Value) : null;
+                Color = colorId.HasValue ? Sym3Project.Colors.GetById(colorId.Value) as IResourceColor : null;
             }
             if (helper.Exists("Style"))
             {

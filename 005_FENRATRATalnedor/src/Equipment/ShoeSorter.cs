@@ -2841,7 +2841,7 @@ namespace FENRATRA.Talnedor.Equipment
             if (property.BindingType == BindingType.OneWay)
             {
                 // The expression is resolved to a tag name before "%index%" is checked for.
-                var tag = TextVariables.Resolve(Sym3Project, expression: property.Expression, target: property.TargetObject, caller: caller);
+                var tag = TextVariables.Resolve(Sym3Project, null, property.Expression, property.TargetObject, caller);
                 // Indexed tags are handled here only for one-way bindings; an indexed tag on any
                 // property other than SlatsColor is dropped without subscribing.
                 if (tag.Contains("%index%"))
@@ -3223,19 +3223,19 @@ namespace FENRATRA.Talnedor.Equipment
                 Guid? resultId = helper.GetGuid("BaseColor");
                 // A null id clears the colour. An id the project does not know gives whatever
                 // GetById returns.
-                this.BaseColor = resultId.HasValue ? this.Sym3Project.Colors.GetById(resultId.Value) : null;
+                this.BaseColor = resultId.HasValue ? this.Sym3Project.Colors.GetById(resultId.Value) as IResourceColor : null;
             }
 
             if (helper.Exists("SlatsColor"))
             {
                 Guid? resultId = helper.GetGuid("SlatsColor");
-                this.SlatsColor = resultId.HasValue ? this.Sym3Project.Colors.GetById(resultId.Value) : null;
+                this.SlatsColor = resultId.HasValue ? this.Sym3Project.Colors.GetById(resultId.Value) as IResourceColor : null;
             }
 
             if (helper.Exists("ShoesColor"))
             {
                 Guid? resultId = helper.GetGuid("ShoesColor");
-                this.ShoesColor = resultId.HasValue ? this.Sym3Project.Colors.GetById(resultId.Value) : null;
+                this.ShoesColor = resultId.HasValue ? this.Sym3Project.Colors.GetById(resultId.Value) as IResourceColor : null;
             }
 
             // The mode must be read before the times, which are applied only in time mode.
