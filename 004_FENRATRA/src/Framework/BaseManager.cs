@@ -193,6 +193,18 @@ namespace FENRATRA
 			ProjectChanged("Objects");
 		}
 
+		/// <summary>Adds the objects; the additions are told (OnObjectsAdded, project changed) only when notify is set.</summary>
+		public virtual void AddMultiple(ICollection objects, bool notify)
+		{
+			if (notify)
+			{
+				AddMultiple(objects);
+				return;
+			}
+			foreach (IBaseObject obj in objects)
+				AddObject(obj);
+		}
+
 		public virtual void AddMultiple(ICollection objects)
 		{
 			var added = new List<IBaseObject>();
@@ -427,6 +439,12 @@ namespace FENRATRA
 
 		/// <summary>Type name to ObservableCollection&lt;IBaseObject&gt; of the objects of that type.</summary>
 		public Hashtable Table { get { return m_table; } }
+
+		/// <summary>The objects of the given type name (null when there is none).</summary>
+		protected void ObjectsByType(string typeName, ref ObservableCollection<IBaseObject> collection)
+		{
+			collection = typeName == null ? null : m_table[typeName] as ObservableCollection<IBaseObject>;
+		}
 
 		protected override bool AddObject(IBaseObject obj)
 		{
