@@ -374,7 +374,7 @@ namespace FENRATRA.Talnedor
                 return cached;
 
             // If not found in cache, find the equipment and cache it
-            foreach (IBaseEquipment equipment in this.objects)
+            foreach (IBaseEquipment equipment in this.Objects)
             {
                 if (equipment.Identifier == identifier)
                 {
@@ -890,7 +890,7 @@ namespace FENRATRA.Talnedor
         }
         private int LoadParallel(ref ICompoundFile compoundFile, ObjectReadCallback callBack, ref List<string> errorList)
         {
-            List<string> components3dFiles = compoundFile.GetItemsByExtension(ObjectBaseExtension);
+            List<string> components3dFiles = compoundFile.GetItemsByExtension(ObjectBaseExtension).ToList();
             var compoundFileCopy = compoundFile;
             var errorListCopy = errorList;
             int count = 0;
@@ -1585,7 +1585,7 @@ namespace FENRATRA.Talnedor
             string name = nameNode.FirstChild != null ? nameNode.FirstChild.InnerText : "";
             string cloneName = name;
 
-            if (!name.IsNullOrEmpty() && Get(name) != null)
+            if (!string.IsNullOrEmpty(name) && Get(name) != null)
             {
                 cloneName = this.GenerateNewCopyName(name);
                 nameNode.FirstChild.InnerText = cloneName;

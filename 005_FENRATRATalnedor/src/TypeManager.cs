@@ -187,7 +187,7 @@ namespace FENRATRA.Talnedor
                 // If it belongs to the type add it
                 if (userProperty.OwnerTypeName == componentTypeName && userProperty.PropertyType != UserPropertyType.Picture)
                 {
-                    var watchableProperty = Factory.CreateWatchableProperty(userProperty, Sym3WatchableType.UserProperty);
+                    var watchableProperty = Factory.CreateWatchableProperty(userProperty, FENRATRA.Attributes.Sym3WatchableType.UserProperty);
                     returnList.Add(watchableProperty);
                 }
             }
@@ -208,7 +208,7 @@ namespace FENRATRA.Talnedor
                 // If it belongs to the type add it
                 if (userProperty.OwnerTypeName == type.DisplayTypeName)
                 {
-                    var watchableProperty = Factory.CreateWatchableProperty(userProperty, Sym3WatchableType.UserProperty);
+                    var watchableProperty = Factory.CreateWatchableProperty(userProperty, FENRATRA.Attributes.Sym3WatchableType.UserProperty);
                     returnList.Add(watchableProperty);
                 }
             }

@@ -117,7 +117,7 @@ namespace FENRATRA.Talnedor.Equipment
                     // When a 3D component exists it holds the sections, so every get rebuilds this
                     // list from its stored strings and the previous section objects are replaced
                     // by new ones.
-                    var strCollection = MComponent3D.GetPropertyCollection("sectionList");
+                    var strCollection = MComponent3D.GetPropertyCollection("sectionList", false);
                     foreach (var str in strCollection)
                     {
                         var pathSectionObj = new PathSection();
@@ -141,7 +141,7 @@ namespace FENRATRA.Talnedor.Equipment
                 {
                     if (value != null)
                     {
-                        MComponent3D.SetPropertyCollection("sectionList", value.Cast<object>());
+                        MComponent3D.SetPropertyCollection("sectionList", value.Cast<object>(), false);
                         NotifyPropertyChanged("Sections");
                     }
                 }

@@ -157,7 +157,7 @@ namespace FENRATRA.Talnedor.Equipment
                 // would call the setter and write a partial list back to the component.
                 m_CoordinateList.CollectionChanged -= CoordinateList_CollectionChanged;
                 m_CoordinateList.Clear();
-                List<string> values = MComponent3D.GetPropertyCollection("vectorCoordinates");
+                List<string> values = MComponent3D.GetPropertyCollection("vectorCoordinates", true);
 
                 // parse values to coordinate list
                 int i = 0;

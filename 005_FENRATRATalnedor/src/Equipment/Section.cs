@@ -23,7 +23,7 @@ namespace FENRATRA.Talnedor.Equipment
         /// <summary>
         /// The length is given in the current unit.
         /// </summary>
-        public Section(double length, double arc, double direction, double tilt, double roll)
+        public Section(double length, double arc = 0, double direction = 0, double tilt = 0, double roll = 0)
         {
             m_length = Sym3DistanceUnit.ConvertCurrentUnitToMetres(length);
             m_arc = arc;

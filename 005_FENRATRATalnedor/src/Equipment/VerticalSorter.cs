@@ -209,7 +209,7 @@ namespace FENRATRA.Talnedor.Equipment
                 // later GetByIdentifier lookups working.
                 if (child == null)
                 {
-                    child = BasicComponent3DFactory.Create(com3D.TypeName, com3D.Name, com3D.ID, Sym3Project, logicalProcessorId: com3D.LogicalProcessorId, subSystemId: com3D.SubSystemId);
+                    child = BasicComponent3DFactory.Create(com3D.TypeName, com3D.Name, com3D.ID, Sym3Project, null, logicalProcessorId: com3D.LogicalProcessorId, subSystemId: com3D.SubSystemId);
                     Sym3Project.Equipment.Add(child);
                 }
                 // With addChild false, the child is still created and registered but not listed
