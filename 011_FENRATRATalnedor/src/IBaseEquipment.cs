@@ -126,10 +126,6 @@ namespace FENRATRA.Talnedor
         IResourceColor Color { get; set; }
         bool Visible { get; set; }
         bool Selectable { get; set; }
-        /// <summary>
-        /// Whether the equipment is selected in the 3D view.
-        /// </summary>
-        bool Selected { get; set; }
         ILayer Layer { get; set; }
         /// <summary>
         /// Nullable; null means no layer is assigned.

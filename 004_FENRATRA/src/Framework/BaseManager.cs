@@ -46,7 +46,6 @@ namespace FENRATRA
 
 		public ObservableCollection<IBaseObject> Objects { get { return m_objects; } }
 		public int Count { get { return m_objects.Count; } }
-		public IBaseObject this[int index] { get { return m_objects[index]; } }
 
 		public virtual Type ManagedObjectType { get { return null; } }
 		public virtual string ObjectBaseName { get { return ManagedObjectType != null ? ManagedObjectType.Name : "Object"; } }
@@ -191,18 +190,6 @@ namespace FENRATRA
 			if (!AddObject(obj)) return;
 			OnObjectsAdded?.Invoke(new[] { obj });
 			ProjectChanged("Objects");
-		}
-
-		/// <summary>Adds the objects; the additions are told (OnObjectsAdded, project changed) only when notify is set.</summary>
-		public virtual void AddMultiple(ICollection objects, bool notify)
-		{
-			if (notify)
-			{
-				AddMultiple(objects);
-				return;
-			}
-			foreach (IBaseObject obj in objects)
-				AddObject(obj);
 		}
 
 		public virtual void AddMultiple(ICollection objects)

@@ -75,8 +75,6 @@ namespace FENRATRA
 		event BaseObjectsEventHandler OnObjectsRemoved;
 		event BaseObjectsCancelEventHandler OnObjectsRemoving;
 		IBaseObject New();
-		int Count { get; }
-		IBaseObject this[int index] { get; }
 		IBaseObject New(string name);
 		IBaseObject NewFromXml(string xml);
 		IBaseObject NewFromXml(XElement element);

@@ -709,7 +709,7 @@ namespace FENRATRA.Talnedor.Equipment
         }
 
         [Browsable(false)]
-        public bool Selected
+        public override bool Selected
         {
             get { return m_selected; }
             set

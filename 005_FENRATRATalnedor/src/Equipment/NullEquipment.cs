@@ -115,8 +115,6 @@ namespace FENRATRA.Talnedor.Equipment
         /// </summary>
         public bool Selectable { get; set; }
 
-        public bool Selected { get; set; }
-
         /// <summary>
         /// The layer object that the equipment belongs to.
         /// </summary>
