@@ -363,6 +363,14 @@ namespace FENRATRA.Talnedor
         #endregion
 
         #region Get
+        /// <summary>
+        /// The equipment of that type name and name, or null.
+        /// </summary>
+        public IBaseObject GetByType(string typeName, string name)
+        {
+            return Objects.FirstOrDefault(o => o.TypeName == typeName && o.Name == name);
+        }
+
         public IBaseEquipment GetByIdentifier(long identifier)
         {
             if (identifier == 0)

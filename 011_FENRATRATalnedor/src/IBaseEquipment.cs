@@ -16,6 +16,10 @@ namespace FENRATRA.Talnedor
         IUserPropertyInstance GetUserPropertyInstance(string name);
         /// <summary>The value of the equipment's user property of that name, or null.</summary>
         object GetUserPropertyValue(string name);
+        /// <summary>Sets the value of the equipment's user property of that name.</summary>
+        void SetUserPropertyValue(string name, object value);
+        /// <summary>The equipment's values of the project's user properties of its type.</summary>
+        System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance> UserPropertyInstances { get; }
         // Used internally on Editor and Operator
         IMComponent3D ManagedComponent3D { get; }
 

@@ -82,6 +82,7 @@ namespace FENRATRA.Talnedor.Equipment
         public override void Initialize()
         {
             base.Initialize();
+            AddProjectUserProperties();
             if (MComponent3D != null && string.IsNullOrEmpty(MComponent3D.Name) && !string.IsNullOrEmpty(m_name))
             {
                 MComponent3D.Name = m_name;
@@ -973,6 +974,109 @@ namespace FENRATRA.Talnedor.Equipment
 
         #endregion
 
+        #region User properties
+
+        private readonly System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance> m_userPropertyInstances = new System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance>();
+        private bool m_userPropertyUpdateSubscribed;
+
+        /// <summary>
+        /// The equipment's values of the project's user properties of its type.
+        /// </summary>
+        [Browsable(false)]
+        public System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance> UserPropertyInstances => m_userPropertyInstances;
+
+        public UserPropertyInstance GetUserPropertyInstance(string name)
+        {
+            return m_userPropertyInstances.OfType<UserPropertyInstance>().FirstOrDefault(i => i.Name == name);
+        }
+
+        IUserPropertyInstance IBaseEquipment.GetUserPropertyInstance(string name)
+        {
+            return GetUserPropertyInstance(name);
+        }
+
+        /// <summary>
+        /// The component's value of the user property; the kept one without a component.
+        /// </summary>
+        public object GetUserPropertyValue(string name)
+        {
+            UserPropertyInstance instance = GetUserPropertyInstance(name);
+            if (instance == null) return null;
+            object value = MComponent3D != null ? MComponent3D.GetUserPropertyValue(name) : null;
+            return value ?? instance.Value;
+        }
+
+        public void SetUserPropertyValue(string name, object value)
+        {
+            UserPropertyInstance instance = GetUserPropertyInstance(name);
+            if (instance == null) return;
+            instance.Value = value;
+            MComponent3D?.SetUserPropertyValue(name, value);
+            NotifyPropertyChanged(name);
+        }
+
+        /// <summary>
+        /// Gives the equipment a value (none yet) for a user property of its type; the change is
+        /// told when raiseChange is set.
+        /// </summary>
+        public void AddUserPropertyInstance(IUserProperty userProperty, bool raiseChange)
+        {
+            if (userProperty == null) return;
+            UserPropertyInstance instance = GetUserPropertyInstance(userProperty.Name);
+            if (instance != null)
+            {
+                instance.UserProperty = userProperty;
+                return;
+            }
+            m_userPropertyInstances.Add(new UserPropertyInstance(userProperty, null));
+            if (raiseChange) NotifyPropertyChanged("UserPropertyInstances");
+        }
+
+        public void RemoveUserPropertyInstance(IUserProperty userProperty)
+        {
+            if (userProperty == null) return;
+            UserPropertyInstance instance = GetUserPropertyInstance(userProperty.Name);
+            if (instance == null) return;
+            m_userPropertyInstances.Remove(instance);
+            NotifyPropertyChanged("UserPropertyInstances");
+        }
+
+        /// <summary>
+        /// Values for every user property of the project that belongs to the equipment's type.
+        /// </summary>
+        private void AddProjectUserProperties()
+        {
+            if (Sym3Project == null || Sym3Project.UserProperties == null) return;
+            foreach (IUserProperty userProperty in Sym3Project.UserProperties.Objects.OfType<IUserProperty>())
+            {
+                if (userProperty.OwnerTypeName == TypeName || userProperty.OwnerTypeName == InheritedTypeName)
+                {
+                    AddUserPropertyInstance(userProperty, false);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Follows the component's changes of the user property values (while it is shown).
+        /// </summary>
+        public void SubscribeUserPropertyUpdate()
+        {
+            if (MComponent3D == null || m_userPropertyUpdateSubscribed) return;
+            MComponent3D.OnPropertyChanged += Component_OnPropertyChanged;
+            MComponent3D.SubscribePropertyChange();
+            m_userPropertyUpdateSubscribed = true;
+        }
+
+        private void Component_OnPropertyChanged(string propertyName)
+        {
+            UserPropertyInstance instance = GetUserPropertyInstance(propertyName);
+            if (instance == null || MComponent3D == null) return;
+            instance.Value = MComponent3D.GetUserPropertyValue(propertyName);
+            NotifyPropertyChanged(propertyName);
+        }
+
+        #endregion
+
         #region Live values
 
         public virtual void OnTagValueUpdate(int id, object value, ushort quality, int objectIndex)
@@ -1028,6 +1132,10 @@ namespace FENRATRA.Talnedor.Equipment
             if (Color != null) formatter.AddElement("ColorId", Color.Id);
             if (LogicalProcessor != null) formatter.AddElement("LogicalProcessorId", LogicalProcessor.Identifier);
             if (SubSystem != null) formatter.AddElement("SubSystemId", SubSystem.Identifier);
+            if (m_userPropertyInstances.Count > 0)
+            {
+                formatter.AddList("UserProperties", m_userPropertyInstances.Where(i => i.IsValid));
+            }
             if (MComponent3D != null)
             {
                 formatter.AddString(string.Concat(XElement.Parse(MComponent3D.ToXmlString()).Elements().Select(e => e.ToString(SaveOptions.DisableFormatting))));
@@ -1066,6 +1174,30 @@ namespace FENRATRA.Talnedor.Equipment
             if (helper.Exists("LayerId")) m_layerId = helper.GetGuid("LayerId");
             if (helper.Exists("LogicalProcessorId")) m_logicalProcessorId = helper.GetUInteger("LogicalProcessorId");
             if (helper.Exists("SubSystemId")) m_subSystemId = helper.GetUInteger("SubSystemId");
+
+            XElement userProperties = helper.GetXElement("UserProperties");
+            if (userProperties != null)
+            {
+                foreach (XElement item in userProperties.Elements("Item"))
+                {
+                    UserPropertyInstance read = new UserPropertyInstance();
+                    read.FromXmlString(item);
+                    IUserProperty userProperty = Sym3Project == null || Sym3Project.UserProperties == null ? null
+                        : Sym3Project.UserProperties.Objects.OfType<IUserProperty>().FirstOrDefault(p => p.Name == read.Name && (p.OwnerTypeName == TypeName || p.OwnerTypeName == InheritedTypeName));
+                    UserPropertyInstance instance = GetUserPropertyInstance(read.Name);
+                    if (instance == null)
+                    {
+                        instance = new UserPropertyInstance(userProperty, null);
+                        m_userPropertyInstances.Add(instance);
+                    }
+                    else if (userProperty != null)
+                    {
+                        instance.UserProperty = userProperty;
+                    }
+                    instance.FromXmlString(item);
+                    MComponent3D?.SetUserPropertyValue(instance.Name, instance.Value);
+                }
+            }
 
             base.FromXmlString(helper);
 

@@ -325,6 +325,16 @@ namespace FENRATRA.Talnedor.Equipment
         /// </summary>
         public List<IAttachedLabel> AttachedLabels => null;
 
+        public IUserPropertyInstance GetUserPropertyInstance(string name) => null;
+
+        public object GetUserPropertyValue(string name) => null;
+
+        public void SetUserPropertyValue(string name, object value)
+        {
+        }
+
+        public System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance> UserPropertyInstances { get; } = new System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance>();
+
         public override object Image16 => Properties.Resources.None_16;
 
         public override object Image32 => Properties.Resources.None_32; 
