@@ -113,6 +113,8 @@ namespace FENRATRA
 		public bool IsLoading { get; set; }
 
 		public int ProjectFileVersion { get { return m_projectFileVersion; } }
+		public int CurrentProjectVersion { get { return m_currentProjectVersion; } }
+		public string ApplicationSavedVersion { get; protected set; }
 
 		public IVersionControl VersionControl { get; set; }
 
@@ -296,6 +298,7 @@ namespace FENRATRA
 		{
 			var xml = new ToolXmlFormatterHelper("Solution");
 			xml.AddElement("Version", m_currentProjectVersion);
+			xml.AddElement("ApplicationVersion", GetType().Assembly.GetName().Version.ToString());
 			xml.AddElement("Name", m_name);
 			xml.AddElement("DistanceUnit", DistanceUnit);
 			xml.AddElement("TouchingProductsDoNotUnblockSensors", m_TouchingProductsDoNotUnblockSensors);
@@ -324,6 +327,7 @@ namespace FENRATRA
 		public virtual void FromXmlString(IToolXmlToObjectHelper helper)
 		{
 			helper.GetInteger("Version", ref m_projectFileVersion);
+			if (helper.Exists("ApplicationVersion")) ApplicationSavedVersion = helper.GetString("ApplicationVersion");
 			helper.GetString("Name", ref m_name);
 			DistanceUnit unit = DistanceUnit;
 			if (helper.GetEnumeration("DistanceUnit", ref unit))

@@ -101,6 +101,10 @@ namespace FENRATRA
 		ProjectModificationState ModificationState { get; set; }
 		DistanceUnit DistanceUnit { get; set; }
 		int ProjectFileVersion { get; }
+		/// <summary>The project file version this program writes.</summary>
+		int CurrentProjectVersion { get; }
+		/// <summary>The version (major.minor.patch.build) of the program that saved the file read; null for a new project.</summary>
+		string ApplicationSavedVersion { get; }
 		IBaseManagerCollection Types { get; }
 		IUserPropertyManager UserProperties { get; }
 		IVersionControl VersionControl { get; }
