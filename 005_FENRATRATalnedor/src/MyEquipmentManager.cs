@@ -253,7 +253,7 @@ namespace FENRATRA.Talnedor
                     // Children are removed first, so that their instances and user properties go
                     // before the parent's.
                     foreach (var item in type.Children)
-                        Remove(item);
+                        Remove(item as IBaseObject);
 
                     List<IBaseEquipment> comps = Sym3Project.Equipment.EquipmentByTypeName(value.Name);
 
@@ -760,7 +760,7 @@ namespace FENRATRA.Talnedor
             int index = 0;
             foreach (var child in obj.Children)
             {
-                UpdateInstancesSettings(nProps.ElementAt(index).ToString(), child, false,callback);
+                UpdateInstancesSettings(nProps.ElementAt(index).ToString(), child as ITypeMyEquipment, false,callback);
                 index++;
             }
         }

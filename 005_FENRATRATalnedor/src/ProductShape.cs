@@ -12,7 +12,7 @@ namespace FENRATRA.Talnedor
     /// Every property change is pushed to the simulation observer.
     /// </summary>
     [Sym3EditableObject(EditableObjectStatus.OnlyCreated)]
-    public class ProductShape : Sym3BaseObject, IProductShape
+    public class ProductShape : Sym3BaseObject, IProductShape, IUserModel
     {
         #region Private Members
 

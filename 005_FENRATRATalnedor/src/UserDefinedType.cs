@@ -4,7 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using FENRATRA.Attributes;
-
+using FENRATRA.Resources;
 using System.Collections;
 using System.ComponentModel;
 using System.Collections.Specialized;
