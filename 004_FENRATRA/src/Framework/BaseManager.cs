@@ -491,6 +491,12 @@ namespace FENRATRA
 		/// <summary>Type name to ObservableCollection&lt;IBaseObject&gt; of the objects of that type.</summary>
 		public Hashtable Table { get { return m_table; } }
 
+		/// <summary>The objects of the given type name (null when there is none).</summary>
+		protected void ObjectsByType(string typeName, ref ObservableCollection<IBaseObject> collection)
+		{
+			collection = typeName == null ? null : m_table[typeName] as ObservableCollection<IBaseObject>;
+		}
+
 		protected override bool AddObject(IBaseObject obj)
 		{
 			if (!base.AddObject(obj)) return false;
