@@ -34,6 +34,13 @@ namespace FENRATRA
 		}
 
 		public IBaseProject BaseProject { get { return baseProject; } }
+		protected IBaseProject m_baseProject { get { return baseProject; } }
+
+		/// <summary>Raises OnObjectNameChanged, so the shown name (with its suffix) is drawn again.</summary>
+		protected void FireObjectNameChange(string oldName)
+		{
+			OnObjectNameChanged?.Invoke(this, oldName);
+		}
 
 		public virtual Guid Id
 		{
@@ -183,6 +190,13 @@ namespace FENRATRA
 		public virtual void CompareFromXmlString(IToolXmlToObjectHelper helper)
 		{
 			FromXmlString(helper);
+		}
+
+		/// <summary>Gives the object a new id (a copy must not share its source's) and returns it.</summary>
+		public Guid GenerateNewId()
+		{
+			m_id = Guid.NewGuid();
+			return m_id;
 		}
 
 		/// <summary>Called once a new object is made and added; nothing to set up here.</summary>
