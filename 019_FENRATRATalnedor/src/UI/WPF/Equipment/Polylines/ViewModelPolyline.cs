@@ -1,4 +1,5 @@
 using System.Windows;
+using FENRATRA.Talnedor.Editors.Designer;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 using System.Collections.ObjectModel;
@@ -26,6 +27,9 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.Polylines
 
             // The EditorPolyline found below is set directly after this refresh.
             SetValue(EditorProperty);
+            // The designer's point selection (ISym3BaseEditor.Designer.SelectionService) and the
+            // containers of polyline points are not in this code base, so no point can be found.
+#if DESIGNER_POINT_SELECTION
             if (Editor != null)
             {
                 // Takes the polyline from the first selected PolylinePoint and stops there. Points
@@ -43,6 +47,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.Polylines
                     }
                 }
             }
+#endif
             
             // These properties are refreshed only after EditorPolyline has been chosen.
             SetValue(AngleProperty);
@@ -131,14 +136,5 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.Polylines
             new UIPropertyMetadata(FENRATRA.Talnedor.Equipment.LineMode.Quad, OnPropertyValueChanged)
             );
         #endregion
-
-        /// <summary>
-        /// The polyline being edited in the designer; reads and writes EditorProperty.
-        /// </summary>
-        public EditorPolyline EditorPolyline
-        {
-            get { return (EditorPolyline)GetValue(EditorProperty); }
-            set { SetValue(EditorProperty, value); }
-        }
     }
 }

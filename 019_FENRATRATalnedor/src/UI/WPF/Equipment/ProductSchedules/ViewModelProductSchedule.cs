@@ -1,4 +1,5 @@
 using FENRATRA.Talnedor.Equipment;
+using FENRATRA.Talnedor.Editors.Designer;
 using System;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.ProductSchedules
