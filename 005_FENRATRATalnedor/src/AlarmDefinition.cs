@@ -207,7 +207,13 @@ namespace FENRATRA.Talnedor
             foreach (var stale in userPropertyInstances.Where(i => !definitions.Contains(i.UserProperty)).ToList())
                 userPropertyInstances.Remove(stale);
             foreach (var definition in definitions.Where(d => !userPropertyInstances.Any(i => i.UserProperty == d)))
-                userPropertyInstances.Add(new UserPropertyInstance(definition));
+                userPropertyInstances.Add(new UserPropertyInstance(definition, (definition as UserProperty)?.DefaultValue));
+        }
+
+        private static object ConvertUserPropertyValue(IUserPropertyInstance instance, string text)
+        {
+            var definition = instance.UserProperty as UserProperty;
+            return definition != null ? definition.ConvertValue(text) : text;
         }
 
         private IUserPropertyInstance GetUserPropertyInstance(string name)
@@ -275,7 +281,7 @@ namespace FENRATRA.Talnedor
                 foreach (XElement value in values.Elements("UserProperty"))
                 {
                     var instance = GetUserPropertyInstance((string)value.Attribute("Name"));
-                    if (instance != null) instance.Value = value.Value;
+                    if (instance != null) instance.Value = ConvertUserPropertyValue(instance, value.Value);
                 }
             }
         }
@@ -346,7 +352,7 @@ namespace FENRATRA.Talnedor
             if (values.Length > 12 && Guid.TryParse(values[12], out id)) m_id = id;
             UpdateUserPropertyInstances();
             for (int i = 13; i < values.Length && i - 13 < userPropertyInstances.Count; i++)
-                userPropertyInstances[i - 13].Value = values[i];
+                userPropertyInstances[i - 13].Value = ConvertUserPropertyValue(userPropertyInstances[i - 13], values[i]);
             return true;
         }
 

@@ -11,6 +11,7 @@ namespace FENRATRA.Talnedor
     using System.ComponentModel;
     using System.Diagnostics;
     using System.IO;
+    using Path = System.IO.Path;
     using System.Linq;
     using System.Text;
     using System.Threading;

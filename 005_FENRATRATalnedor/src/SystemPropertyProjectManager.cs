@@ -259,7 +259,7 @@ namespace FENRATRA.Talnedor
             int loadedFilesCount = 0;
             // Every ".sysprop" file in the compound file is read, regardless of the folder it was
             // saved under.
-            List<string> files = compoundFile.GetItemsByExtension(ObjectBaseExtension);
+            List<string> files = compoundFile.GetItemsByExtension(ObjectBaseExtension).ToList();
 
             foreach (var file in files)
             {

@@ -217,7 +217,7 @@ namespace FENRATRA.Talnedor
             m_managedView.Matrix = m_camera.ViewData;
             m_managedView.SetProjectionType((int)m_camera.Projection, m_camera.OrthoInTopViewOnly);
             m_managedView.SetLayers(m_camera.Layers);
-            m_managedView.SetLayerTransformations(m_camera.Transforms.ToList(), false);
+            m_managedView.SetLayerTransformations(m_camera.Transforms.ToList<IMLayerTransformation>(), false);
             m_managedView.BlockManipulator(m_camera.BlockRotation, m_camera.BlockTranslation, m_camera.BlockZoom);
             // Snapshots the applied values as the "previous" state used for undo in
             // Camera_PropertyChanged.
@@ -350,7 +350,7 @@ namespace FENRATRA.Talnedor
             }
             else if (e.PropertyName == "Layer Transformations")
             {
-                m_managedView.SetLayerTransformations(m_camera.Transforms.ToList(), false);
+                m_managedView.SetLayerTransformations(m_camera.Transforms.ToList<IMLayerTransformation>(), false);
             }
 
             if ((e.PropertyName == "BlockRotation") || (e.PropertyName == "BlockTranslation") || (e.PropertyName == "BlockZoom"))

@@ -1,5 +1,5 @@
 // User properties: fields a user adds to a kind of object (its owner type), each object holding a
-// value per field. The project's manager keeps the definitions and tells of additions, removals
+// value per field (FENRATRA.UserPropertyInstance, with the core). The project's manager keeps the definitions and tells of additions, removals
 // and renames.
 using System;
 using System.Collections.Generic;
@@ -96,66 +96,6 @@ namespace FENRATRA
 			if (helper.Exists("OwnerTypeName")) ownerTypeName = helper.GetString("OwnerTypeName");
 			if (helper.Exists("Description")) description = helper.GetString("Description");
 			if (helper.Exists("Group")) group = helper.GetString("Group");
-		}
-	}
-
-	/// <summary>An object's value of one user property.</summary>
-	public class UserPropertyInstance : IUserPropertyInstance
-	{
-		private object value;
-
-		public UserPropertyInstance()
-		{
-		}
-
-		public UserPropertyInstance(IUserProperty userProperty)
-		{
-			UserProperty = userProperty;
-			value = (userProperty as UserProperty)?.DefaultValue;
-		}
-
-		public string Name { get { return UserProperty == null ? null : UserProperty.Name; } }
-
-		public IUserProperty UserProperty { get; set; }
-
-		public object Value
-		{
-			get { return value; }
-			set
-			{
-				UserProperty definition = UserProperty as UserProperty;
-				this.value = definition != null ? definition.ConvertValue(value) : value;
-			}
-		}
-
-		public bool IsValid { get { return !string.IsNullOrEmpty(Name); } }
-
-		public void Store(StreamWriter writer)
-		{
-			writer.Write(ToXmlString());
-		}
-
-		public string ToXmlString()
-		{
-			return new XElement("UserPropertyInstance",
-				new XElement("Name", Name ?? string.Empty),
-				new XElement("Value", Convert.ToString(value, CultureInfo.InvariantCulture) ?? string.Empty)).ToString();
-		}
-
-		public void FromXmlString(string xmlText)
-		{
-			FromXmlString(XElement.Parse(xmlText));
-		}
-
-		public void FromXmlString(XElement rootElement)
-		{
-			XElement v = rootElement.Element("Value");
-			Value = v == null ? null : v.Value;
-		}
-
-		public void FromXmlString(IToolXmlToObjectHelper helper)
-		{
-			FromXmlString(helper.RootElement);
 		}
 	}
 
