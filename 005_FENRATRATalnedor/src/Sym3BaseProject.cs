@@ -246,6 +246,10 @@ namespace FENRATRA.Talnedor
             // Settings exist from construction on, so SaveSolutionFileSpecific and
             // ReadSolutionFileSpecific never see them null on a constructed project.
             this.globalProjectSettings = new GlobalProjectSettings(this);
+
+            // Every project has its version history, off until enabled; saving and opening go
+            // through its working directory.
+            this.VersionControl = new GitVersionControl(this, false);
         }
 
         /// <summary>Initializes the specified disable3d.</summary>
