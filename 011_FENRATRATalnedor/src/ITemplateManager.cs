@@ -20,6 +20,11 @@ namespace FENRATRA.Talnedor
         ITemplate NewEquipmentTemplate(string targetEquipmentTypeName);
 
         /// <summary>
+        /// Follows the removal of custom equipment types, whose templates go with them.
+        /// </summary>
+        void SubscribeMyEquipmentTypes();
+
+        /// <summary>
         /// Create a new Template. Returns null if targetType already exists
         /// </summary>
         /// <param name="targetControlTypeName"></param>
