@@ -82,7 +82,7 @@ namespace FENRATRA.Talnedor.Properties
 		public static Bitmap Equipment_XRayMachine_32 { get { return SharedResources.Blank("Talnedor.Equipment_XRayMachine_32", 32, 32); } }
 		public static Bitmap Frame16 { get { return SharedResources.Blank("Talnedor.Frame16", 16, 16); } }
 		public static Bitmap Frame32 { get { return SharedResources.Blank("Talnedor.Frame32", 32, 32); } }
-		public static Bitmap Icon_Equipment_CustomComponent { get { return SharedResources.Blank("Talnedor.Icon_Equipment_CustomComponent", 16, 16); } }
+		public static Icon Icon_Equipment_CustomComponent { get { return Icon.FromHandle(SharedResources.Blank("Talnedor.Icon_Equipment_CustomComponent", 16, 16).GetHicon()); } }
 		public static Bitmap ImageComponent3DPanel16 { get { return SharedResources.Blank("Talnedor.ImageComponent3DPanel16", 16, 16); } }
 		public static Bitmap ImageComponent3DPanel32 { get { return SharedResources.Blank("Talnedor.ImageComponent3DPanel32", 32, 32); } }
 		public static Bitmap ImageComponentAlarmDisplay16 { get { return SharedResources.Blank("Talnedor.ImageComponentAlarmDisplay16", 16, 16); } }
