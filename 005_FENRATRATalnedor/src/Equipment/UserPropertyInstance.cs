@@ -18,7 +18,7 @@ namespace FENRATRA
         {
         }
 
-        public UserPropertyInstance(IUserProperty userProperty, object value)
+        public UserPropertyInstance(IUserProperty userProperty, object value = null)
         {
             m_userProperty = userProperty;
             m_value = value;
