@@ -24,6 +24,9 @@ namespace Infragistics.Windows.Chart
 
         public SeriesCollection Series { get; }
 
+        /// <summary>The axes; the primary X axis's label format writes the X values under the plot.</summary>
+        public ObservableCollection<Axis> Axes { get; } = new ObservableCollection<Axis>();
+
         protected override void OnRender(DrawingContext dc)
         {
             base.OnRender(dc);
@@ -35,6 +38,19 @@ namespace Infragistics.Windows.Chart
                 maxX > minX ? (p.X - minX) / (maxX - minX) * ActualWidth : 0,
                 ActualHeight - (maxY > minY ? (p.Y - minY) / (maxY - minY) * ActualHeight : 0));
             var pen = new Pen(Foreground ?? Brushes.Black, 1);
+            var xAxis = Axes.FirstOrDefault(a => a.AxisType == AxisType.PrimaryX);
+            if (xAxis?.Label?.Format != null)
+            {
+                var typeface = new Typeface(FontFamily ?? new FontFamily("Segoe UI"), FontStyles.Normal, FontWeights.Normal, FontStretches.Normal);
+                bool times = Series.SelectMany(s => s.DataPoints).Any(d => d.IsTimeX);
+                foreach (var value in new[] { minX, maxX })
+                {
+                    object shown = times ? (object)new DateTime((long)value) : value;
+                    var text = new FormattedText(string.Format(xAxis.Label.Format, shown), System.Globalization.CultureInfo.CurrentCulture,
+                        FlowDirection.LeftToRight, typeface, 10, pen.Brush);
+                    dc.DrawText(text, new Point(scale(new Point(value, minY)).X - (value == maxX ? text.Width : 0), ActualHeight - text.Height));
+                }
+            }
             foreach (var series in Series)
             {
                 Point? previous = null;
@@ -88,6 +104,8 @@ namespace Infragistics.Windows.Chart
 
         internal double X { get { return ToDouble(ChartParameterType.ValueX); } }
 
+        internal bool IsTimeX { get { return ChartParameters.LastOrDefault(p => p.Type == ChartParameterType.ValueX)?.Value is DateTime; } }
+
         internal double Y { get { return ToDouble(ChartParameterType.ValueY); } }
 
         private double ToDouble(ChartParameterType type)
@@ -109,6 +127,28 @@ namespace Infragistics.Windows.Chart
     {
         ValueX,
         ValueY,
+    }
+
+    public class Axis
+    {
+        public AxisType AxisType { get; set; }
+
+        public AxisLabel Label { get; } = new AxisLabel();
+
+        /// <summary>The range follows the values plotted.</summary>
+        public bool AutoRange { get; set; } = true;
+    }
+
+    public class AxisLabel
+    {
+        /// <summary>A composite format string for the values written along the axis.</summary>
+        public string Format { get; set; }
+    }
+
+    public enum AxisType
+    {
+        PrimaryX,
+        PrimaryY,
     }
 
     public enum ChartType

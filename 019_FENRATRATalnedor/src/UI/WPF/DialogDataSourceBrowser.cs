@@ -22,7 +22,7 @@ namespace FENRATRA.Talnedor.UI.WPF
         TreeNode m_BrowseInstance;
 
         OpcServerInfo m_OpcServerInfo;
-        FENRATRA.Talnedor.Core.Services.IMOPCUAServerEndpoint m_OpcUAEndpoint;
+        IMOPCUAServerEndpoint m_OpcUAEndpoint;
 
         DataSourceTypeEnum m_DataSourceType;
 

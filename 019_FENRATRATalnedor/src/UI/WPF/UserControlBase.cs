@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -17,7 +18,7 @@ namespace FENRATRA.Talnedor.UI.WPF
     /// view model's selection changes, every part sees AfterSourceChange; when it is cleared,
     /// OnClear.
     /// </summary>
-    public class UserControlBase : UserControl, IProjectable
+    public class UserControlBase : UserControl, IProjectable, INotifyPropertyChanged
     {
         /// <summary>The styles and converters the panels share (Resources/DefaultDictionary.xaml).</summary>
         protected ResourceDictionary resourceDefaultDictionary;
@@ -146,6 +147,14 @@ namespace FENRATRA.Talnedor.UI.WPF
                 return false;
             }
             return ViewModel.DetachProject();
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>Tells bindings to the panel itself that one of its properties changed.</summary>
+        protected void NotifyPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         /// <summary>Runs after the objects shown have changed.</summary>

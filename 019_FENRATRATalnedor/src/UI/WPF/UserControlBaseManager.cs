@@ -26,6 +26,9 @@ namespace FENRATRA.Talnedor.UI.WPF
         /// <summary>Cleared by views while a cell is being edited, so copy and paste stay with the cell.</summary>
         protected bool enableEditorCopyPaste = true;
 
+        /// <summary>True while a bulk change (DeleteSelection) is under way: views skip their updates.</summary>
+        protected bool freeze;
+
         private ItemsControl hookedItemsControl;
         private SearchTextBox hookedSearchBox;
 
@@ -159,13 +162,21 @@ namespace FENRATRA.Talnedor.UI.WPF
             if (manager == null) return;
             var selected = SelectedItems.OfType<IBaseObject>().ToList();
             if (selected.Count == 0) return;
-            if (Editor != null)
+            freeze = true;
+            try
             {
-                Editor.ActionDelete(selected, manager);
+                if (Editor != null)
+                {
+                    Editor.ActionDelete(selected, manager);
+                }
+                else
+                {
+                    manager.RemoveMultiple(selected);
+                }
             }
-            else
+            finally
             {
-                manager.RemoveMultiple(selected);
+                freeze = false;
             }
         }
 

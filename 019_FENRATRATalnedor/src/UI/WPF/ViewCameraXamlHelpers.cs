@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
+using static FENRATRA.ToolMath;
 
 namespace FENRATRA.Talnedor.UI.WPF
 {

@@ -7,6 +7,7 @@ namespace FENRATRA.Talnedor.UI.WPF
     using System.Windows.Media;
     using System.Windows.Input;
     using Interfaces;
+    using FENRATRA.Talnedor.Operator.UI.WPF;
 
     public partial class ViewHotKey : UserControlBase
     {

@@ -208,6 +208,12 @@ namespace FENRATRA.Talnedor.UI.WPF
             blocked = false;
         }
 
+        /// <summary>SetValue(dp) for a property whose values are of type T.</summary>
+        public void SetValue<T>(DependencyProperty dp)
+        {
+            SetValue(dp);
+        }
+
         public void Init() 
         {
             this.OnSelectedObjectsChanged();

@@ -1,6 +1,7 @@
 
 using System.Windows;
 
+using static FENRATRA.ToolMath;
 
 namespace FENRATRA.Talnedor.UI.WPF
 {

@@ -385,7 +385,7 @@ namespace FENRATRA.Talnedor.UI.WPF
                     if (tag.DataSource == null)
                         return;
 
-                    if (tag.DataSource.DataSourceType == DataSourceType.OPCDA)
+                    if (tag.DataSource.DataSourceType == DataSourceTypeEnum.OPCDA)
                     {
                         // If the OPC client does not know this address yet, a one-tag session is
                         // registered for it, the item is fetched again, and the connection is
@@ -574,7 +574,7 @@ namespace FENRATRA.Talnedor.UI.WPF
         {
             // Product is a flag set, so it is tested with a mask. Index 2 is the "Locate
             // Equipment" context menu item, which is hidden for non-operator projects.
-            m_DisplayTagEquipmentProperties = (project.Product & FENRATRA.Product.Sym3Operator) == FENRATRA.Product.Sym3Operator;
+            m_DisplayTagEquipmentProperties = (project.Product & Sym3SuiteProduct.Sym3Operator) == Sym3SuiteProduct.Sym3Operator;
             if (!m_DisplayTagEquipmentProperties)
             {
                 MenuItem menuItem = this.dataGrid.ContextMenu.Items[2] as MenuItem;
@@ -695,9 +695,9 @@ namespace FENRATRA.Talnedor.UI.WPF
             {
                 // Only changes that affect where a value is read from cause the source to be
                 // re-resolved.
-                if (e.PropertyName == nameof(Tag.DataSource) ||
-                    e.PropertyName == nameof(Tag.Address) ||
-                    e.PropertyName == nameof(Tag.IsPrimaryBitWordTag))
+                if (e.PropertyName == nameof(FENRATRA.Talnedor.Tag.DataSource) ||
+                    e.PropertyName == nameof(FENRATRA.Talnedor.Tag.Address) ||
+                    e.PropertyName == nameof(FENRATRA.Talnedor.Tag.IsPrimaryBitWordTag))
                 {
                     Tag tag = sender as Tag;
                     if (tag == null || tag.DataSource == null)
@@ -707,7 +707,7 @@ namespace FENRATRA.Talnedor.UI.WPF
                     if (!m_TagsInView.ContainsKey(tag.Name))
                         return;
 
-                    if (tag.DataSource.DataSourceType == DataSourceType.OPCDA)
+                    if (tag.DataSource.DataSourceType == DataSourceTypeEnum.OPCDA)
                     {
                         IOPCTag iOPCTag = tag.OpcTag = OpcClientApplication.Instance.GetTag(tag.DataSource.Name, tag.Address);
                         if (iOPCTag == null)
@@ -853,7 +853,7 @@ namespace FENRATRA.Talnedor.UI.WPF
 
                 foreach (ITag tag in m_TagsInView.Values)
                 {
-                    if (tag.DataSource != null && tag.DataSource.DataSourceType == DataSourceType.OPCDA)
+                    if (tag.DataSource != null && tag.DataSource.DataSourceType == DataSourceTypeEnum.OPCDA)
                     {
                         if (!sessionLookup.ContainsKey(tag.DataSource.Name))
                         {

@@ -3,7 +3,6 @@ using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.UI.WPF;
 using FENRATRA.Talnedor.UI.WPF.Controls;
 using FENRATRA.UI;
-using INGEAR.IO.Tags;
 
 namespace FENRATRA.Talnedor.UI.WPF.Controls
 {

@@ -83,7 +83,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Controls
         public string Message;
 
         public OperationCompleteEvent() { }
-        public OperationCompleteEvent(string propertyName,object component, FENRATRA.IUndoableEdit before,FENRATRA.IUndoableEdit after,string message = null)
+        public OperationCompleteEvent(string propertyName,object component, FENRATRA.IUndoableEdit before,FENRATRA.IUndoableEdit after = null,string message = null)
         {
             PropertyName = propertyName;
             Component = component;

@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using Grid = System.Windows.Controls.Grid;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;

@@ -153,7 +153,10 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
     {
         public static readonly DependencyProperty CurrentColorProperty =
             DependencyProperty.Register("CurrentColor", typeof(IResourceColor), typeof(ResourceColorEditor),
-                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, Refresh));
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnCurrentColorChanged));
+
+        public static readonly RoutedEvent CurrentColorChangedEvent = EventManager.RegisterRoutedEvent(
+            "CurrentColorChanged", RoutingStrategy.Direct, typeof(RoutedPropertyChangedEventHandler<IResourceColor>), typeof(ResourceColorEditor));
 
         public static readonly DependencyProperty DefaultColorProperty =
             DependencyProperty.Register("DefaultColor", typeof(object), typeof(ResourceColorEditor),
@@ -171,6 +174,20 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
         {
             get { return (IResourceColor)GetValue(CurrentColorProperty); }
             set { SetValue(CurrentColorProperty, value); }
+        }
+
+        /// <summary>Raised after CurrentColor changed.</summary>
+        public event RoutedPropertyChangedEventHandler<IResourceColor> CurrentColorChanged
+        {
+            add { AddHandler(CurrentColorChangedEvent, value); }
+            remove { RemoveHandler(CurrentColorChangedEvent, value); }
+        }
+
+        private static void OnCurrentColorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var editor = (ResourceColorEditor)d;
+            editor.ShowCurrent();
+            editor.RaiseEvent(new RoutedPropertyChangedEventArgs<IResourceColor>((IResourceColor)e.OldValue, (IResourceColor)e.NewValue, CurrentColorChangedEvent));
         }
 
         /// <summary>The colour the object has when no colour resource is chosen; shown as the tooltip.</summary>

@@ -5,7 +5,6 @@ using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.UI.WPF.Controls;
 using FENRATRA.UI;
-using INGEAR.CompactLogix.Cip.Objects;
 using LanguageService = FENRATRA.LanguageService;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.CrossBeltSorters

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using FENRATRA;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.UI.WPF.Shared;
-using INGEAR.CompactLogix.Cip.Objects;
 using LanguageService = FENRATRA.LanguageService;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.CrossBeltSorters

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
+using Grid = System.Windows.Controls.Grid;
 using System.Windows.Data;
 using System.Windows.Media;
 using FENRATRA.Talnedor.UI.WPF.Main;

@@ -1,7 +1,6 @@
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.OpcDAClient;
 using FENRATRA.UI;
-using INGEAR.NET.Logix;
 using System.Windows;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.CustomComponents

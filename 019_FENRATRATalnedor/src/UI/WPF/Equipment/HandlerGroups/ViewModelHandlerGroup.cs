@@ -48,7 +48,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.HandlerGroups
             DependencyProperty.Register
                 (
                 "Rule",
-                typeof(Talnedor.Interfaces.IBaseEquipment),
+                typeof(IBaseEquipment),
                 typeof(FENRATRA.Talnedor.UI.WPF.Equipment.HandlerGroups.ViewModelHandlerGroup),
                 new UIPropertyMetadata(null, ViewModelBaseEntity.OnPropertyValueChanged)
                 );

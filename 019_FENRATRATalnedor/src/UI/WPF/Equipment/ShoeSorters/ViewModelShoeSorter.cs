@@ -1,7 +1,6 @@
 using FENRATRA.Talnedor.Interop;
 using FENRATRA.UI;
 using Infragistics.Controls.Menus;
-using INGEAR.NET.Logix;
 using System.Drawing;
 using System.Windows;
 
