@@ -218,7 +218,7 @@ namespace FENRATRA.Talnedor.UI.WPF
                 // adjust layer indicies, avoids displaying drawing orders conflicts that are actually just layer index differences
                 Sym3Merge.ReindexLayers(leftProject, rightProject);
 
-                var projectCompareResult = new ProjectCompareResult(leftProject, rightProject);
+                IProjectCompareResult projectCompareResult = new ProjectCompareResult(leftProject, rightProject);
                 projectCompareResult.DoCompare();
                 errors = projectCompareResult.Errors;
                 // A merge with no conflicts skips the window and merges straight away.
@@ -309,12 +309,13 @@ namespace FENRATRA.Talnedor.UI.WPF
             try
             {
                 string ext = Path.GetExtension(filename);
+                // The units and modes are the factory's plainest; opening the file sets the project's units.
                 if (ext.Equals(".s3i", StringComparison.InvariantCultureIgnoreCase))
-                    result = Factory.CreateIntegratorProject(true);
+                    result = Factory.CreateIntegratorProject(true, DistanceUnit.Metric, false);
                 else if (ext.Equals(".s3o", StringComparison.InvariantCultureIgnoreCase))
-                    result = Factory.CreateCompareProject(true);
+                    result = Factory.CreateCompareProject(false, true, DistanceUnit.Metric, false);
                 else if (ext.Equals(".s3d", StringComparison.InvariantCultureIgnoreCase))                
-                    result = Factory.CreateDesignerProject(true);
+                    result = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
                 return result;
             }
             catch (Exception ex)
