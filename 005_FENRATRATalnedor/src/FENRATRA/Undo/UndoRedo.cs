@@ -273,13 +273,15 @@ namespace FENRATRA.Undo
                 // Recording is turned off so that the changes made during undo are not captured as
                 // a new operation.
                 this.Enabled = false;
-                Dispatcher.CurrentDispatcher.Invoke(() =>
+                // (mended: the current dispatcher is this thread's own, so its Invoke ran the work in
+                // place; the work is called directly, as Mono's dispatcher never returns from it)
+                new Action(() =>
                 {
                     //Undo Objects
                     UndoObjects(operation.Deletions, UndoObjectMode.Add);
                     UndoEdits(operation, UndoEditMode.Undo);                   
                     UndoObjects(operation.Additions, UndoObjectMode.Delete);                 
-                });
+                })();
                 // The operation moves to redo only if the Invoke did not throw.
                 _redoStack.Push(operation);
             }
@@ -296,13 +298,13 @@ namespace FENRATRA.Undo
 
             try
             {
-                Dispatcher.CurrentDispatcher.Invoke(() =>
+                new Action(() =>
                 {
                     //Redo Objects
                     UndoObjects(operation.Additions, UndoObjectMode.Add);
                     UndoEdits(operation, UndoEditMode.Redo);
                     UndoObjects(operation.Deletions, UndoObjectMode.Delete);
-                });
+                })();
                 _undoStack.Push(operation);
             }
             finally

@@ -20,7 +20,14 @@ namespace FENRATRA.Undo
         /// </summary>
         public UndoStack()
         {
-            // Lets WPF bindings read the collection under _lockObj from other threads.
+            // Lets WPF bindings read the collection under _lockObj from other threads (mended: only
+            // on Windows; Mono has no WPF, and the call made the stack fail to load there).
+            if (System.Environment.OSVersion.Platform == System.PlatformID.Win32NT)
+                EnableCollectionSynchronization();
+        }
+
+        private void EnableCollectionSynchronization()
+        {
             BindingOperations.EnableCollectionSynchronization(this, _lockObj);
         }
 
