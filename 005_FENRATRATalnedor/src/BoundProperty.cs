@@ -72,7 +72,7 @@ namespace FENRATRA.Talnedor
                 return true;
             }
 
-            var b = targetObject as IBaseObject;
+            var b = targetObject as IBaseEquipment; // only equipment carries user properties
             if (b == null)
             {
                 return false;

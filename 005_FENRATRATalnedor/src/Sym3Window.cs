@@ -94,7 +94,7 @@ namespace FENRATRA.Talnedor
 				return new UndoableEdit
 				{
 					PropertyValue = newValue,
-					EditType = UndoableEditType.ChangeOrder
+					EditType = UndoableEditType.UIControlOrder
 				};
 			}
 			return base.MakeUndoableEdit(propertyName, newValue);
@@ -102,7 +102,7 @@ namespace FENRATRA.Talnedor
 
 		public override void ApplyUndoableChange(IUndoableChange change, string propertyName, UndoEditMode mode)
 		{
-			if (change.EditType == UndoableEditType.ChangeOrder)
+			if (change.EditType == UndoableEditType.UIControlOrder)
 			{
 				// Undo restores the Before order and Redo the After order. Both hold the map
 				// produced by GetCurrentOrderOfControls; any other type becomes null and nothing
@@ -125,7 +125,7 @@ namespace FENRATRA.Talnedor
 				{
 					GenerateNewIdForAllControls(item as IControlContainer);
 				}
-				item.GenerateNewId();
+				((BaseObject)item).GenerateNewId();
 			}
 		}
 
