@@ -12,5 +12,5 @@ namespace FENRATRA.Talnedor
     public interface IActionShowDisabledAlarms : IBaseAction { }
     public interface IActionLogoff : IBaseAction { }
     /// <summary>A panel control holding other controls.</summary>
-    public interface IControlPanel : Controls.ISingleStateControlLogic { }
+    public interface IControlPanel : Controls.ISingleStateControlLogic, IControlContainer { }
 }

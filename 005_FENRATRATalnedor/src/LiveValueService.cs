@@ -314,7 +314,8 @@ namespace FENRATRA.Talnedor
     {
       m_Logger.Debug("UpdateTagValue callback. subscribtionHandle = " + subscribtionHandle + "; Value = " + value);
       // The shared list is passed along, and the callback takes its lock on the dispatcher thread.
-      client.Dispatcher.BeginInvoke(updateTagCallback, new object[] { subscriptions, clientHandle, subscribtionHandle, value, quality, time });
+      // Mono's dispatcher has only the overloads that take a priority (BeginInvoke(Delegate, object[]) throws there).
+      client.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, updateTagCallback, subscriptions, new object[] { clientHandle, subscribtionHandle, value, quality, time });
     }
   }
 }

@@ -163,7 +163,7 @@ namespace FENRATRA.Talnedor.Operator.Runtime
         internal void OnUiThread(Action action)
         {
             if (Thread.CurrentThread.ManagedThreadId == UiThreadId) action();
-            else Dispatcher.BeginInvoke(action);
+            else Dispatcher.BeginInvoke(DispatcherPriority.Normal, action);
         }
     }
 }
