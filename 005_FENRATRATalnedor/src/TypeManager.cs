@@ -443,10 +443,23 @@ namespace FENRATRA.Talnedor
                 // discover the new types - load current assemblies and iterate over them to discover potential assemblies
                 foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
                 {
+                    // Under Mono the types that name WPF (not there) fail to load: the rest of the
+                    // assembly's types are still registered.
+                    Type[] types;
                     try
                     {
-                        foreach (var type in assembly.GetTypes())
+                        types = assembly.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException ex)
+                    {
+                        types = ex.Types.Where(t => t != null).ToArray();
+                    }
+                    try
+                    {
+                        foreach (var type in types)
                         {
+                            try
+                            {
                             // A type implementing both IBaseEquipment and IControlLogic is
                             // registered only as equipment.
                             if (equipmentBase.IsAssignableFrom(type))
@@ -457,6 +470,10 @@ namespace FENRATRA.Talnedor
                             {
                                 if (control.IsAssignableFrom(type))
                                     AddControlType(type);
+                            }
+                            }
+                            catch (TypeLoadException)
+                            {
                             }
                         }
                     }

@@ -16,8 +16,10 @@ namespace FENRATRA.Talnedor.Equipment
     /// found by its Identifier; every property marked [Unmanaged("name")] is read from and written
     /// to that component's property of the same name. While there is no component (no simulation
     /// context), the values are kept in fields. Distances are kept in metres and shown in the
-    /// project's current unit; angles are in degrees.
+    /// project's current unit; angles are in degrees. Equipment is offered in every product
+    /// unless its class says otherwise.
     /// </summary>
+    [Sym3Product(Sym3SuiteProduct.All)]
     public class EquipmentBase : Sym3BaseObject, IBaseEquipment
     {
         protected long m_identifier;
