@@ -98,7 +98,30 @@ namespace NativeEngine
             c.FromXml(xml);
             if (!string.IsNullOrEmpty(name) || !c.Properties.ContainsKey("name")) c.Properties["name"] = string.IsNullOrEmpty(name) ? typeName + id : name;
             components[id] = (IntPtr)NativeHeap.New<IComponentFront>(c);
+            CreateParts(c);
             return id;
+        }
+
+        /// <summary>The parts the engine makes with a composite: the property holding each part's id, and the part's type.</summary>
+        static readonly Dictionary<string, string[][]> Parts = new Dictionary<string, string[][]>
+        {
+            { "Diverge", new[] { new[] { "straightConveyor", "Conveyor" }, new[] { "divergeConveyor", "Conveyor" }, new[] { "peSensor", "PESensor" }, new[] { "decisionPESensor", "PESensor" } } },
+            { "Merge", new[] { new[] { "straightConveyor", "Conveyor" }, new[] { "mergeConveyor", "Conveyor" }, new[] { "peSensor", "PESensor" }, new[] { "straightPESensor", "PESensor" } } },
+            { "TransferUnit", new[] { new[] { "straightConveyor", "Conveyor" }, new[] { "transferConveyor", "Conveyor" }, new[] { "peSensor", "PESensor" }, new[] { "straightPESensor", "PESensor" } } },
+            { "VerticalSorter", new[] { new[] { "leadingConveyor", "Conveyor" }, new[] { "trailingConveyor", "Conveyor" } } },
+        };
+
+        /// <summary>A composite gets its parts, unless the XML it was made from already names them.</summary>
+        void CreateParts(ComponentFront composite)
+        {
+            if (!Parts.TryGetValue(composite.TypeName, out string[][] parts)) return;
+            foreach (string[] part in parts)
+            {
+                if (composite.GetProperty(part[0]) != "") continue;
+                long partId = Create(part[1], composite.Name + "_" + part[0], -1, null, composite.Transient);
+                State(partId).ParentId = composite.Id;
+                composite.Properties[part[0]] = partId.ToString();
+            }
         }
 
         public IComponentFront* Find(long id) => components.TryGetValue(id, out IntPtr p) ? (IComponentFront*)p : null;
