@@ -19,13 +19,15 @@ namespace FENRATRA.Tests.Controls
             ISym3Project project = Operator.NewProject();
             IWindow window = (IWindow)project.Windows.New("Main");
             IControlLogic bar = window.NewControl("ControlBar"), gauge = window.NewControl("ControlGauge"),
-                numeric = window.NewControl("ControlNumericDisplay"), text = window.NewControl("ControlTextDisplay"),
-                button = window.NewControl("ControlButton");
+                text = window.NewControl("ControlTextDisplay"), button = window.NewControl("ControlButton"),
+                browser = window.NewControl("ControlWebBrowser");
+            IControlLogic numeric = ((IControlContainer)window.NewControl("ControlWrapPanel")).NewControl("ControlNumericDisplay");
             IControlLogic label = ((IControlContainer)window.NewControl("ControlPanel")).NewControl("ControlLabel");
             foreach (IControlLogic c in new[] { bar, gauge, numeric }) Operator.Bind(c, "Value", "Speed");
             Operator.Bind(text, "Value", "State");
             Operator.Bind(button, "Active", "Running");
             Operator.Bind(label, "Visible", "Shown");
+            Operator.Bind(browser, "URL", "Page");
 
             using (Sym3OperatorClient client = Operator.NewClient(project))
             {
@@ -37,12 +39,14 @@ namespace FENRATRA.Tests.Controls
                 tags.SetTagValue("State", "Running");
                 tags.SetTagValue("Running", true);
                 tags.SetTagValue("Shown", false);
+                tags.SetTagValue("Page", "http://127.0.0.1/line1");
 
                 Assert.True(Operator.Pump(() => ((IControlTextDisplay)text).Value == "Running" && !label.Visible));
                 Assert.Equal(42.5, ((IControlBar)bar).Value);
                 Assert.Equal(42.5, ((IControlGauge)gauge).Value);
                 Assert.Equal(42.5, ((IControlNumericDisplay)numeric).Value);
                 Assert.True(((IControlButton)button).Active);
+                Assert.Equal("http://127.0.0.1/line1", ((IControlWebBrowser)browser).URL);
             }
         }
 
