@@ -440,7 +440,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["ATR"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IATR>();
                 return col.Cast<IATR>().ToList();
             }
         }
@@ -450,7 +450,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["BasicShape"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IBasicShape>();
                 return col.Cast<IBasicShape>().ToList();
             }
         }
@@ -460,7 +460,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["CamPusher"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<ICamPusher>();
                 return col.Cast<ICamPusher>().ToList();
             }
         }
@@ -470,7 +470,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["Chute"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IChute>();
                 return col.Cast<IChute>().ToList();
             }
         }
@@ -480,7 +480,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["Conveyor"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IConveyor>();
                 return col.Cast<IConveyor>().ToList();
             }
         }
@@ -490,7 +490,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["FreeRollerConveyor"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IFreeRollerConveyor>();
                 return col.Cast<IFreeRollerConveyor>().ToList();
             }
         }
@@ -500,7 +500,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["CrossBeltSorter"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<ICrossBeltSorter>();
                 return col.Cast<ICrossBeltSorter>().ToList();
             }
         }
@@ -510,7 +510,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["Diverge"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IDiverge>();
                 return col.Cast<IDiverge>().ToList();
             }
         }
@@ -520,7 +520,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["Merge"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IMerge>();
                 return col.Cast<IMerge>().ToList();
             }
         }
@@ -530,7 +530,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["Diverter"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IDiverter>();
                 return col.Cast<IDiverter>().ToList();
             }
         }
@@ -540,7 +540,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["EStop"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IEStop>();
                 return col.Cast<IEStop>().ToList();
             }
         }
@@ -550,7 +550,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["Grid"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IGrid>();
                 return col.Cast<IGrid>().ToList();
             }
         }
@@ -560,7 +560,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["HighSpeedDiverter"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IHighSpeedDiverter>();
                 return col.Cast<IHighSpeedDiverter>().ToList();
             }
         }
@@ -570,7 +570,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["TransferUnit"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IHTRTransfer>();
                 return col.Cast<IHTRTransfer>().ToList();
             }
         }
@@ -580,7 +580,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["Label"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<ILabel>();
                 return col.Cast<ILabel>().ToList();
             }
         }
@@ -590,7 +590,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["PESensor"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IPESensor>();
                 return col.Cast<IPESensor>().ToList();
             }
         }
@@ -600,7 +600,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["PhysicsPESensor"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IPESensor>();
                 return col.Cast<IPESensor>().ToList();
             }
         }
@@ -610,7 +610,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["PhysicsBasicShape"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IPhysicsBasicShape>();
                 return col.Cast<IPhysicsBasicShape>().ToList();
             }
         }
@@ -620,7 +620,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["Polyline"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IPolyline>();
                 return col.Cast<IPolyline>().ToList();
             }
         }
@@ -630,7 +630,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["ShoeDiverter"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IShoeDiverter>();
                 return col.Cast<IShoeDiverter>().ToList();
             }
         }
@@ -640,7 +640,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["ShoeSorter"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IShoeSorter>();
                 return col.Cast<IShoeSorter>().ToList();
             }
         }
@@ -650,7 +650,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["StaticModel"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IStaticModel>();
                 return col.Cast<IStaticModel>().ToList();
             }
         }
@@ -660,7 +660,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["TiltTraySorter"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<ITiltTraySorter>();
                 return col.Cast<ITiltTraySorter>().ToList();
             }
         }
@@ -670,7 +670,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["VerticalSorter"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IVerticalSorter>();
                 return col.Cast<IVerticalSorter>().ToList();
             }
         }
@@ -680,7 +680,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["XRayMachine"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IXRayMachine>();
                 return col.Cast<IXRayMachine>().ToList();
             }
         }
@@ -690,7 +690,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["Rack"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IRack>();
                 return col.Cast<IRack>().ToList();
             }
         }
@@ -700,7 +700,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["Path"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IPath>();
                 return col.Cast<IPath>().ToList();
             }
         }
@@ -710,7 +710,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["ProductSchedule"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IProductSchedule>();
                 return col.Cast<IProductSchedule>().ToList();
             }
         }
@@ -720,7 +720,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["ProductGenerator"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IProductGenerator>();
                 return col.Cast<IProductGenerator>().ToList();
             }
         }
@@ -730,7 +730,7 @@ namespace FENRATRA.Talnedor
             get
             {
                 var col = Table["ConveyorController"] as ObservableCollection<IBaseObject>;
-                if (col == null) return null;
+                if (col == null) return new List<IConveyorController>();
                 return col.Cast<IConveyorController>().ToList();
             }
         }
