@@ -133,7 +133,9 @@ namespace FENRATRA.Talnedor
 
             // The collection is cleared only when a dispatcher is given. Without one, m_objects
             // keeps its current contents.
-            dispatcher?.Invoke(new Action(() => { m_objects.Clear(); }));
+            // (mended: Invoke(Send, Delegate) is Invoke(Action), which Mono's dispatcher lacks, so the
+            // import could not even load there)
+            dispatcher?.Invoke(System.Windows.Threading.DispatcherPriority.Send, (Delegate)new Action(() => { m_objects.Clear(); }));
 
             ConcurrentDictionary<string, IBaseObject> objectsToAdd = new ConcurrentDictionary<string, IBaseObject>();
             ConcurrentBag<string> concurrentErrors = new ConcurrentBag<string>();
