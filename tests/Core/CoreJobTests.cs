@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using FENRATRA.Talnedor;
+using FENRATRA.Talnedor.Controls;
 using FENRATRA.Undo;
 using Xunit;
 
@@ -16,6 +17,14 @@ namespace FENRATRA.Tests.Core
 		public CoreJobTests()
 		{
 			Directory.CreateDirectory(dir);
+		}
+
+		/// <summary>An operator project as the operator programs make it: with its simulation context and component managers.</summary>
+		private static ISym3Project OperatorProject()
+		{
+			ISym3Project project = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);
+			((Sym3OperatorProject)project).CreateSimulationContext("");
+			return project;
 		}
 
 		public void Dispose()
@@ -137,6 +146,76 @@ namespace FENRATRA.Tests.Core
 			Assert.False(Encriptor.IsMatch("secret", user.EncriptedPassword));
 			Assert.True(user.Role.HasPermission(stopLine));
 			Assert.False(user.Role.HasPermission(editRecipes));
+		}
+		[Fact]
+		public void DataSourcesAndAPlcDeviceWithItsIoListExportedAndImported()
+		{
+			// Data sources, devices and their I/O belong to the Integrator, whose project Factory makes
+			// only after its licence check: the test begins behind it, as Factory goes on.
+			var project = new Sym3IntegratorProject(DistanceUnit.Metric);
+			project.Init(true, false);
+			IDataSource plcSource = project.DataSources.NewCIPAllenBradley("127.0.0.1", "1,0");
+			IDataSource echo = project.DataSources.NewEcho();
+			var plc = (IDevice)project.Devices.New("Line1PLC");
+			var io = (DeviceIO)project.DeviceIOs.New();
+			io.Device = plc;
+			io.EquipmentName = "Infeed";
+			io.StartBit = 8;
+			io.Size = 1;
+			io.Identifier = "Running";
+			io.DeviceIOType = DeviceIOType.Input;
+			io.Comment = "motor on";
+			string list = Path.Combine(dir, "io.csv");
+
+			((PLCDeviceIOManager)project.DeviceIOs).Export(list);
+			var other = new Sym3IntegratorProject(DistanceUnit.Metric);
+			other.Init(true, false);
+			other.Devices.New("Line1PLC");
+			((PLCDeviceIOManager)other.DeviceIOs).Import(list);
+
+			Assert.Equal(DataSourceTypeEnum.CIP, plcSource.DataSourceType);
+			Assert.Equal("127.0.0.1", plcSource.HostName);
+			Assert.Equal(2, project.DataSources.Count);
+			var imported = (DeviceIO)other.DeviceIOs.Objects.Single();
+			Assert.Equal("Line1PLC", imported.Device.Name);
+			Assert.Equal(new object[] { "Infeed", 8, 1, "Running", DeviceIOType.Input, "motor on" },
+				new object[] { imported.EquipmentName, imported.StartBit, imported.Size, imported.Identifier, imported.DeviceIOType, imported.Comment });
+		}
+		[Fact]
+		public void ResourcesAndATemplateMadeFromAnObjectAreKeptWithTheProject()
+		{
+			ISym3Project project = OperatorProject();
+			var red = (IResourceColor)project.Colors.New("AlarmRed");
+			red.PrimaryColor = System.Drawing.Color.Red;
+			var english = (ILanguage)project.Languages.New("English");
+			var french = (ILanguage)project.Languages.New("French");
+			var start = (IResourceText)project.Texts.New("Start");
+			start.SetTranslation(english, "Start the line");
+			start.SetTranslation(french, "Démarrer la ligne");
+			var menu = (IResourceMenu)project.Menus.New("LineMenu");
+			menu.NewItem().Text = "Stop line";
+			var label = (IControlLabel)((IWindow)project.Windows.New("Main")).NewControl("ControlLabel");
+			label.Text = "Infeed";
+			label.FontColor = red;
+			ITemplate template = project.Templates.NewControlTemplate(((IBaseObject)label).TypeName);
+			template.NewSetter("Text", label.Text);
+			template.NewSetter("FontColor", label.FontColor);
+			string file = Path.Combine(dir, "hmi.s3o");
+
+			project.SaveAs(file);
+			ISym3Project opened = OperatorProject();
+			var errors = new List<string>();
+			opened.Open(file, null, ref errors);
+			var other = (IControlLabel)((IWindow)opened.Windows.Get("Main")).NewControl("ControlLabel");
+			other.Template = (ITemplate)opened.Templates.Objects.Single();
+
+			Assert.Empty(errors);
+			Assert.Equal(System.Drawing.Color.Red.ToArgb(), ((IResourceColor)opened.Colors.Get("AlarmRed")).PrimaryColor.ToArgb());
+			Assert.Equal("Démarrer la ligne", opened.Texts.Resolve((ILanguage)opened.Languages.Get("French"), "{{Start}}"));
+			Assert.Equal("Start the line", opened.Texts.Resolve((ILanguage)opened.Languages.Get("English"), "{{Start}}"));
+			Assert.Equal("Stop line", ((IResourceMenu)opened.Menus.Get("LineMenu")).MenuItems.Single().Text);
+			Assert.Equal("Infeed", other.Text);
+			Assert.Equal("AlarmRed", ((IBaseObject)other.FontColor).Name);
 		}
 	}
 }

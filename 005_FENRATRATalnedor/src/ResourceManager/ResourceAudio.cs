@@ -13,7 +13,9 @@ namespace FENRATRA.Talnedor.ResourceManager
         /// <summary>
         /// Created lazily on the first Play and kept for later Pause, Stop and release.
         /// </summary>
-        MediaPlayer soundPlayer = null;
+        // (mended: typed dynamic, not MediaPlayer: a WPF field made the class unloadable under Mono,
+        // so no operator project with an audio manager could be opened there)
+        dynamic soundPlayer = null;
 
         /// <summary>
         /// required by FENRATRA
