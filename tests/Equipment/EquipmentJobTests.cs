@@ -74,7 +74,7 @@ namespace FENRATRA.Tests.Equipment
                 List<string> errors = new List<string>();
                 reopened.Open(file, null, ref errors);
 
-                Assert.Empty(errors);
+                Assert.True(errors.Count == 0, string.Join("\n", errors));
                 IConveyor conveyorAgain = reopened.Equipment.Conveyors.Single();
                 Assert.Equal("Infeed", conveyorAgain.Name);
                 Assert.Equal(4.5, conveyorAgain.Length, 6);

@@ -89,6 +89,53 @@ namespace FENRATRA.Talnedor.Equipment
             {
                 MComponent3D.Name = m_name;
             }
+            InitializeComponentValues();
+        }
+
+        /// <summary>
+        /// A component property the engine does not hold yet takes the value the equipment starts
+        /// with (its field), so that a new piece reads and saves its starting values.
+        /// </summary>
+        private void InitializeComponentValues()
+        {
+            IMComponent3D component = MComponent3D;
+            if (component == null) return;
+            List<KeyValuePair<PropertyInfo, object>> starting = new List<KeyValuePair<PropertyInfo, object>>();
+            long identifier = m_identifier;
+            m_identifier = 0;
+            try
+            {
+                foreach (PropertyInfo property in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                {
+                    UnmanagedAttribute unmanaged = property.GetCustomAttributes(typeof(UnmanagedAttribute), true).OfType<UnmanagedAttribute>().FirstOrDefault();
+                    if (unmanaged == null || string.IsNullOrEmpty(unmanaged.InternalName) || !property.CanRead || property.GetSetMethod() == null
+                        || property.GetIndexParameters().Length > 0 || !ReflectionSupport.IsSimpleType(property.PropertyType)
+                        || component.GetPropertyString(unmanaged.InternalName) != "") continue;
+                    try
+                    {
+                        starting.Add(new KeyValuePair<PropertyInfo, object>(property, property.GetValue(this, null)));
+                    }
+                    catch (TargetInvocationException)
+                    {
+                    }
+                }
+            }
+            finally
+            {
+                m_identifier = identifier;
+            }
+            foreach (KeyValuePair<PropertyInfo, object> value in starting)
+            {
+                UnmanagedAttribute unmanaged = value.Key.GetCustomAttributes(typeof(UnmanagedAttribute), true).OfType<UnmanagedAttribute>().First();
+                if (component.GetPropertyString(unmanaged.InternalName) != "") continue;
+                try
+                {
+                    value.Key.SetValue(this, value.Value, null);
+                }
+                catch (TargetInvocationException)
+                {
+                }
+            }
         }
 
         #endregion
@@ -1118,13 +1165,16 @@ namespace FENRATRA.Talnedor.Equipment
         #region XML
 
         /// <summary>
-        /// The equipment's part of its Component3D element: the base values, its Identifier, type,
-        /// parent, links, and the component's properties (with the engine present).
+        /// The equipment's part of its Component3D element: its id, name and bindings, its
+        /// Identifier, type, parent, links, and the component's properties (with the engine
+        /// present). Each kind of equipment adds what it keeps of its own.
         /// </summary>
         public override string ToXmlString()
         {
             ToolXmlFormatterHelper formatter = new ToolXmlFormatterHelper();
-            formatter.AddString(base.ToXmlString());
+            formatter.AddElement("Id", Id);
+            formatter.AddElement("Name", Name);
+            formatter.AddString(ToXmlString_BoundProperties());
             formatter.AddElement("Identifier", m_identifier);
             if (!string.IsNullOrEmpty(m_typeEquipmentName)) formatter.AddElement("TypeEquipment", m_typeEquipmentName);
             if (Parent != null) formatter.AddElement("ParentIdentifier", Parent.Identifier);
@@ -1156,7 +1206,7 @@ namespace FENRATRA.Talnedor.Equipment
         }
 
         /// <summary>
-        /// Reads the identity first (it finds the component), then the values of the base.
+        /// Reads the identity first (it finds the component), then the id, name and bindings.
         /// </summary>
         public override void FromXmlString(IToolXmlToObjectHelper helper)
         {
@@ -1201,7 +1251,12 @@ namespace FENRATRA.Talnedor.Equipment
                 }
             }
 
-            base.FromXmlString(helper);
+            // The values of the properties come back with the component (the engine reads them from
+            // the same XML) and, without one, from what each kind of equipment writes of its own.
+            FromXmlString_BoundProperties(helper);
+            Guid? id = helper.GetGuid("Id");
+            if (id.HasValue) m_id = id.Value;
+            if (helper.Exists("Name")) m_name = helper.GetString("Name");
 
             if (helper.Exists("Name") && MComponent3D != null && MComponent3D.Name != m_name)
             {
