@@ -47,6 +47,11 @@ namespace NativeEngine
         }
 
         /// <summary>Reads properties from XML: each leaf element a value, each other element its inner XML.</summary>
+        /// <remarks>
+        /// A list of Item elements (as the project file writes it, with capitalised names) is also
+        /// kept as the engine's collection of it: the property named with a small first letter,
+        /// each item's elements too.
+        /// </remarks>
         public void FromXml(string xml)
         {
             if (string.IsNullOrEmpty(xml)) return;
@@ -54,7 +59,29 @@ namespace NativeEngine
             {
                 string name = (string)e.Attribute("name") ?? e.Name.LocalName;
                 Properties[name] = e.HasElements ? string.Concat(e.Nodes()) : e.Value;
+                if (e.HasElements && e.Elements().All(i => i.Name.LocalName == "Item") && e.Attribute("name") == null)
+                    Properties[Camel(name)] = Collection(e.Elements());
             }
+        }
+
+        static string Camel(string name) => char.ToLowerInvariant(name[0]) + name.Substring(1);
+
+        /// <summary>The engine's collection format: a count, then each item (its value, or its elements renamed).</summary>
+        static string Collection(IEnumerable<XElement> items)
+        {
+            System.Text.StringBuilder v = new System.Text.StringBuilder();
+            int count = 0;
+            foreach (XElement item in items)
+            {
+                v.Append("<item>\n");
+                if (item.HasElements)
+                    foreach (XElement field in item.Elements()) v.Append(new XElement(Camel(field.Name.LocalName), field.Nodes()).ToString(SaveOptions.DisableFormatting));
+                else
+                    v.Append("<value>" + System.Security.SecurityElement.Escape(item.Value) + "</value>");
+                v.Append("\n</item>\n");
+                count++;
+            }
+            return "<count>" + count + "</count>\n<item_version>0</item_version>\n" + v;
         }
     }
 
