@@ -111,5 +111,45 @@ namespace FENRATRA.Tests.Equipment
             Assert.Null(second.ConnectionDestination);
             Assert.Null(apart.ConnectionSource);
         }
-    }
+    
+        [Fact]
+        public void DivertRuleWithCondition_HandlerAndOperatorGroups_ScheduleWithPeriods()
+        {
+            ISym3Project project = Designer.NewProject();
+            IConveyor lane = project.Equipment.NewConveyor();
+
+            IDivertRule rule = project.Equipment.New("DivertRule") as IDivertRule;
+            rule.NewCondition();
+            List<IDivertRuleCondition> conditions = rule.Conditions;
+            conditions[0].DestinationNumber1 = 4;
+            conditions[0].Identified = 1;
+            rule.Conditions = conditions;
+            Assert.Equal(4, rule.Conditions.Single().DestinationNumber1);
+            Assert.Equal(1, rule.Conditions.Single().Identified);
+
+            IHandlerGroup handlers = project.Equipment.New("HandlerGroup") as IHandlerGroup;
+            handlers.NoOfHandlers = 3;
+            handlers.MoveFrom = new List<IBaseEquipment> { lane };
+            handlers.Rule = rule;
+            Assert.Equal(3, handlers.ManagedComponent3D.GetPropertyInteger("numberOfPersonnel"));
+            Assert.Same(lane, handlers.MoveFrom.Single());
+            Assert.Same(rule, handlers.Rule);
+
+            IOperatorGroup operators = project.Equipment.New("OperatorGroup") as IOperatorGroup;
+            operators.NoOfOperators = 2;
+            operators.HandleFrom = new List<IBaseEquipment> { lane };
+            Assert.Equal(2, operators.NoOfOperators);
+            Assert.Same(lane, operators.HandleFrom.Single());
+
+            string schedule = "<Component3D type=\"ProductSchedule\" name=\"Morning\"><SchedulePeriods>"
+                + "<Item><StartTime>0</StartTime><EndTime>36000000000</EndTime><ProductInterval>20000000</ProductInterval></Item>"
+                + "<Item><StartTime>36000000000</StartTime><EndTime>72000000000</EndTime><ProductInterval>10000000</ProductInterval></Item>"
+                + "</SchedulePeriods><TotalProducts>500</TotalProducts></Component3D>";
+            IProductSchedule productSchedule = project.Equipment.NewFromXml("ProductSchedule", schedule) as IProductSchedule;
+            Assert.Equal(2, productSchedule.SchedulePeriods.Count);
+            Assert.Equal(36000000000L, productSchedule.SchedulePeriods[1].StartTime);
+            Assert.Equal(10000000L, productSchedule.SchedulePeriods[1].ProductInterval);
+            Assert.Contains(productSchedule, project.Equipment.ProductSchedules);
+        }
+}
 }
