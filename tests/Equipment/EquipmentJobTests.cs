@@ -151,5 +151,37 @@ namespace FENRATRA.Tests.Equipment
             Assert.Equal(10000000L, productSchedule.SchedulePeriods[1].ProductInterval);
             Assert.Contains(productSchedule, project.Equipment.ProductSchedules);
         }
+
+        [Fact]
+        public void ProductShape_UsedByAProductGenerator_ThatGeneratesAProduct()
+        {
+            ISym3Project project = Designer.NewProject();
+            string model = Designer.TempFile(".obj");
+            File.WriteAllText(model, "o Box\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
+            try
+            {
+                IProductShape shape = project.ProductShapes.New("Box") as IProductShape;
+                shape.SetModelFromFile(model, true);
+                Assert.True(File.Exists(shape.ModelFile));
+                Assert.Equal(".obj", shape.ModelExtension);
+                Assert.Contains(shape, project.ProductShapes.Objects);
+
+                IProductGenerator generator = project.Equipment.NewProductGenerator();
+                generator.Shape = shape;
+                generator.Length = 0.6;
+                Assert.Same(shape, generator.Shape);
+                Assert.Equal("Box", generator.ManagedComponent3D.GetPropertyString("shape"));
+                Assert.Equal(0.6, generator.ManagedComponent3D.GetPropertyDouble("length"), 6);
+
+                List<string> actions = new List<string>();
+                generator.OnBeforeActionExecution += (sender, action, e) => { actions.Add((string)e); return true; };
+                generator.ActionGenerateProduct();
+                Assert.Equal(new[] { "Generate Product" }, actions);
+            }
+            finally
+            {
+                File.Delete(model);
+            }
+        }
 }
 }
