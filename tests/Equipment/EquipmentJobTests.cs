@@ -18,6 +18,14 @@ namespace FENRATRA.Tests.Equipment
             return project;
         }
 
+        /// <summary>An operator project (templates are the operator's) with its simulation context.</summary>
+        public static ISym3Project NewOperatorProject()
+        {
+            ISym3Project project = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);
+            ((Sym3OperatorProject)project).CreateSimulationContext("");
+            return project;
+        }
+
         public static string TempFile(string extension)
         {
             return System.IO.Path.Combine(System.IO.Path.GetTempPath(), "equip6_" + Guid.NewGuid().ToString("N") + extension);
@@ -182,6 +190,24 @@ namespace FENRATRA.Tests.Equipment
             {
                 File.Delete(model);
             }
+        }
+
+        [Fact]
+        public void EquipmentTemplate_MadeAndApplied_SetsAndFollowsItsValues()
+        {
+            ISym3Project project = Designer.NewOperatorProject();
+            ITemplate template = project.Templates.NewEquipmentTemplate("Conveyor");
+            ITemplateSetter height = template.NewSetter("Height", 0.9);
+            template.NewSetter("ShowArrows", false);
+            IConveyor conveyor = project.Equipment.NewConveyor();
+
+            conveyor.Template = template;
+
+            Assert.Same(template, conveyor.Template);
+            Assert.Equal(0.9, conveyor.ManagedComponent3D.GetPropertyDouble("height"), 6);
+            Assert.Equal(typeof(double), height.PropertyType);
+            height.Value = 1.1;
+            Assert.Equal(1.1, conveyor.Height, 6);
         }
 }
 }
