@@ -39,10 +39,16 @@ namespace NativeEngine
 
         public static SceneObject Of(void* p) => NativeHeap.Of<SceneObject>(p);
 
-        /// <summary>Names of the objects (named mesh chunks 0x4000 under the 3D editor chunk) in a 3DS file.</summary>
+        /// <summary>Names of the objects of a model file: the "o" lines of an OBJ file, or the named mesh chunks (0x4000 under the 3D editor chunk) of a 3DS file.</summary>
         public static List<string> ReadModelPartNames(string fileName)
         {
             List<string> names = new List<string>();
+            if (Path.GetExtension(fileName).ToLowerInvariant() == ".obj")
+            {
+                foreach (string line in File.ReadAllLines(fileName))
+                    if (line.StartsWith("o ")) names.Add(line.Substring(2).Trim());
+                return names;
+            }
             byte[] data = File.ReadAllBytes(fileName);
             Walk(data, 0, data.Length, names);
             return names;
