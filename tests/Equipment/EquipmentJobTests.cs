@@ -14,7 +14,7 @@ namespace FENRATRA.Tests.Equipment
         public static ISym3Project NewProject()
         {
             ISym3Project project = Factory.CreateDesignerProject(DistanceUnit.Metric);
-            ((Sym3BaseProject)project).Init(true);
+            ((Sym3BaseProject)project).Init(false);
             return project;
         }
 
@@ -208,6 +208,36 @@ namespace FENRATRA.Tests.Equipment
             Assert.Equal(typeof(double), height.PropertyType);
             height.Value = 1.1;
             Assert.Equal(1.1, conveyor.Height, 6);
+        }
+
+        [Fact]
+        public void CustomEquipmentTypes_FromABasicShapeAndFromAStandardType_MakePieces()
+        {
+            ISym3Project project = Designer.NewProject();
+            string model = Designer.TempFile(".obj");
+            File.WriteAllText(model, "o Lid\nv 0 0 1\nv 1 0 1\nv 0 1 1\nf 1 2 3\no Base\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 4 5 6\n");
+            try
+            {
+                ITypeMyEquipmentFromShape shapeType = project.MyEquipmentTypes.NewFromShape(model, null, true);
+                Assert.Equal(new[] { "Lid", "Base" }, shapeType.ModelParts.Select(p => p.PartName));
+                IBaseEquipment box = project.Equipment.NewFromDefinition(shapeType, 1, 2, 0);
+                Assert.IsAssignableFrom<IMyEquipmentInstanceFromShape>(box);
+                Assert.Same(shapeType, box.TypeEquipment);
+                Assert.True(box.IsMyEquipmentMaster);
+                ReflectionSupport.SetPropertyValue(box, "LidVisible", false);
+                Assert.Equal(new[] { false, true }, box.ManagedComponent3D.GetPropertyBoolArray("visualPartVisibilities"));
+
+                ITypeMyEquipmentFromType conveyorType = project.MyEquipmentTypes.NewFromStandardType("Conveyor");
+                IBaseEquipment special = project.Equipment.NewFromDefinition(conveyorType, 5, 0, 0);
+                Assert.IsType<Conveyor>(special);
+                Assert.Same(conveyorType, special.TypeEquipment);
+                Assert.Equal(conveyorType.Name, special.TypeName);
+                Assert.Equal(5, special.ManagedComponent3D.GetPropertyDouble("x"), 6);
+            }
+            finally
+            {
+                File.Delete(model);
+            }
         }
 }
 }

@@ -261,9 +261,12 @@ namespace FENRATRA.Talnedor.Equipment
         {
             get
             {
-                if (m_typeEquipment == null && !string.IsNullOrEmpty(m_typeEquipmentName) && Sym3Project != null)
+                // Without a type given, the type is the one the component was made as (a custom
+                // type's pieces are made under its name, which their run-time class bears too).
+                string typeName = m_typeEquipmentName ?? (MComponent3D != null ? MComponent3D.TypeName : GetType().Name);
+                if (m_typeEquipment == null && !string.IsNullOrEmpty(typeName) && Sym3Project != null)
                 {
-                    m_typeEquipment = (Sym3Project.MyEquipmentTypes.Get(m_typeEquipmentName) ?? Sym3Project.Types.GetEquipmentTypeByTypeName(m_typeEquipmentName)) as ITypeEquipment;
+                    m_typeEquipment = (Sym3Project.MyEquipmentTypes?.Get(typeName) ?? Sym3Project.Types.GetEquipmentTypeByTypeName(typeName)) as ITypeEquipment;
                 }
                 return m_typeEquipment;
             }
@@ -281,11 +284,14 @@ namespace FENRATRA.Talnedor.Equipment
 
         public virtual bool IsUserDefined => false;
 
-        public virtual bool IsMyEquipmentChild => false;
+        /// <summary>A part of a custom equipment type (made with its master).</summary>
+        public virtual bool IsMyEquipmentChild => TypeEquipment is ITypeMyEquipment type && type.IsChild;
 
-        public virtual bool IsMyEquipment => false;
+        /// <summary>Made from a custom equipment type.</summary>
+        public virtual bool IsMyEquipment => TypeEquipment is ITypeMyEquipment;
 
-        public virtual bool IsMyEquipmentMaster => false;
+        /// <summary>The whole of a custom equipment type (its parts are its children).</summary>
+        public virtual bool IsMyEquipmentMaster => TypeEquipment is ITypeMyEquipment type && type.IsMaster;
 
         #endregion
 
