@@ -239,5 +239,20 @@ namespace FENRATRA.Tests.Equipment
                 File.Delete(model);
             }
         }
+
+        [Fact]
+        public void CreateMacroOfACustomType_RunsForTheNewComponent()
+        {
+            ISym3Project project = Designer.NewProject();
+            ITypeMyEquipmentFromType type = project.MyEquipmentTypes.NewFromStandardType("Conveyor");
+            type.MacroOnCreate = "function OnCreate(component, type) { component.Alias = 'made by ' + type.Name; component.Height = 1.25; }";
+            type.HasMacroOnCreate = true;
+
+            IBaseEquipment piece = project.Equipment.NewFromDefinition(type, 0, 0, 0, null, null, true);
+
+            Assert.Equal("made by " + type.Name, piece.Alias);
+            Assert.Equal("made by " + type.Name, piece.ManagedComponent3D.GetPropertyString("alias"));
+            Assert.Equal(1.25, piece.ManagedComponent3D.GetPropertyDouble("height"), 6);
+        }
 }
 }
