@@ -257,22 +257,24 @@ namespace FENRATRA
 		}
 
 		/// <summary>
-		/// Sets the properties named in the header (by display name) from the values of the line;
-		/// the first column is the object's id and is skipped.
+		/// Sets the properties named in the header (by display name, the Id column left out) from
+		/// the values of the line, whose first column is the object's id.
 		/// </summary>
 		public virtual void FromCSV(ref List<string> propertyDisplayNames, string line, int lineIndex, ref List<string> errorList, char splitter)
 		{
+			// The names are those of the header after its Id column: value i goes with name i - 1.
 			string[] values = line.Split(splitter);
-			for (int i = 1; i < values.Length && i < propertyDisplayNames.Count; i++)
+			for (int i = 1; i < values.Length && i - 1 < propertyDisplayNames.Count; i++)
 			{
-				PropertyInfo property = ReflectionSupport.GetPropertyByDisplayName(this, propertyDisplayNames[i]);
+				string displayName = propertyDisplayNames[i - 1];
+				PropertyInfo property = ReflectionSupport.GetPropertyByDisplayName(this, displayName);
 				if (property == null || !property.CanWrite)
 				{
-					errorList.Add(string.Format("Line {0}: property '{1}' not found", lineIndex, propertyDisplayNames[i]));
+					errorList.Add(string.Format("Line {0}: property '{1}' not found", lineIndex, displayName));
 					continue;
 				}
 				if (!ReflectionSupport.SetPropertyValue(this, property.Name, values[i]))
-					errorList.Add(string.Format("Line {0}: '{1}' is not a valid {2}", lineIndex, values[i], propertyDisplayNames[i]));
+					errorList.Add(string.Format("Line {0}: '{1}' is not a valid {2}", lineIndex, values[i], displayName));
 			}
 		}
 
