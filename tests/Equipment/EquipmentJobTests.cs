@@ -254,5 +254,37 @@ namespace FENRATRA.Tests.Equipment
             Assert.Equal("made by " + type.Name, piece.ManagedComponent3D.GetPropertyString("alias"));
             Assert.Equal(1.25, piece.ManagedComponent3D.GetPropertyDouble("height"), 6);
         }
+
+        [Fact]
+        public void EquipmentPropertiesImportedFromCsv_BadLineReported()
+        {
+            ISym3Project project = Designer.NewProject();
+            IConveyor first = project.Equipment.NewConveyor();
+            IConveyor second = project.Equipment.NewConveyor();
+            string file = Designer.TempFile(".csv");
+            File.WriteAllLines(file, new[]
+            {
+                "Id,Name,Height,Width",
+                first.Id + ",Infeed,0.9,1.2",
+                "not-an-id,Lost,0.5,0.5",
+                second.Id + ",Outfeed,0.4,0.8",
+            });
+            try
+            {
+                List<string> errors = new List<string>();
+                project.ImportProperties(file, ref errors);
+
+                Assert.Equal(new[] { "Line 2: ID is incorrect" }, errors);
+                Assert.Equal("Infeed", first.Name);
+                Assert.Equal(0.9, first.ManagedComponent3D.GetPropertyDouble("height"), 6);
+                Assert.Equal(1.2, first.ManagedComponent3D.GetPropertyDouble("width"), 6);
+                Assert.Equal("Outfeed", second.Name);
+                Assert.Equal(0.4, second.Height, 6);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
 }
 }
