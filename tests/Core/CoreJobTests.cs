@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Controls;
+using FENRATRA.Talnedor.Reports;
 using FENRATRA.Undo;
 using Xunit;
 
@@ -216,6 +217,33 @@ namespace FENRATRA.Tests.Core
 			Assert.Equal("Stop line", ((IResourceMenu)opened.Menus.Get("LineMenu")).MenuItems.Single().Text);
 			Assert.Equal("Infeed", other.Text);
 			Assert.Equal("AlarmRed", ((IBaseObject)other.FontColor).Name);
+		}
+		[Fact]
+		public void AReportRecordsItsCountersToItsFile()
+		{
+			// Reports come with a licensed Designer: the test begins behind the program's licence check.
+			var project = new Sym3DesignerProject(DistanceUnit.Metric) { IsLicensed = true };
+			project.Init(true, false);
+			var report = (IReport)project.Reports.New("Throughput");
+			string file = Path.Combine(dir, "throughput.csv");
+			report.FilePath = file;
+			report.LogFormat = ReportLogType.Comma_Separated_Values;
+			report.Recording = true;
+			var total = (IPropertyChangeSubscriber)report.NewSumAllValues();
+			var last = (IPropertyChangeSubscriber)report.NewLastValueCounter();
+			DateTime start = new DateTime(2024, 1, 1, 8, 0, 0);
+
+			report.StartRecording(start);
+			total.PropertyChange(1, 0, 3.0, start.AddSeconds(1).ToFileTime());
+			last.PropertyChange(2, 0, 3.0, start.AddSeconds(1).ToFileTime());
+			total.PropertyChange(1, 0, 4.0, start.AddSeconds(2).ToFileTime());
+			last.PropertyChange(2, 0, 4.0, start.AddSeconds(2).ToFileTime());
+			report.StopRecording();
+			report.Recording = false;
+
+			string[] lines = File.ReadAllLines(file);
+			Assert.StartsWith("Simulation Time,", lines[0]);
+			Assert.EndsWith(",7,4", lines.Last());
 		}
 	}
 }
