@@ -245,5 +245,24 @@ namespace FENRATRA.Tests.Core
 			Assert.StartsWith("Simulation Time,", lines[0]);
 			Assert.EndsWith(",7,4", lines.Last());
 		}
+		[Fact]
+		public void AScriptAndATextWithAScriptVariableRunThroughTheScriptEngine()
+		{
+			ISym3Project project = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
+			IScriptEngine engine = Factory.CreateScriptEngine();
+			engine.AttachProject(project);
+			var reported = new List<object>();
+			engine.AddFunction("report", new Action<object>(reported.Add));
+			var layer = project.Layers.New("Infeed");
+
+			string ok = engine.Execute("var n = 6; report(n * 7);");
+			string error = engine.Execute("report(n * );");
+			string text = TextVariables.Resolve(project, null, "Layer %This.Name% of %Project.Name%", layer, null);
+
+			Assert.Null(ok);
+			Assert.Equal(42.0, Convert.ToDouble(reported.Single()));
+			Assert.False(string.IsNullOrEmpty(error));
+			Assert.Equal("Layer Infeed of New Project", text);
+		}
 	}
 }
