@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Controls;
+using FENRATRA.Talnedor.Reports;
 using FENRATRA.Undo;
 using Xunit;
 
@@ -216,6 +217,52 @@ namespace FENRATRA.Tests.Core
 			Assert.Equal("Stop line", ((IResourceMenu)opened.Menus.Get("LineMenu")).MenuItems.Single().Text);
 			Assert.Equal("Infeed", other.Text);
 			Assert.Equal("AlarmRed", ((IBaseObject)other.FontColor).Name);
+		}
+		[Fact]
+		public void AReportRecordsItsCountersToItsFile()
+		{
+			// Reports come with a licensed Designer: the test begins behind the program's licence check.
+			var project = new Sym3DesignerProject(DistanceUnit.Metric) { IsLicensed = true };
+			project.Init(true, false);
+			var report = (IReport)project.Reports.New("Throughput");
+			string file = Path.Combine(dir, "throughput.csv");
+			report.FilePath = file;
+			report.LogFormat = ReportLogType.Comma_Separated_Values;
+			report.Recording = true;
+			var total = (IPropertyChangeSubscriber)report.NewSumAllValues();
+			var last = (IPropertyChangeSubscriber)report.NewLastValueCounter();
+			DateTime start = new DateTime(2024, 1, 1, 8, 0, 0);
+
+			report.StartRecording(start);
+			total.PropertyChange(1, 0, 3.0, start.AddSeconds(1).ToFileTime());
+			last.PropertyChange(2, 0, 3.0, start.AddSeconds(1).ToFileTime());
+			total.PropertyChange(1, 0, 4.0, start.AddSeconds(2).ToFileTime());
+			last.PropertyChange(2, 0, 4.0, start.AddSeconds(2).ToFileTime());
+			report.StopRecording();
+			report.Recording = false;
+
+			string[] lines = File.ReadAllLines(file);
+			Assert.StartsWith("Simulation Time,", lines[0]);
+			Assert.EndsWith(",7,4", lines.Last());
+		}
+		[Fact]
+		public void AScriptAndATextWithAScriptVariableRunThroughTheScriptEngine()
+		{
+			ISym3Project project = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
+			IScriptEngine engine = Factory.CreateScriptEngine();
+			engine.AttachProject(project);
+			var reported = new List<object>();
+			engine.AddFunction("report", new Action<object>(reported.Add));
+			var layer = project.Layers.New("Infeed");
+
+			string ok = engine.Execute("var n = 6; report(n * 7);");
+			string error = engine.Execute("report(n * );");
+			string text = TextVariables.Resolve(project, null, "Layer %This.Name% of %Project.Name%", layer, null);
+
+			Assert.Null(ok);
+			Assert.Equal(42.0, Convert.ToDouble(reported.Single()));
+			Assert.False(string.IsNullOrEmpty(error));
+			Assert.Equal("Layer Infeed of New Project", text);
 		}
 	}
 }
