@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Documents;
 using System.Xml.Linq;
-using FENRATRA.Talnedor.Operator.Core;
 
 namespace FENRATRA.Talnedor
 {
@@ -125,8 +124,8 @@ namespace FENRATRA.Talnedor
             ActionChangeLanguage saResult = rightBaseAction as ActionChangeLanguage;
             CompareResult result = new CompareResult();
             result.ObjectType = "ChangeLanguage";
-            result.LeftObject = this as ActionChangeLanguage;
-            result.RightObject = rightBaseAction as ActionChangeLanguage;
+            result.LeftObject = this as IBaseObject;
+            result.RightObject = rightBaseAction as IBaseObject;
 
             List<System.Reflection.PropertyInfo> props = typeof(ActionChangeLanguage)
                 .GetProperties().Where(pi => pi.GetCustomAttributes<BrowsableAttribute>().Contains(BrowsableAttribute.Yes)).ToList();

@@ -2,17 +2,11 @@ using System;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Reflection;
-using FENRATRA.SuperTool;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Alarm.Contracts;
-using FENRATRA.Talnedor.Services.Live;
 
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Reports;
 using FENRATRA.Talnedor.ResourceManager;
-using FENRATRA.Talnedor.Analytics.Service;
-using FENRATRA.Talnedor.ClientCommunicationContracts;
-using FENRATRA.Talnedor.Analytics;
 
 namespace FENRATRA.Talnedor
 {
@@ -1382,6 +1376,14 @@ namespace FENRATRA.Talnedor
         /// any reason required
         /// </summary>
         public static void DoNothing() { }
+
+        /// <summary>
+        /// Create the container a project file is read from and written to (one stream per manager).
+        /// </summary>
+        public static ICompoundFile CreateCompoundFile()
+        {
+            return new CompoundFile();
+        }
         /// <summary>
         /// Verify that access to the Talnedor system is authorized thru the purchase of a Sym 3 license.
         /// </summary>

@@ -1,21 +1,17 @@
 namespace FENRATRA.Talnedor
 {
-    using FENRATRA.Network;
-    using FENRATRA.Talnedor.Alarm.Contracts;
     using FENRATRA.Talnedor.Converters;
     using FENRATRA.Talnedor.Equipment;
     using FENRATRA.Talnedor.Exceptions;
     using FENRATRA.Talnedor.Interop;
-    using FENRATRA.Talnedor.Script;
     using FENRATRA.Talnedor.SceneGraph;
-    using FENRATRA.Talnedor.Scripting;
-    using FENRATRA.Talnedor.Scripting.NetJs;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.ComponentModel;
     using System.Diagnostics;
     using System.IO;
+    using Path = System.IO.Path;
     using System.Linq;
     using System.Text;
     using System.Threading;
@@ -250,6 +246,10 @@ namespace FENRATRA.Talnedor
             // Settings exist from construction on, so SaveSolutionFileSpecific and
             // ReadSolutionFileSpecific never see them null on a constructed project.
             this.globalProjectSettings = new GlobalProjectSettings(this);
+
+            // Every project has its version history, off until enabled; saving and opening go
+            // through its working directory.
+            this.VersionControl = new GitVersionControl(this, false);
         }
 
         /// <summary>Initializes the specified disable3d.</summary>

@@ -1,7 +1,6 @@
 using FENRATRA.Attributes;
 using FENRATRA.Resources;
 using FENRATRA.Talnedor.Controls;
-using FENRATRA.Canvas;
 using FENRATRA.Undo;
 using System;
 using System.Collections;
@@ -95,7 +94,7 @@ namespace FENRATRA.Talnedor
 				return new UndoableEdit
 				{
 					PropertyValue = newValue,
-					EditType = UndoableEditType.ChangeOrder
+					EditType = UndoableEditType.UIControlOrder
 				};
 			}
 			return base.MakeUndoableEdit(propertyName, newValue);
@@ -103,7 +102,7 @@ namespace FENRATRA.Talnedor
 
 		public override void ApplyUndoableChange(IUndoableChange change, string propertyName, UndoEditMode mode)
 		{
-			if (change.EditType == UndoableEditType.ChangeOrder)
+			if (change.EditType == UndoableEditType.UIControlOrder)
 			{
 				// Undo restores the Before order and Redo the After order. Both hold the map
 				// produced by GetCurrentOrderOfControls; any other type becomes null and nothing
@@ -126,7 +125,7 @@ namespace FENRATRA.Talnedor
 				{
 					GenerateNewIdForAllControls(item as IControlContainer);
 				}
-				item.GenerateNewId();
+				((BaseObject)item).GenerateNewId();
 			}
 		}
 

@@ -13,7 +13,6 @@ using FENRATRA.Talnedor.Controls;
 using FENRATRA.Talnedor.Interop;
 using Jint;
 using Jint.Runtime.Interop;
-using EquipmentContainer = FENRATRA.Talnedor.Equipment.EquipmentContainer;
 
 namespace FENRATRA.Talnedor
 {
@@ -183,12 +182,12 @@ namespace FENRATRA.Talnedor
             returnList.AddRange(ToolSym3ReflectionSupport.GetWatchableProperties(reflectionType));
 
             // Custom fields
-            foreach (var userProperty in Project.UserProperties.Objects)
+            foreach (IUserProperty userProperty in Project.UserProperties.Objects)
             {
                 // If it belongs to the type add it
                 if (userProperty.OwnerTypeName == componentTypeName && userProperty.PropertyType != UserPropertyType.Picture)
                 {
-                    var watchableProperty = Factory.CreateWatchableProperty(userProperty);
+                    var watchableProperty = Factory.CreateWatchableProperty(userProperty, FENRATRA.Attributes.Sym3WatchableType.UserProperty);
                     returnList.Add(watchableProperty);
                 }
             }
@@ -204,12 +203,12 @@ namespace FENRATRA.Talnedor
             var returnList = new List<IWatchableProperty>();
 
             // Custom fields
-            foreach (var userProperty in Project.UserProperties.Objects)
+            foreach (IUserProperty userProperty in Project.UserProperties.Objects)
             {
                 // If it belongs to the type add it
                 if (userProperty.OwnerTypeName == type.DisplayTypeName)
                 {
-                    var watchableProperty = Factory.CreateWatchableProperty(userProperty);
+                    var watchableProperty = Factory.CreateWatchableProperty(userProperty, FENRATRA.Attributes.Sym3WatchableType.UserProperty);
                     returnList.Add(watchableProperty);
                 }
             }
@@ -444,10 +443,23 @@ namespace FENRATRA.Talnedor
                 // discover the new types - load current assemblies and iterate over them to discover potential assemblies
                 foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
                 {
+                    // Under Mono the types that name WPF (not there) fail to load: the rest of the
+                    // assembly's types are still registered.
+                    Type[] types;
                     try
                     {
-                        foreach (var type in assembly.GetTypes())
+                        types = assembly.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException ex)
+                    {
+                        types = ex.Types.Where(t => t != null).ToArray();
+                    }
+                    try
+                    {
+                        foreach (var type in types)
                         {
+                            try
+                            {
                             // A type implementing both IBaseEquipment and IControlLogic is
                             // registered only as equipment.
                             if (equipmentBase.IsAssignableFrom(type))
@@ -458,6 +470,10 @@ namespace FENRATRA.Talnedor
                             {
                                 if (control.IsAssignableFrom(type))
                                     AddControlType(type);
+                            }
+                            }
+                            catch (TypeLoadException)
+                            {
                             }
                         }
                     }

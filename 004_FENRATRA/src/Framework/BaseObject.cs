@@ -34,6 +34,13 @@ namespace FENRATRA
 		}
 
 		public IBaseProject BaseProject { get { return baseProject; } }
+		protected IBaseProject m_baseProject { get { return baseProject; } }
+
+		/// <summary>Raises OnObjectNameChanged, so the shown name (with its suffix) is drawn again.</summary>
+		protected void FireObjectNameChange(string oldName)
+		{
+			OnObjectNameChanged?.Invoke(this, oldName);
+		}
 
 		public virtual Guid Id
 		{
@@ -65,6 +72,24 @@ namespace FENRATRA
 		public virtual string DisplayTypeName { get { return TypeName; } }
 		public virtual object Image16 { get { return null; } }
 		public virtual object Image32 { get { return null; } }
+		/// <summary>Text a derived object adds after its name where it is shown; none here.</summary>
+		public virtual string NameSuffix { get { return string.Empty; } }
+
+		/// <summary>A CSV column of the object by its header, the display name of a property.</summary>
+		public virtual object this[string propertyDisplayName]
+		{
+			get
+			{
+				PropertyInfo property = ReflectionSupport.GetPropertyByDisplayName(this, propertyDisplayName);
+				return property == null ? null : property.GetValue(this, null);
+			}
+			set
+			{
+				PropertyInfo property = ReflectionSupport.GetPropertyByDisplayName(this, propertyDisplayName);
+				if (property != null)
+					ReflectionSupport.SetPropertyValue(this, property.Name, value);
+			}
+		}
 		public virtual int ImageClosedIndex { get { return 0; } }
 		public virtual int ImageOpenedIndex { get { return 0; } }
 		public virtual bool IsDeletable { get { return true; } }
@@ -165,6 +190,18 @@ namespace FENRATRA
 		public virtual void CompareFromXmlString(IToolXmlToObjectHelper helper)
 		{
 			FromXmlString(helper);
+		}
+
+		/// <summary>Gives the object a new id (a copy must not share its source's) and returns it.</summary>
+		public Guid GenerateNewId()
+		{
+			m_id = Guid.NewGuid();
+			return m_id;
+		}
+
+		/// <summary>Called once a new object is made and added; nothing to set up here.</summary>
+		public virtual void Initialize()
+		{
 		}
 
 		/// <summary>Called once every object of the project is read; nothing to resolve here.</summary>

@@ -34,11 +34,15 @@ namespace FENRATRA
 	{
 		/// <summary>The object whose properties are read and written.</summary>
 		public object Target { get; private set; }
+		protected object _selectedObject { get { return Target; } }
 
 		public ReflectionSupport(object target)
 		{
 			Target = target;
 		}
+
+		public object GetPropertyValue(string propertyName) { return GetPropertyValue(Target, propertyName); }
+		public bool SetPropertyValue(string propertyName, object value) { return SetPropertyValue(Target, propertyName, value); }
 
 		public static T GetAttribute<T>(MemberInfo member, bool inherit = true) where T : Attribute
 		{

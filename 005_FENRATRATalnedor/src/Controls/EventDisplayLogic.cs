@@ -1,12 +1,8 @@
 using FENRATRA.Attributes;
-using FENRATRA.Interfaces;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Attributes;
 using FENRATRA.Talnedor.Controls;
-using FENRATRA.Talnedor.Controls.Logging;
-using FENRATRA.Talnedor.Controls.TypeConverters;
 using FENRATRA.Talnedor.Properties;
-using FENRATRA.Talnedor.Utility.Converters;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -16,6 +12,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Controls
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Logic class for the EventDisplay component
     /// </summary>

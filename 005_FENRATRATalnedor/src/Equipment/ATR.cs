@@ -2,13 +2,13 @@ using System;
 using System.Drawing;
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.TypeDescriptor;
 using FENRATRA.Talnedor.Properties;
 using System.ComponentModel;
 using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Barcode scanner equipment. Each property reads and writes the 3D component when one exists.
     /// Otherwise it uses the private fields, which also serve as the defaults and as the store

@@ -1,7 +1,6 @@
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Interfaces.Equipment.BasicShape;
 using FENRATRA.Talnedor.Interop;
 using FENRATRA.Talnedor.Properties;
 using System;
@@ -10,6 +9,7 @@ using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// This class represents a basic shape equipment.
     /// </summary>  

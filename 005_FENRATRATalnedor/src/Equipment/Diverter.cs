@@ -6,17 +6,13 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
 using FENRATRA.Attributes;
-using FENRATRA.Enumerations;
-using FENRATRA.Extensions;
 using FENRATRA.Talnedor.Attributes;
-using FENRATRA.Talnedor.Editors;
-using FENRATRA.Talnedor.Helper;
-using FENRATRA.Talnedor.Managers;
 using FENRATRA.Talnedor.Properties;
 using System.Windows.Media.Media3D;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
 	[Sym3Equipment("Plough", TYPE_NAME, DISPLAY_NAME, "Icon_Equipment_Diverter")]
 	[Sym3Toolbox]
 	[SupportsUserProperties(TYPE_NAME, DISPLAY_NAME)]

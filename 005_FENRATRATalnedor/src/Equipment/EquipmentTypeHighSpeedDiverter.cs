@@ -2,12 +2,12 @@ using System;
 using System.Windows.Media.Media3D;
 using System.Reflection;
 using System.Windows;
-using FENRATRA.Talnedor.Support;
 using FENRATRA.Talnedor.Attributes;
 using FENRATRA.Talnedor.Properties;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Equipment type for the high-speed diverter. It reports a fixed type name and reuses the
     /// standard diverter icons at 16 and 32 pixels.

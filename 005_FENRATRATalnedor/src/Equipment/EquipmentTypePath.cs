@@ -1,10 +1,10 @@
 using System;
-using FENRATRA.Talnedor.Controllers;
 using FENRATRA.Talnedor.Properties;
 
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Equipment type for paths, supplying a fixed display name and the path icons.
     /// </summary>

@@ -9,18 +9,14 @@ using System.Text;
 using System.Xml.Linq;
 using FENRATRA;
 using FENRATRA.Attributes;
-using FENRATRA.Comms.Structures;
-using FENRATRA.Project;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Attributes;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.Interop;
 using FENRATRA.Talnedor.Properties;
-using FENRATRA.Talnedor.Services;
-using FENRATRA.Talnedor.Simulation;
-using FENRATRA.Xml;
 
 namespace FENRATRA.Talnedor.Equipment;
+using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
 
 [Sym3Equipment("Merge", "Merge", "Merge(Beta)", "Icon_Equipment_Merge")]
 [SupportsUserProperties("Merge(Beta)", new string[] { "Merge" })]

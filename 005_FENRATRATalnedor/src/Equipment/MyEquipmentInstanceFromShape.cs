@@ -12,12 +12,11 @@ using System.Xml.Linq;
 using FENRATRA;
 using FENRATRA.Attributes;
 using FENRATRA.Talnedor;
-using FENRATRA.Talnedor.Interop.Sym3Vis;
 using FENRATRA.Talnedor.Properties;
-using FENRATRA.Talnedor.Services;
 
 namespace FENRATRA.Talnedor.Equipment
 {
+    using FENRATRA.Talnedor.Properties; // before the namespace FENRATRA.Resources
     /// <summary>
     /// Pairs an equipment type with its display name, type name and type definition.
     /// </summary>

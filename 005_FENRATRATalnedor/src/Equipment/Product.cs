@@ -8,10 +8,6 @@ namespace FENRATRA.Talnedor.Equipment
     using FENRATRA.Attributes;
     using FENRATRA.Talnedor;
     using FENRATRA.Talnedor.Attributes;
-    using FENRATRA.Talnedor.Runtime;
-    using FENRATRA.Talnedor.SimulationData;
-    using FENRATRA.Talnedor.SimulationData.Io.Events;
-    using FENRATRA.Trace;
 
     /// <summary>
     /// Product
@@ -450,7 +446,7 @@ namespace FENRATRA.Talnedor.Equipment
                 // its lateral offset, so a predicted position can be recomputed.
                 if (this.SimulationContext != null && this.SimulationContext.FutureObserver != null)
                 {
-                    this.SimulationContext.FutureObserver.ModifySelectedTransientPosition(TransientPositionModification.ProductLateralOffset);
+                    this.SimulationContext.FutureObserver.ModifySelectedTransientPosition(TransientPositionModification.Lateral);
                 }
             }
         }

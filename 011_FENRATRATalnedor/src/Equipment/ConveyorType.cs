@@ -17,5 +17,13 @@ namespace FENRATRA.Talnedor.Equipment
         Skew = 3,
         [Description("Spiral")]
         Spiral = 4,
+        [Description("Vertical")]
+        Vertical = 5,
+        [Description("Pallet")]
+        Pallet = 6,
+        CurvedConveyor = Curved,
+        SpiralConveyor = Spiral,
+        // Chained sections, each with its own arc and length.
+        Sorter = Freeform,
     }
 }
