@@ -264,5 +264,49 @@ namespace FENRATRA.Tests.Core
 			Assert.False(string.IsNullOrEmpty(error));
 			Assert.Equal("Layer Infeed of New Project", text);
 		}
+		[Fact]
+		public void TheWebServiceAnswersARequestThroughItsScriptCallback()
+		{
+			ISym3Project project = OperatorProject();
+			var services = (ServiceManager)project.Services;
+			var service = (WebService)services.New("WebService");
+			service.CallbackFunctionName = "onRequest";
+			var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			probe.Start();
+			service.Port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+
+			services.StartServices();
+			string answer;
+			try
+			{
+				using (var http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+					answer = http.GetStringAsync("http://127.0.0.1:" + service.Port + "/line?id=7").Result;
+			}
+			finally
+			{
+				services.StopServices();
+			}
+
+			Assert.Equal("id:7SUCCESS", answer);
+		}
+		[Fact]
+		public void TheLogAppenderHandsALogEventToItsCallback()
+		{
+			// The appender is named in the log configuration, as the programs' configuration names it.
+			var repository = log4net.LogManager.CreateRepository("core-tests-" + Guid.NewGuid().ToString("N"));
+			var config = new System.Xml.XmlDocument();
+			config.LoadXml("<log4net><appender name='UserMessages' type='FENRATRA.Talnedor.UserMessageAppender, FENRATRA.Talnedor' />"
+				+ "<root><level value='INFO' /><appender-ref ref='UserMessages' /></root></log4net>");
+			log4net.Config.XmlConfigurator.Configure(repository, config.DocumentElement);
+			log4net.ILog log = log4net.LogManager.GetLogger(repository.Name, "Sym3Designer.Simulation");
+			var events = new List<string>();
+			UserMessageAppender.AddLogEventCallback(log, (level, logger, message) => events.Add(level + " " + logger + " " + message));
+
+			log.Warn("Conveyor C1 jammed");
+			log.Debug("below the level");
+
+			Assert.Equal(new[] { log4net.Core.Level.Warn.Value + " Sym3Designer.Simulation Conveyor C1 jammed" }, events);
+		}
 	}
 }
