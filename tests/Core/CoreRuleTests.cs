@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using FENRATRA.Talnedor;
+using Xunit;
+
+namespace FENRATRA.Tests.Core
+{
+	/// <summary>Rules the core's jobs rest on.</summary>
+	public class CoreRuleTests : IDisposable
+	{
+		private readonly string dir = Path.Combine(Path.GetTempPath(), "core-rules-" + Guid.NewGuid().ToString("N"));
+
+		public CoreRuleTests()
+		{
+			Directory.CreateDirectory(dir);
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(dir, true);
+		}
+
+		private static ISym3Project OperatorProject()
+		{
+			ISym3Project project = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);
+			((Sym3OperatorProject)project).CreateSimulationContext("");
+			return project;
+		}
+
+		[Fact]
+		public void AlarmsKeepCommasAndUserPropertyValuesThroughTheProjectFile()
+		{
+			ISym3Project project = OperatorProject();
+			project.UserProperties.New(UserPropertyType.Integer, "Alarm").Name = "Zone";
+			var alarm = (AlarmDefinition)project.Alarms.New("Jam");
+			alarm.Message = "Jam at infeed, lane 2";
+			alarm.UserPropertyInstances.Single().Value = 4;
+			string file = Path.Combine(dir, "alarms.s3o");
+
+			project.SaveAs(file);
+			ISym3Project opened = OperatorProject();
+			var errors = new List<string>();
+			opened.Open(file, null, ref errors);
+
+			var again = (AlarmDefinition)opened.Alarms.Get("Jam");
+			Assert.Equal(alarm.Id, again.Id);
+			Assert.Equal("Jam at infeed, lane 2", again.Message);
+			Assert.Equal(4, again.UserPropertyInstances.Single(i => i.Name == "Zone").Value);
+		}
+
+		[Fact]
+		public void ANewTagWhoseNameIsTakenInTheFileIsReportedWithItsLine()
+		{
+			ISym3Project project = OperatorProject();
+			project.DataSources.New("PLC1");
+			string tags = Path.Combine(dir, "tags.csv");
+			File.WriteAllLines(tags, new[]
+			{
+				"TagName,DataSource,Address,DataType,RefreshRate,Simulate Tag,EquipmentName,EquipmentType,EquipmentProperty,ScriptHandler,IOType,InvertedLogic,Comment,PrimaryBitWordTagId",
+				"Speed,PLC1,N7:0,Int16,100,0,,,,,Input,0,,",
+				"Speed,PLC1,N7:1,Int16,100,0,,,,,Input,0,,",
+			});
+
+			var errors = new List<string>();
+			List<IBaseObject> imported = ((TagManager)project.Tags).ImportCSV(tags, ref errors, null);
+
+			Assert.Equal("N7:0", ((ITag)imported.Single()).Address);
+			Assert.Equal(new[] { "Tag Name: Speed already exists at line: 2" }, errors);
+		}
+
+		[Fact]
+		public void LogicalProcessorsKeepTheirIdentifiersAndAreNamedToTheEngine()
+		{
+			ISym3Project project = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
+			var first = (ILogicalProcessor)project.LogicalProcessors.New("Sorter");
+			var second = (ILogicalProcessor)project.LogicalProcessors.New("Infeed");
+			project.LogicalProcessors.Remove(first);
+			var third = (ILogicalProcessor)project.LogicalProcessors.New("Outfeed");
+			string file = Path.Combine(dir, "lp.s3d");
+
+			project.SaveAs(file);
+			ISym3Project opened = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
+			var errors = new List<string>();
+			opened.Open(file, null, ref errors);
+
+			Assert.Equal(1u, third.Identifier);
+			Assert.NotEqual(second.Identifier, third.Identifier);
+			Assert.Equal("Infeed", ((IBaseObject)opened.LogicalProcessors.GetByInternalId(second.Identifier)).Name);
+			Assert.Equal("Infeed,Outfeed", opened.LogicalProcessors.GetLogicalProcessorNamesCSV());
+		}
+	}
+}
