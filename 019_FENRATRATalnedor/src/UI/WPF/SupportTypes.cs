@@ -12,7 +12,7 @@ using FENRATRA.Attributes;
 namespace FENRATRA
 {
     /// <summary>Makes the placeholder objects that selectors list for "no object" or "default".</summary>
-    public static class Factory
+    internal static class Factory
     {
         /// <summary>An object of no project whose name (and text) is the one given.</summary>
         public static IBaseObject CreateNullObject(string name)
@@ -36,7 +36,7 @@ namespace FENRATRA
     }
 
     /// <summary>Folders the program works in.</summary>
-    public static class ToolFileSystem
+    internal static class ToolFileSystem
     {
         /// <summary>A new empty folder under the user's temporary folder; created when asked.</summary>
         public static string GetTempFolder(bool create)
@@ -65,7 +65,7 @@ namespace FENRATRA
 namespace FENRATRA.Talnedor
 {
     /// <summary>Reflection over the project's object types.</summary>
-    public static class ExtensionsReflection
+    internal static class ExtensionsReflection
     {
         /// <summary>The public properties of the type that bindings may drive (marked Sym3Bindable).</summary>
         public static PropertyInfo[] AnimatableProperties(this Type type)
