@@ -4,7 +4,6 @@ using System.Windows;
 using System.ComponentModel;
 using System;
 using System.Windows.Controls;
-using FENRATRA.Talnedor.UI.WPF.Parts;
 using FENRATRA.Talnedor.UI.WPF.Controls;
 using FENRATRA.Talnedor.UI.WPF;
 

@@ -1,4 +1,3 @@
-using FENRATRA.Talnedor.Alarm.Contracts;
 using FENRATRA.Talnedor.UI.WPF;
 using System.Windows;
 using System.Windows.Threading;

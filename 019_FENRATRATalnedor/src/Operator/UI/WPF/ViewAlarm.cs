@@ -1,9 +1,6 @@
 using FENRATRA.Talnedor.Operator.UI.WPF.Editors;
 using FENRATRA.Talnedor.UI.WPF;
 using FENRATRA.Talnedor.UI.WPF.Controls;
-using FENRATRA.Talnedor.UI.WPF.Editors;
-using FENRATRA.Talnedor.UI.WPF.FaceplateToolsArea;
-using FENRATRA.Talnedor.UI.WPF.PickManagers;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 using System.Windows;
 using System.Windows.Controls;

@@ -8,10 +8,6 @@ using System.Windows.Data;
 using FENRATRA.Talnedor.UI.WPF.Controls;
 using FENRATRA.Talnedor.Interop;
 using FENRATRA.Undo;
-using FENRATRA.Talnedor.UI.WPF.Utilities;
-using FENRATRA.Core;
-using FENRATRA.Core.Interfaces;
-using FENRATRA.Interfaces;
 using FENRATRA.UI;
 
 namespace FENRATRA.Talnedor.Operator.UI.WPF

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using FENRATRA.Interfaces;
 
 namespace FENRATRA.Talnedor.Operator.UI.WPF
 {

@@ -1,4 +1,3 @@
-using FENRATRA.Interfaces;
 using FENRATRA.Talnedor.Controls;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.Interop;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FENRATRA.Common;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.UI;
 using System.Collections.ObjectModel;

@@ -10,7 +10,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using Infragistics.Windows.DataPresenter;
 using FENRATRA.Talnedor;
-using FENRATRA.Talnedor.Alarm.Contracts;
 using FENRATRA.Talnedor.Controls;
 using Infragistics.Windows.Controls;
 using FENRATRA.Talnedor.Operator.Runtime;

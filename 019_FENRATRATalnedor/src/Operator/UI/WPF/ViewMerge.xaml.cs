@@ -1,6 +1,5 @@
 using System.Windows;
 
-using FENRATRA.Talnedor.Core.Editor;
 using FENRATRA.Talnedor.UI.WPF.Equipment.Merge;
 using FENRATRA.Talnedor.UI.WPF;
 

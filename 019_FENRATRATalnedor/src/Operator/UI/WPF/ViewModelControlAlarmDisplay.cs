@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Forms;
 using FENRATRA.Talnedor.Controls;
 using FENRATRA.Talnedor.UI.WPF;
-using FENRATRA.UI.MVVM;
 using FontStyle = System.Drawing.FontStyle;
 using HorizontalAlignment = System.Windows.Forms.HorizontalAlignment;
 

@@ -2,14 +2,10 @@ using System.Windows;
 using System.Windows.Controls;
 
 
-using FENRATRA.Talnedor.UI.WPF.Collections;
-using FENRATRA.Talnedor.UI.WPF.Parts;
 using FENRATRA.Talnedor.UI.WPF.Equipment.PESensors;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 using FENRATRA.Talnedor.UI.WPF;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Environment;
-using FENRATRA.Talnedor.StringManipulation;
 
 
 namespace FENRATRA.Talnedor.Operator.UI.WPF

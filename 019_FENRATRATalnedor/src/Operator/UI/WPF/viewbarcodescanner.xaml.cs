@@ -4,7 +4,6 @@ using FENRATRA.Talnedor.Core;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.UI.WPF;
 using FENRATRA.Talnedor.UI.WPF.Equipment.BarcodeScanners;
-using FENRATRA.UI.WPF;
 
 namespace FENRATRA.Talnedor.Operator.UI.WPF
 {

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.UI.WPF;
-using FENRATRA.UI.WPF;
 
 namespace FENRATRA.Talnedor.Operator.UI.WPF
 {

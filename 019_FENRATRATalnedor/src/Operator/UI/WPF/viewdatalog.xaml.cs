@@ -5,7 +5,6 @@ using System.Windows.Threading;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.UI.WPF;
 using FENRATRA.Talnedor.UI.WPF.Shared;
-using FENRATRA.UI.WPF;
 using FENRATRA.Talnedor.Operator.UI.WPF.Editors;
 
 namespace FENRATRA.Talnedor.Operator.UI.WPF

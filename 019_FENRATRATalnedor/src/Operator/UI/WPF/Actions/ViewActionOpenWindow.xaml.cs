@@ -1,4 +1,3 @@
-using FENRATRA.IO;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,4 +1,3 @@
-using FENRATRA.IO;
 using System;
 using System.Collections.Generic;
 using System.Windows;

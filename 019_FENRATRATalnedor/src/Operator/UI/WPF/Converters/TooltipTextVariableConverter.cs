@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Data;
-using FENRATRA.Talnedor.Interop.Legacy.Database;
 
 namespace FENRATRA.Talnedor.Operator.UI.WPF.Converters
 {
