@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Infragistics.Windows.Controls;
 using FENRATRA.Talnedor.UI.WPF;
 
 namespace FENRATRA.Talnedor.Operator.UI.WPF

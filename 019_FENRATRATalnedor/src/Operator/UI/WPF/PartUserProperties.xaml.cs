@@ -1,4 +1,3 @@
-using FENRATRA.UI;
 using System.Collections.Specialized;
 using System.Windows;
 using System.ComponentModel;

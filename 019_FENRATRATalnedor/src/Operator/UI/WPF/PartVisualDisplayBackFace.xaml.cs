@@ -1,7 +1,6 @@
 using FENRATRA.Talnedor.UI.WPF;
 using System.Windows;
 using System.Windows.Controls;
-using FENRATRA.UI;
 
 
 namespace FENRATRA.Talnedor.Operator.UI.WPF

@@ -21,7 +21,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
     /// </summary>
     public class PropertyEditorControlCreator_Operator : PropertyEditorControlCreator
 	{
-		public PropertyEditorControlCreator_Operator(FENRATRA.Talnedor.Interfaces.ISym3BaseEditor editor)
+		public PropertyEditorControlCreator_Operator(ISym3BaseEditor editor)
 			: base(editor)
 		{
 		}

@@ -8,7 +8,6 @@ using System.Windows.Data;
 using FENRATRA.Talnedor.UI.WPF.Controls;
 using FENRATRA.Talnedor.Interop;
 using FENRATRA.Undo;
-using FENRATRA.UI;
 
 namespace FENRATRA.Talnedor.Operator.UI.WPF
 {

@@ -10,7 +10,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 		/// InitializeComponent runs before the view model is created, so the named elements exist
 		/// when UpdateUIText sets their text.
 		/// </summary>
-		public ViewAudio(FENRATRA.Talnedor.Interfaces.ISym3BaseEditor editor)
+		public ViewAudio(ISym3BaseEditor editor)
 		{
 			InitializeComponent();
 			UpdateUIText();

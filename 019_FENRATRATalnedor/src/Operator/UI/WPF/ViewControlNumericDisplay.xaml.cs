@@ -10,7 +10,6 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
     using FENRATRA.Talnedor.Controls;
     using FENRATRA.Talnedor.Interfaces;
     using FENRATRA.Undo;
-    using FENRATRA.UI;
     using FENRATRA.Talnedor.UI.WPF;
     using FENRATRA.Talnedor.Core;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.UI;
 using System.Collections.ObjectModel;
 using System;
 using System.Windows;

@@ -1,10 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Infragistics.Windows.DataPresenter;
-using Infragistics.Windows.Editors;
-using Infragistics.Windows.Editors.Events;
 using FENRATRA.Talnedor.UI.WPF.Shared;
-using Infragistics.Windows.Themes;
 using FENRATRA.Talnedor.UI.WPF;
 using FENRATRA.Talnedor.UI.WPF.Controls;
 
@@ -12,7 +9,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 {
 	public partial class ViewProject : UserControlBaseMono
 	{
-		public ViewProject(FENRATRA.Talnedor.Interfaces.ISym3BaseEditor editor)
+		public ViewProject(ISym3BaseEditor editor)
 		{
 			// Editor is assigned before InitializeComponent so it is already set while the XAML is
 			// loading.
