@@ -21,5 +21,9 @@ namespace FENRATRA.Talnedor.Equipment
         Vertical = 5,
         [Description("Pallet")]
         Pallet = 6,
+        CurvedConveyor = Curved,
+        SpiralConveyor = Spiral,
+        // Chained sections, each with its own arc and length.
+        Sorter = Freeform,
     }
 }
