@@ -13,7 +13,7 @@ using System.Windows.Data;
 
 namespace Infragistics.Windows.DataPresenter
 {
-    public class XamDataGrid : DataGrid
+    public partial class XamDataGrid : DataGrid
     {
         private IEnumerable dataSource;
         private readonly RecordCollection records = new RecordCollection();
@@ -93,7 +93,7 @@ namespace Infragistics.Windows.DataPresenter
                 Columns.Add(new DataGridTextColumn
                 {
                     Header = field.Label ?? field.Name,
-                    Binding = new Binding(field.Name) { Mode = BindingMode.OneWay },
+                    Binding = field.ColumnBinding(),
                     Visibility = field.Visibility,
                 });
             }
@@ -146,7 +146,7 @@ namespace Infragistics.Windows.DataPresenter
         }
     }
 
-    public abstract class Record
+    public abstract partial class Record
     {
         internal XamDataGrid Grid;
 
@@ -217,7 +217,7 @@ namespace Infragistics.Windows.DataPresenter
     }
 
     /// <summary>The columns of one kind of record.</summary>
-    public class FieldLayout
+    public partial class FieldLayout
     {
         public FieldCollection Fields { get; } = new FieldCollection();
     }
@@ -232,7 +232,7 @@ namespace Infragistics.Windows.DataPresenter
     }
 
     /// <summary>One column: the property it shows (Name) and its header (Label).</summary>
-    public class Field
+    public partial class Field
     {
         public string Name { get; set; }
 
@@ -243,12 +243,12 @@ namespace Infragistics.Windows.DataPresenter
         public FieldSettings Settings { get; set; } = new FieldSettings();
     }
 
-    public class FieldLayoutSettings
+    public partial class FieldLayoutSettings
     {
         public bool AutoGenerateFields { get; set; } = true;
     }
 
-    public class FieldSettings
+    public partial class FieldSettings
     {
         public bool? AllowEdit { get; set; }
     }
