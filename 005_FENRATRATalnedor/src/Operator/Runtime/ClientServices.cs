@@ -125,7 +125,7 @@ namespace FENRATRA.Talnedor.Operator.Runtime
 
         public void AddLog(string text)
         {
-            var entry = new EventLogEntry { Time = DateTime.Now, User = Owner.Authentication.CurrentUserName, Node = Environment.MachineName, Text = text };
+            var entry = new Alarm.Contracts.EventLog { Time = DateTime.Now, User = Owner.Authentication.CurrentUserName, Node = Environment.MachineName, Text = text };
             Owner.Logger.Info("Event: " + text);
             Owner.OnUiThread(() =>
             {
