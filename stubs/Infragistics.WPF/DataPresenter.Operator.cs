@@ -192,7 +192,7 @@ namespace Infragistics.Windows.DataPresenter
             IEnumerable source = items is ICollectionView view && view.SourceCollection != null ? view.SourceCollection : items;
             Type enumerable = source.GetType().GetInterfaces().Concat(new[] { source.GetType() })
                 .FirstOrDefault(t => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(IEnumerable<>));
-            if (enumerable != null) return enumerable.GetGenericArguments()[0].Name;
+            if (enumerable != null && enumerable.GetGenericArguments()[0] != typeof(object)) return enumerable.GetGenericArguments()[0].Name;
             object first = source.Cast<object>().FirstOrDefault();
             return first != null ? first.GetType().Name : "";
         }
