@@ -11,7 +11,6 @@ using System.Windows.Media;
 using Infragistics.Windows.DataPresenter;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Controls;
-using Infragistics.Windows.Controls;
 using FENRATRA.Talnedor.Operator.Runtime;
 using FENRATRA.Talnedor.UI.WPF;
 using Infragistics.Windows.Editors;

@@ -13,7 +13,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 	/// Pushes live values from the live value service into one tag's CurrentValue and
 	/// CurrentQuality for display in the grid.
 	/// </summary>
-	public class LiveValueSubscriber : FENRATRA.Talnedor.Core.IBindingNotification
+	public class LiveValueSubscriber : IBindingNotification
 	{
 		ILiveValueService m_LiveValueService;
 		ITag m_Tag;
