@@ -39,16 +39,3 @@ namespace FENRATRA.Talnedor.UI.WPF.PLCIOs
         CellData,
     }
 }
-
-namespace FENRATRA.Talnedor.OpcDAClient
-{
-    /// <summary>The connection to one OPC DA server that tags are read through.</summary>
-    public class DaSessionConfig
-    {
-    }
-
-    /// <summary>One OPC DA item read through a session.</summary>
-    public class DaTagConfig
-    {
-    }
-}
