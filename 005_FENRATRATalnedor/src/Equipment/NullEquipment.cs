@@ -115,8 +115,6 @@ namespace FENRATRA.Talnedor.Equipment
         /// </summary>
         public bool Selectable { get; set; }
 
-        public bool Selected { get; set; }
-
         /// <summary>
         /// The layer object that the equipment belongs to.
         /// </summary>
@@ -326,6 +324,16 @@ namespace FENRATRA.Talnedor.Equipment
         /// This is always null, never an empty list.
         /// </summary>
         public List<IAttachedLabel> AttachedLabels => null;
+
+        public IUserPropertyInstance GetUserPropertyInstance(string name) => null;
+
+        public object GetUserPropertyValue(string name) => null;
+
+        public void SetUserPropertyValue(string name, object value)
+        {
+        }
+
+        public System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance> UserPropertyInstances { get; } = new System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance>();
 
         public override object Image16 => Properties.Resources.None_16;
 
