@@ -17,7 +17,9 @@ namespace FENRATRA.Talnedor
     {
         OPCDA = 1,
         OPCUA = 2,
-        ALL = 3
+        ALL = 3,
+        // Browsing from the root node of the data source given, whatever its type.
+        RootNode = ALL,
 
     }
 
@@ -29,6 +31,8 @@ namespace FENRATRA.Talnedor
         NODES = 1,
         TAGS = 2,
         PROPERTIES = 4,
-        ALL = 7
+        ALL = 7,
+        // The nodes holding data: folders and tags, not their properties.
+        DataNode = NODES | TAGS
     }
 }
