@@ -383,8 +383,8 @@ namespace FENRATRA.Talnedor.UI.WPF
                 // The Logix calls return 0 on success.
                 if (cipDevice.Connect() == 0)
                 {
-                    Tag tag = new Tag("$CPU_INFO");
-                    if (cipDevice.ReadTag(new Tag[] { tag }) == 0)
+                    Logix.Tag tag = new Logix.Tag("$CPU_INFO");
+                    if (cipDevice.ReadTag(new Logix.Tag[] { tag }) == 0)
                     {
                         // The $CPU_INFO value is read as an array of at least three strings:
                         // controller, model and firmware.
