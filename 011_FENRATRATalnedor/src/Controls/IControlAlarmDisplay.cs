@@ -21,7 +21,9 @@ namespace FENRATRA.Talnedor.Controls
         [Description("On")]
         On,
         [Description("Unacknowledged")]
-        Unacknowledged
+        Unacknowledged,
+        // The name the alarm display tests for showing every displayed alarm.
+        All = NoFilter
     }
 
     /// <summary>

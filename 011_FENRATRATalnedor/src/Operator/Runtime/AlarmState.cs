@@ -20,6 +20,11 @@ namespace FENRATRA.Talnedor.Operator.Runtime
         /// <summary>
         /// No more alarm, not acknowledge
         /// </summary>
-        OffUnacknowledged
+        OffUnacknowledged,
+        // The names the alarm row colours use for the same states.
+        Active_Acknowledged = OnAcknowledged,
+        InActive_Acknowledged = OffAcknowledged,
+        Active_UnAcknowledged = OnUnacknowledged,
+        InActive_UnAcknowledged = OffUnacknowledged
     }
 }

@@ -27,7 +27,9 @@ namespace FENRATRA.Talnedor.Operator.Runtime
         /// <summary>
         /// Client embedded into a winform
         /// </summary>
-        Frame
+        Frame,
+        // The layout a new client configuration starts with: a window the user can resize.
+        LocalWindow = WindowSizable
     }
 
     /// <summary>

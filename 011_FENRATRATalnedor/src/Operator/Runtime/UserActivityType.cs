@@ -12,6 +12,8 @@ namespace FENRATRA.Talnedor.Operator.Runtime
         /// <summary>
         /// A value was edited by the user.
         /// </summary>
-        ValueChanged
+        ValueChanged,
+        // The name the event display fires a menu click under.
+        MenuClick = MenuItemClicked
     }
 }
