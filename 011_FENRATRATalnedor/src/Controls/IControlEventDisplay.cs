@@ -18,6 +18,15 @@ namespace FENRATRA.Talnedor.Controls
 
         string FontFamily { get; set; }
         uint FontSize { get; set; }
+        FontStyle FontStyle { get; set; }
+        System.Windows.Forms.HorizontalAlignment FontAlignment { get; set; }
+        IResourceColor FontColor { get; set; }
+
+        string HeaderFontFamily { get; set; }
+        uint HeaderFontSize { get; set; }
+        FontStyle HeaderFontStyle { get; set; }
+        System.Windows.Forms.HorizontalAlignment HeaderFontAlignment { get; set; }
+        IResourceColor HeaderFontColor { get; set; }
 
         IBaseAction OnSelectionChangedAction { get; set; }
 
