@@ -32,6 +32,7 @@ namespace FENRATRA.Talnedor
         /// </summary>
         ObservableCollection<ITag> SecondaryBitWordTags { get; }    // use in Operator,  return null or 3-item list. for primary tag.
         bool SimulateTagReadOnly { get; }               // This is a hack. The tag can virtually never be simulated (e.g. holding a port register), but the rt derived CS might be checking simulateTag == 1 or not to set up a timed simulation
+        bool ShowTagInGrid { get; set; }                // a secondary bit-word tag is listed only while its primary shows it
 
         string CurrentValue { get; set; }
         string CurrentQuality { get; set; }
