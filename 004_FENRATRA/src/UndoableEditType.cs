@@ -35,5 +35,8 @@ namespace FENRATRA
 		Complex,
 		ChangeCollectionItem,
 		ExtendedEquipmentPlugin,
+		// Names the operator views use: a property value (the alarm message map) and a user property.
+		BEFORE = Value,
+		UpdateUserProperty = UserProperty,
 	}
 }

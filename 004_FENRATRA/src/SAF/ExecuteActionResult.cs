@@ -10,6 +10,9 @@ namespace FENRATRA.SAF
 		Error,
 		NotImplemented,
 		Unlicensed,
-		NotHandled
+		NotHandled,
+		// The names the sorter views test a successful action with.
+		OK = Success,
+		Ok = Success,
 	}
 }
