@@ -130,6 +130,18 @@ namespace FENRATRA
 			undo.ObjectEditAfter(Id, propertyName, after);
 		}
 
+		/// <summary>
+		/// Records a property change whose before and after edits the caller made, with the undo
+		/// manager in use; the caller commits the operation.
+		/// </summary>
+		public void AddUndoableEdits(string propertyName, IUndoableEdit before, IUndoableEdit after)
+		{
+			IUndoManager undo = FENRATRA.Undo.UndoManager.Instance;
+			if (undo == null || !undo.Enabled || before == null || after == null) return;
+			undo.ObjectEditBefore(Id, propertyName, before);
+			undo.ObjectEditAfter(Id, propertyName, after);
+		}
+
 		#region XML
 
 		public virtual void Store(StreamWriter writer)
