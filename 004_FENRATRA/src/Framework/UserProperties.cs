@@ -108,6 +108,15 @@ namespace FENRATRA
 		{
 		}
 
+		/// <summary>
+		/// Whether a user property is kept out of the panels and grids that edit values by hand:
+		/// one that is not editable, or a picture (which no text, number or check box can hold).
+		/// </summary>
+		public static bool IsFilteredFromManualEdit(IUserProperty userProperty)
+		{
+			return userProperty == null || !userProperty.IsEditable || userProperty.PropertyType == UserPropertyType.Picture;
+		}
+
 		public override Type ManagedObjectType { get { return typeof(UserProperty); } }
 		public override string ObjectBaseName { get { return "UserProperty"; } }
 		public override string DisplayName { get { return "UserProperties"; } }
