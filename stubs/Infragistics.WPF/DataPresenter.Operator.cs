@@ -240,14 +240,31 @@ namespace Infragistics.Windows.DataPresenter
         }
     }
 
-    /// <summary>A field whose value comes from its Binding rather than from a property of its name.</summary>
+    /// <summary>A field whose value comes from its Binding (or its BindingPath) rather than from a property of its name.</summary>
     public class UnboundField : Field
     {
         public BindingBase Binding { get; set; }
 
+        public PropertyPath BindingPath { get; set; }
+
         internal override BindingBase ColumnBinding()
         {
-            return Binding ?? base.ColumnBinding();
+            if (Binding != null) return Binding;
+            if (BindingPath != null) return new Binding { Path = BindingPath, Mode = BindingMode.OneWay };
+            return base.ColumnBinding();
+        }
+    }
+
+    /// <summary>The selected records, also as a collection (copied into arrays, counted).</summary>
+    public partial class SelectedRecordCollection : ICollection
+    {
+        bool ICollection.IsSynchronized { get { return false; } }
+
+        object ICollection.SyncRoot { get { return this; } }
+
+        void ICollection.CopyTo(Array array, int index)
+        {
+            foreach (Record record in this) array.SetValue(record, index++);
         }
     }
 

@@ -119,7 +119,7 @@ namespace Infragistics.Windows.DataPresenter
         }
     }
 
-    public class SelectedRecordCollection : IEnumerable<Record>
+    public partial class SelectedRecordCollection : IEnumerable<Record>
     {
         private readonly XamDataGrid grid;
 
