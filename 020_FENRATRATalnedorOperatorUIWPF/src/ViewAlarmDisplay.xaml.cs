@@ -751,7 +751,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
                 // DataSource reads this property.
                 if (_AlarmsView == null)
                 {              
-                    _AlarmsView = new ListCollectionView(alarmClientService.RuntimeAlarms);
+                    _AlarmsView = new ListCollectionView((IList)alarmClientService.RuntimeAlarms);
 
                     // Creating a new ListCollectionView, then set directly the filter and update the live filtering properties
                     // might cause a hit at the first filter being triggered since the LiveFilteringProperties collection instance needs to 
@@ -799,6 +799,18 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
             {
                 alarmDisplayLogic.OnSelectionChangedAction.Execute(controlAlarmDisplayUI, this.Client, null);
             }
+        }
+
+        /// <summary>
+        /// A right click on a record that is not selected selects that record alone, so the
+        /// context menu's actions apply to the record clicked.
+        /// </summary>
+        private void DataRecordPresenter_MouseRightButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            Record record = (sender as DataRecordPresenter)?.Record;
+            if (record == null || record.IsSelected) { return; }
+            this.xamDataGrid1.SelectedItems.Records.Clear();
+            record.IsSelected = true;
         }
 
         #endregion

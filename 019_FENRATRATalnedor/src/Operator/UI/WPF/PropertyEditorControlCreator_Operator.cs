@@ -11,6 +11,8 @@ using FENRATRA.Talnedor.UI.WPF.UserProperties;
 using FENRATRA.Talnedor.UI.WPF.PLCs;
 using FENRATRA.Talnedor.UI.WPF.Service;
 using FENRATRA.Talnedor.UI.WPF.Equipment.ConveyorControllers;
+using FENRATRA.Talnedor.UI.WPF.Equipment;
+using FENRATRA.Talnedor.UI.WPF.Equipment.XRayMachines;
 
 namespace FENRATRA.Talnedor.Operator.UI.WPF
 {
@@ -144,7 +146,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 				case "Device": return new PLCsMain(Editor);
 				case "Database": return new DatabaseDeviceMain(Editor);
 				case "DataType": return new FENRATRA.Talnedor.UI.WPF.DataTypes.DataTypes(Editor);
-				case "DeviceMessage": return new DeviceMessage(Editor);
+				case "DeviceMessage": return new FENRATRA.Talnedor.UI.WPF.Messages.DeviceMessage(Editor);
 				case "LogicalProcessor": return new ViewLogicalProcessor(Editor);
 				case "WebService": return new WebServiceMain(Editor);
 				case "SubSystem": return new ViewSubSystem(Editor);

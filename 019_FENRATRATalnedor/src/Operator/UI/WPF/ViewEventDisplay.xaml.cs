@@ -587,5 +587,17 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
                 if (eventDisplayLogic.OnSelectionChangedAction != null) eventDisplayLogic.OnSelectionChangedAction.Execute(this.controlEventDisplayUI, this.Client, null);
             }
         }
+
+        /// <summary>
+        /// A right click on a record that is not selected selects that record alone, so the
+        /// context menu's actions apply to the record clicked.
+        /// </summary>
+        private void DataRecordPresenter_MouseRightButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            Record record = (sender as DataRecordPresenter)?.Record;
+            if (record == null || record.IsSelected) { return; }
+            this.xamDataGrid1.SelectedItems.Records.Clear();
+            record.IsSelected = true;
+        }
     }
 }

@@ -8,6 +8,7 @@ using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.UI.WPF;
 using FENRATRA.Talnedor.UI.WPF.Equipment.CustomComponents;
 using FENRATRA.Talnedor.UI.WPF.Shared;
+using Grid = System.Windows.Controls.Grid;
 
 namespace FENRATRA.Talnedor.Operator.UI.WPF
 {
@@ -84,6 +85,34 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
     }
 
     /// ----------------------------------------------------------------------
+    /// <summary>
+    /// Rebuilds the part rows for the new selection and moves the Parts subscription to the
+    /// selected user equipment, as the Designer's custom component panel does.
+    /// </summary>
+    private void DataContext_OnSelectionChanged()
+    {
+      if (this.DataContext == null)
+      {
+        return;
+      }
+
+      if (this.previousComponent != null)
+      {
+        this.previousComponent.Parts.CollectionChanged -= Parts_CollectionChanged;
+      }
+
+      this.PopulateParts();
+
+      IMyEquipmentInstanceFromShape component = (this.DataContext as ViewModelCustomComponent).FirstObject as IMyEquipmentInstanceFromShape;
+      if (component == null)
+      {
+        return;
+      }
+
+      this.previousComponent = component;
+      component.Parts.CollectionChanged += Parts_CollectionChanged;
+    }
+
     private void Parts_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
     {
       this.PopulateParts();

@@ -34,7 +34,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Actions
 
             // The editor is pointed at the project before receiving the current window, and Update
             // runs last so it sees both.
-            windowEditor.Project = project as Interfaces.ISym3Project;
+            windowEditor.Project = project as ISym3Project;
             windowEditor.CurrentObject = obj.Window;
             windowEditor.Update();
 
