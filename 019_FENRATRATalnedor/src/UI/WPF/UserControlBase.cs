@@ -17,7 +17,7 @@ namespace FENRATRA.Talnedor.UI.WPF
     /// view model's selection changes, every part sees AfterSourceChange; when it is cleared,
     /// OnClear.
     /// </summary>
-    public class UserControlBase : UserControl, IProjectable
+    public partial class UserControlBase : UserControl, IProjectable
     {
         /// <summary>The styles and converters the panels share (Resources/DefaultDictionary.xaml).</summary>
         protected ResourceDictionary resourceDefaultDictionary;
