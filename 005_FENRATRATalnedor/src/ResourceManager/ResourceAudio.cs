@@ -13,7 +13,8 @@ namespace FENRATRA.Talnedor.ResourceManager
         /// <summary>
         /// Created lazily on the first Play and kept for later Pause, Stop and release.
         /// </summary>
-        MediaPlayer soundPlayer = null;
+        // A MediaPlayer once played; typed dynamic so the class loads where WPF is missing (Mono).
+        dynamic soundPlayer = null;
 
         /// <summary>
         /// required by FENRATRA
