@@ -10,6 +10,7 @@ using System.Xml.Linq;
 namespace FENRATRA.Talnedor
 {
   [DisplayName("Edit Alarm's User Properties")]
+  [FENRATRA.Sym3ProductAttribute(Sym3SuiteProduct.Sym3SuiteClient)]
   public class ActionEditAlarmUserProperties : BaseAction, IActionEditAlarmUserProperties
   {
     #region Fields

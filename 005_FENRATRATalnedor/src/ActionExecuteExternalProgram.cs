@@ -13,6 +13,7 @@ namespace FENRATRA.Talnedor
     /// whether the start call threw.
     /// </summary>
     [DisplayName("Execute External Program")]
+    [FENRATRA.Sym3ProductAttribute(Sym3SuiteProduct.Sym3SuiteClient)]
     public class ActionExecuteExternalProgram : BaseAction, IActionExecuteExternalProgram
     {
         private string m_program;

@@ -12,6 +12,7 @@ using System.Xml.Linq;
 namespace FENRATRA.Talnedor
 {
   [DisplayName("Execute Macro")]
+  [FENRATRA.Sym3ProductAttribute(Sym3SuiteProduct.Sym3SuiteClient)]
   public class ActionExecuteMacro : BaseAction, IActionExecuteMacro
   {
     #region Fields
