@@ -12,13 +12,14 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
     public static class ClientStart
     {
         /// <summary>
-        /// Shows ClientShell with a client on an empty operator project (the shell asks it for its
+        /// Shows ClientShell with a client on an empty operator project, its own server (the shell asks it for its
         /// settings and limits); returns the client started for the configuration chosen, or null
         /// when the user left without choosing one.
         /// </summary>
         public static Sym3OperatorClient Run(Dispatcher dispatcher)
         {
             ISym3Project empty = Factory.CreateOperatorProject(false, ContextType.Operator, DistanceUnit.Metric);
+            ((Sym3OperatorProject)empty).CreateSimulationContext("");
             using (Sym3OperatorClient shellClient = new Sym3OperatorClient(empty, dispatcher))
             {
                 ClientShell shell = new ClientShell(shellClient);
