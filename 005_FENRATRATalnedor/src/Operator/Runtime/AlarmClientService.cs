@@ -17,9 +17,10 @@ namespace FENRATRA.Talnedor.Operator.Runtime
     /// the alarm actions). Its texts come from its definition; acknowledging and clearing set the
     /// times its state is read from.
     /// </summary>
-    public class RuntimeAlarm : IRuntimeAlarm
+    public class RuntimeAlarm : IRuntimeAlarm, System.ComponentModel.INotifyPropertyChanged
     {
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        private DateTime? acknowledgedTime, endTime;
 
         public RuntimeAlarm(int id, IAlarmDefinition definition, DateTime startTime)
         {
@@ -31,24 +32,35 @@ namespace FENRATRA.Talnedor.Operator.Runtime
 
         public int Id { get; set; }
         public DateTime StartTime { get; set; }
-        public DateTime? AcknowledgedTime { get; set; }
+        /// <summary>Setting it tells the alarm display that Acknowledged changed (its live filters re-run).</summary>
+        public DateTime? AcknowledgedTime
+        {
+            get { return acknowledgedTime; }
+            set { acknowledgedTime = value; Changed("AcknowledgedTime", "Acknowledged", "AlarmState"); }
+        }
         public string AcknowledgementNode { get; set; }
         public string AcknowledgementUser { get; set; }
-        public DateTime? EndTime { get; set; }
+        /// <summary>Setting it tells the alarm display that Status changed (its live filters re-run).</summary>
+        public DateTime? EndTime
+        {
+            get { return endTime; }
+            set { endTime = value; Changed("EndTime", "Status", "Duration", "AlarmState"); }
+        }
         public IAlarmDefinition AlarmDefinition { get; private set; }
         public Dictionary<string, string> TagValues { get; set; }
         /// <summary>The message in the client's language, when it has one.</summary>
         public string TranslatedMessage { get; set; }
 
         public string Status { get { return (EndTime == null ? AlarmStatus.On : AlarmStatus.Off).ToString(); } }
-        public string Acknowledged { get { return (AcknowledgedTime != null ? AlarmAcknowledgeStatus.Acknowledged : AlarmAcknowledgeStatus.NotAcknowledged).ToString(); } }
+        // "Yes"/"No" and "TRUE"/"FALSE" are the texts the alarm display's prefilters compare with.
+        public string Acknowledged { get { return AcknowledgedTime != null ? "Yes" : "No"; } }
         public string Duration { get { return ((EndTime ?? DateTime.Now) - StartTime).ToString(@"hh\:mm\:ss"); } }
         public string AlarmName { get { return AlarmDefinition?.Name; } }
         public string Message { get { return AlarmDefinition?.Message; } }
         public string Priority { get { return AlarmDefinition?.Priority?.Name; } }
         public string Equipment { get { return AlarmDefinition?.EquipmentName; } }
         public string Enabled { get { return AlarmDefinition?.Enabled.ToString(); } }
-        public string Displayed { get { return AlarmDefinition?.Displayed.ToString(); } }
+        public string Displayed { get { return AlarmDefinition != null && AlarmDefinition.Displayed ? "TRUE" : "FALSE"; } }
         public string Audio { get; set; }
         public string Condition { get; set; }
 
@@ -59,6 +71,13 @@ namespace FENRATRA.Talnedor.Operator.Runtime
                 if (EndTime == null) return AcknowledgedTime != null ? AlarmState.OnAcknowledged : AlarmState.OnUnacknowledged;
                 return AcknowledgedTime != null ? AlarmState.OffAcknowledged : AlarmState.OffUnacknowledged;
             }
+        }
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        private void Changed(params string[] names)
+        {
+            foreach (string name in names) PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(name));
         }
 
         /// <summary>The alarm's user property values, by name.</summary>
