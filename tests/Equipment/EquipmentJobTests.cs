@@ -14,7 +14,15 @@ namespace FENRATRA.Tests.Equipment
         public static ISym3Project NewProject()
         {
             ISym3Project project = Factory.CreateDesignerProject(DistanceUnit.Metric);
-            ((Sym3BaseProject)project).Init(true);
+            ((Sym3BaseProject)project).Init(false);
+            return project;
+        }
+
+        /// <summary>An operator project (templates are the operator's) with its simulation context.</summary>
+        public static ISym3Project NewOperatorProject()
+        {
+            ISym3Project project = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);
+            ((Sym3OperatorProject)project).CreateSimulationContext("");
             return project;
         }
 
@@ -74,7 +82,7 @@ namespace FENRATRA.Tests.Equipment
                 List<string> errors = new List<string>();
                 reopened.Open(file, null, ref errors);
 
-                Assert.Empty(errors);
+                Assert.True(errors.Count == 0, string.Join("\n", errors));
                 IConveyor conveyorAgain = reopened.Equipment.Conveyors.Single();
                 Assert.Equal("Infeed", conveyorAgain.Name);
                 Assert.Equal(4.5, conveyorAgain.Length, 6);
@@ -111,5 +119,125 @@ namespace FENRATRA.Tests.Equipment
             Assert.Null(second.ConnectionDestination);
             Assert.Null(apart.ConnectionSource);
         }
-    }
+    
+        [Fact]
+        public void DivertRuleWithCondition_HandlerAndOperatorGroups_ScheduleWithPeriods()
+        {
+            ISym3Project project = Designer.NewProject();
+            IConveyor lane = project.Equipment.NewConveyor();
+
+            IDivertRule rule = project.Equipment.New("DivertRule") as IDivertRule;
+            rule.NewCondition();
+            List<IDivertRuleCondition> conditions = rule.Conditions;
+            conditions[0].DestinationNumber1 = 4;
+            conditions[0].Identified = 1;
+            rule.Conditions = conditions;
+            Assert.Equal(4, rule.Conditions.Single().DestinationNumber1);
+            Assert.Equal(1, rule.Conditions.Single().Identified);
+
+            IHandlerGroup handlers = project.Equipment.New("HandlerGroup") as IHandlerGroup;
+            handlers.NoOfHandlers = 3;
+            handlers.MoveFrom = new List<IBaseEquipment> { lane };
+            handlers.Rule = rule;
+            Assert.Equal(3, handlers.ManagedComponent3D.GetPropertyInteger("numberOfPersonnel"));
+            Assert.Same(lane, handlers.MoveFrom.Single());
+            Assert.Same(rule, handlers.Rule);
+
+            IOperatorGroup operators = project.Equipment.New("OperatorGroup") as IOperatorGroup;
+            operators.NoOfOperators = 2;
+            operators.HandleFrom = new List<IBaseEquipment> { lane };
+            Assert.Equal(2, operators.NoOfOperators);
+            Assert.Same(lane, operators.HandleFrom.Single());
+
+            string schedule = "<Component3D type=\"ProductSchedule\" name=\"Morning\"><SchedulePeriods>"
+                + "<Item><StartTime>0</StartTime><EndTime>36000000000</EndTime><ProductInterval>20000000</ProductInterval></Item>"
+                + "<Item><StartTime>36000000000</StartTime><EndTime>72000000000</EndTime><ProductInterval>10000000</ProductInterval></Item>"
+                + "</SchedulePeriods><TotalProducts>500</TotalProducts></Component3D>";
+            IProductSchedule productSchedule = project.Equipment.NewFromXml("ProductSchedule", schedule) as IProductSchedule;
+            Assert.Equal(2, productSchedule.SchedulePeriods.Count);
+            Assert.Equal(36000000000L, productSchedule.SchedulePeriods[1].StartTime);
+            Assert.Equal(10000000L, productSchedule.SchedulePeriods[1].ProductInterval);
+            Assert.Contains(productSchedule, project.Equipment.ProductSchedules);
+        }
+
+        [Fact]
+        public void ProductShape_UsedByAProductGenerator_ThatGeneratesAProduct()
+        {
+            ISym3Project project = Designer.NewProject();
+            string model = Designer.TempFile(".obj");
+            File.WriteAllText(model, "o Box\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
+            try
+            {
+                IProductShape shape = project.ProductShapes.New("Box") as IProductShape;
+                shape.SetModelFromFile(model, true);
+                Assert.True(File.Exists(shape.ModelFile));
+                Assert.Equal(".obj", shape.ModelExtension);
+                Assert.Contains(shape, project.ProductShapes.Objects);
+
+                IProductGenerator generator = project.Equipment.NewProductGenerator();
+                generator.Shape = shape;
+                generator.Length = 0.6;
+                Assert.Same(shape, generator.Shape);
+                Assert.Equal("Box", generator.ManagedComponent3D.GetPropertyString("shape"));
+                Assert.Equal(0.6, generator.ManagedComponent3D.GetPropertyDouble("length"), 6);
+
+                List<string> actions = new List<string>();
+                generator.OnBeforeActionExecution += (sender, action, e) => { actions.Add((string)e); return true; };
+                generator.ActionGenerateProduct();
+                Assert.Equal(new[] { "Generate Product" }, actions);
+            }
+            finally
+            {
+                File.Delete(model);
+            }
+        }
+
+        [Fact]
+        public void EquipmentTemplate_MadeAndApplied_SetsAndFollowsItsValues()
+        {
+            ISym3Project project = Designer.NewOperatorProject();
+            ITemplate template = project.Templates.NewEquipmentTemplate("Conveyor");
+            ITemplateSetter height = template.NewSetter("Height", 0.9);
+            template.NewSetter("ShowArrows", false);
+            IConveyor conveyor = project.Equipment.NewConveyor();
+
+            conveyor.Template = template;
+
+            Assert.Same(template, conveyor.Template);
+            Assert.Equal(0.9, conveyor.ManagedComponent3D.GetPropertyDouble("height"), 6);
+            Assert.Equal(typeof(double), height.PropertyType);
+            height.Value = 1.1;
+            Assert.Equal(1.1, conveyor.Height, 6);
+        }
+
+        [Fact]
+        public void CustomEquipmentTypes_FromABasicShapeAndFromAStandardType_MakePieces()
+        {
+            ISym3Project project = Designer.NewProject();
+            string model = Designer.TempFile(".obj");
+            File.WriteAllText(model, "o Lid\nv 0 0 1\nv 1 0 1\nv 0 1 1\nf 1 2 3\no Base\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 4 5 6\n");
+            try
+            {
+                ITypeMyEquipmentFromShape shapeType = project.MyEquipmentTypes.NewFromShape(model, null, true);
+                Assert.Equal(new[] { "Lid", "Base" }, shapeType.ModelParts.Select(p => p.PartName));
+                IBaseEquipment box = project.Equipment.NewFromDefinition(shapeType, 1, 2, 0);
+                Assert.IsAssignableFrom<IMyEquipmentInstanceFromShape>(box);
+                Assert.Same(shapeType, box.TypeEquipment);
+                Assert.True(box.IsMyEquipmentMaster);
+                ReflectionSupport.SetPropertyValue(box, "LidVisible", false);
+                Assert.Equal(new[] { false, true }, box.ManagedComponent3D.GetPropertyBoolArray("visualPartVisibilities"));
+
+                ITypeMyEquipmentFromType conveyorType = project.MyEquipmentTypes.NewFromStandardType("Conveyor");
+                IBaseEquipment special = project.Equipment.NewFromDefinition(conveyorType, 5, 0, 0);
+                Assert.IsType<Conveyor>(special);
+                Assert.Same(conveyorType, special.TypeEquipment);
+                Assert.Equal(conveyorType.Name, special.TypeName);
+                Assert.Equal(5, special.ManagedComponent3D.GetPropertyDouble("x"), 6);
+            }
+            finally
+            {
+                File.Delete(model);
+            }
+        }
+}
 }
