@@ -345,23 +345,3 @@ namespace Infragistics.Windows.DataPresenter.Events
         public Record Record { get; }
     }
 }
-
-namespace Infragistics.Windows.Editors
-{
-    /// <summary>An editor of one value, shown as text in the format given.</summary>
-    public class ValueEditor : TextBox
-    {
-        public static readonly DependencyProperty FormatProperty =
-            DependencyProperty.Register("Format", typeof(string), typeof(ValueEditor));
-
-        public string Format
-        {
-            get { return (string)GetValue(FormatProperty); }
-            set { SetValue(FormatProperty, value); }
-        }
-    }
-
-    public class XamTextEditor : ValueEditor
-    {
-    }
-}
