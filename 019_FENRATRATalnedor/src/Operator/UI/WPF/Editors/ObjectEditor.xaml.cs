@@ -28,7 +28,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Editors
         /// Created once on first use, so later changes to NullObjectText do not rename the "(None)"
         /// entry, and selection checks rely on this one instance.
         /// </summary>
-        private IBaseObject NullEntity => nullEntity ?? (nullEntity = Factory.CreateNullObject(NullObjectText));
+        private IBaseObject NullEntity => nullEntity ?? (nullEntity = FENRATRA.Factory.CreateNullObject(NullObjectText));
 
         #endregion
 
