@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using FENRATRA.Talnedor;
+using FENRATRA.Talnedor.Controls;
+using FENRATRA.Talnedor.Reports;
 using FENRATRA.Undo;
 using Xunit;
 
@@ -16,6 +18,14 @@ namespace FENRATRA.Tests.Core
 		public CoreJobTests()
 		{
 			Directory.CreateDirectory(dir);
+		}
+
+		/// <summary>An operator project as the operator programs make it: with its simulation context and component managers.</summary>
+		private static ISym3Project OperatorProject()
+		{
+			ISym3Project project = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);
+			((Sym3OperatorProject)project).CreateSimulationContext("");
+			return project;
 		}
 
 		public void Dispose()
@@ -137,6 +147,166 @@ namespace FENRATRA.Tests.Core
 			Assert.False(Encriptor.IsMatch("secret", user.EncriptedPassword));
 			Assert.True(user.Role.HasPermission(stopLine));
 			Assert.False(user.Role.HasPermission(editRecipes));
+		}
+		[Fact]
+		public void DataSourcesAndAPlcDeviceWithItsIoListExportedAndImported()
+		{
+			// Data sources, devices and their I/O belong to the Integrator, whose project Factory makes
+			// only after its licence check: the test begins behind it, as Factory goes on.
+			var project = new Sym3IntegratorProject(DistanceUnit.Metric);
+			project.Init(true, false);
+			IDataSource plcSource = project.DataSources.NewCIPAllenBradley("127.0.0.1", "1,0");
+			IDataSource echo = project.DataSources.NewEcho();
+			var plc = (IDevice)project.Devices.New("Line1PLC");
+			var io = (DeviceIO)project.DeviceIOs.New();
+			io.Device = plc;
+			io.EquipmentName = "Infeed";
+			io.StartBit = 8;
+			io.Size = 1;
+			io.Identifier = "Running";
+			io.DeviceIOType = DeviceIOType.Input;
+			io.Comment = "motor on";
+			string list = Path.Combine(dir, "io.csv");
+
+			((PLCDeviceIOManager)project.DeviceIOs).Export(list);
+			var other = new Sym3IntegratorProject(DistanceUnit.Metric);
+			other.Init(true, false);
+			other.Devices.New("Line1PLC");
+			((PLCDeviceIOManager)other.DeviceIOs).Import(list);
+
+			Assert.Equal(DataSourceTypeEnum.CIP, plcSource.DataSourceType);
+			Assert.Equal("127.0.0.1", plcSource.HostName);
+			Assert.Equal(2, project.DataSources.Count);
+			var imported = (DeviceIO)other.DeviceIOs.Objects.Single();
+			Assert.Equal("Line1PLC", imported.Device.Name);
+			Assert.Equal(new object[] { "Infeed", 8, 1, "Running", DeviceIOType.Input, "motor on" },
+				new object[] { imported.EquipmentName, imported.StartBit, imported.Size, imported.Identifier, imported.DeviceIOType, imported.Comment });
+		}
+		[Fact]
+		public void ResourcesAndATemplateMadeFromAnObjectAreKeptWithTheProject()
+		{
+			ISym3Project project = OperatorProject();
+			var red = (IResourceColor)project.Colors.New("AlarmRed");
+			red.PrimaryColor = System.Drawing.Color.Red;
+			var english = (ILanguage)project.Languages.New("English");
+			var french = (ILanguage)project.Languages.New("French");
+			var start = (IResourceText)project.Texts.New("Start");
+			start.SetTranslation(english, "Start the line");
+			start.SetTranslation(french, "Démarrer la ligne");
+			var menu = (IResourceMenu)project.Menus.New("LineMenu");
+			menu.NewItem().Text = "Stop line";
+			var label = (IControlLabel)((IWindow)project.Windows.New("Main")).NewControl("ControlLabel");
+			label.Text = "Infeed";
+			label.FontColor = red;
+			ITemplate template = project.Templates.NewControlTemplate(((IBaseObject)label).TypeName);
+			template.NewSetter("Text", label.Text);
+			template.NewSetter("FontColor", label.FontColor);
+			string file = Path.Combine(dir, "hmi.s3o");
+
+			project.SaveAs(file);
+			ISym3Project opened = OperatorProject();
+			var errors = new List<string>();
+			opened.Open(file, null, ref errors);
+			var other = (IControlLabel)((IWindow)opened.Windows.Get("Main")).NewControl("ControlLabel");
+			other.Template = (ITemplate)opened.Templates.Objects.Single();
+
+			Assert.Empty(errors);
+			Assert.Equal(System.Drawing.Color.Red.ToArgb(), ((IResourceColor)opened.Colors.Get("AlarmRed")).PrimaryColor.ToArgb());
+			Assert.Equal("Démarrer la ligne", opened.Texts.Resolve((ILanguage)opened.Languages.Get("French"), "{{Start}}"));
+			Assert.Equal("Start the line", opened.Texts.Resolve((ILanguage)opened.Languages.Get("English"), "{{Start}}"));
+			Assert.Equal("Stop line", ((IResourceMenu)opened.Menus.Get("LineMenu")).MenuItems.Single().Text);
+			Assert.Equal("Infeed", other.Text);
+			Assert.Equal("AlarmRed", ((IBaseObject)other.FontColor).Name);
+		}
+		[Fact]
+		public void AReportRecordsItsCountersToItsFile()
+		{
+			// Reports come with a licensed Designer: the test begins behind the program's licence check.
+			var project = new Sym3DesignerProject(DistanceUnit.Metric) { IsLicensed = true };
+			project.Init(true, false);
+			var report = (IReport)project.Reports.New("Throughput");
+			string file = Path.Combine(dir, "throughput.csv");
+			report.FilePath = file;
+			report.LogFormat = ReportLogType.Comma_Separated_Values;
+			report.Recording = true;
+			var total = (IPropertyChangeSubscriber)report.NewSumAllValues();
+			var last = (IPropertyChangeSubscriber)report.NewLastValueCounter();
+			DateTime start = new DateTime(2024, 1, 1, 8, 0, 0);
+
+			report.StartRecording(start);
+			total.PropertyChange(1, 0, 3.0, start.AddSeconds(1).ToFileTime());
+			last.PropertyChange(2, 0, 3.0, start.AddSeconds(1).ToFileTime());
+			total.PropertyChange(1, 0, 4.0, start.AddSeconds(2).ToFileTime());
+			last.PropertyChange(2, 0, 4.0, start.AddSeconds(2).ToFileTime());
+			report.StopRecording();
+			report.Recording = false;
+
+			string[] lines = File.ReadAllLines(file);
+			Assert.StartsWith("Simulation Time,", lines[0]);
+			Assert.EndsWith(",7,4", lines.Last());
+		}
+		[Fact]
+		public void AScriptAndATextWithAScriptVariableRunThroughTheScriptEngine()
+		{
+			ISym3Project project = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
+			IScriptEngine engine = Factory.CreateScriptEngine();
+			engine.AttachProject(project);
+			var reported = new List<object>();
+			engine.AddFunction("report", new Action<object>(reported.Add));
+			var layer = project.Layers.New("Infeed");
+
+			string ok = engine.Execute("var n = 6; report(n * 7);");
+			string error = engine.Execute("report(n * );");
+			string text = TextVariables.Resolve(project, null, "Layer %This.Name% of %Project.Name%", layer, null);
+
+			Assert.Null(ok);
+			Assert.Equal(42.0, Convert.ToDouble(reported.Single()));
+			Assert.False(string.IsNullOrEmpty(error));
+			Assert.Equal("Layer Infeed of New Project", text);
+		}
+		[Fact]
+		public void TheWebServiceAnswersARequestThroughItsScriptCallback()
+		{
+			ISym3Project project = OperatorProject();
+			var services = (ServiceManager)project.Services;
+			var service = (WebService)services.New("WebService");
+			service.CallbackFunctionName = "onRequest";
+			var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			probe.Start();
+			service.Port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+
+			services.StartServices();
+			string answer;
+			try
+			{
+				using (var http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+					answer = http.GetStringAsync("http://127.0.0.1:" + service.Port + "/line?id=7").Result;
+			}
+			finally
+			{
+				services.StopServices();
+			}
+
+			Assert.Equal("id:7SUCCESS", answer);
+		}
+		[Fact]
+		public void TheLogAppenderHandsALogEventToItsCallback()
+		{
+			// The appender is named in the log configuration, as the programs' configuration names it.
+			var repository = log4net.LogManager.CreateRepository("core-tests-" + Guid.NewGuid().ToString("N"));
+			var config = new System.Xml.XmlDocument();
+			config.LoadXml("<log4net><appender name='UserMessages' type='FENRATRA.Talnedor.UserMessageAppender, FENRATRA.Talnedor' />"
+				+ "<root><level value='INFO' /><appender-ref ref='UserMessages' /></root></log4net>");
+			log4net.Config.XmlConfigurator.Configure(repository, config.DocumentElement);
+			log4net.ILog log = log4net.LogManager.GetLogger(repository.Name, "Sym3Designer.Simulation");
+			var events = new List<string>();
+			UserMessageAppender.AddLogEventCallback(log, (level, logger, message) => events.Add(level + " " + logger + " " + message));
+
+			log.Warn("Conveyor C1 jammed");
+			log.Debug("below the level");
+
+			Assert.Equal(new[] { log4net.Core.Level.Warn.Value + " Sym3Designer.Simulation Conveyor C1 jammed" }, events);
 		}
 	}
 }

@@ -239,5 +239,52 @@ namespace FENRATRA.Tests.Equipment
                 File.Delete(model);
             }
         }
+
+        [Fact]
+        public void CreateMacroOfACustomType_RunsForTheNewComponent()
+        {
+            ISym3Project project = Designer.NewProject();
+            ITypeMyEquipmentFromType type = project.MyEquipmentTypes.NewFromStandardType("Conveyor");
+            type.MacroOnCreate = "function OnCreate(component, type) { component.Alias = 'made by ' + type.Name; component.Height = 1.25; }";
+            type.HasMacroOnCreate = true;
+
+            IBaseEquipment piece = project.Equipment.NewFromDefinition(type, 0, 0, 0, null, null, true);
+
+            Assert.Equal("made by " + type.Name, piece.Alias);
+            Assert.Equal("made by " + type.Name, piece.ManagedComponent3D.GetPropertyString("alias"));
+            Assert.Equal(1.25, piece.ManagedComponent3D.GetPropertyDouble("height"), 6);
+        }
+
+        [Fact]
+        public void EquipmentPropertiesImportedFromCsv_BadLineReported()
+        {
+            ISym3Project project = Designer.NewProject();
+            IConveyor first = project.Equipment.NewConveyor();
+            IConveyor second = project.Equipment.NewConveyor();
+            string file = Designer.TempFile(".csv");
+            File.WriteAllLines(file, new[]
+            {
+                "Id,Name,Height,Width",
+                first.Id + ",Infeed,0.9,1.2",
+                "not-an-id,Lost,0.5,0.5",
+                second.Id + ",Outfeed,0.4,0.8",
+            });
+            try
+            {
+                List<string> errors = new List<string>();
+                project.ImportProperties(file, ref errors);
+
+                Assert.Equal(new[] { "Line 2: ID is incorrect" }, errors);
+                Assert.Equal("Infeed", first.Name);
+                Assert.Equal(0.9, first.ManagedComponent3D.GetPropertyDouble("height"), 6);
+                Assert.Equal(1.2, first.ManagedComponent3D.GetPropertyDouble("width"), 6);
+                Assert.Equal("Outfeed", second.Name);
+                Assert.Equal(0.4, second.Height, 6);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
 }
 }
