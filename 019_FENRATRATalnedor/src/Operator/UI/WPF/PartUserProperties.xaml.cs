@@ -1,10 +1,8 @@
-using FENRATRA.UI;
 using System.Collections.Specialized;
 using System.Windows;
 using System.ComponentModel;
 using System;
 using System.Windows.Controls;
-using FENRATRA.Talnedor.UI.WPF.Parts;
 using FENRATRA.Talnedor.UI.WPF.Controls;
 using FENRATRA.Talnedor.UI.WPF;
 
