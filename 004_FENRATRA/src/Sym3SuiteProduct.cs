@@ -7,7 +7,7 @@ namespace FENRATRA
 	/// given the product in use.
 	/// </summary>
 	[Flags]
-	public enum Sym3SuiteProduct : int
+	public enum Sym3SuiteProduct : long
 	{
 		/// <summary>
 		/// Each product has its own bit. All covers only Designer, Integrator and Operator, so
@@ -43,6 +43,39 @@ namespace FENRATRA
 		Soter = 1 << 17,
 		RuntimeSystem = 1 << 18,
 		MMI = 1 << 19,
-		Conveyors = 1 << 20
+		Conveyors = 1 << 20,
+		INTEGRATOR = Integrator,
+		OPERATOR = Operator,
+		// More products the WPF views name (long-based: one bit each).
+		BayAndConveyor = 1L << 21,
+		CoaxFx3D = 1L << 22,
+		DCS = 1L << 23,
+		DPI = 1L << 24,
+		DPIMotion = 1L << 25,
+		Drawing = 1L << 26,
+		EUFlex = 1L << 27,
+		EasyConnect = 1L << 28,
+		EasySim = 1L << 29,
+		Editor = 1L << 30,
+		Edsim = 1L << 31,
+		FENRATRA_TSI_View = 1L << 32,
+		INDIVIDUAL = 1L << 33,
+		Limbers = 1L << 34,
+		OpFusion = 1L << 35,
+		ProductGenerator = 1L << 36,
+		Project3D = 1L << 37,
+		Publisher = 1L << 38,
+		SCS = 1L << 39,
+		SERVER = 1L << 40,
+		SORTER_MANAGER = 1L << 41,
+		SYM_SERVER = 1L << 42,
+		SuiteFlow = 1L << 43,
+		Sym3Analytics = 1L << 44,
+		Sym3Cobra = 1L << 45,
+		Sym3Integra = 1L << 46,
+		Sym3Monitor = 1L << 47,
+		Sym3Pro = 1L << 48,
+		ThreeDOverhead = 1L << 49,
+		TrafficSimulation = 1L << 50
 	}
 }

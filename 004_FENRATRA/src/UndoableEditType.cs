@@ -38,5 +38,7 @@ namespace FENRATRA
 		// Names the operator views use: a property value (the alarm message map) and a user property.
 		BEFORE = Value,
 		UpdateUserProperty = UserProperty,
+		// The name the binding part uses for a bound expression.
+		Expression = BindingExpression,
 	}
 }

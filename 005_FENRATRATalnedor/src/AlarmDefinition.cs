@@ -198,7 +198,7 @@ namespace FENRATRA.Talnedor
         #region User properties
 
         [Browsable(false)]
-        public ObservableCollection<IUserPropertyInstance> UserPropertyInstances => userPropertyInstances;
+        public override ObservableCollection<IUserPropertyInstance> UserPropertyInstances => userPropertyInstances;
 
         /// <summary>Keeps one instance per user property defined for alarms, in their order.</summary>
         public void UpdateUserPropertyInstances()

@@ -73,6 +73,14 @@ namespace FENRATRA.Talnedor
         }
 
         /// <summary>
+        /// A plain object of no project with only a name, e.g. a "(None)" entry of a list.
+        /// </summary>
+        public static IBaseObject CreateNullObject(string name)
+        {
+            return new BaseObject(null) { Name = name };
+        }
+
+        /// <summary>
         /// Create a physics equipment type
         /// </summary>
         /// <param name="type"></param>

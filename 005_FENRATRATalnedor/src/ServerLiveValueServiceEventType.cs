@@ -10,5 +10,8 @@ namespace FENRATRA.Talnedor
         /// </summary>
         GoingOffline = 0,
         GoneOnline = 1,
+        // The names the tag manager view uses.
+        Connect = GoneOnline,
+        Disconnect = GoingOffline,
     }
 }

@@ -325,8 +325,8 @@ namespace FENRATRA.Talnedor
                 object oldValue = m_camera.GetPropertyValue(e.PropertyName); 
                 object newValue = _currentValues.GetPropertyValue(e.PropertyName);  
 
-                // Registers the change with the cached snapshot as new value and the camera's
-                // current value as old value, then commits at once with a label naming the
+                // Registers the change with the cached snapshot as old value and the camera's
+                // current value as new value, then commits at once with a label naming the
                 // camera's current value.
                 if (boCamera != null)
                     boCamera.TrackUndoChange(e.PropertyName, newValue, oldValue);

@@ -28,6 +28,8 @@ namespace FENRATRA.Talnedor
         bool IsDesignerProject { get; }
         bool IsIntegratorProject { get; }
         bool IsOperatorProject { get; }
+        /// <summary>Closes the project, releasing what it holds.</summary>
+        void Close();
 
         event SimulationContextChanged OnSimulationContextChanged;
         event ImportModelCompletedEventHandler OnImportModelCompleted;

@@ -13,7 +13,10 @@ namespace FENRATRA.Talnedor
         /// </summary>
         Output = 0,
         Input = 1,
-        None = 2
+        None = 2,
+        // The output kinds the tag view offers.
+        Pulse = 3,
+        Toggle = 4
     }
 
     /// <summary>

@@ -20,6 +20,8 @@ namespace FENRATRA.Talnedor
         ALL = 3,
         // Browsing from the root node of the data source given, whatever its type.
         RootNode = ALL,
+        // Browsing the OPC UA servers.
+        OPC_UA_SERVERS = OPCUA,
 
     }
 

@@ -65,7 +65,7 @@ namespace FENRATRA.Tests.Core
 
 			undo.NewOperation();
 			layer.Name = "New";
-			layer.TrackUndoChange("Name", "New", "Old");
+			layer.TrackUndoChange("Name", "Old", "New");
 			undo.Commit("Rename layer");
 
 			undo.Undo();

@@ -95,7 +95,35 @@ namespace FENRATRA
 		public virtual bool IsDeletable { get { return true; } }
 		public virtual bool IsCutable { get { return true; } }
 		public virtual bool IsCopyable { get { return true; } }
-		public virtual bool IsRenamable { get { return true; } }
+		private bool m_isRenamable = true;
+		/// <summary>True unless the editor locked renaming (e.g. once instances of a type exist).</summary>
+		public virtual bool IsRenamable
+		{
+			get { return m_isRenamable; }
+			set { if (m_isRenamable == value) return; m_isRenamable = value; NotifyPropertyChanged(); }
+		}
+
+		private System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance> m_userPropertyInstances;
+		/// <summary>The object's values of user properties; objects without any keep an empty list.</summary>
+		public virtual System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance> UserPropertyInstances
+		{
+			get { return m_userPropertyInstances ?? (m_userPropertyInstances = new System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance>()); }
+		}
+
+		/// <summary>The value of the user property of that name, or null.</summary>
+		public virtual object GetUserPropertyValue(string name)
+		{
+			return UserPropertyInstances.FirstOrDefault(i => i.Name == name)?.Value;
+		}
+
+		/// <summary>Sets the value of the user property of that name (none: nothing happens).</summary>
+		public virtual void SetUserPropertyValue(string name, object value)
+		{
+			IUserPropertyInstance instance = UserPropertyInstances.FirstOrDefault(i => i.Name == name);
+			if (instance == null) return;
+			instance.Value = value;
+			NotifyPropertyChanged(name);
+		}
 		public virtual bool IsNameReadOnly { get { return false; } }
 		/// <summary>Whether the object is selected in the editor.</summary>
 		public virtual bool Selected { get; set; }
@@ -117,17 +145,18 @@ namespace FENRATRA
 
 		/// <summary>
 		/// Records a property change with the undo manager in use (its value before and after);
-		/// the caller commits the operation.
+		/// the caller commits the operation. Returns the (before, after) edits recorded, or null.
 		/// </summary>
-		public void TrackUndoChange(string propertyName, object newValue, object oldValue)
+		public Tuple<IUndoableEdit, IUndoableEdit> TrackUndoChange(string propertyName, object oldValue, object newValue)
 		{
 			IUndoManager undo = FENRATRA.Undo.UndoManager.Instance;
-			if (undo == null || !undo.Enabled) return;
+			if (undo == null || !undo.Enabled) return null;
 			IUndoableEdit before = MakeUndoableEdit(propertyName, oldValue);
 			IUndoableEdit after = MakeUndoableEdit(propertyName, newValue);
-			if (before == null || after == null) return;
+			if (before == null || after == null) return null;
 			undo.ObjectEditBefore(Id, propertyName, before);
 			undo.ObjectEditAfter(Id, propertyName, after);
+			return Tuple.Create(before, after);
 		}
 
 		/// <summary>

@@ -71,6 +71,8 @@ namespace FENRATRA
 		}
 
 		public virtual Sym3SuiteProduct Product { get { return Sym3SuiteProduct.None; } }
+		/// <summary>Whether this is the project of the MyEquipment editor.</summary>
+		public virtual bool IsMyEquipmentEditorProject { get { return (Product & Sym3SuiteProduct.MyEquipmentEditor) != 0; } }
 		public virtual string DisplayTypeName { get { return GetType().Name; } }
 		public virtual object Image16 { get { return null; } }
 		public virtual object Image32 { get { return null; } }
@@ -352,6 +354,12 @@ namespace FENRATRA
 			foreach (IBaseManager manager in managers.Values)
 				(manager as IDisposable)?.Dispose();
 			managers.Clear();
+		}
+
+		/// <summary>Closes the project: its managers are released.</summary>
+		public virtual void Close()
+		{
+			Dispose();
 		}
 
 		public void Dispose()

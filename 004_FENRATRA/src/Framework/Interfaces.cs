@@ -39,8 +39,12 @@ namespace FENRATRA
 		bool IsDeletable { get; }
 		bool IsCutable { get; }
 		bool IsCopyable { get; }
-		bool IsRenamable { get; }
+		bool IsRenamable { get; set; }
 		bool Selected { get; set; }
+		/// <summary>The object's values of user properties.</summary>
+		ObservableCollection<IUserPropertyInstance> UserPropertyInstances { get; }
+		object GetUserPropertyValue(string name);
+		void SetUserPropertyValue(string name, object value);
 		event ObjectNameChangingEventHandler OnObjectNameChanging;
 		event ObjectNameChangedEventHandler OnObjectNameChanged;
 		/// <summary>Called once all objects of the project are read, to resolve references.</summary>
@@ -98,6 +102,7 @@ namespace FENRATRA
 		string Name { get; }
 		string FileName { get; }
 		Sym3SuiteProduct Product { get; }
+		bool IsMyEquipmentEditorProject { get; }
 		ProjectLevel Level { get; set; }
 		ProjectModificationState ModificationState { get; set; }
 		DistanceUnit DistanceUnit { get; set; }

@@ -1038,7 +1038,7 @@ namespace FENRATRA.Talnedor.Equipment
         /// The equipment's values of the project's user properties of its type.
         /// </summary>
         [Browsable(false)]
-        public System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance> UserPropertyInstances => m_userPropertyInstances;
+        public override System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance> UserPropertyInstances => m_userPropertyInstances;
 
         public UserPropertyInstance GetUserPropertyInstance(string name)
         {
@@ -1053,7 +1053,7 @@ namespace FENRATRA.Talnedor.Equipment
         /// <summary>
         /// The component's value of the user property; the kept one without a component.
         /// </summary>
-        public object GetUserPropertyValue(string name)
+        public override object GetUserPropertyValue(string name)
         {
             UserPropertyInstance instance = GetUserPropertyInstance(name);
             if (instance == null) return null;
@@ -1061,7 +1061,7 @@ namespace FENRATRA.Talnedor.Equipment
             return value ?? instance.Value;
         }
 
-        public void SetUserPropertyValue(string name, object value)
+        public override void SetUserPropertyValue(string name, object value)
         {
             UserPropertyInstance instance = GetUserPropertyInstance(name);
             if (instance == null) return;

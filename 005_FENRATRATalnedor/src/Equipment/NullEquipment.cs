@@ -327,13 +327,13 @@ namespace FENRATRA.Talnedor.Equipment
 
         public IUserPropertyInstance GetUserPropertyInstance(string name) => null;
 
-        public object GetUserPropertyValue(string name) => null;
+        public override object GetUserPropertyValue(string name) => null;
 
-        public void SetUserPropertyValue(string name, object value)
+        public override void SetUserPropertyValue(string name, object value)
         {
         }
 
-        public System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance> UserPropertyInstances { get; } = new System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance>();
+        public override System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance> UserPropertyInstances { get; } = new System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance>();
 
         public override object Image16 => Properties.Resources.None_16;
 

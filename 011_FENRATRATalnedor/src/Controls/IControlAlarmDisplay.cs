@@ -23,7 +23,14 @@ namespace FENRATRA.Talnedor.Controls
         [Description("Unacknowledged")]
         Unacknowledged,
         // The name the alarm display tests for showing every displayed alarm.
-        All = NoFilter
+        All = NoFilter,
+        // The shorter names the prefilter converter uses.
+        None = NoFilter,
+        OnOrUnacked = OnOrUnacknowledged,
+        OnAndUnacked = OnAndUnacknowledged,
+        OffOrAcked = OffOrAcknowledged,
+        OffAndAcked = OffAndAcknowledged,
+        Unacked = Unacknowledged
     }
 
     /// <summary>

@@ -1029,7 +1029,9 @@ namespace FENRATRA.Talnedor.Equipment
         [Description("Custom")]
         Custom,
         [Description("Stepped Rate")]
-        SteppedRate
+        SteppedRate,
+        // The name the schedule view uses.
+        Stepped = SteppedRate
     }
     #endregion // Enums
 }

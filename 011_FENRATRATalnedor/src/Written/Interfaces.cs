@@ -28,7 +28,7 @@ namespace FENRATRA.Talnedor
 	public interface IObservableCollectionEx<T> : IList<T>, INotifyCollectionChanged, INotifyPropertyChanged { }
 	public interface IPermissionManager : IBaseManagerCollection { }
 	/// <summary>The shape of a product: a model file with its texture.</summary>
-	public interface IProductShape : IBaseObject
+	public interface IProductShape : IUserModel
 	{
 		string ModelFile { get; set; }
 		string ModelExtension { get; set; }
