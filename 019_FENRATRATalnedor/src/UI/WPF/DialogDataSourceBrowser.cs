@@ -7,12 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using Infragistics.Controls.Menus;
-using Infragistics.Controls.Interactions;
-using FENRATRA.Talnedor.Core.Services;
 using FENRATRA.Talnedor.OpcDAClient;
-using FENRATRA.Talnedor.Core.Parsers;
-using FENRATRA.Talnedor.Interfaces.Tags;
-using FENRATRA.Talnedor.Interfaces.Db;
 
 namespace FENRATRA.Talnedor.UI.WPF
 {
@@ -27,7 +22,7 @@ namespace FENRATRA.Talnedor.UI.WPF
         TreeNode m_BrowseInstance;
 
         OpcServerInfo m_OpcServerInfo;
-        FENRATRA.Talnedor.Core.Services.IMOPCUAServerEndpoint m_OpcUAEndpoint;
+        IMOPCUAServerEndpoint m_OpcUAEndpoint;
 
         DataSourceTypeEnum m_DataSourceType;
 

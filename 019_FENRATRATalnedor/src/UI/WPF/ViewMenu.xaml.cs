@@ -6,12 +6,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using FENRATRA;
-using FENRATRA.Controls;
-using FENRATRA.Editors;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.ResourceManager;
 using FENRATRA.UI;
-using FENRATRA.UI.Editors;
 using FENRATRA.Undo;
 
 namespace FENRATRA.Talnedor.UI.WPF

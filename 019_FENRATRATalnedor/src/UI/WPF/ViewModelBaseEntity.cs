@@ -6,7 +6,6 @@ using System.Windows.Media.Media3D;
 using System.Collections.ObjectModel;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Undo;
-using FENRATRA.UI.Views;
 using System.Windows.Threading;
 
 namespace FENRATRA.Talnedor.UI.WPF
@@ -207,6 +206,12 @@ namespace FENRATRA.Talnedor.UI.WPF
             {
             }
             blocked = false;
+        }
+
+        /// <summary>SetValue(dp) for a property whose values are of type T.</summary>
+        public void SetValue<T>(DependencyProperty dp)
+        {
+            SetValue(dp);
         }
 
         public void Init() 

@@ -1,5 +1,3 @@
-using FENRATRA.Interfaces;
-using FENRATRA.Interfaces.Enumerations;
 
 using System.Windows;
 

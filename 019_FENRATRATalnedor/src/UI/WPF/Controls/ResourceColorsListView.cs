@@ -1,10 +1,8 @@
-using FENRATRA.Alarms.Models;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Interfaces;
 using FENRATRA.Talnedor.UI.WPF;
 using FENRATRA.Talnedor.UI.WPF.Controls;
 using FENRATRA.UI;
-using INGEAR.IO.Tags;
 
 namespace FENRATRA.Talnedor.UI.WPF.Controls
 {

@@ -2,9 +2,8 @@ using FENRATRA;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Interfaces.Sym3NET;
-using FENRATRA.Talnedor.OpcDAClient;
 using System.Windows;
+using FENRATRA.Talnedor.OpcDAClient;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.EStops
 {

@@ -2,9 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FENRATRA.Talnedor.Equipment;
 using Interfaces = FENRATRA.Talnedor.Interfaces;
-using InterfacesDiag = FENRATRA.Talnedor.Interfaces.Diagnostics;
-using InterfacesPLC = FENRATRA.Talnedor.Interfaces.Simulation.PlcInterface;
-using FENRATRA.PlugInManagement;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.HandlerGroups
 {
@@ -18,7 +15,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.HandlerGroups
         /// Constructor initializes component and sets context
         /// </summary>
         /// <param name="editor"></param>
-        public HandlerGroupsMain(Talnedor.Interfaces.ISym3BaseEditor editor)
+        public HandlerGroupsMain(ISym3BaseEditor editor)
         {
             InitializeComponent();
             this.DataContext = new ViewModelHandlerGroup(editor);

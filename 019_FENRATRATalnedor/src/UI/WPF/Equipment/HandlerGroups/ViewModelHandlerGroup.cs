@@ -1,7 +1,6 @@
 using FENRATRA.Talnedor.Equipment;
 using System.Windows;
 using Interfaces = FENRATRA.Talnedor.Interfaces;
-using InterfacesPLC = FENRATRA.Talnedor.Interfaces.Simulation.PlcInterface;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.HandlerGroups
 {
@@ -15,7 +14,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.HandlerGroups
         /// HandlerGroup view model constructor
         /// </summary>
         /// <param name="editor"></param>
-        public ViewModelHandlerGroup(Talnedor.Interfaces.ISym3BaseEditor editor) : base(editor)
+        public ViewModelHandlerGroup(ISym3BaseEditor editor) : base(editor)
         {
 
         }
@@ -49,7 +48,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.HandlerGroups
             DependencyProperty.Register
                 (
                 "Rule",
-                typeof(Talnedor.Interfaces.IBaseEquipment),
+                typeof(IBaseEquipment),
                 typeof(FENRATRA.Talnedor.UI.WPF.Equipment.HandlerGroups.ViewModelHandlerGroup),
                 new UIPropertyMetadata(null, ViewModelBaseEntity.OnPropertyValueChanged)
                 );

@@ -2,9 +2,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Interfaces = FENRATRA.Talnedor.Interfaces;
-using InterfacesDiag = FENRATRA.Talnedor.Interfaces.Diagnostics;
-using InterfacesPLC = FENRATRA.Talnedor.Interfaces.Simulation.PlcInterface;
-using FENRATRA.PlugInManagement;
 
 namespace FENRATRA.Talnedor.UI.WPF.Equipment.HighSpeedDiverters
 {
@@ -19,7 +16,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.HighSpeedDiverters
         /// Constructor initializes component and sets context
         /// </summary>
         /// <param name="editor"></param>
-        public HighSpeedDivertersMain(Talnedor.Interfaces.ISym3BaseEditor editor)
+        public HighSpeedDivertersMain(ISym3BaseEditor editor)
         {
             // UpdateUIText runs after InitializeComponent because the named headers it writes only
             // exist once the XAML has been loaded.

@@ -1,6 +1,5 @@
 using System.Windows;
 using FENRATRA.Talnedor.Editors.Designer;
-using FENRATRA.Talnedor.UI.WPF.Processor;
 using FENRATRA.Talnedor.Equipment;
 using FENRATRA.Talnedor.UI.WPF.Shared;
 using System.Collections.ObjectModel;
@@ -28,6 +27,9 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.Polylines
 
             // The EditorPolyline found below is set directly after this refresh.
             SetValue(EditorProperty);
+            // The designer's point selection (ISym3BaseEditor.Designer.SelectionService) and the
+            // containers of polyline points are not in this code base, so no point can be found.
+#if DESIGNER_POINT_SELECTION
             if (Editor != null)
             {
                 // Takes the polyline from the first selected PolylinePoint and stops there. Points
@@ -45,6 +47,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.Polylines
                     }
                 }
             }
+#endif
             
             // These properties are refreshed only after EditorPolyline has been chosen.
             SetValue(AngleProperty);
@@ -52,6 +55,13 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.Polylines
             SetValue(EditorPolylinePointsProperty);
             SetValue(CenterPointProperty);
             SetValue(IsClosedProperty);
+
+            // Refreshes each property from the new selection so the panel shows the current
+            // objects' values.
+            SetValue(LineWidthProperty);
+            SetValue(VisibleProperty);
+            SetValue(ColorProperty);
+            SetValue(LineModeProperty);
         }
         #region Metadata
 
@@ -87,6 +97,44 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.Polylines
             DependencyProperty.Register("IsClosed", typeof(bool?), typeof(ViewModelPolyline), new UIPropertyMetadata(null));
 
 
+        #endregion
+
+        #region Dependency Properties
+
+        /// <summary>
+        /// Nullable so no value can be shown when selected objects disagree; null is also the
+        /// default.
+        /// </summary>
+        public static readonly System.Windows.DependencyProperty LineWidthProperty = System.Windows.DependencyProperty.Register(
+            "LineWidth",
+            typeof(double?),
+            typeof(ViewModelPolyline),
+            new UIPropertyMetadata(null, OnPropertyValueChanged));
+        public static readonly System.Windows.DependencyProperty VisibleProperty = System.Windows.DependencyProperty.Register(
+            "Visible",
+            typeof(bool?),
+            typeof(ViewModelPolyline),
+            new UIPropertyMetadata(null, OnPropertyValueChanged));
+
+        /// <summary>
+        /// No default given, so the default is null.
+        /// </summary>
+        public static readonly System.Windows.DependencyProperty ColorProperty = System.Windows.DependencyProperty.Register(
+            "Color",
+            typeof(IResourceColor),
+            typeof(ViewModelPolyline),
+            new UIPropertyMetadata(OnPropertyValueChanged)
+            );
+
+        /// <summary>
+        /// Defaults to Quad, matching the combo index that shows the width row.
+        /// </summary>
+        public static readonly System.Windows.DependencyProperty LineModeProperty = System.Windows.DependencyProperty.Register(
+            "LineMode",
+            typeof(FENRATRA.Talnedor.Equipment.LineMode),
+            typeof(ViewModelPolyline),
+            new UIPropertyMetadata(FENRATRA.Talnedor.Equipment.LineMode.Quad, OnPropertyValueChanged)
+            );
         #endregion
     }
 }

@@ -1,8 +1,6 @@
 using FENRATRA.Talnedor.Interop;
 using FENRATRA.UI;
-using FENRATRA.UI.WPF;
 using Infragistics.Controls.Menus;
-using INGEAR.NET.Logix;
 using System.Drawing;
 using System.Windows;
 
