@@ -48,9 +48,3 @@ namespace FENRATRA.Talnedor
 	/// <summary>The server's answer to a client's connection, passed from the engine as a byte.</summary>
 	public enum ClientValidation : byte { }
 }
-
-namespace FENRATRA
-{
-	// Callers name it FENRATRA.DistanceUnit (Factory, the equipment editor).
-	public enum DistanceUnit { Metric, Imperial, Meter = Metric, Feet = Imperial }
-}
