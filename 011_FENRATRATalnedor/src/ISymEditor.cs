@@ -208,9 +208,11 @@ namespace FENRATRA.Talnedor
         bool IsInEquipmentDragMode { get; set; }
         void UpdatePanelPropertyEditorSelection();
         /// <summary>
-        /// Typed for the WPF KeyEventArgs, so it can be hooked directly to a WPF KeyDown event.
+        /// Takes the WPF KeyEventArgs of a KeyDown event. Typed as EventArgs so that the editor
+        /// (and this contract) loads where WPF does not (Mono): a signature naming a WPF type
+        /// fails to load there.
         /// </summary>
-        void UndoKeyDownHandler(object sender, System.Windows.Input.KeyEventArgs keyEventArgs);
+        void UndoKeyDownHandler(object sender, System.EventArgs keyEventArgs);
         IPanelProjectExplorer PanelProjectExplorer { get; }
         /// <summary>
         /// width and height give the size of the detached properties window. typeName selects which
