@@ -10,6 +10,12 @@ namespace FENRATRA.SAF
 		Error,
 		NotImplemented,
 		Unlicensed,
-		NotHandled
+		NotHandled,
+		// Names the editors and the views use for the same results.
+		Ok = Success,
+		OK = Success,
+		ActionCancelByUser = Cancelled,
+		ActionError = Error,
+		ProductNotLicensed = Unlicensed
 	}
 }

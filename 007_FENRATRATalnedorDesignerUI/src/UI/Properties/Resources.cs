@@ -17,7 +17,6 @@ namespace FENRATRA.Talnedor.UI.Properties
 		}
 
 		public static string StringAskSaveProject { get { return "The project has been modified. Do you want to save it?"; } }
-		public static string StringAskCloseProject { get { return "Do you want to close the current project?"; } }
 
 		public static Bitmap Talnedor_Pin_16 { get { return Blank("Talnedor_Pin_16", 16); } }
 		public static Bitmap Talnedor_Unpin_16 { get { return Blank("Talnedor_Unpin_16", 16); } }
