@@ -659,7 +659,9 @@ namespace FENRATRA.Talnedor.Designer.UI
 		{
 			try
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(obj);
+				// Only COM objects have a reference count to release (the workbook reader is not one).
+				if (System.Runtime.InteropServices.Marshal.IsComObject(obj))
+					System.Runtime.InteropServices.Marshal.ReleaseComObject(obj);
 				obj = null;
 			}
 			catch (Exception ex)
@@ -701,7 +703,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 			// 
 			// imageList1
 			// 
-			this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+			this.imageList1.Images.AddStrip(global::FENRATRA.Resources.SharedResources.Blank("PanelProductSchedule.imageList1", 32, 16)); // no .resx: blank state images
 			this.imageList1.Images.SetKeyName(0, "MT2_16x16.png");
 			this.imageList1.Images.SetKeyName(1, "MT1_16x16.png");
 			// 

@@ -23,6 +23,8 @@ using System.Reflection;
 using System.Resources;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+// The core names this exception Sym3NotApplicableException.
+using Sym3ActionNotApplicable = FENRATRA.Talnedor.Exceptions.Sym3NotApplicableException;
 
 namespace FENRATRA.Talnedor.Designer.UI
 {
@@ -177,7 +179,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 
 		protected override ISym3Project CreateProject(DistanceUnit units, bool enableVersionControl = false)
 		{
-			Sym3BaseProject sym3BaseProject = Factory.CreateDesignerProject(units, standalone: true) as Sym3BaseProject;
+			Sym3BaseProject sym3BaseProject = FENRATRA.Talnedor.Factory.CreateDesignerProject(units, createSimulationContext: true) as Sym3BaseProject;
 			if (sym3BaseProject == null)
 			{
 				return null;
@@ -617,9 +619,9 @@ namespace FENRATRA.Talnedor.Designer.UI
 			PanelToolbox.Enabled = false;
 			PanelToolbox.Mode = ToolboxMode.Component3d;
 			base.Sym3Application.AddDockablePanel(PanelToolbox);
-			base.PropertyControlCreator = CreatePropertyControlCreator();
-			UserControlPropertiesHolder holder = new UserControlPropertiesHolder(base.Project, base.PropertyControlCreator);
-			base.PanelPropertyEditor = new FENRATRA.Talnedor.UI.PanelPropertyEditor(this, holder);
+			// The property views are WPF: their creator and holder are made when the panel first
+			// shows a selection, so that starting the editor loads nothing of WPF.
+			base.PanelPropertyEditor = new FENRATRA.Talnedor.UI.PanelPropertyEditor(this, () => new UserControlPropertiesHolder(base.Project, base.PropertyControlCreator = CreatePropertyControlCreator()));
 			base.PanelPropertyEditor.Enabled = false;
 			base.Sym3Application.AddDockablePanel(base.PanelPropertyEditor);
 			base.PanelMessageViewer = new FENRATRA.Talnedor.UI.PanelMessageViewer(this);
@@ -1910,7 +1912,11 @@ namespace FENRATRA.Talnedor.Designer.UI
 		{
 			try
 			{
-				Marshal.ReleaseComObject(obj);
+				// Only COM objects have a reference count to release (the workbook reader is not one).
+				if (Marshal.IsComObject(obj))
+				{
+					Marshal.ReleaseComObject(obj);
+				}
 				obj = null;
 			}
 			catch (Exception ex)

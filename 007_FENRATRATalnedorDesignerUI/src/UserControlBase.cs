@@ -961,15 +961,15 @@ namespace FENRATRA.Talnedor.Designer.UI
             ultraToolbar1.Text = "UltraToolbar1";
             this.ultraToolbarsManager1.Toolbars.AddRange(new UltraToolbar[] {
             ultraToolbar1});
-            appearance27.Image = resources.GetObject("appearance27.Image");
+            appearance27.Image = global::FENRATRA.Resources.SharedResources.Blank("UserControlBase.appearance27.Image", 16, 16); // no .resx: a blank image
             buttonTool5.SharedPropsInternal.AppearancesSmall.Appearance = appearance27;
             buttonTool5.SharedPropsInternal.Caption = "Apply";
             buttonTool5.SharedPropsInternal.DisplayStyle = ToolDisplayStyle.ImageAndText;
-            appearance11.Image = resources.GetObject("appearance11.Image");
+            appearance11.Image = global::FENRATRA.Resources.SharedResources.Blank("UserControlBase.appearance11.Image", 16, 16); // no .resx: a blank image
             buttonTool6.SharedPropsInternal.AppearancesSmall.Appearance = appearance11;
             buttonTool6.SharedPropsInternal.Caption = "New";
             buttonTool6.SharedPropsInternal.DisplayStyle = ToolDisplayStyle.ImageAndText;
-            appearance13.Image = resources.GetObject("appearance13.Image");
+            appearance13.Image = global::FENRATRA.Resources.SharedResources.Blank("UserControlBase.appearance13.Image", 16, 16); // no .resx: a blank image
             buttonTool7.SharedPropsInternal.AppearancesSmall.Appearance = appearance13;
             buttonTool7.SharedPropsInternal.Caption = "Delete";
             buttonTool7.SharedPropsInternal.DisplayStyle = ToolDisplayStyle.ImageAndText;
@@ -1017,7 +1017,7 @@ namespace FENRATRA.Talnedor.Designer.UI
             // 
             // imageList1
             // 
-            this.imageList1.ImageStream = ((ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+            this.imageList1.Images.AddStrip(global::FENRATRA.Resources.SharedResources.Blank("UserControlBase.imageList1", 32, 16)); // no .resx: blank state images
             this.imageList1.TransparentColor = Color.Transparent;
             this.imageList1.Images.SetKeyName(0, "MT2_16x16.png");
             this.imageList1.Images.SetKeyName(1, "MT1_16x16.png");

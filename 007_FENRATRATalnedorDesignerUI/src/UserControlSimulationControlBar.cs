@@ -272,7 +272,7 @@ namespace FENRATRA.Talnedor.Designer.UI
             this.labelSimTime.Text = "Simulation Time";
             // pictureBox1
             this.pictureBox1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.pictureBox1.Image = ((System.Drawing.Image)(resources.GetObject("pictureBox1.Image")));
+            this.pictureBox1.Image = global::FENRATRA.Resources.SharedResources.Blank("UserControlSimulationControlBar.pictureBox1.Image", 16, 16);
             this.pictureBox1.Location = new System.Drawing.Point(954, 4);
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.Size = new System.Drawing.Size(43, 43);
