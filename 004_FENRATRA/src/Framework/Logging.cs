@@ -6,8 +6,8 @@ using log4net.Config;
 
 namespace FENRATRA
 {
-	/// <summary>A named logger.</summary>
-	public interface ILogger
+	/// <summary>A named logger; disposing it writes out what its appenders still hold.</summary>
+	public interface ILogger : IDisposable
 	{
 		void Debug(string message);
 		void Info(string message);
@@ -31,6 +31,7 @@ namespace FENRATRA
 		public void Info(string format, params object[] args) { }
 		public void Warn(string format, params object[] args) { }
 		public void Error(string format, params object[] args) { }
+		public void Dispose() { }
 	}
 
 	/// <summary>Creates the named loggers, all of them on log4net.</summary>
@@ -72,6 +73,7 @@ namespace FENRATRA
 			public void Info(string format, params object[] args) { log.InfoFormat(format, args); }
 			public void Warn(string format, params object[] args) { log.WarnFormat(format, args); }
 			public void Error(string format, params object[] args) { log.ErrorFormat(format, args); }
+			public void Dispose() { LogManager.Flush(5000); }
 		}
 	}
 }
