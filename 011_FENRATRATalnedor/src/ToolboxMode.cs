@@ -8,6 +8,8 @@ namespace FENRATRA.Talnedor
         Equipment = 0,
         StandardEquipment = 1,
         Control = 2,
-        None = 3
+        None = 3,
+        // Name the Designer uses for Equipment (its toolbox shows the 3D components).
+        Component3d = Equipment
     }
 }
