@@ -21,7 +21,8 @@ namespace FENRATRA.Talnedor.Equipment
     public class EquipmentBase : Sym3BaseObject, IBaseEquipment
     {
         protected long m_identifier;
-        private IMComponent3D m_component;
+        protected IMComponent3D m_component;
+        protected long m_cachedComponentIdentifier = -1;
         private bool m_enableChildParentUpdate = true;
 
         private double m_x, m_y, m_z, m_direction, m_tilt, m_roll;
@@ -30,6 +31,7 @@ namespace FENRATRA.Talnedor.Equipment
         private IResourceColor m_color;
         private bool m_visible = true;
         private bool m_selectable = true;
+        private bool m_selected;
         private bool m_displayBackFace;
         private string m_alias = string.Empty;
         private string m_billboardText = string.Empty;
@@ -39,7 +41,7 @@ namespace FENRATRA.Talnedor.Equipment
 
         protected long m_parentIdentifier;
         private IBaseEquipment m_parent;
-        private readonly List<IBaseEquipment> m_children = new List<IBaseEquipment>();
+        private List<IBaseEquipment> m_children = new List<IBaseEquipment>();
         private ITypeEquipment m_typeEquipment;
         private string m_typeEquipmentName;
         private Guid? m_templateId;
@@ -80,6 +82,7 @@ namespace FENRATRA.Talnedor.Equipment
         public override void Initialize()
         {
             base.Initialize();
+            AddProjectUserProperties();
             if (MComponent3D != null && string.IsNullOrEmpty(MComponent3D.Name) && !string.IsNullOrEmpty(m_name))
             {
                 MComponent3D.Name = m_name;
@@ -97,15 +100,16 @@ namespace FENRATRA.Talnedor.Equipment
         {
             get
             {
-                if (m_component == null && m_identifier > 0 && Sym3Project != null)
+                if ((m_component == null || m_cachedComponentIdentifier != m_identifier) && m_identifier > 0 && Sym3Project != null)
                 {
                     ISimulationContext context = SimulationContext;
                     if (context != null && context.FutureObserver != null)
                     {
                         m_component = context.FutureObserver.GetComponent(m_identifier);
+                        m_cachedComponentIdentifier = m_component == null ? -1 : m_identifier;
                     }
                 }
-                return m_component;
+                return m_identifier > 0 ? m_component : null;
             }
         }
 
@@ -123,14 +127,6 @@ namespace FENRATRA.Talnedor.Equipment
         [DisplayName("Identifier")]
         [ReadOnly(true)]
         public long Identifier => m_identifier;
-
-        /// <summary>
-        /// A new project-wide id (the engine identifier stays).
-        /// </summary>
-        public void GenerateNewId()
-        {
-            m_id = Guid.NewGuid();
-        }
 
         [Browsable(true)]
         [Category("General")]
@@ -284,7 +280,11 @@ namespace FENRATRA.Talnedor.Equipment
         }
 
         [Browsable(false)]
-        public List<IBaseEquipment> Children => m_children;
+        public List<IBaseEquipment> Children
+        {
+            get { return m_children; }
+            protected set { m_children = value ?? new List<IBaseEquipment>(); }
+        }
 
         public virtual void AddChild(IBaseEquipment childEquipment)
         {
@@ -537,8 +537,8 @@ namespace FENRATRA.Talnedor.Equipment
             get
             {
                 uint id = MComponent3D != null ? MComponent3D.LogicalProcessorId : m_logicalProcessorId;
-                if (Sym3Project == null || Sym3Project.LogicalProcessors == null) return null;
-                return Sym3Project.LogicalProcessors.OfType<ILogicalProcessor>().FirstOrDefault(p => p.Identifier == id);
+                if (id == 0 || Sym3Project == null || Sym3Project.LogicalProcessors == null) return null;
+                return Sym3Project.LogicalProcessors.GetByInternalId(id);
             }
             set
             {
@@ -709,6 +709,18 @@ namespace FENRATRA.Talnedor.Equipment
             }
         }
 
+        [Browsable(false)]
+        public override bool Selected
+        {
+            get { return m_selected; }
+            set
+            {
+                MComponent3D?.SetSelected(value);
+                m_selected = value;
+                NotifyPropertyChanged("Selected");
+            }
+        }
+
         [Browsable(true), Category("Visual"), DisplayName("Display Back Face"), Sym3ExportImport]
         public virtual bool DisplayBackFace
         {
@@ -781,6 +793,49 @@ namespace FENRATRA.Talnedor.Equipment
             for (int i = 0; i < indices.Length; i++) indices[i] = (ushort)(value == null ? 0 : value.Index);
             MComponent3D.SetPropertyUShortArray(unmanagedName, indices);
             return true;
+        }
+
+        /// <summary>
+        /// The colours the component keeps by index in an array property (one per part), in order.
+        /// </summary>
+        protected IEnumerable<IResourceColor> GetColorsFromArray(string unmanagedName)
+        {
+            if (MComponent3D == null || Sym3Project == null || Sym3Project.Colors == null) return Enumerable.Empty<IResourceColor>();
+            ushort[] indices = MComponent3D.GetPropertyUShortArray(unmanagedName) ?? new ushort[0];
+            List<IResourceColor> colors = Sym3Project.Colors.Objects.OfType<IResourceColor>().ToList();
+            return indices.Select(i => i == 0 ? null : colors.FirstOrDefault(c => c.Index == i)).ToList();
+        }
+
+        /// <summary>
+        /// The one colour every element of an array property has; none when they differ.
+        /// </summary>
+        protected IResourceColor GetColorFromArray(string unmanagedName)
+        {
+            List<IResourceColor> colors = GetColorsFromArray(unmanagedName).ToList();
+            if (colors.Count == 0 || colors.Any(c => c != colors[0])) return null;
+            return colors[0];
+        }
+
+        /// <summary>
+        /// Paints one part of the component in the colour's primary colour.
+        /// </summary>
+        public void UpdatePartColor(string partName, IResourceColor color)
+        {
+            if (MComponent3D == null || color == null) return;
+            MComponent3D.SetColor(partName, color.PrimaryColor);
+        }
+
+        /// <summary>
+        /// The binding of a property and the item state (component property) of the visual
+        /// property that shows it; false when either is missing.
+        /// </summary>
+        protected bool ResolveVisualBinding(string propertyName, string visualPropertyName, out IBoundProperty boundProperty, out string itemStateName)
+        {
+            boundProperty = GetBoundProperty(propertyName);
+            PropertyInfo visual = GetType().GetProperty(visualPropertyName);
+            VisualItemStateAttribute state = visual == null ? null : visual.GetCustomAttributes(typeof(VisualItemStateAttribute), true).OfType<VisualItemStateAttribute>().FirstOrDefault();
+            itemStateName = state == null ? null : state.ItemStateName;
+            return boundProperty != null && itemStateName != null;
         }
 
         public void SetPartColor(string partName, int red, int green, int blue, int alpha)
@@ -878,8 +933,9 @@ namespace FENRATRA.Talnedor.Equipment
         public IWatchableProperty GetWatchableProperty(string typeName, string propertyName)
         {
             PropertyInfo property = GetType().GetProperty(propertyName);
-            if (property == null || property.GetCustomAttributes(typeof(Sym3WatchableAttribute), true).Length == 0) return null;
-            return new WatchableProperty(property);
+            Sym3WatchableAttribute watchable = property == null ? null : property.GetCustomAttributes(typeof(Sym3WatchableAttribute), true).OfType<Sym3WatchableAttribute>().FirstOrDefault();
+            if (watchable == null) return null;
+            return Factory.CreateWatchableProperty(property, watchable.WatchableType);
         }
 
         /// <summary>
@@ -914,6 +970,109 @@ namespace FENRATRA.Talnedor.Equipment
                 result.Add(new KeyValuePair<string, object>(display != null ? display.DisplayName : property.Name, value));
             }
             return result;
+        }
+
+        #endregion
+
+        #region User properties
+
+        private readonly System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance> m_userPropertyInstances = new System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance>();
+        private bool m_userPropertyUpdateSubscribed;
+
+        /// <summary>
+        /// The equipment's values of the project's user properties of its type.
+        /// </summary>
+        [Browsable(false)]
+        public System.Collections.ObjectModel.ObservableCollection<IUserPropertyInstance> UserPropertyInstances => m_userPropertyInstances;
+
+        public UserPropertyInstance GetUserPropertyInstance(string name)
+        {
+            return m_userPropertyInstances.OfType<UserPropertyInstance>().FirstOrDefault(i => i.Name == name);
+        }
+
+        IUserPropertyInstance IBaseEquipment.GetUserPropertyInstance(string name)
+        {
+            return GetUserPropertyInstance(name);
+        }
+
+        /// <summary>
+        /// The component's value of the user property; the kept one without a component.
+        /// </summary>
+        public object GetUserPropertyValue(string name)
+        {
+            UserPropertyInstance instance = GetUserPropertyInstance(name);
+            if (instance == null) return null;
+            object value = MComponent3D != null ? MComponent3D.GetUserPropertyValue(name) : null;
+            return value ?? instance.Value;
+        }
+
+        public void SetUserPropertyValue(string name, object value)
+        {
+            UserPropertyInstance instance = GetUserPropertyInstance(name);
+            if (instance == null) return;
+            instance.Value = value;
+            MComponent3D?.SetUserPropertyValue(name, value);
+            NotifyPropertyChanged(name);
+        }
+
+        /// <summary>
+        /// Gives the equipment a value (none yet) for a user property of its type; the change is
+        /// told when raiseChange is set.
+        /// </summary>
+        public void AddUserPropertyInstance(IUserProperty userProperty, bool raiseChange)
+        {
+            if (userProperty == null) return;
+            UserPropertyInstance instance = GetUserPropertyInstance(userProperty.Name);
+            if (instance != null)
+            {
+                instance.UserProperty = userProperty;
+                return;
+            }
+            m_userPropertyInstances.Add(new UserPropertyInstance(userProperty, null));
+            if (raiseChange) NotifyPropertyChanged("UserPropertyInstances");
+        }
+
+        public void RemoveUserPropertyInstance(IUserProperty userProperty)
+        {
+            if (userProperty == null) return;
+            UserPropertyInstance instance = GetUserPropertyInstance(userProperty.Name);
+            if (instance == null) return;
+            m_userPropertyInstances.Remove(instance);
+            NotifyPropertyChanged("UserPropertyInstances");
+        }
+
+        /// <summary>
+        /// Values for every user property of the project that belongs to the equipment's type.
+        /// </summary>
+        private void AddProjectUserProperties()
+        {
+            if (Sym3Project == null || Sym3Project.UserProperties == null) return;
+            foreach (IUserProperty userProperty in Sym3Project.UserProperties.Objects.OfType<IUserProperty>())
+            {
+                if (userProperty.OwnerTypeName == TypeName || userProperty.OwnerTypeName == InheritedTypeName)
+                {
+                    AddUserPropertyInstance(userProperty, false);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Follows the component's changes of the user property values (while it is shown).
+        /// </summary>
+        public void SubscribeUserPropertyUpdate()
+        {
+            if (MComponent3D == null || m_userPropertyUpdateSubscribed) return;
+            MComponent3D.OnPropertyChanged += Component_OnPropertyChanged;
+            MComponent3D.SubscribePropertyChange();
+            m_userPropertyUpdateSubscribed = true;
+        }
+
+        private void Component_OnPropertyChanged(string propertyName)
+        {
+            UserPropertyInstance instance = GetUserPropertyInstance(propertyName);
+            if (instance == null || MComponent3D == null) return;
+            instance.Value = MComponent3D.GetUserPropertyValue(propertyName);
+            NotifyPropertyChanged(propertyName);
         }
 
         #endregion
@@ -973,6 +1132,10 @@ namespace FENRATRA.Talnedor.Equipment
             if (Color != null) formatter.AddElement("ColorId", Color.Id);
             if (LogicalProcessor != null) formatter.AddElement("LogicalProcessorId", LogicalProcessor.Identifier);
             if (SubSystem != null) formatter.AddElement("SubSystemId", SubSystem.Identifier);
+            if (m_userPropertyInstances.Count > 0)
+            {
+                formatter.AddList("UserProperties", m_userPropertyInstances.Where(i => i.IsValid));
+            }
             if (MComponent3D != null)
             {
                 formatter.AddString(string.Concat(XElement.Parse(MComponent3D.ToXmlString()).Elements().Select(e => e.ToString(SaveOptions.DisableFormatting))));
@@ -998,11 +1161,7 @@ namespace FENRATRA.Talnedor.Equipment
             if (helper.Exists("Identifier"))
             {
                 long identifier = helper.GetLong("Identifier");
-                if (identifier != m_identifier)
-                {
-                    m_identifier = identifier;
-                    m_component = null;
-                }
+                m_identifier = identifier;
             }
             if (helper.Exists("TypeEquipment"))
             {
@@ -1015,6 +1174,30 @@ namespace FENRATRA.Talnedor.Equipment
             if (helper.Exists("LayerId")) m_layerId = helper.GetGuid("LayerId");
             if (helper.Exists("LogicalProcessorId")) m_logicalProcessorId = helper.GetUInteger("LogicalProcessorId");
             if (helper.Exists("SubSystemId")) m_subSystemId = helper.GetUInteger("SubSystemId");
+
+            XElement userProperties = helper.GetXElement("UserProperties");
+            if (userProperties != null)
+            {
+                foreach (XElement item in userProperties.Elements("Item"))
+                {
+                    UserPropertyInstance read = new UserPropertyInstance();
+                    read.FromXmlString(item);
+                    IUserProperty userProperty = Sym3Project == null || Sym3Project.UserProperties == null ? null
+                        : Sym3Project.UserProperties.Objects.OfType<IUserProperty>().FirstOrDefault(p => p.Name == read.Name && (p.OwnerTypeName == TypeName || p.OwnerTypeName == InheritedTypeName));
+                    UserPropertyInstance instance = GetUserPropertyInstance(read.Name);
+                    if (instance == null)
+                    {
+                        instance = new UserPropertyInstance(userProperty, null);
+                        m_userPropertyInstances.Add(instance);
+                    }
+                    else if (userProperty != null)
+                    {
+                        instance.UserProperty = userProperty;
+                    }
+                    instance.FromXmlString(item);
+                    MComponent3D?.SetUserPropertyValue(instance.Name, instance.Value);
+                }
+            }
 
             base.FromXmlString(helper);
 
@@ -1046,6 +1229,19 @@ namespace FENRATRA.Talnedor.Equipment
                 template.TemplateChanged += Template_TemplateChanged;
                 m_templateSubscribed = true;
             }
+        }
+
+        /// <summary>
+        /// A custom equipment with a simulation script is made in the script's start as
+        /// "var _(name) = new (type)("(name)", "(equipment)");": a new name makes it there under the new name.
+        /// </summary>
+        protected void RenameSimulationScript(string oldName, string newName)
+        {
+            ITypeMyEquipment type = TypeEquipment as ITypeMyEquipment;
+            if (type == null || !type.HasSimulationScript || oldName == newName || Sym3Project == null || Sym3Project.SimulationScripts == null) return;
+            string equipmentName = type is ITypeMyEquipmentFromType fromType && fromType.BasedOnEquipmentType != null ? fromType.BasedOnEquipmentType.ComponentDisplayName : type.Name;
+            Sym3Project.SimulationScripts.DeleteFromOnSimulationStart(string.Format("    var _{0} = new {1}(\"{0}\", \"{2}\");\n", oldName, type.Name, equipmentName));
+            Sym3Project.SimulationScripts.AddToOnSimulationStart(string.Format("    var _{0} = new {1}(\"{0}\", \"{2}\");\n", newName, type.Name, equipmentName));
         }
 
         /// <summary>
