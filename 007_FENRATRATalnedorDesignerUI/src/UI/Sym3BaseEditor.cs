@@ -197,7 +197,10 @@ namespace FENRATRA.Talnedor.UI
 		#endregion
 
 		#region Project
-		/// <summary>Makes the project the editor's own and shows it in every panel.</summary>
+		/// <summary>
+		/// Makes the project the editor's own and follows its events; the product then shows it
+		/// in its panels and views (AttachProjectToUI) once its own document area is made.
+		/// </summary>
 		public virtual bool AttachProject(IBaseProject project)
 		{
 			ISym3Project sym3Project = project as ISym3Project;
@@ -207,7 +210,6 @@ namespace FENRATRA.Talnedor.UI
 				return true;
 			m_currentProject = sym3Project;
 			SubscribeProjectEvents();
-			AttachProjectToUI();
 			UpdateApplicationTitle();
 			NotifyPropertyChanged("Project");
 			return true;
