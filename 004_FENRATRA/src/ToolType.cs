@@ -13,6 +13,8 @@ namespace FENRATRA
 		TextBox,
 		CheckBox,
 		// Name the callers use for ComboxBox.
-		ComboBox = ComboxBox
+		ComboBox = ComboxBox,
+		// A ribbon tab of its own (the product schedule and operator group panels ask for one).
+		Tab
 	}
 }

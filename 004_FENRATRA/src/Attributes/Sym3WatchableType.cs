@@ -32,6 +32,7 @@ namespace FENRATRA.Attributes
 		SimpleGetter,
 		SimpleProperty,
 		Simulation,
-		WriteAccess
+		WriteAccess,
+		Property
 	}
 }
