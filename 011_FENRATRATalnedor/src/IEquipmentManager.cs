@@ -22,6 +22,8 @@ namespace FENRATRA.Talnedor
     {
         /// <summary>The equipment of that type (its type name) and name, or null.</summary>
         IBaseObject GetByType(string typeName, string name);
+        /// <summary>A new component of the type, read from its XML.</summary>
+        IBaseObject NewFromXml(string typeName, string xml);
         /// <summary> List of barcode scanners from the model.</summary>
         List<IATR> BarcodeScanners { get; }
         /// <summary> List of basic shapes from the model.</summary>

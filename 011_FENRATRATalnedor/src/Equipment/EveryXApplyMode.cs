@@ -11,5 +11,9 @@ namespace FENRATRA.Talnedor.Equipment
         ExamBeforeCondition = 0,
         [Description("Exam After Condition")]
         ExamAfterCondition = 1,
+        // The divert rule editor's names: every X products counted before the conditions, or the
+        // X counted last (only those that met them).
+        ApplyEvery = ExamBeforeCondition,
+        ApplyLast = ExamAfterCondition,
     }
 }

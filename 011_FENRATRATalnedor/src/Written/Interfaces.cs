@@ -68,7 +68,13 @@ namespace FENRATRA.Talnedor
 		double TranslateZ { get; set; }
 		double Distance { get; set; }
 	}
-	public interface IViewManager : IBaseManagerCollection { }
+	public interface IViewManager : IBaseManagerCollection
+	{
+		/// <summary>Removes every view (asking the removing handlers first).</summary>
+		void RemoveAll();
+		/// <summary>Takes the view out of the list without raising the removal events.</summary>
+		void RemoveSilentlyBecauseSomethingIsNotRight(IView3D view);
+	}
 }
 
 namespace FENRATRA.Talnedor.Reports
