@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 
 using FENRATRA;
@@ -59,6 +60,19 @@ namespace FENRATRA.Talnedor
         protected override IBaseObject NewObject()
         {
             return new View(baseProject);
+        }
+
+        /// <summary>Removes every view; a removing handler may cancel it.</summary>
+        public void RemoveAll()
+        {
+            RemoveMultiple(m_objects.ToList());
+        }
+
+        /// <summary>Takes the view out of the list without raising the removal events.</summary>
+        public void RemoveSilentlyBecauseSomethingIsNotRight(IView3D view)
+        {
+            if (RemoveObject(view))
+                ProjectChanged("Objects");
         }
     }
 }
