@@ -27,8 +27,8 @@ namespace FENRATRA.Talnedor.Designer.UI
 			this.m_editor = editor;
 			// Key is read here as the ribbon tool's identifier, so it has to stay a constant that
 			// needs no instance state set up by InitializeComponent or Init.
-			m_ribbonTool = Factory.CreateRibbonTool(Key, (object)LanguageService.Instance["StringOperatorGroup"],
-				 (object)LanguageService.Instance["StringShowHideoperatorgrouppanel"], ToolType.Tab, ToolSize.Large, "", "StringSimulation",
+			m_ribbonTool = FENRATRA.SAF.Factory.CreateRibbonTool(Key, LanguageService.Instance["StringOperatorGroup"],
+				 LanguageService.Instance["StringShowHideoperatorgrouppanel"], ToolType.Tab, ToolSize.Large, "", "StringSimulation",
 				 "SimulationManage", Properties.Resources.OperatorGroup_32, Properties.Resources.OperatorGroup_16);
 
 			InitializeComponent();

@@ -43,8 +43,8 @@ namespace FENRATRA.Talnedor.Designer.UI
 		public PanelProductSchedule(ISym3BaseEditor editor)
 		{
 			this.m_editor = editor;
-			m_ribbonTool = Factory.CreateRibbonTool(Key, (object)LanguageService.Instance["StringProductSchedule"],
-				 (object)LanguageService.Instance["StringShowHideproductschedulepanel"], ToolType.Tab, ToolSize.Large, "", "StringSimulation",
+			m_ribbonTool = FENRATRA.SAF.Factory.CreateRibbonTool(Key, LanguageService.Instance["StringProductSchedule"],
+				 LanguageService.Instance["StringShowHideproductschedulepanel"], ToolType.Tab, ToolSize.Large, "", "StringSimulation",
 				 "SimulationManage", Properties.Resources.ProductSchedule_32, Properties.Resources.ProductSchedule_16);
 
 			InitializeComponent();

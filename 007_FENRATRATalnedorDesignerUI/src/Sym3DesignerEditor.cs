@@ -4,7 +4,6 @@ using FENRATRA.SAF;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Designer.UI.Forms;
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.Talnedor.Motion;
 using FENRATRA.Talnedor.Reports;
 using FENRATRA.Talnedor.UI;
 using FENRATRA.Talnedor.UI.Forms;
@@ -25,6 +24,8 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 // The core names this exception Sym3NotApplicableException.
 using Sym3ActionNotApplicable = FENRATRA.Talnedor.Exceptions.Sym3NotApplicableException;
+// FENRATRA.Talnedor.Equipment has a Path of its own.
+using Path = System.IO.Path;
 
 namespace FENRATRA.Talnedor.Designer.UI
 {
@@ -167,7 +168,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 
 		protected override string ApplicationXmlProfile => global::FENRATRA.Talnedor.Designer.UI.Properties.Resources.designer_app;
 
-		protected override List<ResourceManager> ApplicationResourceManagers => new List<ResourceManager>
+		protected override List<System.Resources.ResourceManager> ApplicationResourceManagers => new List<System.Resources.ResourceManager>
 	{
 		global::FENRATRA.Talnedor.Designer.UI.Properties.Resources.ResourceManager,
 		global::FENRATRA.Talnedor.UI.Properties.Resources.ResourceManager
@@ -1243,12 +1244,12 @@ namespace FENRATRA.Talnedor.Designer.UI
 			}
 			// Every new project gets two text reports. One is a throughput difference over the
 			// last minute, and the other is the last in-system time value.
-			IReport report = ReportGenerator.Generator.CreateReport(project, "System Throughput", "Throughput Count Difference Between Now And 1 Minute Ago", graphical: false, ReportLogType.Text, ReportGraphType.X_Is_Time, base.ReportOutputFolder);
+			IReport report = ReportGenerator.Generator.CreateReport(project, "System Throughput", "Throughput Count Difference Between Now And 1 Minute Ago", generateCSV: false, ReportLogType.Text, ReportGraphType.X_Is_Time, base.ReportOutputFolder);
 			ReportGenerator.Generator.CreateCounter(report, new CounterType
 			{
 				Type = typeof(IDifferenceSinceX)
 			}, "Throughput Counter", 3, Color.Red, "Throughput Count");
-			report = ReportGenerator.Generator.CreateReport(project, "In-System Time", "In-System Time (Queued) Last Value", graphical: false, ReportLogType.Text, ReportGraphType.X_Is_Time, base.ReportOutputFolder);
+			report = ReportGenerator.Generator.CreateReport(project, "In-System Time", "In-System Time (Queued) Last Value", generateCSV: false, ReportLogType.Text, ReportGraphType.X_Is_Time, base.ReportOutputFolder);
 			ReportGenerator.Generator.CreateCounter(report, new CounterType
 			{
 				Type = typeof(ILastValueCounter)

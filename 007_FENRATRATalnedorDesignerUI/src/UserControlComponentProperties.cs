@@ -60,7 +60,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 				control.Tag = name;
 				control.Enabled = property.CanWrite || control is TextBox;
 				m_controls[name] = control;
-				table.Controls.Add(new Label { Text = name, AutoSize = true, Anchor = AnchorStyles.Left });
+				table.Controls.Add(new System.Windows.Forms.Label { Text = name, AutoSize = true, Anchor = AnchorStyles.Left });
 				table.Controls.Add(control);
 			}
 			Controls.Add(table);

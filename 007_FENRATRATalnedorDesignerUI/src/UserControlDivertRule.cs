@@ -8,6 +8,7 @@ namespace FENRATRA.Talnedor.Designer.UI
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Windows.Forms;
+    using Label = System.Windows.Forms.Label;
 
     /// <summary>
     /// Settings panel for one divert rule. The grid shows one sentence per condition, and the

@@ -1,5 +1,3 @@
-using FENRATRA.Talnedor.Utilities;
-using FENRATRA.UI.Animation;
 
 using System;
 using System.Collections.Generic;

@@ -38,6 +38,9 @@ namespace FENRATRA.Talnedor.UI
 		/// <summary>True while a drag draws a box to select in (rather than moving the camera).</summary>
 		public bool SelectionByBoxMode { get; set; }
 
+		/// <summary>When true a right click shows no context menu.</summary>
+		public bool IsContextualMenuDisabled { get; set; }
+
 		public bool CtrlDragMode { get; private set; }
 		public bool CtrlShiftDragMode { get; private set; }
 
@@ -107,6 +110,12 @@ namespace FENRATRA.Talnedor.UI
 		{
 			base.OnMouseClick(e);
 			Focus();
+			if (e.Button == MouseButtons.Right)
+			{
+				if (!IsContextualMenuDisabled && ContextMenuStrip != null)
+					ContextMenuStrip.Show(this, e.Location);
+				return;
+			}
 			IBaseEquipment equipment = GetEquipment(e.X, e.Y) as IBaseEquipment;
 			if (equipment == null)
 				return;

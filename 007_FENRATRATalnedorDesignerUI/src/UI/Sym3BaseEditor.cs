@@ -62,7 +62,7 @@ namespace FENRATRA.Talnedor.UI
 		protected abstract string ApplicationProductName { get; }
 		/// <summary>The XML ribbon profile of the product (see FENRATRA.SAF.ManagerLayout).</summary>
 		protected abstract string ApplicationXmlProfile { get; }
-		protected abstract List<ResourceManager> ApplicationResourceManagers { get; }
+		protected abstract List<System.Resources.ResourceManager> ApplicationResourceManagers { get; }
 		protected abstract Icon ApplicationIcon { get; }
 		protected virtual string CompanyName { get { return "FENRATRA"; } }
 		public virtual string UpdateUrl { get { return ""; } }
