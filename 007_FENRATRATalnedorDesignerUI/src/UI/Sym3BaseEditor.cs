@@ -55,6 +55,14 @@ namespace FENRATRA.Talnedor.UI
 			AddDockablePanels();
 			m_application.UpdateRecentFiles(m_recentFilesManager.RecentFiles);
 			UpdateApplicationTitle();
+			// The main window fills the screen until the user's own layout (read by Show) says otherwise.
+			var mainForm = m_application.MainForm as Form;
+			if (mainForm != null)
+			{
+				mainForm.StartPosition = FormStartPosition.Manual;
+				mainForm.Bounds = Screen.PrimaryScreen.WorkingArea;
+				mainForm.WindowState = FormWindowState.Maximized;
+			}
 			m_application.Show();
 		}
 
