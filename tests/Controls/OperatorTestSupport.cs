@@ -78,6 +78,7 @@ namespace FENRATRA.Tests.Controls
         public void Info(string format, params object[] args) { Add("INFO", string.Format(format, args)); }
         public void Warn(string format, params object[] args) { Add("WARN", string.Format(format, args)); }
         public void Error(string format, params object[] args) { Add("ERROR", string.Format(format, args)); }
+        public void Dispose() { }
     }
 
     /// <summary>An alarm display with alarms selected, as the acknowledge action's sender.</summary>
