@@ -246,6 +246,10 @@ namespace FENRATRA.Talnedor
             // Settings exist from construction on, so SaveSolutionFileSpecific and
             // ReadSolutionFileSpecific never see them null on a constructed project.
             this.globalProjectSettings = new GlobalProjectSettings(this);
+
+            // Open and SaveAs read the version control unconditionally; its history stays off until
+            // enabled (or until a file holding a repository is opened).
+            this.VersionControl = new GitVersionControl(this, false);
         }
 
         /// <summary>Initializes the specified disable3d.</summary>
