@@ -247,8 +247,8 @@ namespace FENRATRA.Talnedor
             // ReadSolutionFileSpecific never see them null on a constructed project.
             this.globalProjectSettings = new GlobalProjectSettings(this);
 
-            // Open and SaveAs read the version control unconditionally; its history stays off until
-            // enabled (or until a file holding a repository is opened).
+            // Every project has its version history, off until enabled; saving and opening go
+            // through its working directory.
             this.VersionControl = new GitVersionControl(this, false);
         }
 
