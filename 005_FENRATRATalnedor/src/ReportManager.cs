@@ -120,8 +120,20 @@ namespace FENRATRA.Talnedor
             // Only types in this assembly are scanned, so counters defined in other assemblies
             // never show up in the list.
             Assembly asm = Assembly.GetExecutingAssembly();
-            foreach (Type type in asm.GetTypes())
+            Type[] types;
+            try
             {
+                types = asm.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                // Where WPF is missing (Mono) the core's WPF types do not load; the others do.
+                types = ex.Types;
+            }
+            foreach (Type type in types)
+            {
+                if (type == null)
+                    continue;
                 if (type.IsAbstract)
                     continue;
                 // The interface is matched by its simple name only, so any interface called
