@@ -8,7 +8,8 @@ namespace FENRATRA.Talnedor.Designer.UI
 {
 	/// <summary>
 	/// Opens each 3D view and report of the project as a document of the application (a tab of
-	/// the main window) and closes it again; the active view is the one of the active tab.
+	/// the main window: a form holding the view's or report's control) and closes it again; the
+	/// active view is the one of the active tab.
 	/// </summary>
 	public class DesignerProjectUI : IDesignerUI
 	{
@@ -39,7 +40,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 			get
 			{
 				IView3D view = ActiveView3D;
-				return view == null ? null : m_views[view].UIContainerControl as IView3DHostControl;
+				return view == null ? null : ContentOf(m_views[view]) as IView3DHostControl;
 			}
 		}
 
@@ -49,9 +50,9 @@ namespace FENRATRA.Talnedor.Designer.UI
 				return null;
 			IDocument document;
 			if (m_views.TryGetValue(view, out document))
-				return document.UIContainerControl;
+				return ContentOf(document);
 			UserControlView3D control = Factory.CreateViewUI(m_editor, view);
-			document = FENRATRA.SAF.Factory.CreateDocument(control, view.Name);
+			document = FENRATRA.SAF.Factory.CreateDocument(Holder(control, view.Name), view.Name);
 			m_views[view] = document;
 			m_lastView = view;
 			m_application.OpenDocument(document);
@@ -64,11 +65,11 @@ namespace FENRATRA.Talnedor.Designer.UI
 			if (view == null || !m_views.TryGetValue(view, out document))
 				return;
 			m_views.Remove(view);
-			var control = document.UIContainerControl as Control;
+			Control control = ContentOf(document);
 			(control as IProjectable)?.DetachProject();
 			m_application.CloseDocument(document);
 			view.ManagedView = null;
-			control?.Dispose();
+			(document.UIContainerControl as Control)?.Dispose();
 		}
 
 		public object OpenReportTab(IReport report)
@@ -77,9 +78,9 @@ namespace FENRATRA.Talnedor.Designer.UI
 				return null;
 			IDocument document;
 			if (m_reports.TryGetValue(report, out document))
-				return document.UIContainerControl;
+				return ContentOf(document);
 			var control = new UserControlReport(report);
-			document = FENRATRA.SAF.Factory.CreateDocument(control, report.Name);
+			document = FENRATRA.SAF.Factory.CreateDocument(Holder(control, report.Name), report.Name);
 			m_reports[report] = document;
 			m_application.OpenDocument(document);
 			return control;
@@ -93,6 +94,21 @@ namespace FENRATRA.Talnedor.Designer.UI
 			m_reports.Remove(report);
 			m_application.CloseDocument(document);
 			(document.UIContainerControl as Control)?.Dispose();
+		}
+
+		/// <summary>The form a tab of the main window shows: the control, filling it.</summary>
+		private static Form Holder(Control control, string title)
+		{
+			control.Dock = DockStyle.Fill;
+			var form = new Form { Text = title, FormBorderStyle = FormBorderStyle.None, ShowInTaskbar = false };
+			form.Controls.Add(control);
+			return form;
+		}
+
+		private static Control ContentOf(IDocument document)
+		{
+			var form = document.UIContainerControl as Form;
+			return form == null || form.Controls.Count == 0 ? null : form.Controls[0];
 		}
 
 		/// <summary>Closes every tab this project opened.</summary>
