@@ -24,7 +24,8 @@ namespace FENRATRA.Talnedor.Designer
     private static void Main(string[] args)
     {
       // The DPI call exists only on Windows Vista and later, which report major version 6.
-      if (Environment.OSVersion.Version.Major >= 6)
+      // Other systems (Linux under Mono) report their own version numbers and have no user32.
+      if (Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major >= 6)
       {
         // Allow to disable DPI scale
         SetProcessDPIAware();
