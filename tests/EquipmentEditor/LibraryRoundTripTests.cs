@@ -27,9 +27,8 @@ namespace FENRATRA.Tests.EquipmentEditor
                 ITypeMyEquipmentFromType type = library.MyEquipmentTypes.NewFromStandardType(conveyor, null);
                 type.SimulationScript = "function {{NAME}}(name, type) { LogDebug(name); }";
                 string name = type.Name;
-                // SaveAsLibrary, then CloseLibrary
+                // SaveAsLibrary
                 library.SaveAs(path);
-                library.Close();
 
                 // OpenLibrary
                 Sym3BaseProject reopened = Factory.CreateLibraryProject(DistanceUnit.Meter) as Sym3BaseProject;
