@@ -15,7 +15,7 @@ namespace FENRATRA
 	{
 		/// <summary>Path inside the compound file, e.g. "Scripts/Server/Main.js".</summary>
 		public string PathName { get; set; }
-		/// <summary>The folder part of PathName, with a leading '/', e.g. "/Scripts/Server".</summary>
+		/// <summary>The folder part of PathName, with a leading '\', e.g. "\Scripts\Server".</summary>
 		public string FolderPath { get; set; }
 		/// <summary>The file name with its extension.</summary>
 		public string NameWithExtension { get; set; }
@@ -183,7 +183,7 @@ namespace FENRATRA
 				return new CompoundFileItem
 				{
 					PathName = k,
-					FolderPath = "/" + (slash < 0 ? string.Empty : k.Substring(0, slash)),
+					FolderPath = "\\" + (slash < 0 ? string.Empty : k.Substring(0, slash).Replace('/', '\\')),
 					NameWithExtension = slash < 0 ? k : k.Substring(slash + 1)
 				};
 			}).ToList();
