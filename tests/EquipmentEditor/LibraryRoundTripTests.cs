@@ -26,6 +26,7 @@ namespace FENRATRA.Tests.EquipmentEditor
                 IEquipmentTypeStandard conveyor = ((TypeManager)library.Types).StandardEquipmentTypes.First(t => t.ComponentTypeName == "Conveyor");
                 ITypeMyEquipmentFromType type = library.MyEquipmentTypes.NewFromStandardType(conveyor, null);
                 type.SimulationScript = "function {{NAME}}(name, type) { LogDebug(name); }";
+                type.HasSimulationScript = true; // as the editor's script setter does
                 string name = type.Name;
                 // SaveAsLibrary
                 library.SaveAs(path);
