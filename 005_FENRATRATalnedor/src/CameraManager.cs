@@ -74,6 +74,12 @@ namespace FENRATRA.Talnedor
             return new Camera(baseProject);
         }
 
+        /// <summary>Removes every camera; a removing handler may cancel it.</summary>
+        public void RemoveAll()
+        {
+            RemoveMultiple(new System.Collections.Generic.List<IBaseObject>(m_objects));
+        }
+
         protected override IBaseObject Duplicate(string xml)
         {
             return base.Duplicate(xml);

@@ -198,6 +198,12 @@ namespace FENRATRA.Talnedor
 
       return null;
     }
+
+    /// <summary>Removes every layer; a removing handler may cancel it.</summary>
+    public void RemoveAll()
+    {
+      RemoveMultiple(new List<IBaseObject>(m_objects));
+    }
     #endregion Public Methods
 
     /// <summary>

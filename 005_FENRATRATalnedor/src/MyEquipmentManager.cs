@@ -226,6 +226,11 @@ namespace FENRATRA.Talnedor
             return newItem;
         }
 
+        public ITypeMyEquipmentFromType NewFromStandardType(IEquipmentTypePhysics physicsType, ITypeMyEquipment parent = null)
+        {
+            return NewFromPhysicsType(physicsType, parent);
+        }
+
         public ITypeMyEquipmentFromType NewFromPhysicsType(IEquipmentTypePhysics physicsType, ITypeMyEquipment parent = null)
         {
             MyEquipmentTypeFromType newItem = new MyEquipmentTypeFromType(physicsType, baseProject, parent);

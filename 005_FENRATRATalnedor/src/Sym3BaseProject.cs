@@ -1788,6 +1788,12 @@ namespace FENRATRA.Talnedor
             }
         }
 
+        /// <summary>Save the current project under its own file name.</summary>
+        public void Save()
+        {
+            this.SaveAs(this.FileName);
+        }
+
         /// <summary>Save the current project under a new name.</summary>
         /// <param name="fileName">The file name.</param>
         public override void SaveAs(string fileName)

@@ -10,5 +10,7 @@ namespace FENRATRA.Talnedor
         /// <param name="id">Layer internal identifier</param>
         /// <returns>ILayer object or null if the layer can't be found.</returns>
         ILayer GetByInternalId(int id);
+        /// <summary>Removes every layer (asking the removing handlers first).</summary>
+        void RemoveAll();
     }
 }

@@ -27,6 +27,7 @@ namespace FENRATRA.Talnedor
         /// <returns></returns>
         ITypeMyEquipmentFromType NewFromStandardType(string basedOnEquipmentTypeName, ITypeMyEquipment parent = null);
         ITypeMyEquipmentFromType NewFromStandardType(IEquipmentTypeStandard standardType, ITypeMyEquipment parent = null);
+        ITypeMyEquipmentFromType NewFromStandardType(IEquipmentTypePhysics physicsType, ITypeMyEquipment parent = null);
 
         ITypeMyEquipmentFromType NewFromPhysicsType(IEquipmentTypePhysics physicsType, ITypeMyEquipment parent = null);
 

@@ -8,7 +8,11 @@ using FENRATRA.Talnedor.Reports;
 namespace FENRATRA.Talnedor
 {
 	public interface IAction { }
-	public interface ICameraManager : IBaseManagerCollection { }
+	public interface ICameraManager : IBaseManagerCollection
+	{
+		/// <summary>Removes every camera (asking the removing handlers first).</summary>
+		void RemoveAll();
+	}
 	public interface IClientScript : IBaseScript { }
 	public interface IServerScript : IBaseScript { }
 	public interface IComposedEquipment : IBaseEquipment { }
