@@ -17,7 +17,11 @@ namespace FENRATRA.Talnedor
     {
         OPCDA = 1,
         OPCUA = 2,
-        ALL = 3
+        ALL = 3,
+        // Browsing from the root node of the data source given, whatever its type.
+        RootNode = ALL,
+        // Browsing the OPC UA servers.
+        OPC_UA_SERVERS = OPCUA,
 
     }
 
@@ -29,6 +33,8 @@ namespace FENRATRA.Talnedor
         NODES = 1,
         TAGS = 2,
         PROPERTIES = 4,
-        ALL = 7
+        ALL = 7,
+        // The nodes holding data: folders and tags, not their properties.
+        DataNode = NODES | TAGS
     }
 }

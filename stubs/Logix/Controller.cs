@@ -1,9 +1,8 @@
-// Stand-in for the called members of the INGEAR Logix PLC library (Controller, Tag, Program, TagTemplate): a
-// device driver. Connect opens a TCP connection to the controller's EtherNet/IP port (44818); the CIP protocol
-// itself is not spoken here, so reading tags and uploading the tag list fail with an error code.
-using System;
+// Stand-in for INGEAR's Logix Controller: connects to a controller by IP address and backplane path,
+// reads tags and uploads its programs and tag templates. The controllers are the ones the stand-in's
+// device side (LogixDevice) declares; calls return 0 on success, as the library's do.
 using System.Collections.Generic;
-using System.Net.Sockets;
+using System.Linq;
 
 namespace Logix
 {
@@ -15,63 +14,69 @@ namespace Logix
             CompactLogix,
         }
 
-        /// <summary>The code the calls return when they fail; 0 is success.</summary>
-        public const int ErrorNotSupported = -1;
+        /// <summary>Result of a call that failed because no controller answers at the address.</summary>
+        public const int NotConnected = -1;
 
-        private TcpClient connection;
+        /// <summary>Result of a read that named a tag the controller does not hold.</summary>
+        public const int TagNotFound = -2;
+
+        private LogixDevice device;
 
         public CPU CPUType { get; set; }
 
         public string IPAddress { get; set; }
 
-        /// <summary>The CIP route to the processor (backplane and slot).</summary>
+        /// <summary>The backplane path to the processor (its slot), "0" when empty.</summary>
         public string Path { get; set; }
 
-        /// <summary>The programs of the controller, filled by UploadTags.</summary>
+        /// <summary>The programs read by the last UploadTags; the controller scope has an empty name.</summary>
         public List<Program> ProgramList { get; } = new List<Program>();
 
-        /// <summary>0 when the controller's EtherNet/IP port answers within a second.</summary>
+        /// <summary>Connects to the controller of that CPU type at IPAddress and Path.</summary>
         public int Connect()
         {
-            Disconnect();
-            var client = new TcpClient();
-            try
-            {
-                if (string.IsNullOrEmpty(IPAddress) || !client.ConnectAsync(IPAddress, 44818).Wait(1000) || !client.Connected)
-                {
-                    client.Close();
-                    return ErrorNotSupported;
-                }
-            }
-            catch (AggregateException)
-            {
-                client.Close();
-                return ErrorNotSupported;
-            }
-            connection = client;
+            device = LogixDevice.Find(IPAddress, Path, CPUType);
+            return device == null ? NotConnected : 0;
+        }
+
+        public int Disconnect()
+        {
+            device = null;
             return 0;
         }
 
-        public void Disconnect()
-        {
-            connection?.Close();
-            connection = null;
-        }
-
-        /// <summary>Reads the tags' values: fails, as CIP is not spoken.</summary>
+        /// <summary>
+        /// Reads each tag's value: "$CPU_INFO" gives the controller's name, model and firmware,
+        /// any other name the value of that tag (a program tag as "PROGRAM:name.tag").
+        /// </summary>
         public int ReadTag(Tag[] tags)
         {
-            return ErrorNotSupported;
+            if (device == null) return NotConnected;
+            foreach (Tag tag in tags)
+            {
+                if (tag.Name == "$CPU_INFO")
+                {
+                    tag.Value = new[] { device.Name, device.Model, device.Firmware };
+                    continue;
+                }
+                object value;
+                if (!device.Values.TryGetValue(tag.Name, out value)) return TagNotFound;
+                tag.Value = value;
+            }
+            return 0;
         }
 
-        /// <summary>Uploads the controller's programs and tags: fails, as CIP is not spoken.</summary>
+        /// <summary>Reads the controller's programs with their tag templates into ProgramList.</summary>
         public int UploadTags()
         {
-            return ErrorNotSupported;
+            if (device == null) return NotConnected;
+            ProgramList.Clear();
+            ProgramList.AddRange(device.Programs.Select(p => p.Copy()));
+            return 0;
         }
     }
 
-    /// <summary>A tag read by name.</summary>
+    /// <summary>A tag to read, by name; ReadTag sets its value.</summary>
     public class Tag
     {
         public Tag(string name)
@@ -82,54 +87,5 @@ namespace Logix
         public string Name { get; }
 
         public object Value { get; set; }
-    }
-
-    /// <summary>A program of the controller (or the controller scope, with no name).</summary>
-    public class Program
-    {
-        public string Name { get; set; } = string.Empty;
-
-        public string DataScope { get; set; } = string.Empty;
-
-        private readonly List<TagTemplate> tags = new List<TagTemplate>();
-
-        /// <summary>The program's tags whose name and type match the patterns ("*" for any).</summary>
-        public IEnumerable<TagTemplate> TagItems(string namePattern, string typePattern, bool includeSystem)
-        {
-            foreach (var tag in tags)
-            {
-                if (Matches(tag.Name, namePattern) && Matches(tag.TypeName, typePattern))
-                {
-                    yield return tag;
-                }
-            }
-        }
-
-        private static bool Matches(string text, string pattern)
-        {
-            return pattern == null || pattern == "*" || string.Equals(text, pattern, StringComparison.OrdinalIgnoreCase);
-        }
-    }
-
-    /// <summary>The layout of a tag or member: atomic, string, array or structure.</summary>
-    public class TagTemplate
-    {
-        public string Name { get; set; }
-
-        public string TypeName { get; set; }
-
-        public bool IsAtomic { get; set; }
-
-        public bool IsString { get; set; }
-
-        public bool IsArray { get; set; }
-
-        public int ArrayDims { get; set; }
-
-        public int[] ArraySize { get; set; } = new int[3];
-
-        public int StringSize { get; set; }
-
-        public List<TagTemplate> Members { get; } = new List<TagTemplate>();
     }
 }

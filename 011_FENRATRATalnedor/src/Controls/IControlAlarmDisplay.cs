@@ -21,7 +21,16 @@ namespace FENRATRA.Talnedor.Controls
         [Description("On")]
         On,
         [Description("Unacknowledged")]
-        Unacknowledged
+        Unacknowledged,
+        // The name the alarm display tests for showing every displayed alarm.
+        All = NoFilter,
+        // The shorter names the prefilter converter uses.
+        None = NoFilter,
+        OnOrUnacked = OnOrUnacknowledged,
+        OnAndUnacked = OnAndUnacknowledged,
+        OffOrAcked = OffOrAcknowledged,
+        OffAndAcked = OffAndAcknowledged,
+        Unacked = Unacknowledged
     }
 
     /// <summary>

@@ -10,9 +10,7 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using Infragistics.Windows.DataPresenter;
 using FENRATRA.Talnedor;
-using FENRATRA.Talnedor.Alarm.Contracts;
 using FENRATRA.Talnedor.Controls;
-using Infragistics.Windows.Controls;
 using FENRATRA.Talnedor.Operator.Runtime;
 using FENRATRA.Talnedor.UI.WPF;
 using Infragistics.Windows.Editors;
@@ -588,6 +586,18 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
             {
                 if (eventDisplayLogic.OnSelectionChangedAction != null) eventDisplayLogic.OnSelectionChangedAction.Execute(this.controlEventDisplayUI, this.Client, null);
             }
+        }
+
+        /// <summary>
+        /// A right click on a record that is not selected selects that record alone, so the
+        /// context menu's actions apply to the record clicked.
+        /// </summary>
+        private void DataRecordPresenter_MouseRightButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            Record record = (sender as DataRecordPresenter)?.Record;
+            if (record == null || record.IsSelected) { return; }
+            this.xamDataGrid1.SelectedItems.Records.Clear();
+            record.IsSelected = true;
         }
     }
 }
