@@ -43,8 +43,8 @@ namespace FENRATRA.Talnedor.Designer.UI
 		public PanelProductSchedule(ISym3BaseEditor editor)
 		{
 			this.m_editor = editor;
-			m_ribbonTool = Factory.CreateRibbonTool(Key, (object)LanguageService.Instance["StringProductSchedule"],
-				 (object)LanguageService.Instance["StringShowHideproductschedulepanel"], ToolType.Tab, ToolSize.Large, "", "StringSimulation",
+			m_ribbonTool = FENRATRA.SAF.Factory.CreateRibbonTool(Key, LanguageService.Instance["StringProductSchedule"],
+				 LanguageService.Instance["StringShowHideproductschedulepanel"], ToolType.Tab, ToolSize.Large, "", "StringSimulation",
 				 "SimulationManage", Properties.Resources.ProductSchedule_32, Properties.Resources.ProductSchedule_16);
 
 			InitializeComponent();
@@ -659,7 +659,9 @@ namespace FENRATRA.Talnedor.Designer.UI
 		{
 			try
 			{
-				System.Runtime.InteropServices.Marshal.ReleaseComObject(obj);
+				// Only COM objects have a reference count to release (the workbook reader is not one).
+				if (System.Runtime.InteropServices.Marshal.IsComObject(obj))
+					System.Runtime.InteropServices.Marshal.ReleaseComObject(obj);
 				obj = null;
 			}
 			catch (Exception ex)
@@ -701,7 +703,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 			// 
 			// imageList1
 			// 
-			this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+			this.imageList1.Images.AddStrip(global::FENRATRA.Resources.SharedResources.Blank("PanelProductSchedule.imageList1", 32, 16)); // no .resx: blank state images
 			this.imageList1.Images.SetKeyName(0, "MT2_16x16.png");
 			this.imageList1.Images.SetKeyName(1, "MT1_16x16.png");
 			// 

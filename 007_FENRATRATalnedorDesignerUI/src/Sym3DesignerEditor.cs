@@ -4,7 +4,6 @@ using FENRATRA.SAF;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Designer.UI.Forms;
 using FENRATRA.Talnedor.Equipment;
-using FENRATRA.Talnedor.Motion;
 using FENRATRA.Talnedor.Reports;
 using FENRATRA.Talnedor.UI;
 using FENRATRA.Talnedor.UI.Forms;
@@ -23,6 +22,10 @@ using System.Reflection;
 using System.Resources;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+// The core names this exception Sym3NotApplicableException.
+using Sym3ActionNotApplicable = FENRATRA.Talnedor.Exceptions.Sym3NotApplicableException;
+// FENRATRA.Talnedor.Equipment has a Path of its own.
+using Path = System.IO.Path;
 
 namespace FENRATRA.Talnedor.Designer.UI
 {
@@ -165,7 +168,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 
 		protected override string ApplicationXmlProfile => global::FENRATRA.Talnedor.Designer.UI.Properties.Resources.designer_app;
 
-		protected override List<ResourceManager> ApplicationResourceManagers => new List<ResourceManager>
+		protected override List<System.Resources.ResourceManager> ApplicationResourceManagers => new List<System.Resources.ResourceManager>
 	{
 		global::FENRATRA.Talnedor.Designer.UI.Properties.Resources.ResourceManager,
 		global::FENRATRA.Talnedor.UI.Properties.Resources.ResourceManager
@@ -177,7 +180,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 
 		protected override ISym3Project CreateProject(DistanceUnit units, bool enableVersionControl = false)
 		{
-			Sym3BaseProject sym3BaseProject = Factory.CreateDesignerProject(units, standalone: true) as Sym3BaseProject;
+			Sym3BaseProject sym3BaseProject = FENRATRA.Talnedor.Factory.CreateDesignerProject(units, createSimulationContext: true) as Sym3BaseProject;
 			if (sym3BaseProject == null)
 			{
 				return null;
@@ -617,9 +620,9 @@ namespace FENRATRA.Talnedor.Designer.UI
 			PanelToolbox.Enabled = false;
 			PanelToolbox.Mode = ToolboxMode.Component3d;
 			base.Sym3Application.AddDockablePanel(PanelToolbox);
-			base.PropertyControlCreator = CreatePropertyControlCreator();
-			UserControlPropertiesHolder holder = new UserControlPropertiesHolder(base.Project, base.PropertyControlCreator);
-			base.PanelPropertyEditor = new FENRATRA.Talnedor.UI.PanelPropertyEditor(this, holder);
+			// The property views are WPF: their creator and holder are made when the panel first
+			// shows a selection, so that starting the editor loads nothing of WPF.
+			base.PanelPropertyEditor = new FENRATRA.Talnedor.UI.PanelPropertyEditor(this, () => new UserControlPropertiesHolder(base.Project, base.PropertyControlCreator = CreatePropertyControlCreator()));
 			base.PanelPropertyEditor.Enabled = false;
 			base.Sym3Application.AddDockablePanel(base.PanelPropertyEditor);
 			base.PanelMessageViewer = new FENRATRA.Talnedor.UI.PanelMessageViewer(this);
@@ -1241,12 +1244,12 @@ namespace FENRATRA.Talnedor.Designer.UI
 			}
 			// Every new project gets two text reports. One is a throughput difference over the
 			// last minute, and the other is the last in-system time value.
-			IReport report = ReportGenerator.Generator.CreateReport(project, "System Throughput", "Throughput Count Difference Between Now And 1 Minute Ago", graphical: false, ReportLogType.Text, ReportGraphType.X_Is_Time, base.ReportOutputFolder);
+			IReport report = ReportGenerator.Generator.CreateReport(project, "System Throughput", "Throughput Count Difference Between Now And 1 Minute Ago", generateCSV: false, ReportLogType.Text, ReportGraphType.X_Is_Time, base.ReportOutputFolder);
 			ReportGenerator.Generator.CreateCounter(report, new CounterType
 			{
 				Type = typeof(IDifferenceSinceX)
 			}, "Throughput Counter", 3, Color.Red, "Throughput Count");
-			report = ReportGenerator.Generator.CreateReport(project, "In-System Time", "In-System Time (Queued) Last Value", graphical: false, ReportLogType.Text, ReportGraphType.X_Is_Time, base.ReportOutputFolder);
+			report = ReportGenerator.Generator.CreateReport(project, "In-System Time", "In-System Time (Queued) Last Value", generateCSV: false, ReportLogType.Text, ReportGraphType.X_Is_Time, base.ReportOutputFolder);
 			ReportGenerator.Generator.CreateCounter(report, new CounterType
 			{
 				Type = typeof(ILastValueCounter)
@@ -1910,7 +1913,11 @@ namespace FENRATRA.Talnedor.Designer.UI
 		{
 			try
 			{
-				Marshal.ReleaseComObject(obj);
+				// Only COM objects have a reference count to release (the workbook reader is not one).
+				if (Marshal.IsComObject(obj))
+				{
+					Marshal.ReleaseComObject(obj);
+				}
 				obj = null;
 			}
 			catch (Exception ex)

@@ -11,8 +11,11 @@ namespace FENRATRA.SAF
 		NotImplemented,
 		Unlicensed,
 		NotHandled,
-		// The names the sorter views test a successful action with.
-		OK = Success,
+		// Names the editors and the views use for the same results.
 		Ok = Success,
+		OK = Success,
+		ActionCancelByUser = Cancelled,
+		ActionError = Error,
+		ProductNotLicensed = Unlicensed
 	}
 }

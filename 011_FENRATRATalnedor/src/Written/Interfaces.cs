@@ -8,7 +8,11 @@ using FENRATRA.Talnedor.Reports;
 namespace FENRATRA.Talnedor
 {
 	public interface IAction { }
-	public interface ICameraManager : IBaseManagerCollection { }
+	public interface ICameraManager : IBaseManagerCollection
+	{
+		/// <summary>Removes every camera (asking the removing handlers first).</summary>
+		void RemoveAll();
+	}
 	public interface IClientScript : IBaseScript { }
 	public interface IServerScript : IBaseScript { }
 	public interface IComposedEquipment : IBaseEquipment { }
@@ -68,7 +72,13 @@ namespace FENRATRA.Talnedor
 		double TranslateZ { get; set; }
 		double Distance { get; set; }
 	}
-	public interface IViewManager : IBaseManagerCollection { }
+	public interface IViewManager : IBaseManagerCollection
+	{
+		/// <summary>Removes every view (asking the removing handlers first).</summary>
+		void RemoveAll();
+		/// <summary>Takes the view out of the list without raising the removal events.</summary>
+		void RemoveSilentlyBecauseSomethingIsNotRight(IView3D view);
+	}
 }
 
 namespace FENRATRA.Talnedor.Reports
