@@ -300,10 +300,15 @@ namespace NativeEngine
 
         public void Subscribe(string tagName, int clientId, int updateRate)
         {
-            lock (subscriptions) subscriptions[clientId] = tagName;
-            SubscriptionComplete?.Invoke(clientId, ++lastServerId);
-            object v;
-            if (shared != null ? shared.TryGetValue(tagName, out v, out ushort _) : Values.TryGetValue(tagName, out v)) ValueUpdate?.Invoke(clientId, v);
+            int serverId;
+            lock (subscriptions) { subscriptions[clientId] = tagName; serverId = ++lastServerId; }
+            // Like the engine, it answers later on its own thread: the caller stores its subscription after asking.
+            System.Threading.ThreadPool.QueueUserWorkItem(_ =>
+            {
+                SubscriptionComplete?.Invoke(clientId, serverId);
+                object v;
+                if (shared != null ? shared.TryGetValue(tagName, out v, out ushort _) : Values.TryGetValue(tagName, out v)) ValueUpdate?.Invoke(clientId, v);
+            });
         }
 
         public void Unsubscribe(int clientId, int serverId)
