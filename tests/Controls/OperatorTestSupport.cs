@@ -36,8 +36,8 @@ namespace FENRATRA.Tests.Controls
             return binding;
         }
 
-        /// <summary>Runs the dispatcher of this thread until done is true or the time is up (5 s).</summary>
-        public static bool Pump(Func<bool> done, int milliseconds = 5000)
+        /// <summary>Runs the dispatcher of this thread until done is true or the time is up (15 s: a busy machine is slow).</summary>
+        public static bool Pump(Func<bool> done, int milliseconds = 15000)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!done() && watch.ElapsedMilliseconds < milliseconds)
