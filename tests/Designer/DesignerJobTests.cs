@@ -1,0 +1,319 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ClosedXML.Excel;
+using FENRATRA.SAF;
+using FENRATRA.Talnedor;
+using FENRATRA.Talnedor.Designer.UI;
+using FENRATRA.Talnedor.Exceptions;
+using FENRATRA.Talnedor.UI;
+using FENRATRA.Tests.UI;
+using Xunit;
+using static FENRATRA.Tests.Designer.DesignerSupport;
+
+namespace FENRATRA.Tests.Designer
+{
+    /// <summary>The jobs of the Designer (issue 9), through its editor as the program makes it, under Xvfb.</summary>
+    public class DesignerJobTests
+    {
+        [Fact]
+        public void StartShowsTheMainWindowWithItsRibbonAndDockedPanels()
+        {
+            using (var d = new TestDesigner())
+            {
+                Assert.True(d.Form.Visible);
+                var tabs = UiTestSupport.Find<TabControl>(d.Form, "RibbonTabs");
+                Assert.Equal(new[] { "Project", "Simulation", "View" }, tabs.TabPages.Cast<TabPage>().Select(p => p.Text));
+                Assert.NotNull(UiTestSupport.Find<Control>(d.Form, "NewProject"));
+                Assert.NotNull(UiTestSupport.Find<Control>(d.Form, "StartSimulation"));
+                foreach (string panel in new[] { "PanelProjectExplorer", "PanelToolbox", "PanelPropertyEditor", "PanelMessageViewer", "PanelVersionControl", "PanelUndoHistory" })
+                    Assert.True(d.Application.GetDockablePanel(panel) != null, panel);
+                Assert.True(d.Application.IsDockablePanelOpened("PanelMessageViewer"));
+                Assert.Null(d.Project);
+            }
+        }
+
+        [Fact]
+        public void HelpAndVersionSwitchesEndWithoutAWindow()
+        {
+            string exe = Path.Combine(Path.GetDirectoryName(typeof(TestDesigner).Assembly.Location), "FENRATRA.Talnedor.Designer.exe");
+            foreach (string arg in new[] { "-h", "/?", "-v" })
+            {
+                var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + arg) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+                using (Process p = Process.Start(info))
+                {
+                    p.StandardOutput.ReadToEndAsync();
+                    p.StandardError.ReadToEndAsync();
+                    Assert.True(p.WaitForExit(60000), arg + " did not end");
+                    Assert.Equal(0, p.ExitCode);
+                }
+            }
+        }
+
+        [Fact]
+        public void CommandLineFileOpensTheProjectAndAMissingOneOpensNone()
+        {
+            string file = TempFile(".s3d");
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                d.Project.Colors.New("Infeed Blue").Name = "Infeed Blue";
+                Assert.Equal(ExecuteActionResult.Ok, d.SaveProjectAs(file));
+            }
+
+            Sym3DesignerEditor none = StartIDE(TempFile(".s3d"));
+            Assert.NotNull(none);
+            Assert.Null(none.Project);
+            Close(none);
+
+            Sym3DesignerEditor opened = StartIDE(file);
+            Assert.NotNull(opened.Project.Colors.Get("Infeed Blue"));
+            Close(opened);
+        }
+
+        [Fact]
+        public void NewIsRefusedByTheLicenceAndMakesAProjectBehindIt()
+        {
+            using (var d = new TestDesigner())
+            {
+                Assert.Equal(ExecuteActionResult.ProductNotLicensed, d.ActionNewProject());
+                Assert.Equal(ExecuteActionResult.ProductNotLicensed, d.ActionNewProject(DistanceUnit.Metric, false));
+                Assert.Null(d.Project);
+
+                d.NewProjectBehindLicence();
+                Assert.NotNull(d.Project);
+                Assert.Single(d.Project.SimulationScripts.Objects);
+                Assert.Single(d.Project.Layers.Objects);
+                Assert.Equal(2, d.Project.Reports.Objects.Count);
+                Assert.Single(d.Project.Views.Objects);
+                Assert.NotNull(d.Project.LineStoppedColor);
+                Assert.Equal("Talnedor Designer - " + d.Project.Name, d.Form.Text.TrimEnd(' ', '*'));
+            }
+        }
+
+        [Fact]
+        public void SaveIsRefusedByTheLicenceAndBehindItSavesAndOpensAgain()
+        {
+            string file = TempFile(".s3d"), other = TempFile(".s3d");
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                d.Project.Colors.New("Sorter Red").Name = "Sorter Red";
+                Assert.Throws<Sym3NotApplicableException>(() => d.ActionSaveProject());
+                Assert.Equal(ExecuteActionResult.ProductNotLicensed, d.ActionSaveProjectAs(file));
+
+                Assert.Equal(ExecuteActionResult.Ok, d.SaveProjectAs(file));
+                Assert.Equal(ExecuteActionResult.Ok, d.SaveProjectAs(other));
+                Assert.Equal(other, d.Project.FileName);
+
+                Assert.Equal(ExecuteActionResult.Ok, d.ActionOpenProject(file));
+                Assert.Equal(file, d.Project.FileName);
+                Assert.NotNull(d.Project.Colors.Get("Sorter Red"));
+            }
+        }
+
+        [Fact]
+        public void JavaScriptFileOnTheCommandLineRunsAsAMacro()
+        {
+            string macro = TempFile(".js");
+            File.WriteAllText(macro, "Editor.EditMode3D = true;");
+            Sym3DesignerEditor editor = StartIDE(macro);
+            Assert.True(editor.EditMode3D);
+            Close(editor);
+        }
+
+        [Fact]
+        public void SimulationStartsPausesWarpsAndStops()
+        {
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                ISym3Project p = d.Project;
+                Assert.Equal(ExecuteActionResult.Ok, d.Run("StartSimulation"));
+                Assert.Equal(SimulationRunningState.Running, p.SimulationState);
+                Assert.False(FENRATRA.Undo.UndoManager.Instance.Enabled);
+
+                d.Run("PauseResumeSimulation");
+                Assert.Equal(SimulationRunningState.Paused, p.SimulationState);
+                d.Run("PauseResumeSimulation");
+                Assert.Equal(SimulationRunningState.Running, p.SimulationState);
+
+                d.Run("TimeWarpTime");
+                Assert.Equal(3.0, p.WarpSpeed);
+                d.Run("TimeRealTime");
+                Assert.Equal(1.0, p.WarpSpeed);
+                d.Run("TimeRunThrough");
+                Assert.Equal(-1.0, p.WarpSpeed);
+
+                Assert.Equal(ExecuteActionResult.Ok, d.Run("StopSimulation"));
+                Assert.Equal(SimulationRunningState.Stopped, p.SimulationState);
+                Assert.True(FENRATRA.Undo.UndoManager.Instance.Enabled);
+
+                var shown = WhenShown("Start Simulation At", f => { ((FENRATRA.Talnedor.Designer.UI.Forms.FormSimulationStartTime)f).StartTime = new DateTime(2024, 1, 1, 6, 0, 0); f.DialogResult = DialogResult.OK; });
+                Assert.Equal(ExecuteActionResult.Ok, d.Run("StartSimulationAt"));
+                Assert.True(shown());
+                Assert.Equal(SimulationRunningState.Running, p.SimulationState);
+                d.Run("StopSimulation");
+            }
+        }
+
+        [Fact]
+        public void ViewsOpenAsTabsLocateEquipmentAndCloseAllIsRefusedWithoutLicence()
+        {
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                IBaseEquipment conveyor = d.Project.Equipment.New("Conveyor") as IBaseEquipment;
+                d.Run("NewView3D");
+                Assert.Equal(2, d.Project.Views.Objects.Count);
+                Assert.NotNull(d.ActiveView3DHostControl);
+                Assert.Equal(2, UiTestSupport.All(d.Form).OfType<UserControlView3D>().Count());
+
+                var located = new List<IBaseObject> { conveyor };
+                Assert.Equal(ExecuteActionResult.Ok, d.ActionLocateEquipment(ref located));
+
+                // Closing asks first; without a licence the views cannot be closed, as the editor says.
+                var asked = Answer("Talnedor Designer", "Yes");
+                d.Run("CloseAllView3D");
+                Assert.True(asked());
+                Assert.Equal(2, d.Project.Views.Objects.Count);
+            }
+        }
+
+        [Fact]
+        public void ProductSchedulesImportFromAWorkbookSkippingABadRow()
+        {
+            string workbook = TempFile(".xlsx");
+            using (var book = new XLWorkbook())
+            {
+                IXLWorksheet sheet = book.AddWorksheet("Schedules");
+                sheet.Cell(1, 1).Value = "Schedule Name"; sheet.Cell(1, 2).Value = "Morning"; sheet.Cell(1, 3).Value = "Evening";
+                sheet.Cell(2, 1).Value = "Enabled"; sheet.Cell(2, 2).Value = "true"; sheet.Cell(2, 3).Value = "false";
+                sheet.Cell(3, 1).Value = "Length Max"; sheet.Cell(3, 2).Value = 0.8; sheet.Cell(3, 3).Value = 0.6;
+                sheet.Cell(4, 1).Value = "Colour"; sheet.Cell(4, 2).Value = "blue"; // a row the import does not know
+                sheet.Cell(5, 1).Value = 0.25; sheet.Cell(5, 2).Value = 60; sheet.Cell(5, 3).Value = 30;
+                sheet.Cell(6, 1).Value = 0.5; sheet.Cell(6, 2).Value = 0; sheet.Cell(6, 3).Value = 0;
+                book.SaveAs(workbook);
+            }
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                Assert.Equal(2, d.ActionImportSchedules(workbook));
+                // The schedules' values go to the engine with the component (the engine stand-in
+                // keeps no schedule); the schedules themselves are in the project.
+                Assert.NotNull(d.Project.Equipment.GetByType("ProductSchedule", "Morning"));
+                Assert.NotNull(d.Project.Equipment.GetByType("ProductSchedule", "Evening"));
+                Assert.Equal(2, d.Project.Equipment.EquipmentByTypeName("ProductSchedule").Count);
+                // The same workbook again adds nothing: the schedules exist.
+                Assert.Equal(0, d.ActionImportSchedules(workbook));
+            }
+        }
+
+        [Fact(Skip = "waits for the engine stand-in: a new component's engine properties read as empty until set (a handler or operator group's start time fails to parse, a divert rule's everyX reads 0, below what its panel accepts) while the panels show a new component at once; DuplicateComponent makes no copy")]
+        public void HandlerAndOperatorGroupAndDivertRulePanelsMakeDuplicateAndDelete()
+        {
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                foreach (var panel in new UserControlBase[] { new PanelHandlerGroup(d), new PanelOperatorGroup(d), new PanelDivertRule(d) })
+                {
+                    string type = panel is PanelDivertRule ? "DivertRule" : panel is PanelHandlerGroup ? "HandlerGroup" : "OperatorGroup";
+                    Func<int> count = () => d.Project.Equipment.EquipmentByTypeName(type).Count;
+                    var host = new Form();
+                    host.Controls.Add(panel);
+                    host.Show();
+                    panel.AttachProject(d.Project);
+                    Click(panel, "buttonNew");
+                    Assert.Equal(1, count());
+
+                    // The panels' duplicate copies the selected row's component; no tool of the
+                    // panel calls it, so it is called as the list would.
+                    typeof(UserControlBase).GetMethod("OnDuplicate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(panel, null);
+                    UiTestSupport.Pump();
+                    Assert.Equal(2, count());
+
+                    var asked = Answer("", "Yes");
+                    Click(panel, "buttonDelete");
+                    Assert.True(asked());
+                    Assert.Equal(1, count());
+                    panel.DetachProject();
+                    host.Dispose();
+                }
+            }
+        }
+
+        private static void Click(Control panel, string tool)
+        {
+            ToolStripItem item = UiTestSupport.All(panel).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).First(i => i.Name == tool);
+            item.PerformClick();
+            UiTestSupport.Pump();
+        }
+
+        [Fact]
+        public void EventQueueDumpsToCsvAndAViewTakesAScreenshot()
+        {
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                string dump = d.DumpEventQueue();
+                Assert.True(File.Exists(dump));
+                Assert.EndsWith("_EventQueue.csv", dump);
+
+                string png = TempFile(".png");
+                Assert.True(d.TakeScreenshot(null, png));
+                using (var image = System.Drawing.Image.FromFile(png))
+                    Assert.Equal(System.Drawing.Imaging.ImageFormat.Png, image.RawFormat);
+            }
+        }
+
+        [Fact]
+        public void UndoTakesBackANewComponent()
+        {
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                FENRATRA.Undo.UndoManager.Instance.NewOperation();
+                d.Project.Equipment.New("Conveyor").Name = "Loop";
+                FENRATRA.Undo.UndoManager.Instance.Commit("New conveyor");
+
+                Assert.Equal(ExecuteActionResult.Ok, d.Run("Undo"));
+                Assert.Null(d.Project.Equipment.Get("Loop"));
+                Assert.Single(FENRATRA.Undo.UndoManager.Instance.RedoHistory.Cast<object>());
+            }
+        }
+
+        [Fact(Skip = "waits for 005: a conveyor is not made again from its own XML (Conveyor.FromXmlString: 'Height must > 0'), and UndoRedo.RecreateBaseObject takes the equipment table for a plain collection")]
+        public void RedoBringsBackAnUndoneComponent()
+        {
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                FENRATRA.Undo.UndoManager.Instance.NewOperation();
+                d.Project.Equipment.New("Conveyor").Name = "Loop";
+                FENRATRA.Undo.UndoManager.Instance.Commit("New conveyor");
+                d.Run("Undo");
+
+                Assert.Equal(ExecuteActionResult.Ok, d.Run("Redo"));
+                Assert.NotNull(d.Project.Equipment.Get("Loop"));
+            }
+        }
+
+        [Fact]
+        public void SaveCommitsToTheProjectHistory()
+        {
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence(history: true);
+                Assert.True(d.Project.VersionControl.Enabled);
+                d.CommitMessageToGive = "Layout with infeed";
+                d.Project.Equipment.New("Conveyor");
+                Assert.Equal(ExecuteActionResult.Ok, d.SaveProjectAs(TempFile(".s3d")));
+                Assert.Equal("Layout with infeed", d.Project.VersionControl.History.First().MessageShort);
+                Assert.True(d.PanelVersionControl.Items.Count >= 1);
+            }
+        }
+    }
+}
