@@ -527,7 +527,7 @@ namespace FENRATRA.Talnedor.UI
 				default:
 					// The ribbon buttons of the dockable panels are handled by the application.
 					if (m_application.GetDockablePanel(action) != null)
-						return ExecuteActionResult.Ok;
+						return ExecuteActionResult.NotHandled;
 					return ExecuteActionResult.NotImplemented;
 			}
 		}
