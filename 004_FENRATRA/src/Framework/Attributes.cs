@@ -8,7 +8,7 @@ namespace FENRATRA.Attributes
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
 	public class Sym3ExportImportAttribute : Attribute
 	{
-		public ExportImportFlag Flag { get; private set; }
+		public ExportImportFlag Flag { get; set; }
 		public Sym3ExportImportAttribute() : this(ExportImportFlag.ExportImport) { }
 		public Sym3ExportImportAttribute(ExportImportFlag flag) { Flag = flag; }
 	}
@@ -19,7 +19,7 @@ namespace FENRATRA.Attributes
 	{
 		public bool Templatable { get; private set; }
 		public Sym3TemplatableAttribute() : this(true) { }
-		public Sym3TemplatableAttribute(bool templatable) { Templatable = templatable; }
+		public Sym3TemplatableAttribute(bool template) { Templatable = template; }
 	}
 
 	/// <summary>Marks a property that can be bound to a tag expression.</summary>
@@ -54,11 +54,13 @@ namespace FENRATRA.Attributes
 		public string EditorName { get; private set; }
 		public string AssemblyName { get; private set; }
 		public string Parameter { get; private set; }
-		public Sym3EditorAttribute(string editorName) : this(editorName, null, null) { }
-		public Sym3EditorAttribute(string editorName, string assemblyName) : this(editorName, assemblyName, null) { }
-		public Sym3EditorAttribute(string editorName, string assemblyName, string parameter)
+		public Sym3EditorAttribute(string editorName) : this(editorName, (string[])null, null) { }
+		public Sym3EditorAttribute(string editorName, string assemblyName) : this(editorName, (string[])null, null) { AssemblyName = assemblyName; }
+		public string[] Parameters { get; private set; }
+		public Sym3EditorAttribute(string editorName, string[] parameters) : this(editorName, parameters, null) { }
+		public Sym3EditorAttribute(string editorName, string[] parameters, string parameter)
 		{
-			EditorName = editorName; AssemblyName = assemblyName; Parameter = parameter;
+			EditorName = editorName; Parameters = parameters; Parameter = parameter;
 		}
 	}
 
@@ -77,12 +79,17 @@ namespace FENRATRA.Attributes
 	{
 		public bool ReadOnly { get; private set; }
 		public Sym3WatchableType WatchableType { get; private set; }
+		/// <summary>The same as WatchableType.</summary>
+		public Sym3WatchableType Type { get { return WatchableType; } }
+		/// <summary>Always true: the attribute marks a watchable property.</summary>
+		public bool Watchable { get { return true; } }
 		public Sym3WatchableAttribute() : this(false, Sym3WatchableType.Default) { }
 		public Sym3WatchableAttribute(bool readOnly) : this(readOnly, Sym3WatchableType.Default) { }
 		public Sym3WatchableAttribute(bool readOnly, Sym3WatchableType watchableType)
 		{
 			ReadOnly = readOnly; WatchableType = watchableType;
 		}
+		public bool Watchable { get; set; } = true;
 	}
 
 	/// <summary>Marks a property that a merge of two projects leaves alone.</summary>
@@ -146,9 +153,18 @@ namespace FENRATRA.Talnedor.Attributes
 		public string TypeName { get; private set; }
 		public string DisplayName { get; private set; }
 		public string ImageName { get; private set; }
+		/// <summary>The equipment type class made for this equipment, when it has its own.</summary>
+		public Type EquipmentType { get; set; }
 		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName)
 		{
 			ModuleName = moduleName; TypeName = typeName; DisplayName = displayName; ImageName = imageName;
+		}
+		/// <summary>The equipment type class made for this equipment, when it is not one of the standard ones.</summary>
+		public Type EquipmentType { get; private set; }
+		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName, Type equipmentType)
+			: this(moduleName, typeName, displayName, imageName)
+		{
+			EquipmentType = equipmentType;
 		}
 	}
 
@@ -174,6 +190,8 @@ namespace FENRATRA.Talnedor.Attributes
 		public string DisplayName { get; private set; }
 		public string Image32Name { get; private set; }
 		public string Image16Name { get; private set; }
+		public string Image32 { get { return Image32Name; } }
+		public string Image16 { get { return Image16Name; } }
 		public Sym3ControlAttribute(string typeName, string displayName, string image32Name, string image16Name)
 		{
 			TypeName = typeName; DisplayName = displayName; Image32Name = image32Name; Image16Name = image16Name;
@@ -188,9 +206,18 @@ namespace FENRATRA.Talnedor.Attributes
 		public Sym3SuiteProduct Product { get; private set; }
 		public string Icon16 { get; private set; }
 		public string Icon32 { get; private set; }
+		/// <summary>The products (as a mask) the action is shown for; the same as Product.</summary>
+		public uint DisplayMask { get { return (uint)Product; } }
 		public ComponentActionAttribute(string displayName, Sym3SuiteProduct product)
 		{
 			DisplayName = displayName; Product = product;
+		}
+		/// <summary>The operation modes (bits) in which the action is offered; every mode unless given.</summary>
+		public uint DisplayMask { get; private set; } = 0xFFFFFFFF;
+		public ComponentActionAttribute(string displayName) : this(displayName, Sym3SuiteProduct.All) { }
+		public ComponentActionAttribute(string displayName, uint displayMask, Sym3SuiteProduct product) : this(displayName, product)
+		{
+			DisplayMask = displayMask;
 		}
 	}
 
@@ -203,6 +230,12 @@ namespace FENRATRA.Talnedor.Attributes
 		public SupportsUserPropertiesAttribute(string displayName, string typeName)
 		{
 			DisplayName = displayName; TypeName = typeName;
+		}
+		/// <summary>Several type names under one display name; TypeName is the first.</summary>
+		public string[] TypeNames { get; private set; }
+		public SupportsUserPropertiesAttribute(string displayName, string[] typeNames) : this(displayName, typeNames != null && typeNames.Length > 0 ? typeNames[0] : null)
+		{
+			TypeNames = typeNames;
 		}
 	}
 }
