@@ -791,7 +791,7 @@ namespace Addin.Developer.Panels
             // 
             // imageList1
             // 
-            this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+            this.imageList1.Images.AddStrip(global::FENRATRA.Resources.SharedResources.Blank("UserControlMacroTree.imageList1", 48, 16)); // no .resx: blank folder/macro images
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList1.Images.SetKeyName(0, "FolderClosed");
             this.imageList1.Images.SetKeyName(1, "FolderOpen");
