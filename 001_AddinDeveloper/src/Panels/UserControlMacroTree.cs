@@ -24,6 +24,10 @@ namespace Addin.Developer.Panels
 
         protected Dispatcher dispatcher;
 
+        // Watcher events reach the tree through this WinForms context of the creating thread:
+        // Mono's Dispatcher is not pumped by a WinForms message loop, so Dispatcher.Invoke never returned.
+        private readonly System.Threading.SynchronizationContext uiContext = new WindowsFormsSynchronizationContext();
+
         private string macroDirectory;
 
         private ISym3BaseEditor editor;
@@ -227,10 +231,10 @@ namespace Addin.Developer.Panels
                 {
                     // Watcher events arrive on a worker thread. Invoke blocks that thread until
                     // the tree has been updated on the dispatcher thread.
-                    dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    uiContext.Send(_ =>
                     {
                         RenameFile(e.OldFullPath, e.FullPath);
-                    }));
+                    }, null);
                 }
             }
             catch (Exception e2)
@@ -246,10 +250,10 @@ namespace Addin.Developer.Panels
                 // I am in the wrong Thread
                 if (!dispatcher.CheckAccess())
                 {
-                    dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    uiContext.Send(_ =>
                     {
                         RemoveFile(e.FullPath);
-                    }));
+                    }, null);
                 }
             }
             catch (Exception e2)
@@ -265,10 +269,10 @@ namespace Addin.Developer.Panels
                 // I am in the wrong Thread
                 if (!dispatcher.CheckAccess())
                 {
-                    dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                    uiContext.Send(_ =>
                     {
                         AddFile(e.FullPath, null);
-                    }));
+                    }, null);
                 }
             }
             catch (Exception e2)

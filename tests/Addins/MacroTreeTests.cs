@@ -1,0 +1,57 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Addin.Developer.Panels;
+using Infragistics.Win.UltraWinTree;
+using Xunit;
+
+namespace FENRATRA.Tests.Addins
+{
+    public class MacroTreeTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "macros" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+        }
+
+        /// <summary>Pumps messages until the condition holds, for at most five seconds.</summary>
+        internal static bool WaitFor(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition() && watch.ElapsedMilliseconds < 5000)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return condition();
+        }
+
+        [Fact]
+        public void TreeListsTheFolderAndANewFile()
+        {
+            Directory.CreateDirectory(Path.Combine(folder, "sub"));
+            string first = Path.Combine(folder, "sub", "first.js");
+            File.WriteAllText(first, "");
+            using (var form = new Form())
+            {
+                var tree = new UserControlMacroTree();
+                form.Controls.Add(tree);
+                form.Show();
+                tree.Init(null, null, folder);
+                UltraTree ultraTree = tree.Controls.OfType<UltraTree>().Single();
+                Assert.Equal(first, ultraTree.GetNodeByKey(first).Tag);
+                Assert.Equal("sub", ultraTree.GetNodeByKey(first).Parent.Text);
+
+                string added = Path.Combine(folder, tree.GenerateUniqueFileName(folder));
+                File.WriteAllText(added, "");
+                Assert.True(WaitFor(() => ultraTree.GetNodeByKey(added) != null), "the new macro is not listed");
+                Assert.Equal("Macro1", ultraTree.GetNodeByKey(added).Text);
+            }
+        }
+    }
+}
