@@ -17,7 +17,7 @@ namespace Addin.Developer.Panels
 		public MacroPanel(ISym3BaseEditor editor, AddInRibbon addInRibbon, string macroDirectory)
 		{
 			AddInRibbon = addInRibbon;
-			ribbonTool = FENRATRA.SAF.Factory.CreateRibbonTool(Key, Title, "Show/hide the macro panel", ToolType.Button, ToolSize.Large, "", "Developer", "Macros", Properties.Resources.Macro32, Properties.Resources.Macro16);
+			ribbonTool = FENRATRA.SAF.Factory.CreateRibbonTool(Key, Title, "Show/hide the macro panel", ToolType.Button, ToolSize.Large, "", "AddIns", "Developer", Properties.Resources.Macro32, Properties.Resources.Macro16);
 			tree.Init(this, editor, macroDirectory);
 		}
 
