@@ -54,9 +54,9 @@ namespace FENRATRA.Attributes
 		public string EditorName { get; private set; }
 		public string AssemblyName { get; private set; }
 		public string Parameter { get; private set; }
+		public string[] Parameters { get; private set; }
 		public Sym3EditorAttribute(string editorName) : this(editorName, (string[])null, null) { }
 		public Sym3EditorAttribute(string editorName, string assemblyName) : this(editorName, (string[])null, null) { AssemblyName = assemblyName; }
-		public string[] Parameters { get; private set; }
 		public Sym3EditorAttribute(string editorName, string[] parameters) : this(editorName, parameters, null) { }
 		public Sym3EditorAttribute(string editorName, string[] parameters, string parameter)
 		{
@@ -81,13 +81,14 @@ namespace FENRATRA.Attributes
 		public Sym3WatchableType WatchableType { get; private set; }
 		/// <summary>The same as WatchableType.</summary>
 		public Sym3WatchableType Type { get { return WatchableType; } }
+		/// <summary>True unless set otherwise: the attribute marks a watchable property.</summary>
+		public bool Watchable { get; set; } = true;
 		public Sym3WatchableAttribute() : this(false, Sym3WatchableType.Default) { }
 		public Sym3WatchableAttribute(bool readOnly) : this(readOnly, Sym3WatchableType.Default) { }
 		public Sym3WatchableAttribute(bool readOnly, Sym3WatchableType watchableType)
 		{
 			ReadOnly = readOnly; WatchableType = watchableType;
 		}
-		public bool Watchable { get; set; } = true;
 	}
 
 	/// <summary>Marks a property that a merge of two projects leaves alone.</summary>
@@ -114,9 +115,13 @@ namespace FENRATRA.Attributes
 	}
 
 	/// <summary>Marks a type whose objects can be imported and exported as CSV.</summary>
-	[AttributeUsage(AttributeTargets.Class, Inherited = true)]
+	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Property, Inherited = true)]
 	public class CsvImporterExporterAttribute : Attribute
 	{
+		/// <summary>The CSV text of a property's value.</summary>
+		public virtual string Export(object value) { return value == null ? string.Empty : value.ToString(); }
+		/// <summary>The property's value read from its CSV text.</summary>
+		public virtual object Import(string value) { return value; }
 	}
 }
 
@@ -151,16 +156,17 @@ namespace FENRATRA.Talnedor.Attributes
 		public string TypeName { get; private set; }
 		public string DisplayName { get; private set; }
 		public string ImageName { get; private set; }
-		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName)
-		{
-			ModuleName = moduleName; TypeName = typeName; DisplayName = displayName; ImageName = imageName;
-		}
-		/// <summary>The equipment type class made for this equipment, when it is not one of the standard ones.</summary>
+		/// <summary>The equipment type class made for this equipment, when it has its own.</summary>
 		public Type EquipmentType { get; set; }
 		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName, Type equipmentType)
 			: this(moduleName, typeName, displayName, imageName)
 		{
 			EquipmentType = equipmentType;
+		}
+
+		public Sym3EquipmentAttribute(string moduleName, string typeName, string displayName, string imageName)
+		{
+			ModuleName = moduleName; TypeName = typeName; DisplayName = displayName; ImageName = imageName;
 		}
 	}
 
@@ -202,16 +208,13 @@ namespace FENRATRA.Talnedor.Attributes
 		public Sym3SuiteProduct Product { get; private set; }
 		public string Icon16 { get; private set; }
 		public string Icon32 { get; private set; }
-		public ComponentActionAttribute(string displayName, Sym3SuiteProduct product)
+		/// <summary>The operation modes (bits) the action is shown in; all by default.</summary>
+		public uint DisplayMask { get; private set; }
+		public ComponentActionAttribute(string displayName) : this(displayName, 0xFFFFFFFF, Sym3SuiteProduct.All) { }
+		public ComponentActionAttribute(string displayName, Sym3SuiteProduct product) : this(displayName, 0xFFFFFFFF, product) { }
+		public ComponentActionAttribute(string displayName, uint displayMask, Sym3SuiteProduct product)
 		{
-			DisplayName = displayName; Product = product;
-		}
-		/// <summary>The operation modes (bits) in which the action is offered; every mode unless given.</summary>
-		public uint DisplayMask { get; private set; } = 0xFFFFFFFF;
-		public ComponentActionAttribute(string displayName) : this(displayName, Sym3SuiteProduct.All) { }
-		public ComponentActionAttribute(string displayName, uint displayMask, Sym3SuiteProduct product) : this(displayName, product)
-		{
-			DisplayMask = displayMask;
+			DisplayName = displayName; DisplayMask = displayMask; Product = product;
 		}
 	}
 
