@@ -74,7 +74,8 @@ namespace Addin.Extra.Panels
 
             // A listed result may have been deleted since the search ran; only objects still
             // present in the project are edited or located.
-            if (this.Editor.BaseProject.GetObjectById(obj.Id) == null)
+            // (the editor contract has no BaseProject: its Project is the project)
+            if (this.Editor.Project.GetObjectById(obj.Id) == null)
                 return;
 
             this.Editor.ActionEditProperties(obj);
@@ -177,7 +178,8 @@ namespace Addin.Extra.Panels
             if (this.Editor.Project == null)
                 return null;
 
-            var e = this.Editor as FENRATRA.Talnedor.Operator.UI.Sym3OperatorEditor;
+            // (no Sym3OperatorEditor class is in the source: its contract ISym3OperatorEditor has Design3DView)
+            var e = this.Editor as ISym3OperatorEditor;
             return e.Design3DView;
         }
 
