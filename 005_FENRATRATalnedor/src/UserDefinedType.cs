@@ -4,7 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using FENRATRA.Attributes;
-
+using FENRATRA.Resources;
 using System.Collections;
 using System.ComponentModel;
 using System.Collections.Specialized;
@@ -131,7 +131,7 @@ namespace FENRATRA.Talnedor
 
             if (SimulationContext.DataTypeManager != null)
             {
-                SimulationContext.DataTypeManager.ModifyType(this.Id, this.Name, ModificationType.ChangeProperty, item.ID.Value, -1, item.FieldDataType, item.Name, (Int32)item.FieldSize);
+                SimulationContext.DataTypeManager.ModifyType(this.Id, this.Name, ModificationType.ModifyField, item.ID.Value, -1, item.FieldDataType, item.Name, (Int32)item.FieldSize);
             }
         }
         #endregion
