@@ -62,7 +62,7 @@ namespace FENRATRA.Talnedor.UI
 		protected abstract string ApplicationProductName { get; }
 		/// <summary>The XML ribbon profile of the product (see FENRATRA.SAF.ManagerLayout).</summary>
 		protected abstract string ApplicationXmlProfile { get; }
-		protected abstract List<ResourceManager> ApplicationResourceManagers { get; }
+		protected abstract List<System.Resources.ResourceManager> ApplicationResourceManagers { get; }
 		protected abstract Icon ApplicationIcon { get; }
 		protected virtual string CompanyName { get { return "FENRATRA"; } }
 		public virtual string UpdateUrl { get { return ""; } }
@@ -197,7 +197,10 @@ namespace FENRATRA.Talnedor.UI
 		#endregion
 
 		#region Project
-		/// <summary>Makes the project the editor's own and shows it in every panel.</summary>
+		/// <summary>
+		/// Makes the project the editor's own and follows its events; the product then shows it
+		/// in its panels and views (AttachProjectToUI) once its own document area is made.
+		/// </summary>
 		public virtual bool AttachProject(IBaseProject project)
 		{
 			ISym3Project sym3Project = project as ISym3Project;
@@ -207,7 +210,6 @@ namespace FENRATRA.Talnedor.UI
 				return true;
 			m_currentProject = sym3Project;
 			SubscribeProjectEvents();
-			AttachProjectToUI();
 			UpdateApplicationTitle();
 			NotifyPropertyChanged("Project");
 			return true;
