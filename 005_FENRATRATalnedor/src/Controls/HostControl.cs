@@ -118,6 +118,17 @@ namespace FENRATRA.Talnedor.Controls
                 NotifyPropertyChanged("Parameters");
             }
         }
+
+        /// <summary>
+        /// Makes the control named by ClassName in the assembly at AssemblyPathName and, when it is an
+        /// IHostedControl, loads it with the running mode, client, editor and Parameters.
+        /// </summary>
+        public object CreateHostedControl(ControlRunningMode mode, FENRATRA.Talnedor.Operator.Runtime.ISym3OperatorClient client, ISym3OperatorEditor editor)
+        {
+            object control = System.Reflection.Assembly.LoadFrom(AssemblyPathName).CreateInstance(ClassName);
+            (control as IHostedControl)?.Load(mode, client, editor, Parameters);
+            return control;
+        }
         #endregion
 
         #region IStorage Interface
