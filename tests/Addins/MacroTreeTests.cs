@@ -19,11 +19,11 @@ namespace FENRATRA.Tests.Addins
                 Directory.Delete(folder, true);
         }
 
-        /// <summary>Pumps messages until the condition holds, for at most five seconds.</summary>
-        internal static bool WaitFor(Func<bool> condition)
+        /// <summary>Pumps messages until the condition holds, for at most the given time.</summary>
+        internal static bool WaitFor(Func<bool> condition, int milliseconds = 5000)
         {
             var watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < 5000)
+            while (!condition() && watch.ElapsedMilliseconds < milliseconds)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
