@@ -80,6 +80,7 @@ namespace FENRATRA.Talnedor.Properties
 		public static Bitmap Equipment_VerticalSorter_32 { get { return SharedResources.Blank("Talnedor.Equipment_VerticalSorter_32", 32, 32); } }
 		public static Bitmap Equipment_XRayMachine_16 { get { return SharedResources.Blank("Talnedor.Equipment_XRayMachine_16", 16, 16); } }
 		public static Bitmap Equipment_XRayMachine_32 { get { return SharedResources.Blank("Talnedor.Equipment_XRayMachine_32", 32, 32); } }
+		public static Bitmap Folder16 { get { return SharedResources.Blank("Talnedor.Folder16", 16, 16); } }
 		public static Bitmap Frame16 { get { return SharedResources.Blank("Talnedor.Frame16", 16, 16); } }
 		public static Bitmap Frame32 { get { return SharedResources.Blank("Talnedor.Frame32", 32, 32); } }
 		private static Icon customComponentIcon;
