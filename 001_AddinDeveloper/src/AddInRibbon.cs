@@ -35,12 +35,12 @@ namespace Addin.Developer
 		public ExecuteActionResult ActionOpenMacroEditor(string filename)
 		{
 			if (filename == null || !File.Exists(filename))
-				return ExecuteActionResult.Error;
+				return ExecuteActionResult.ActionError;
 			string source = editor.ActionEditMacro(File.ReadAllText(filename));
 			if (source == null)
-				return ExecuteActionResult.Cancelled;
+				return ExecuteActionResult.ActionCancelByUser;
 			File.WriteAllText(filename, source);
-			return ExecuteActionResult.Success;
+			return ExecuteActionResult.Ok;
 		}
 	}
 }
