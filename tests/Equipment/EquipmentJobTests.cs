@@ -14,7 +14,7 @@ namespace FENRATRA.Tests.Equipment
         public static ISym3Project NewProject()
         {
             ISym3Project project = Factory.CreateDesignerProject(DistanceUnit.Metric);
-            ((Sym3BaseProject)project).Init(true);
+            ((Sym3BaseProject)project).Init(false);
             return project;
         }
 
@@ -208,6 +208,83 @@ namespace FENRATRA.Tests.Equipment
             Assert.Equal(typeof(double), height.PropertyType);
             height.Value = 1.1;
             Assert.Equal(1.1, conveyor.Height, 6);
+        }
+
+        [Fact]
+        public void CustomEquipmentTypes_FromABasicShapeAndFromAStandardType_MakePieces()
+        {
+            ISym3Project project = Designer.NewProject();
+            string model = Designer.TempFile(".obj");
+            File.WriteAllText(model, "o Lid\nv 0 0 1\nv 1 0 1\nv 0 1 1\nf 1 2 3\no Base\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 4 5 6\n");
+            try
+            {
+                ITypeMyEquipmentFromShape shapeType = project.MyEquipmentTypes.NewFromShape(model, null, true);
+                Assert.Equal(new[] { "Lid", "Base" }, shapeType.ModelParts.Select(p => p.PartName));
+                IBaseEquipment box = project.Equipment.NewFromDefinition(shapeType, 1, 2, 0);
+                Assert.IsAssignableFrom<IMyEquipmentInstanceFromShape>(box);
+                Assert.Same(shapeType, box.TypeEquipment);
+                Assert.True(box.IsMyEquipmentMaster);
+                ReflectionSupport.SetPropertyValue(box, "LidVisible", false);
+                Assert.Equal(new[] { false, true }, box.ManagedComponent3D.GetPropertyBoolArray("visualPartVisibilities"));
+
+                ITypeMyEquipmentFromType conveyorType = project.MyEquipmentTypes.NewFromStandardType("Conveyor");
+                IBaseEquipment special = project.Equipment.NewFromDefinition(conveyorType, 5, 0, 0);
+                Assert.IsType<Conveyor>(special);
+                Assert.Same(conveyorType, special.TypeEquipment);
+                Assert.Equal(conveyorType.Name, special.TypeName);
+                Assert.Equal(5, special.ManagedComponent3D.GetPropertyDouble("x"), 6);
+            }
+            finally
+            {
+                File.Delete(model);
+            }
+        }
+
+        [Fact]
+        public void CreateMacroOfACustomType_RunsForTheNewComponent()
+        {
+            ISym3Project project = Designer.NewProject();
+            ITypeMyEquipmentFromType type = project.MyEquipmentTypes.NewFromStandardType("Conveyor");
+            type.MacroOnCreate = "function OnCreate(component, type) { component.Alias = 'made by ' + type.Name; component.Height = 1.25; }";
+            type.HasMacroOnCreate = true;
+
+            IBaseEquipment piece = project.Equipment.NewFromDefinition(type, 0, 0, 0, null, null, true);
+
+            Assert.Equal("made by " + type.Name, piece.Alias);
+            Assert.Equal("made by " + type.Name, piece.ManagedComponent3D.GetPropertyString("alias"));
+            Assert.Equal(1.25, piece.ManagedComponent3D.GetPropertyDouble("height"), 6);
+        }
+
+        [Fact]
+        public void EquipmentPropertiesImportedFromCsv_BadLineReported()
+        {
+            ISym3Project project = Designer.NewProject();
+            IConveyor first = project.Equipment.NewConveyor();
+            IConveyor second = project.Equipment.NewConveyor();
+            string file = Designer.TempFile(".csv");
+            File.WriteAllLines(file, new[]
+            {
+                "Id,Name,Height,Width",
+                first.Id + ",Infeed,0.9,1.2",
+                "not-an-id,Lost,0.5,0.5",
+                second.Id + ",Outfeed,0.4,0.8",
+            });
+            try
+            {
+                List<string> errors = new List<string>();
+                project.ImportProperties(file, ref errors);
+
+                Assert.Equal(new[] { "Line 2: ID is incorrect" }, errors);
+                Assert.Equal("Infeed", first.Name);
+                Assert.Equal(0.9, first.ManagedComponent3D.GetPropertyDouble("height"), 6);
+                Assert.Equal(1.2, first.ManagedComponent3D.GetPropertyDouble("width"), 6);
+                Assert.Equal("Outfeed", second.Name);
+                Assert.Equal(0.4, second.Height, 6);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 }
 }
