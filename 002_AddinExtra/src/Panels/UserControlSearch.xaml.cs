@@ -2,7 +2,6 @@ using FENRATRA;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.UI;
 using FENRATRA.Talnedor.UI.WPF.Controls;
-using FENRATRA.UI.WPF.Extensions;
 using System;
 using System.ComponentModel;
 using System.Data;
