@@ -8,7 +8,11 @@ using FENRATRA.Talnedor.Reports;
 namespace FENRATRA.Talnedor
 {
 	public interface IAction { }
-	public interface ICameraManager : IBaseManagerCollection { }
+	public interface ICameraManager : IBaseManagerCollection
+	{
+		/// <summary>Removes every camera (asking the removing handlers first).</summary>
+		void RemoveAll();
+	}
 	public interface IClientScript : IBaseScript { }
 	public interface IServerScript : IBaseScript { }
 	public interface IComposedEquipment : IBaseEquipment { }
@@ -28,7 +32,7 @@ namespace FENRATRA.Talnedor
 	public interface IObservableCollectionEx<T> : IList<T>, INotifyCollectionChanged, INotifyPropertyChanged { }
 	public interface IPermissionManager : IBaseManagerCollection { }
 	/// <summary>The shape of a product: a model file with its texture.</summary>
-	public interface IProductShape : IBaseObject
+	public interface IProductShape : IUserModel
 	{
 		string ModelFile { get; set; }
 		string ModelExtension { get; set; }
