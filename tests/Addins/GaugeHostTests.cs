@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Controls;
 using FENRATRA.Talnedor.Operator.Runtime;
-using FENRATRA.Tests.Controls;
+using OperatorSupport = FENRATRA.Tests.Controls.Operator;
 using Talnedor.Example.Gauge;
 using Xunit;
 
@@ -14,14 +14,14 @@ namespace FENRATRA.Tests.Addins
         [Fact]
         public void HostedGaugeShowsItsTagClampedToMinAndMax()
         {
-            ISym3Project project = Operator.NewProject();
+            ISym3Project project = OperatorSupport.NewProject();
             IWindow window = (IWindow)project.Windows.New("Main");
             HostControl host = (HostControl)window.NewControl("ControlHost");
             host.AssemblyPathName = typeof(GaugeHorizontal).Assembly.Location;
             host.ClassName = "Talnedor.Example.Gauge.GaugeHorizontal";
             host.Parameters = "tag=Level;min=10;max=50";
 
-            using (Sym3OperatorClient client = Operator.NewClient(project))
+            using (Sym3OperatorClient client = OperatorSupport.NewClient(project))
             using (var form = new Form())
             {
                 client.Connections.ConnectToOperatorServer();
@@ -32,15 +32,15 @@ namespace FENRATRA.Tests.Addins
                 IMTagSubscriptionManager tags = project.SimulationContext.TagSubscriptionManager;
 
                 tags.SetTagValue("Level", 30.7);
-                Assert.True(Operator.Pump(() => bar.Value == 30), "the tag's value is not shown");
+                Assert.True(OperatorSupport.Pump(() => bar.Value == 30), "the tag's value is not shown");
                 tags.SetTagValue("Level", 80);
-                Assert.True(Operator.Pump(() => bar.Value == 50), "a value above max does not show max");
+                Assert.True(OperatorSupport.Pump(() => bar.Value == 50), "a value above max does not show max");
                 tags.SetTagValue("Level", 3);
-                Assert.True(Operator.Pump(() => bar.Value == 10), "a value below min does not show min");
+                Assert.True(OperatorSupport.Pump(() => bar.Value == 10), "a value below min does not show min");
                 tags.SetTagValue("Level", 40);
-                Assert.True(Operator.Pump(() => bar.Value == 40));
+                Assert.True(OperatorSupport.Pump(() => bar.Value == 40));
                 tags.SetTagValue("Level", "not a number");
-                Assert.True(Operator.Pump(() => bar.Value == 10), "a value that does not parse does not show min");
+                Assert.True(OperatorSupport.Pump(() => bar.Value == 10), "a value that does not parse does not show min");
             }
         }
     }
