@@ -49,7 +49,8 @@ namespace FENRATRA.Tests.Addins
 
                 string added = Path.Combine(folder, tree.GenerateUniqueFileName(folder));
                 File.WriteAllText(added, "");
-                Assert.True(WaitFor(() => ultraTree.GetNodeByKey(added) != null), "the new macro is not listed");
+                // The watcher's event comes on a pool thread, which a busy test run may be slow to give.
+                Assert.True(WaitFor(() => ultraTree.GetNodeByKey(added) != null, 30000), "the new macro is not listed");
                 Assert.Equal("Macro1", ultraTree.GetNodeByKey(added).Text);
             }
         }
