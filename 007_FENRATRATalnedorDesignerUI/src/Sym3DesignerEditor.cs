@@ -76,6 +76,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 		public const int SW_RESTORE = 9;
 
 		private bool forceCloseAllView3D;
+		private readonly List<IAddIn> m_addIns = new List<IAddIn>();
 
 		public ISym3Project DesignerProject => base.Project;
 
@@ -565,6 +566,10 @@ namespace FENRATRA.Talnedor.Designer.UI
 					break;
 				default:
 					executeActionResult = base.ExecuteAction(action, param, items);
+					// An action the editor does not know goes to the add-ins' ribbons.
+					foreach (IAddIn addIn in m_addIns)
+						if (executeActionResult == ExecuteActionResult.NotImplemented && addIn.AddInRibbon != null)
+							executeActionResult = addIn.AddInRibbon.ExecuteAction(action, param, items);
 					break;
 				}
 				text = ToolExecutingTime.Instance.Stop(3);
@@ -640,7 +645,32 @@ namespace FENRATRA.Talnedor.Designer.UI
 			PanelUndoRedo = new FENRATRA.Talnedor.UI.PanelUndoHistory(this);
 			PanelUndoRedo.Enabled = false;
 			base.Sym3Application.AddDockablePanel(PanelUndoRedo);
+			LoadAddIns();
 			base.Sym3Application.ResumeDockablePanelLayout();
+		}
+
+		/// <summary>Loads the add-ins: each IAddIn class of the Addin.*.dll assemblies beside the program is made
+		/// and given this editor; one that fails (a WPF add-in under Mono) is logged and left out.</summary>
+		private void LoadAddIns()
+		{
+			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "Addin.*.dll"))
+			{
+				try
+				{
+					foreach (Type type in Assembly.LoadFrom(file).GetTypes())
+					{
+						if (type.IsAbstract || !typeof(IAddIn).IsAssignableFrom(type))
+							continue;
+						IAddIn addIn = (IAddIn)Activator.CreateInstance(type);
+						addIn.Init(this);
+						m_addIns.Add(addIn);
+					}
+				}
+				catch (Exception ex)
+				{
+					Logger.Error("Add-in " + Path.GetFileName(file) + " not loaded: " + ex.Message);
+				}
+			}
 		}
 
 		protected override void AttachProjectToUI()
