@@ -8,11 +8,17 @@ dotnet build FENRATRA.slnx -nologo -v q -clp:ErrorsOnly
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 out=$(mktemp)
-set +e
-xvfb-run -a mono "$runner" bin/FENRATRA.Tests.dll -noshadow -parallel none "$@" | tee "$out"
-code=${PIPESTATUS[0]}
-set -e
-summary=$(grep -E "Total: [0-9]+" "$out" | tail -1)
+# Mono's libgdiplus can abort the whole runner natively now and then (a double free in its font
+# code, outside the project); only then, with no summary printed, the run is made once more.
+for attempt in 1 2; do
+  set +e
+  xvfb-run -a mono "$runner" bin/FENRATRA.Tests.dll -noshadow -parallel none "$@" | tee "$out"
+  code=${PIPESTATUS[0]}
+  set -e
+  summary=$(grep -E "Total: [0-9]+" "$out" | tail -1)
+  [ -z "$summary" ] && grep -q "Native Crash Reporting" "$out" || break
+  echo "The test runner crashed natively (attempt $attempt)."
+done
 field() { echo "$summary" | grep -oE "$1: [0-9]+" | grep -oE "[0-9]+" || echo 0; }
 total=$(field Total); failed=$(field Failed); errors=$(field Errors); skipped=$(field Skipped)
 [ -n "$summary" ] || { echo "0 passed, 1 failed"; exit 1; }
