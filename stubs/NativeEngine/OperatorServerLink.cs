@@ -121,6 +121,7 @@ namespace NativeEngine
                 }
                 catch (SocketException) { }
                 catch (ObjectDisposedException) { }
+                catch (InvalidOperationException) { } // stopped before or while this thread started
             }
 
             void Read(Peer peer)
