@@ -8,6 +8,7 @@ using ClosedXML.Excel;
 using FENRATRA.SAF;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Designer.UI;
+using IConveyor = FENRATRA.Talnedor.Equipment.IConveyor;
 using FENRATRA.Talnedor.Exceptions;
 using FENRATRA.Talnedor.UI;
 using FENRATRA.Tests.UI;
@@ -101,7 +102,9 @@ namespace FENRATRA.Tests.Designer
             using (var d = new TestDesigner())
             {
                 d.NewProjectBehindLicence();
-                d.Project.Colors.New("Sorter Red").Name = "Sorter Red";
+                IConveyor conveyor = d.Project.Equipment.NewConveyor();
+                conveyor.Name = "Sorter Infeed";
+                conveyor.Length = 4.5;
                 Assert.Throws<Sym3NotApplicableException>(() => d.ActionSaveProject());
                 Assert.Equal(ExecuteActionResult.ProductNotLicensed, d.ActionSaveProjectAs(file));
 
@@ -111,7 +114,7 @@ namespace FENRATRA.Tests.Designer
 
                 Assert.Equal(ExecuteActionResult.Ok, d.ActionOpenProject(file));
                 Assert.Equal(file, d.Project.FileName);
-                Assert.NotNull(d.Project.Colors.Get("Sorter Red"));
+                Assert.Equal(4.5, d.Project.Equipment.Conveyors.Single(c => c.Name == "Sorter Infeed").Length, 6);
             }
         }
 
@@ -285,7 +288,7 @@ namespace FENRATRA.Tests.Designer
             }
         }
 
-        [Fact(Skip = "waits for 005: a conveyor is not made again from its own XML (Conveyor.FromXmlString: 'Height must > 0'), and UndoRedo.RecreateBaseObject takes the equipment table for a plain collection")]
+        [Fact]
         public void RedoBringsBackAnUndoneComponent()
         {
             using (var d = new TestDesigner())
@@ -297,7 +300,7 @@ namespace FENRATRA.Tests.Designer
                 d.Run("Undo");
 
                 Assert.Equal(ExecuteActionResult.Ok, d.Run("Redo"));
-                Assert.NotNull(d.Project.Equipment.Get("Loop"));
+                Assert.Single(d.Project.Equipment.Conveyors);
             }
         }
 

@@ -833,15 +833,15 @@ namespace FENRATRA.Undo
             }
 
             IBaseObject obj = null;
-            if (_project.Managers[type] is IBaseManagerCollection manager)
-            {
-                obj = manager.CopyFromXml(xml);
-            }
-            else if (_project.Managers[type] is IBaseManagerTable tableManager)
+            if (_project.Managers[type] is IBaseManagerTable tableManager)
             {
                 // Table items with no type attribute default to SystemUserProperty.
                 string objectType = element.Attribute("type") != null ? element.Attribute("type").Value : "SystemUserProperty";
                 obj = tableManager.CopyFromXml(objectType, xml);
+            }
+            else if (_project.Managers[type] is IBaseManagerCollection manager)
+            {
+                obj = manager.CopyFromXml(xml);
             }
 
             return obj;
