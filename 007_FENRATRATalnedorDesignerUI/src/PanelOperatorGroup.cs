@@ -168,7 +168,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 		{
 			UltraListViewSubItemColumn column;
 			column = new Infragistics.Win.UltraWinListView.UltraListViewSubItemColumn();
-			column.Key = "OperatorCount";
+			column.Key = "NoOfOperators";
 			column.Text = "Number of Operators";
 			// The ColumnType tag tells the base list how to format and edit this column's values.
 			column.Tag = new UserControlBase.ColumnType("int");
@@ -197,7 +197,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 			ultraListViewComponentList.SubItemColumns.Add(column);
 
 			column = new Infragistics.Win.UltraWinListView.UltraListViewSubItemColumn();
-			column.Key = "Locations";
+			column.Key = "HandleFrom";
 			column.Text = "From";
 			column.Tag = new UserControlBase.ColumnType("itemList");
 			ultraListViewComponentList.SubItemColumns.Add(column);

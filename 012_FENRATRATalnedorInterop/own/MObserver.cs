@@ -14,7 +14,7 @@ namespace FENRATRA.Talnedor.Interop
         /// <summary>One wrapper per native component, so handlers added on it stay with it.</summary>
         private readonly Dictionary<long, MComponent3D> m_Components = new Dictionary<long, MComponent3D>();
 
-        private ObserverFront Front => NativeHeap.Of<ObserverFront>(m_Proxy);
+        protected ObserverFront Front => NativeHeap.Of<ObserverFront>(m_Proxy);
 
         public MObserver(IObserverFront* p)
         {
@@ -181,5 +181,13 @@ namespace FENRATRA.Talnedor.Interop
         public virtual long SimulationTime => Front.SimulationTime;
         public virtual int EventQueueSize => 0;
         public virtual void DumpEventQueue(string file) => File.WriteAllText(file, "");
+    }
+
+    /// <summary>The observer the simulation context hands out: the engine makes a component's copies.</summary>
+    internal unsafe class MEngineObserver : MObserver
+    {
+        public MEngineObserver(IObserverFront* p) : base(p) { }
+
+        public override void DuplicateComponent(long sourceComponentId) => Front.Duplicate(sourceComponentId);
     }
 }

@@ -20,7 +20,7 @@ namespace FENRATRA.Talnedor.Interop
         {
             m_Proxy = p;
             SimulationContextFront f = Front;
-            m_FutureObserver = new MObserver(f.Observer);
+            m_FutureObserver = new MEngineObserver(f.Observer);
             if (f.Renderer != null) m_Renderer = new MRenderer(f.Renderer);
             if (f.SceneGraph != null) m_SceneGraph = new MSceneGraph(f.SceneGraph);
             m_PLCDeviceManager = new MPLCDeviceManager(f.PLCDeviceManager);

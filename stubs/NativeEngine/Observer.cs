@@ -122,12 +122,21 @@ namespace NativeEngine
             if (id <= 0 || components.ContainsKey(id)) id = lastId + 1;
             lastId = Math.Max(lastId, id);
             ComponentFront c = new ComponentFront(id, typeName, transient);
+            if (Starting.TryGetValue(typeName, out string[][] starting))
+                foreach (string[] value in starting) c.Properties[value[0]] = value[1];
             c.FromXml(xml);
             if (!string.IsNullOrEmpty(name) || !c.Properties.ContainsKey("name")) c.Properties["name"] = string.IsNullOrEmpty(name) ? typeName + id : name;
             components[id] = (IntPtr)NativeHeap.New<IComponentFront>(c);
             CreateParts(c);
             return id;
         }
+
+        /// <summary>The values the engine gives a new component of a type, where the managed side reads them back as they are: a working day from 00:00 to 23:59:59, in ticks.</summary>
+        static readonly Dictionary<string, string[][]> Starting = new Dictionary<string, string[][]>
+        {
+            { "HandlerGroup", new[] { new[] { "startTime", "0" }, new[] { "endTime", "863990000000" } } },
+            { "OperatorGroup", new[] { new[] { "startTime", "0" }, new[] { "endTime", "863990000000" } } },
+        };
 
         /// <summary>The parts the engine makes with a composite: the property holding each part's id, and the part's type.</summary>
         static readonly Dictionary<string, string[][]> Parts = new Dictionary<string, string[][]>
@@ -151,6 +160,19 @@ namespace NativeEngine
             }
         }
 
+        /// <summary>Copies a component under the next id and a name of its own, and reports the copy as added.</summary>
+        public long Duplicate(long sourceId)
+        {
+            ComponentFront source = State(sourceId);
+            if (source == null) return -1;
+            long id = Create(source.TypeName, null, -1, null, source.Transient);
+            ComponentFront copy = State(id);
+            foreach (KeyValuePair<string, string> p in source.Properties)
+                if (!copy.Properties.ContainsKey(p.Key)) copy.Properties[p.Key] = p.Value;
+            Raise(r => r.Fire_OnComponent3DAdded(id, copy.Transient));
+            return id;
+        }
+
         public IComponentFront* Find(long id) => components.TryGetValue(id, out IntPtr p) ? (IComponentFront*)p : null;
 
         public IComponentFront* Find(string name)
@@ -164,11 +186,10 @@ namespace NativeEngine
 
         public List<IntPtr> All => components.Values.ToList();
 
+        /// <summary>Takes the component out of the simulation; the object stays readable to the wrappers still holding it.</summary>
         public bool Delete(long id)
         {
-            if (!components.TryGetValue(id, out IntPtr p)) return false;
-            components.Remove(id);
-            NativeHeap.Free((void*)p);
+            if (!components.Remove(id)) return false;
             if (SelectedTransient == id) SelectedTransient = -1;
             return true;
         }

@@ -215,7 +215,7 @@ namespace FENRATRA.Tests.Designer
             }
         }
 
-        [Fact(Skip = "waits for the engine stand-in: a new component's engine properties read as empty until set (a handler or operator group's start time fails to parse, a divert rule's everyX reads 0, below what its panel accepts) while the panels show a new component at once; DuplicateComponent makes no copy")]
+        [Fact]
         public void HandlerAndOperatorGroupAndDivertRulePanelsMakeDuplicateAndDelete()
         {
             using (var d = new TestDesigner())
@@ -303,6 +303,35 @@ namespace FENRATRA.Tests.Designer
                 Assert.Single(d.Project.Equipment.Conveyors);
             }
         }
+
+        [Fact]
+        public void AnEditInThePropertiesPanelIsUndoneAndRedone()
+        {
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                IBaseObject conveyor = d.Project.Equipment.New("Conveyor");
+                FENRATRA.Undo.UndoManager.Instance.NewOperation();
+                string before = conveyor.Name;
+                d.ActionEditProperties(conveyor);
+                PropertyGrid grid = d.PanelPropertyEditor.PropertyGrid;
+                GridItem root = grid.SelectedGridItem;
+                while (root.Parent != null) root = root.Parent;
+                GridItem name = Items(root).First(i => i.PropertyDescriptor?.Name == "Name");
+
+                // The grid sets the value, then reports the change.
+                name.PropertyDescriptor.SetValue(conveyor, "Loop");
+                typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(name, before) });
+
+                Assert.Equal(ExecuteActionResult.Ok, d.Run("Undo"));
+                Assert.Equal(before, conveyor.Name);
+                Assert.Equal(ExecuteActionResult.Ok, d.Run("Redo"));
+                Assert.Equal("Loop", conveyor.Name);
+            }
+        }
+
+        private static IEnumerable<GridItem> Items(GridItem item) => new[] { item }.Concat(item.GridItems.Cast<GridItem>().SelectMany(Items));
 
         [Fact]
         public void SaveCommitsToTheProjectHistory()

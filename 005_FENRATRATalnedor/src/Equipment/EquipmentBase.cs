@@ -20,7 +20,7 @@ namespace FENRATRA.Talnedor.Equipment
     /// unless its class says otherwise.
     /// </summary>
     [Sym3Product(Sym3SuiteProduct.All)]
-    public class EquipmentBase : Sym3BaseObject, IBaseEquipment
+    public abstract class EquipmentBase : Sym3BaseObject, IBaseEquipment
     {
         protected long m_identifier;
         protected IMComponent3D m_component;

@@ -433,6 +433,18 @@ namespace FENRATRA.Talnedor.Equipment
                 NotifyPropertyChanged("NoOfOperators");
             }
         }
+
+        /// <summary>
+        /// The level the group works at, as the operator group panel lists it: 0 for Level 2, 1 for Level 3.
+        /// </summary>
+        [Browsable(false)]
+        public int OperatingLevel => Level3Active ? 1 : 0;
+
+        /// <summary>
+        /// True while the group works at either level.
+        /// </summary>
+        [Browsable(false)]
+        public bool Enabled => Level2Active || Level3Active;
         /// <summary>
         /// True if activated allowing Level 2,  false otherwise.
         /// </summary>

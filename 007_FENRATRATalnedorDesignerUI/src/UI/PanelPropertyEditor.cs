@@ -56,9 +56,22 @@ namespace FENRATRA.Talnedor.UI
 			if (m_grid == null)
 			{
 				m_grid = new PropertyGrid { Name = "propertyGrid", Dock = DockStyle.Fill };
+				m_grid.PropertyValueChanged += (sender, e) => RecordEdit(e);
 				Controls.Add(m_grid);
 			}
 			m_grid.SelectedObjects = SelectedObjects;
+		}
+
+		/// <summary>An edit made in the grid becomes one undo step, as the property views make it.</summary>
+		private void RecordEdit(PropertyValueChangedEventArgs e)
+		{
+			var undo = FENRATRA.Undo.UndoManager.Instance;
+			string property = e.ChangedItem?.PropertyDescriptor?.Name;
+			if (undo == null || property == null) return;
+			undo.NewOperation();
+			foreach (BaseObject edited in SelectedObjects.OfType<BaseObject>())
+				edited.TrackUndoChange(property, e.OldValue, e.ChangedItem.Value);
+			undo.Commit("Set " + property);
 		}
 
 		public void Clear()
