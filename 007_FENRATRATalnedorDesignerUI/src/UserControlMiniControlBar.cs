@@ -4,11 +4,11 @@ using FENRATRA.Talnedor.Core;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
 using FENRATRA.Talnedor.Interfaces;
-using FENRATRA.Talnedor.Designer.UI.Properties;
 using FENRATRA.Undo;
 
 namespace FENRATRA.Talnedor.Designer.UI
 {
+	using FENRATRA.Talnedor.Designer.UI.Properties; // before the namespace FENRATRA.Resources
 	/// <summary>
 	/// Summary description for UserControlMiniControlBar.
 	/// </summary>
@@ -118,7 +118,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 				// Every tool except PauseResume and Stop first asks to clear the undo history.
 				// Declining returns before the action runs, and the history is reset before the
 				// simulation starts.
-				if (TextManager.Current.ShowMessage(Resources.ResourceManager, MessageType.Question, true, "StringAskUndoRedoClearHistorySimulation") == MessageResult.Ok)
+				if (TextManager.Current.ShowMessage(Resources.ResourceManager, MessageType.Question, true, "StringAskUndoRedoClearHistorySimulation") == MessageResult.OK)
 				{
 					undoManager.ResetHistory();
 				}

@@ -745,7 +745,7 @@ namespace Infragistics.Win.UltraWinToolbars
         public ToolsCollection Tools { get; private set; }
         public UltraToolbarsCollection Toolbars { get; private set; }
         public Appearance Appearance { get; set; }
-        public bool AlwaysShowMenusExpanded { get; set; }
+        public DefaultableBoolean AlwaysShowMenusExpanded { get; set; }
         public int DesignerFlags { get; set; }
         public Control DockWithinContainer { get; set; }
         public Type DockWithinContainerBaseType { get; set; }
