@@ -22,9 +22,9 @@ namespace FENRATRA.Talnedor.Git
 
     public void CheckoutCommit(string repository, byte[] commitId) {
       using (LibGit2Sharp.Repository repo = new LibGit2Sharp.Repository(repository)) {
-        // Commits are searched by walking history from HEAD and comparing raw bytes, so the id
+        // Commits are looked up in the whole object database by their raw id, so the id
         // must be the 20 raw bytes, not hex text.
-        Commit commit = repo.Commits.FirstOrDefault(c => c.Id.RawId.SequenceEqual(commitId));
+        Commit commit = repo.Lookup<Commit>(new ObjectId(commitId));
         Commands.Checkout(repo, commit);
       }
     }
@@ -54,7 +54,7 @@ namespace FENRATRA.Talnedor.Git
 
     public void CreateBranch(string repository, string branchName, byte[] commitId) {
       using (LibGit2Sharp.Repository repo = new LibGit2Sharp.Repository(repository)) {
-        Commit comit = repo.Commits.FirstOrDefault(c => c.Id.RawId.SequenceEqual(commitId));
+        Commit comit = repo.Lookup<Commit>(new ObjectId(commitId));
 
         // Passing true overwrites an existing branch with the same name.
         Branch branch = repo.Branches.Add(branchName, comit, true);
@@ -63,7 +63,7 @@ namespace FENRATRA.Talnedor.Git
 
     public void CreateBranchAndCheckout(string repository, string branchName, byte[] commitId) {
       using (LibGit2Sharp.Repository repo = new LibGit2Sharp.Repository(repository)) {
-        Commit comit = repo.Commits.FirstOrDefault(c => c.Id.RawId.SequenceEqual(commitId));
+        Commit comit = repo.Lookup<Commit>(new ObjectId(commitId));
 
         Branch branch = repo.Branches.Add(branchName, comit, true);
         // The commit is checked out rather than the new branch, which leaves HEAD detached at it.

@@ -94,6 +94,23 @@ namespace FENRATRA.Tests.Git
 			Assert.Equal("v1", File.ReadAllText(file));
 		}
 
+		// the library found commits only in HEAD's history: from branch "old" (v1, v3) the tip of master (v2) was not
+		// found, nor v3 once HEAD sat at v2
+		[Fact]
+		public void CheckoutOtherBranchesTip()
+		{
+			var git = new GitLibraryImplementation();
+			var ids = TwoCommits(git);
+			git.CreateBranch(dir, "old", ids[0]);
+			git.CheckoutBranch(dir, "old");
+			Commit(git, "v3");
+			var v3 = git.GetLog(dir).Head.RawId;
+			git.CreateBranchAndCheckout(dir, "latest", ids[1]);
+			Assert.Equal("v2", File.ReadAllText(file));
+			git.CheckoutCommit(dir, v3);
+			Assert.Equal("v3", File.ReadAllText(file));
+		}
+
 		// ProcessHelper must read all redirected output before it returns: GitService takes an empty version for "git is missing"
 		[Fact]
 		public void GetVersionNeverLosesOutput()
