@@ -164,6 +164,28 @@ namespace FENRATRA.Tests.Controls
         }
 
         [Fact]
+        public void DisposingTheOperatorServerStopsItsMacroTimers()
+        {
+            ISym3Project serverProject = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);
+            IBaseScript script = (IBaseScript)serverProject.ServerScripts.New("Main");
+            script.SourceCode = @"
+                SetTimerEx(1, 20, 'OnTick', null);
+                function OnTick(id, p) { LogInfo('tick'); }";
+            RecordingLogger log = new RecordingLogger();
+            Func<int> ticks = () => { lock (log.Lines) return log.Lines.Count(l => l == "INFO tick"); };
+
+            using (Sym3OperatorServerService server = new Sym3OperatorServerService(serverProject, "ServerHost=127.0.0.1\nServerPort=" + Operator.FreePort(), log))
+            {
+                server.Start();
+                Assert.True(Operator.Pump(() => ticks() >= 2));
+            }
+            System.Threading.Thread.Sleep(100);
+            int afterDispose = ticks();
+            System.Threading.Thread.Sleep(300);
+            Assert.Equal(afterDispose, ticks());
+        }
+
+        [Fact]
         public void DatalogRecordsTheValuesOfItsTagInItsStoreType()
         {
             ISym3Project project = Factory.CreateOperatorProject(true, ContextType.HMIDatalogger, DistanceUnit.Metric);

@@ -131,6 +131,16 @@ namespace FENRATRA.Talnedor.Operator.Server
             }
         }
 
+        /// <summary>
+        /// Kills every timer the script set; the server service calls it when it is disposed.
+        /// </summary>
+        internal void KillAllTimers()
+        {
+            lock (m_Timers)
+                foreach (int timerID in m_Timers.Keys.ToList())
+                    KillTimer(timerID);
+        }
+
         internal int SubscribeToTag(string tagName, object theObject, JsFunction function)
         {
             return Server.Tags.Subscribe(tagName, theObject, function);

@@ -71,6 +71,7 @@ namespace FENRATRA.Talnedor.Operator.Server
         public void Dispose()
         {
             Stop();
+            MacroManager?.KillAllTimers();
         }
     }
 }
