@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -92,12 +93,60 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
         }
     }
 
-    /// <summary>Chooses the menu resource of the objects shown (their Menu unless bound otherwise).</summary>
-    public class ResourceMenuEditor : ProjectObjectSelector
+    /// <summary>
+    /// A project object selector whose choice is one dependency property of type T. A subclass
+    /// registers that property with RegisterChoice and passes it, the DataContext path it is bound
+    /// to unless bound otherwise (null for none) and the project's collection offered.
+    /// </summary>
+    public abstract class ProjectObjectSelector<T> : ProjectObjectSelector where T : class
     {
-        public static readonly DependencyProperty MenuProperty =
-            DependencyProperty.Register("Menu", typeof(IResourceMenu), typeof(ResourceMenuEditor),
-                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, Refresh));
+        private readonly DependencyProperty choiceProperty;
+        private readonly Func<ISym3Project, IEnumerable> objects;
+
+        protected ProjectObjectSelector(DependencyProperty choiceProperty, string path, Func<ISym3Project, IEnumerable> objects)
+        {
+            this.choiceProperty = choiceProperty;
+            this.objects = objects;
+            if (path != null)
+            {
+                SetBinding(choiceProperty, new Binding(path));
+            }
+        }
+
+        /// <summary>Registers the choice property (two-way by default; shows the choice when it changes unless told otherwise).</summary>
+        protected static DependencyProperty RegisterChoice(string name, Type ownerType, PropertyChangedCallback changed = null)
+        {
+            return DependencyProperty.Register(name, typeof(T), ownerType,
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, changed ?? Refresh));
+        }
+
+        /// <summary>The value of the choice property.</summary>
+        protected T Choice
+        {
+            get { return (T)GetValue(choiceProperty); }
+            set { SetValue(choiceProperty, value); }
+        }
+
+        protected override IEnumerable GetObjects(ISym3Project project)
+        {
+            return objects(project);
+        }
+
+        protected override object Current
+        {
+            get { return Choice; }
+        }
+
+        protected override void OnPicked(object picked)
+        {
+            Choice = picked as T;
+        }
+    }
+
+    /// <summary>Chooses the menu resource of the objects shown (their Menu unless bound otherwise).</summary>
+    public class ResourceMenuEditor : ProjectObjectSelector<IResourceMenu>
+    {
+        public static readonly DependencyProperty MenuProperty = RegisterChoice("Menu", typeof(ResourceMenuEditor));
 
         public static readonly DependencyProperty SelectedItemProperty =
             DependencyProperty.Register("SelectedItem", typeof(object), typeof(ResourceMenuEditor),
@@ -107,14 +156,14 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
             DependencyProperty.Register("ColorConverter", typeof(IValueConverter), typeof(ResourceMenuEditor));
 
         public ResourceMenuEditor()
+            : base(MenuProperty, "Menu", project => project.Menus?.Objects)
         {
-            SetBinding(MenuProperty, new Binding("Menu"));
         }
 
         public IResourceMenu Menu
         {
-            get { return (IResourceMenu)GetValue(MenuProperty); }
-            set { SetValue(MenuProperty, value); }
+            get { return Choice; }
+            set { Choice = value; }
         }
 
         /// <summary>The entry picked in the list.</summary>
@@ -131,29 +180,18 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
             set { SetValue(ColorConverterProperty, value); }
         }
 
-        protected override IEnumerable GetObjects(ISym3Project project)
-        {
-            return project.Menus?.Objects;
-        }
-
-        protected override object Current
-        {
-            get { return Menu; }
-        }
-
         protected override void OnPicked(object picked)
         {
             SelectedItem = picked;
-            Menu = picked as IResourceMenu;
+            base.OnPicked(picked);
         }
     }
 
     /// <summary>Chooses a colour resource (the DataContext's Color unless bound otherwise).</summary>
-    public class ResourceColorEditor : ProjectObjectSelector
+    public class ResourceColorEditor : ProjectObjectSelector<IResourceColor>
     {
         public static readonly DependencyProperty CurrentColorProperty =
-            DependencyProperty.Register("CurrentColor", typeof(IResourceColor), typeof(ResourceColorEditor),
-                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnCurrentColorChanged));
+            RegisterChoice("CurrentColor", typeof(ResourceColorEditor), OnCurrentColorChanged);
 
         public static readonly RoutedEvent CurrentColorChangedEvent = EventManager.RegisterRoutedEvent(
             "CurrentColorChanged", RoutingStrategy.Direct, typeof(RoutedPropertyChangedEventHandler<IResourceColor>), typeof(ResourceColorEditor));
@@ -166,14 +204,14 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
             DependencyProperty.Register("SelectedEntities", typeof(ObservableCollection<object>), typeof(ResourceColorEditor));
 
         public ResourceColorEditor()
+            : base(CurrentColorProperty, "Color", project => project.Colors?.Objects)
         {
-            SetBinding(CurrentColorProperty, new Binding("Color"));
         }
 
         public IResourceColor CurrentColor
         {
-            get { return (IResourceColor)GetValue(CurrentColorProperty); }
-            set { SetValue(CurrentColorProperty, value); }
+            get { return Choice; }
+            set { Choice = value; }
         }
 
         /// <summary>Raised after CurrentColor changed.</summary>
@@ -204,21 +242,6 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
             set { SetValue(SelectedEntitiesProperty, value); }
         }
 
-        protected override IEnumerable GetObjects(ISym3Project project)
-        {
-            return project.Colors?.Objects;
-        }
-
-        protected override object Current
-        {
-            get { return CurrentColor; }
-        }
-
-        protected override void OnPicked(object picked)
-        {
-            CurrentColor = picked as IResourceColor;
-        }
-
         private void ShowDefault()
         {
             ToolTip = DefaultColor?.ToString();
@@ -226,99 +249,53 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
     }
 
     /// <summary>Chooses the template of the objects shown (their Template).</summary>
-    public class TemplateEditor : ProjectObjectSelector
+    public class TemplateEditor : ProjectObjectSelector<ITemplate>
     {
-        public static readonly DependencyProperty CurrentTemplateProperty =
-            DependencyProperty.Register("CurrentTemplate", typeof(ITemplate), typeof(TemplateEditor),
-                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, Refresh));
+        public static readonly DependencyProperty CurrentTemplateProperty = RegisterChoice("CurrentTemplate", typeof(TemplateEditor));
 
         public TemplateEditor()
+            : base(CurrentTemplateProperty, "Template", project => project.Templates?.Objects)
         {
-            SetBinding(CurrentTemplateProperty, new Binding("Template"));
         }
 
         public ITemplate CurrentTemplate
         {
-            get { return (ITemplate)GetValue(CurrentTemplateProperty); }
-            set { SetValue(CurrentTemplateProperty, value); }
-        }
-
-        protected override IEnumerable GetObjects(ISym3Project project)
-        {
-            return project.Templates?.Objects;
-        }
-
-        protected override object Current
-        {
-            get { return CurrentTemplate; }
-        }
-
-        protected override void OnPicked(object picked)
-        {
-            CurrentTemplate = picked as ITemplate;
+            get { return Choice; }
+            set { Choice = value; }
         }
     }
 
     /// <summary>Chooses the layer of the objects shown (their Layer).</summary>
-    public class LayerEditor : ProjectObjectSelector
+    public class LayerEditor : ProjectObjectSelector<ILayer>
     {
-        public static readonly DependencyProperty CurrentLayerProperty =
-            DependencyProperty.Register("CurrentLayer", typeof(ILayer), typeof(LayerEditor),
-                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, Refresh));
+        public static readonly DependencyProperty CurrentLayerProperty = RegisterChoice("CurrentLayer", typeof(LayerEditor));
 
         public LayerEditor()
+            : base(CurrentLayerProperty, "Layer", project => project.Layers?.Objects)
         {
-            SetBinding(CurrentLayerProperty, new Binding("Layer"));
         }
 
         public ILayer CurrentLayer
         {
-            get { return (ILayer)GetValue(CurrentLayerProperty); }
-            set { SetValue(CurrentLayerProperty, value); }
-        }
-
-        protected override IEnumerable GetObjects(ISym3Project project)
-        {
-            return project.Layers?.Objects;
-        }
-
-        protected override object Current
-        {
-            get { return CurrentLayer; }
-        }
-
-        protected override void OnPicked(object picked)
-        {
-            CurrentLayer = picked as ILayer;
+            get { return Choice; }
+            set { Choice = value; }
         }
     }
 
     /// <summary>Chooses a product shape (bound by the panel that holds it).</summary>
-    public class ProductShapeEditor : ProjectObjectSelector
+    public class ProductShapeEditor : ProjectObjectSelector<IProductShape>
     {
-        public static readonly DependencyProperty CurrentShapeProperty =
-            DependencyProperty.Register("CurrentShape", typeof(IProductShape), typeof(ProductShapeEditor),
-                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, Refresh));
+        public static readonly DependencyProperty CurrentShapeProperty = RegisterChoice("CurrentShape", typeof(ProductShapeEditor));
+
+        public ProductShapeEditor()
+            : base(CurrentShapeProperty, null, project => project.ProductShapes?.Objects)
+        {
+        }
 
         public IProductShape CurrentShape
         {
-            get { return (IProductShape)GetValue(CurrentShapeProperty); }
-            set { SetValue(CurrentShapeProperty, value); }
-        }
-
-        protected override IEnumerable GetObjects(ISym3Project project)
-        {
-            return project.ProductShapes?.Objects;
-        }
-
-        protected override object Current
-        {
-            get { return CurrentShape; }
-        }
-
-        protected override void OnPicked(object picked)
-        {
-            CurrentShape = picked as IProductShape;
+            get { return Choice; }
+            set { Choice = value; }
         }
     }
 
