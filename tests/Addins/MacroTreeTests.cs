@@ -47,6 +47,9 @@ namespace FENRATRA.Tests.Addins
                 Assert.Equal(first, ultraTree.GetNodeByKey(first).Tag);
                 Assert.Equal("sub", ultraTree.GetNodeByKey(first).Parent.Text);
 
+                // Mono's watcher takes its first look at the folder on a thread of its own: a file
+                // made before that look counts as already there.
+                System.Threading.Thread.Sleep(1500);
                 string added = Path.Combine(folder, tree.GenerateUniqueFileName(folder));
                 File.WriteAllText(added, "");
                 // The watcher's event comes on a pool thread, which a busy test run may be slow to give.

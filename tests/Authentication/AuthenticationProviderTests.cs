@@ -180,7 +180,8 @@ namespace FENRATRA.Tests.Authentication
             m_Auth.Tick(20);
             Assert.True(off.Wait(5000));
             Assert.Equal(LogoffReason.Automatic, reason);
-            Assert.False(m_Auth.IsLoggedon);
+            // The user is taken off after the event's handlers, on the timer's thread.
+            Assert.True(SpinWait.SpinUntil(() => !m_Auth.IsLoggedon, 5000));
         }
 
         [Fact]
