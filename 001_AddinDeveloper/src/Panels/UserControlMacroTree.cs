@@ -24,10 +24,6 @@ namespace Addin.Developer.Panels
 
         protected Dispatcher dispatcher;
 
-        // Watcher events reach the tree through this WinForms context of the creating thread:
-        // Mono's Dispatcher is not pumped by a WinForms message loop, so Dispatcher.Invoke never returned.
-        private readonly System.Threading.SynchronizationContext uiContext = new WindowsFormsSynchronizationContext();
-
         private string macroDirectory;
 
         private ISym3BaseEditor editor;
@@ -231,10 +227,11 @@ namespace Addin.Developer.Panels
                 {
                     // Watcher events arrive on a worker thread. Invoke blocks that thread until
                     // the tree has been updated on the dispatcher thread.
-                    uiContext.Send(_ =>
+                    // The tree's own Invoke: Mono's Dispatcher is not pumped by a WinForms message loop.
+                    Invoke(new Action(() =>
                     {
                         RenameFile(e.OldFullPath, e.FullPath);
-                    }, null);
+                    }));
                 }
             }
             catch (Exception e2)
@@ -250,10 +247,10 @@ namespace Addin.Developer.Panels
                 // I am in the wrong Thread
                 if (!dispatcher.CheckAccess())
                 {
-                    uiContext.Send(_ =>
+                    Invoke(new Action(() =>
                     {
                         RemoveFile(e.FullPath);
-                    }, null);
+                    }));
                 }
             }
             catch (Exception e2)
@@ -269,10 +266,10 @@ namespace Addin.Developer.Panels
                 // I am in the wrong Thread
                 if (!dispatcher.CheckAccess())
                 {
-                    uiContext.Send(_ =>
+                    Invoke(new Action(() =>
                     {
                         AddFile(e.FullPath, null);
-                    }, null);
+                    }));
                 }
             }
             catch (Exception e2)
