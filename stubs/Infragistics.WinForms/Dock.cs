@@ -53,7 +53,16 @@ namespace Infragistics.Win.UltraWinDock
 
         public string Key { get; set; }
         public string Text { get; set; }
-        public Size Size { get; set; }
+        private Size size;
+
+        /// <summary>The size; an edge area shown already takes a new one at once.</summary>
+        public Size Size
+        {
+            get { return size; }
+            set { size = value; SizeSet?.Invoke(); }
+        }
+
+        internal event Action SizeSet;
 
         internal UltraDockManager Manager
         {
@@ -697,6 +706,7 @@ namespace Infragistics.Win.UltraWinDock
             Controls.Add(Content);
             Controls.Add(bar);
             Resize += (s, e) => area.Size = Size;
+            area.SizeSet += () => { if (Size != area.Size) Size = area.Size; };
         }
 
         internal Panel Content { get; private set; }

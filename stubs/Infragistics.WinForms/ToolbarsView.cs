@@ -304,7 +304,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 b.TextImageRelation = TextImageRelation.ImageBeforeText;
                 b.ImageAlign = ContentAlignment.MiddleLeft;
                 b.TextAlign = ContentAlignment.MiddleLeft;
-                b.Size = new Size(TextRenderer.MeasureText(b.Text ?? "", b.Font).Width + (img == null ? 10 : 30), 20);
+                b.Size = new Size(TextRenderer.MeasureText(b.Text ?? "", b.Font).Width + (img == null ? 10 : img.Width + 14), Math.Max(20, img == null ? 0 : img.Height + 4));
             }
         }
 
