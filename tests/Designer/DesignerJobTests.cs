@@ -238,6 +238,11 @@ namespace FENRATRA.Tests.Designer
                     UiTestSupport.Pump();
                     Assert.Equal(2, count());
 
+                    // The row to delete is chosen as the user would.
+                    var list = UiTestSupport.All(panel).OfType<Infragistics.Win.UltraWinListView.UltraListView>().Single();
+                    list.SelectedItems.Clear();
+                    list.SelectedItems.Add(list.Items[0]);
+                    UiTestSupport.Pump();
                     var asked = Answer("", "Yes");
                     Click(panel, "buttonDelete");
                     Assert.True(asked());
