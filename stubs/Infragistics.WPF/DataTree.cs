@@ -50,7 +50,7 @@ namespace Infragistics.Controls.Menus
             activeNode = node;
             if (old?.Data != node?.Data)
             {
-                ActiveNodeChanged?.Invoke(this, new ActiveNodeChangedEventArgs(old, node));
+                ActiveNodeChanged?.Invoke(this, new ActiveNodeChangedEventArgs(node));
             }
         }
 
@@ -86,13 +86,10 @@ namespace Infragistics.Controls.Menus
 
     public class ActiveNodeChangedEventArgs : EventArgs
     {
-        public ActiveNodeChangedEventArgs(XamDataTreeNode original, XamDataTreeNode active)
+        public ActiveNodeChangedEventArgs(XamDataTreeNode active)
         {
-            OriginalActiveTreeNode = original;
             NewActiveTreeNode = active;
         }
-
-        public XamDataTreeNode OriginalActiveTreeNode { get; }
 
         public XamDataTreeNode NewActiveTreeNode { get; }
     }

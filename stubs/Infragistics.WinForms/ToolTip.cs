@@ -19,12 +19,10 @@ namespace Infragistics.Win.UltraWinToolTip
         {
             this.toolTipText = toolTipText;
             ToolTipImage = image;
-            ToolTipTitle = title;
             Enabled = enabled;
         }
 
         public ToolTipImage ToolTipImage { get; set; }
-        public string ToolTipTitle { get; set; }
         public DefaultableBoolean Enabled { get; set; }
 
         public string ToolTipText

@@ -204,10 +204,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public StateButtonTool(string key, string optionSetKey) : base(key)
         {
-            OptionSetKey = optionSetKey;
         }
-
-        public string OptionSetKey { get; private set; }
 
         public StateButtonMenuDisplayStyle MenuDisplayStyle { get; set; }
 

@@ -32,8 +32,6 @@ namespace NativeEngine
             return true;
         }
 
-        public int ViewCount => views.Count;
-
         public ILabel3D* CreateLabel(long componentId)
         {
             if (Observer.Find(componentId) == null) return null;

@@ -281,12 +281,6 @@ namespace ScintillaNET
             undo.Push(owner.Text);
             owner.SetTextWithoutHistory(redo.Pop());
         }
-
-        public void EmptyUndoBuffer()
-        {
-            undo.Clear();
-            redo.Clear();
-        }
     }
 
     public class Scintilla : Control
