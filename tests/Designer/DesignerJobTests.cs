@@ -238,11 +238,11 @@ namespace FENRATRA.Tests.Designer
                     UiTestSupport.Pump();
                     Assert.Equal(2, count());
 
-                    // The row to delete is chosen as the user would.
+                    // The row to delete is chosen as the user would, right before the click.
                     var list = UiTestSupport.All(panel).OfType<Infragistics.Win.UltraWinListView.UltraListView>().Single();
                     list.SelectedItems.Clear();
                     list.SelectedItems.Add(list.Items[0]);
-                    UiTestSupport.Pump();
+                    Assert.Single(list.SelectedItems);
                     var asked = Answer("", "Yes");
                     Click(panel, "buttonDelete");
                     Assert.True(asked());
