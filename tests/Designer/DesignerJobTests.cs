@@ -256,6 +256,7 @@ namespace FENRATRA.Tests.Designer
         private static void Click(Control panel, string tool)
         {
             ToolStripItem item = UiTestSupport.All(panel).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).First(i => i.Name == tool);
+            Assert.True(item.Enabled, tool + " is disabled");
             item.PerformClick();
             UiTestSupport.Pump();
         }
