@@ -7,7 +7,7 @@ namespace FENRATRA.UI.Forms
     /// <summary>A dialog listing the errors a check found, one a line, with an OK button.</summary>
     public class FormErrorList : Form
     {
-        private readonly ListBox list = new ListBox { Dock = DockStyle.Fill, HorizontalScrollbar = true };
+        protected readonly ListBox list = new ListBox { Dock = DockStyle.Fill, HorizontalScrollbar = true };
 
         public FormErrorList()
         {
@@ -37,20 +37,8 @@ namespace FENRATRA.UI.Forms
     }
 
     /// <summary>A dialog listing the errors and then the warnings a check found.</summary>
-    public class FormErrorAndWarningList : Form
+    public class FormErrorAndWarningList : FormErrorList
     {
-        private readonly ListBox list = new ListBox { Dock = DockStyle.Fill, HorizontalScrollbar = true };
-
-        public FormErrorAndWarningList()
-        {
-            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-            Controls.Add(list);
-            Controls.Add(ok);
-            AcceptButton = ok;
-            ClientSize = new Size(500, 300);
-            FormBorderStyle = FormBorderStyle.SizableToolWindow;
-        }
-
         public void SetErrorList(List<string> errors, List<string> warnings)
         {
             list.Items.Clear();
