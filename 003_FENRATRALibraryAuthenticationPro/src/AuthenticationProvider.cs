@@ -740,8 +740,8 @@ namespace FENRATRA.Library.Authentication.Provider
                 return CurrentUser;
 
             User user = null;
-            // Fault mended: a null context means the current one (as CacheAuthorizedUser stores it);
-            // without this, an authorisation cached that way was never found.
+            // A null context means the current one (as CacheAuthorizedUser stores it), so an
+            // authorisation cached that way is found.
             if (_context == null) _context = CurrentContext;
             lock(m_UserCache)
             {
@@ -828,7 +828,7 @@ namespace FENRATRA.Library.Authentication.Provider
 
         public void UncacheUser(Identifier _id, Identifier _context)
         {
-            // Fault mended: a null context means the current one, as when the user was cached.
+            // A null context means the current one, as when the user was cached.
             if (_context == null) _context = CurrentContext;
             lock (m_UserCache)
             {

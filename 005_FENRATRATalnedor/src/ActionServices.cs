@@ -194,8 +194,7 @@ namespace FENRATRA.Talnedor
             var attribute = ReflectionSupport.GetSym3ProductAttribute(type);
 
             // HasFlag is true when every bit of the project's product is set in the attribute's
-            // product. (mended: an action without the attribute is not offered; it failed here, which
-            // showed once the assembly's types could all be loaded)
+            // product. An action without the attribute is not offered.
             if (attribute != null && attribute.Product.HasFlag(baseProject.Product))
             {
                 var ad = new ActionDefinition(assembly, type);

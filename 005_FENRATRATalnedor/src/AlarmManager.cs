@@ -133,8 +133,8 @@ namespace FENRATRA.Talnedor
 
             // The collection is cleared only when a dispatcher is given. Without one, m_objects
             // keeps its current contents.
-            // (mended: Invoke(Send, Delegate) is Invoke(Action), which Mono's dispatcher lacks, so the
-            // import could not even load there)
+            // Invoke(Send, Delegate) does what Invoke(Action) does; Mono's dispatcher has only the
+            // former.
             dispatcher?.Invoke(System.Windows.Threading.DispatcherPriority.Send, (Delegate)new Action(() => { m_objects.Clear(); }));
 
             ConcurrentDictionary<string, IBaseObject> objectsToAdd = new ConcurrentDictionary<string, IBaseObject>();
@@ -325,8 +325,7 @@ namespace FENRATRA.Talnedor
             //Add here the properties as headers to the CSV file ehilst avoiding comma breaks
             foreach (string headerItem in CSVHeaderList)
             {
-                // AppendLine adds Environment.NewLine; the next line removes it (mended: it removed
-                // two characters, the last letter of the header under Mono's "\n").
+                // AppendLine adds Environment.NewLine; the next line removes it, whatever its length.
                 csvString.AppendLine(headerItem.Replace(",", "&#44;"));
                 csvString.Remove(csvString.Length - Environment.NewLine.Length, Environment.NewLine.Length);
                 csvString.Append(",");

@@ -102,7 +102,7 @@ namespace FENRATRA.Talnedor
 
         private void FinishConversion_Controls(ISym3Project sym3Project)
         {
-            // (mended: a Designer project has no windows, and opening its version 0 or 1 files failed here)
+            // A Designer project has no windows: there are no controls to convert.
             if (sym3Project.Windows == null)
                 return;
             foreach (var w in sym3Project.Windows.Objects)

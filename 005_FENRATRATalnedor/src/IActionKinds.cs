@@ -1,7 +1,7 @@
 namespace FENRATRA.Talnedor
 {
-    // Written from the actions that implement them (the interfaces were missing): each names one
-    // kind of operator action; callers use only what IBaseAction gives.
+    // Each names one kind of operator action and is implemented by the action of that name;
+    // callers use only what IBaseAction gives.
     public interface IActionAcknowledgeAlarms : IBaseAction { }
     public interface IActionAcknowledgeSelectedAlarms : IBaseAction { }
     public interface IActionCallSimulationScriptFunction : IBaseAction { }

@@ -368,8 +368,7 @@ namespace FENRATRA.Talnedor
                 }
 
                 // Removes the line break after the last row so the file does not end with an empty
-                // line (mended: it assumed the two characters of the Windows newline, and cut the last
-                // character of the data under Mono's "\n").
+                // line, whatever the length of Environment.NewLine.
                 dataStr.Remove(dataStr.Length - Environment.NewLine.Length, Environment.NewLine.Length);
 
                 ToolCSVFile.WriteToFile(fileName, dataStr, isBomFormat);

@@ -3,8 +3,8 @@ using System.Reflection;
 
 namespace FENRATRA.Talnedor
 {
-    // Written from WatchableProperty's calls (the extension methods were missing): a property's
-    // unmanaged name, display name and description read from its attributes.
+    // A property's unmanaged name, display name and description, read from its attributes (for
+    // WatchableProperty).
     internal static class PropertyInfoExtensions
     {
         public static string GetPropertyUnmanagedName(this PropertyInfo property)

@@ -13,8 +13,8 @@ namespace FENRATRA.Talnedor.ResourceManager
         /// <summary>
         /// Created lazily on the first Play and kept for later Pause, Stop and release.
         /// </summary>
-        // (mended: typed dynamic, not MediaPlayer: a WPF field made the class unloadable under Mono,
-        // so no operator project with an audio manager could be opened there)
+        // Typed dynamic, not MediaPlayer: a WPF field would keep the class from loading under Mono,
+        // and with it any operator project with an audio manager.
         dynamic soundPlayer = null;
 
         /// <summary>

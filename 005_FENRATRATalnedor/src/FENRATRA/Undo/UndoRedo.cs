@@ -273,8 +273,8 @@ namespace FENRATRA.Undo
                 // Recording is turned off so that the changes made during undo are not captured as
                 // a new operation.
                 this.Enabled = false;
-                // (mended: the current dispatcher is this thread's own, so its Invoke ran the work in
-                // place; the work is called directly, as Mono's dispatcher never returns from it)
+                // The work runs directly on this thread (Mono's dispatcher never returns from an
+                // Invoke on its own thread).
                 new Action(() =>
                 {
                     //Undo Objects
@@ -282,7 +282,7 @@ namespace FENRATRA.Undo
                     UndoEdits(operation, UndoEditMode.Undo);                   
                     UndoObjects(operation.Additions, UndoObjectMode.Delete);                 
                 })();
-                // The operation moves to redo only if the Invoke did not throw.
+                // The operation moves to redo only if the work did not throw.
                 _redoStack.Push(operation);
             }
             finally

@@ -20,8 +20,8 @@ namespace FENRATRA.Undo
         /// </summary>
         public UndoStack()
         {
-            // Lets WPF bindings read the collection under _lockObj from other threads (mended: only
-            // on Windows; Mono has no WPF, and the call made the stack fail to load there).
+            // Lets WPF bindings read the collection under _lockObj from other threads; only on
+            // Windows: Mono has no WPF, and the call would keep the stack from loading there.
             if (System.Environment.OSVersion.Platform == System.PlatformID.Win32NT)
                 EnableCollectionSynchronization();
         }

@@ -13,8 +13,8 @@ namespace FENRATRA.Talnedor.Operator.Runtime
     }
 
     /// <summary>
-    /// An alarm that stands raised (written from IRuntimeAlarm's readers: the alarm display and
-    /// the alarm actions). Its texts come from its definition; acknowledging and clearing set the
+    /// An alarm that stands raised, as the alarm display and the alarm actions read it
+    /// (IRuntimeAlarm). Its texts come from its definition; acknowledging and clearing set the
     /// times its state is read from.
     /// </summary>
     public class RuntimeAlarm : IRuntimeAlarm, System.ComponentModel.INotifyPropertyChanged

@@ -8,8 +8,7 @@ using Jint.Native;
 
 namespace FENRATRA.Talnedor.Operator.Runtime
 {
-    // The services of the operator client (written from their callers in 005, 019 and 020; the
-    // client program that held them was missing).
+    // The services of the operator client, which 005, 019 and 020 use.
 
     /// <summary>What every client service shares: its client and property change notices.</summary>
     public abstract class RuntimeService : IBaseService

@@ -7,8 +7,8 @@ using System.Windows.Threading;
 namespace FENRATRA.Talnedor.Operator.Runtime
 {
     /// <summary>
-    /// The operator client (written from the 005 code that uses ISym3OperatorClient: the actions,
-    /// hot keys, live values and text variables; the client program itself was missing). It opens
+    /// The operator client (ISym3OperatorClient, as the actions, hot keys, live values and text
+    /// variables of 005 use it). It opens
     /// an operator project, makes the project's live value service for itself and connects to the
     /// operator server through the project's simulation context.
     /// </summary>

@@ -15,8 +15,8 @@ namespace FENRATRA.Talnedor.Operator.Server
     }
 
     /// <summary>
-    /// The HMI datalogger (the program was missing; Sym3OperatorProject keeps its context type,
-    /// HMIDatalogger): connected to the operator server, it records each value of each datalog's
+    /// The HMI datalogger (its context type in Sym3OperatorProject is HMIDatalogger): connected
+    /// to the operator server, it records each value of each datalog's
     /// expression tag, converted to the datalog's store type, with its time and quality, in a file
     /// per datalog ("name.csv" in the given folder).
     /// </summary>

@@ -2,8 +2,8 @@ using System.ServiceModel;
 
 namespace FENRATRA.Talnedor.Operator.Server
 {
-    // The WCF client of the alarm server's event service (the generated service reference was
-    // missing), written from ServerEventService's calls.
+    // The WCF client of the alarm server's event service: its contract and client, with the
+    // operations ServerEventService calls.
     [ServiceContract(ConfigurationName = "AlarmServerEndpoint.IEventService")]
     public interface IEventService
     {

@@ -51,7 +51,7 @@ namespace FENRATRA.Talnedor.Operator.Server
 
         public ServerMacroManager(ILogger logger)
         {
-            // The script's logging and errors went to the NullLogger only (fault): they use the given logger.
+            // The script's logging and errors go to the given logger (to a NullLogger when none is given).
             m_Logger = logger ?? m_Logger;
             Server = new Sym3OperatorServer(logger, this);
             _tagService = Server.Tags as ServerTagService;

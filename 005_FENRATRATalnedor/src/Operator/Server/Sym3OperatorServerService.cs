@@ -5,7 +5,7 @@ using System.Linq;
 namespace FENRATRA.Talnedor.Operator.Server
 {
     /// <summary>
-    /// The operator server (ISym3OperatorServerService; the server program was missing): it opens
+    /// The operator server (ISym3OperatorServerService): it opens
     /// an operator project, makes its simulation context with the engine configuration (which names
     /// where clients reach it), runs the project's server scripts in a ServerMacroManager and takes
     /// the context online. Server-side code sets tags through LiveValues.
