@@ -8,7 +8,6 @@ namespace FENRATRA.Attributes
 		Editable,
 		ReadOnly,
 		NotEditable,
-		// Members the callers name, added after the first three.
 		AlwaysOpen,
 		Disabled,
 		EDITABLE,

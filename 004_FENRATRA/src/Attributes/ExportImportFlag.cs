@@ -9,7 +9,6 @@ namespace FENRATRA.Attributes
 		Import,
 		ExportImport,
 		Unknown,
-		// Members the callers name, added after the first four.
 		None,
 		IGNORE,
 		ExcludeContent,

@@ -9,7 +9,6 @@ namespace FENRATRA.Attributes
         Editable,
         NotEditable,
         Invisible,
-        // Members the callers name, added after the first three.
         FirstValue,
         Ignore,
         IgnoredAsEditOption,

@@ -10,7 +10,6 @@ namespace FENRATRA.Attributes
 		UserProperty,
 		SystemProperty,
 		WindowControlProperty,
-		// Members the callers name, added after the first five.
 		Unknown,
 		Default,
 		Value,

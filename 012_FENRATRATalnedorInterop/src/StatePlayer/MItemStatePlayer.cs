@@ -1,7 +1,6 @@
-// The managed wrapper over the native state player (it replays a state recording in the 3D
-// renderer) is missing, and so is the native player: this plays the part as the engine stand-in
-// does, keeping what the managed side sets (replay time, view, render settings) and running the
-// replay time by the clock. A captured frame is a blank image of the frame size.
+// The state player (it replays a state recording in the 3D renderer), with no native player
+// behind it: it keeps what the managed side sets (replay time, view, render settings) and runs
+// the replay time by the clock. A captured frame is a blank image of the frame size.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

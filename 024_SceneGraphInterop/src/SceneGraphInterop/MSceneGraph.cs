@@ -24,7 +24,7 @@ namespace SceneGraphInterop
             m_Proxy = proxy;
         }
 
-        protected MGeometry() { } // mended: the shape subclasses declare no constructor and need this one
+        protected MGeometry() { } // for the shape subclasses, which declare no constructor
 
         public unsafe FENRATRA.Talnedor.SceneGraph.IGeometry* GetProxy()
         {

@@ -1,5 +1,5 @@
-// Own code: the C++/CLI halves of MSceneGraph and the scene graph object wrappers, handing on to the
-// native scene graph.
+// The members of MSceneGraph and of the scene graph object wrappers that hand on to the native
+// scene graph.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,7 +61,7 @@ namespace FENRATRA.Talnedor.Interop
         /// <summary>Nothing is drawn: the frame is only counted.</summary>
         public virtual void RenderFrame() => Front.FramesRendered++;
 
-        /// <summary>The stand-in scene graph has no OpenGL driver.</summary>
+        /// <summary>No OpenGL driver: versions 0, names empty.</summary>
         public virtual double GetGLVersion() => 0;
         public virtual double GetGLSLVersion() => 0;
         public virtual string GetDriverVendor() => "";

@@ -1,4 +1,4 @@
-// Interfaces the other interfaces of this assembly name; their members are those the callers use.
+// Interfaces the other interfaces of this assembly name.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;

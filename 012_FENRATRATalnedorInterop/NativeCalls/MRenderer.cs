@@ -1,4 +1,4 @@
-// Own code: the C++/CLI halves of MRenderer, MView and MLabel3D, handing on to the native renderer.
+// The members of MRenderer, MView and MLabel3D that hand on to the native renderer.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

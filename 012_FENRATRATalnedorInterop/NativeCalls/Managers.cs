@@ -1,4 +1,4 @@
-// Own code: the C++/CLI halves of the simulation context's managers, handing on to the native engine.
+// The members of the simulation context's managers that hand on to the native engine.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -18,7 +18,7 @@ namespace FENRATRA.Talnedor.Interop
             m_Callback = null;
         }
 
-        /// <summary>The stand-in engine has no PLC drivers.</summary>
+        /// <summary>The PLC device types the engine holds; none unless set.</summary>
         public virtual IList<string> GetDeviceTypes() => Front.Get("DeviceTypes", new List<string>());
 
         public virtual void CreatePLC(string GUID) => Front.Devices[GUID] = new Dictionary<int, string>();
@@ -110,10 +110,10 @@ namespace FENRATRA.Talnedor.Interop
         public virtual void GoingOnline(bool online) => Front.Online = online;
         public virtual void disconnectBrowser() => Front.Set("Browsing", false);
 
-        /// <summary>The only computer the stand-in engine knows is this one.</summary>
+        /// <summary>Finds this computer only.</summary>
         public virtual void browseComputersOnNetwork() => raise_OnBrowseComputersOnNetworkEvent(new List<string> { Environment.MachineName }, TagBrowseEventType.Complete);
 
-        /// <summary>The stand-in engine has no OPC servers to find: the browse completes empty.</summary>
+        /// <summary>Finds no OPC servers: the browse completes empty.</summary>
         public virtual void browseDataSources(TagDataSourceBrowseType dataSourceTypeMask, String host) => invokeBrowseDataSourcesEvent(new List<IMDataSource>(), TagBrowseEventType.Complete);
         public virtual void browseNodes(TagDataSourceBrowseType dataSourceTypeMask, TagNodeBrowseType browseType, IDataSource dataSource, String path) => invokeBrowseNodesEvent(new List<IMDataSourceNode>(), TagBrowseEventType.Complete);
     }

@@ -1,4 +1,4 @@
-// Enumerations the interfaces of this assembly name, with the members their callers use.
+// Enumerations the interfaces of this assembly name.
 using System;
 
 namespace FENRATRA.Talnedor

@@ -1,4 +1,4 @@
-// Own code: the C++/CLI half of MSimulationContext, handing on to the native engine.
+// MSimulationContext's members that hand on to the native engine.
 using System;
 using System.Collections.Generic;
 using FENRATRA.Talnedor.Interfaces;

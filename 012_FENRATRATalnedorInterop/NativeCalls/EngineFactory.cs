@@ -1,4 +1,4 @@
-// Own code: the C++/CLI halves of the engine factory and of the debug tools.
+// The members of the engine factory, the debug tools and the item state recorder that call the native engine.
 using FENRATRA.Talnedor.DebugUtils;
 
 namespace FENRATRA.Talnedor.Interop

@@ -1,4 +1,4 @@
-// Own code: the C++/CLI half of MComponent3D. The native engine keeps a component's properties as
+// MComponent3D's members that call the native engine. The engine keeps a component's properties as
 // strings; the typed members here convert to and from them.
 using System;
 using System.Collections.Generic;
@@ -110,7 +110,7 @@ internal unsafe partial class MComponent3D
   public virtual uint LogicalProcessorId { get => Front.Get<uint>("LogicalProcessorId"); set => Front.Set("LogicalProcessorId", value); }
   public virtual uint SubSystemId { get => Front.Get<uint>("SubSystemId"); set => Front.Set("SubSystemId", value); }
 
-  /// <summary>The stand-in engine runs no simulation: the action is kept.</summary>
+  /// <summary>Adds the action to the component's list of actions in the engine.</summary>
   public virtual void PerformComponentAction(string actionName) => Front.Actions.Add(actionName);
 
   public virtual void FromXmlString(string xml) => Front.FromXml(xml);

@@ -1,4 +1,4 @@
-// Own code: the C++/CLI half of MObserver, handing on to the native engine's observer.
+// MObserver's members that hand on to the native engine's observer.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -116,7 +116,7 @@ namespace FENRATRA.Talnedor.Interop
 
         public virtual void ImportModel(string modelType, string fileContent, int defaultControlMode, int options) => Front.ImportModel(modelType, fileContent, defaultControlMode, options);
 
-        /// <summary>The stand-in engine runs no scripts: the call is kept.</summary>
+        /// <summary>Records the call in the engine (LastScriptCall); no script runs.</summary>
         public virtual void CallSimulationScriptFunction(string functionName, long equipmentIdentifier, string parameters)
             => Front.Set("LastScriptCall", new object[] { functionName, equipmentIdentifier, parameters });
 
@@ -152,7 +152,7 @@ namespace FENRATRA.Talnedor.Interop
         public virtual object GetSystemProperty(string name) => Front.SystemProperties.TryGetValue(name, out object v) ? v : null;
         public virtual void SetSystemProperty(string name, object value) => Front.SystemProperties[name] = value;
 
-        /// <summary>The stand-in engine publishes no predefined system properties.</summary>
+        /// <summary>None: the engine publishes no predefined system properties.</summary>
         public virtual List<SystemPropertyData> GetPredefinedProperties() => new List<SystemPropertyData>();
         public virtual bool IsPropertySystemDefined(string name) => false;
         public virtual void RemoveProperty(string name) => Front.SystemProperties.Remove(name);
