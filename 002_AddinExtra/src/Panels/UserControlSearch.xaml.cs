@@ -177,7 +177,7 @@ namespace Addin.Extra.Panels
             if (this.Editor.Project == null)
                 return null;
 
-            // (no Sym3OperatorEditor class is in the source: its contract ISym3OperatorEditor has Design3DView)
+            // (the operator editor's contract ISym3OperatorEditor has Design3DView)
             var e = this.Editor as ISym3OperatorEditor;
             return e.Design3DView;
         }

@@ -815,7 +815,7 @@ namespace FENRATRA.UI.Forms
 
             if (m_eScreenMode == eActivationMode.amDeactivateOffline)
             {
-                // Deactivation goes ahead only when the confirmation returns DialogResult.None.
+                // Deactivation goes ahead only when the user confirms it (MessageResult.Yes).
                 // Any other result goes back to the deactivate method screen.
                 if (TextManager.Current.ShowMessageConfirmation(Resources.ActivationResources.ResourceManager, "StringActivation_DEACTIVATE_ARE_YOU_SURE") == MessageResult.Yes)
                 {

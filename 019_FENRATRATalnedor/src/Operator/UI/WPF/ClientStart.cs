@@ -5,7 +5,7 @@ using FENRATRA.Talnedor.Operator.UI.WPF.Model;
 namespace FENRATRA.Talnedor.Operator.UI.WPF
 {
     /// <summary>
-    /// The operator client's start (the program around it is not in the source): ClientShell lets
+    /// The operator client's start: ClientShell lets
     /// the user make, edit, delete and choose a client configuration; the configuration chosen
     /// opens its project and starts a client on it, connected to its operator server.
     /// </summary>
