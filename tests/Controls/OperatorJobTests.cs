@@ -186,6 +186,24 @@ namespace FENRATRA.Tests.Controls
         }
 
         [Fact]
+        public void ServerClientAndDataloggerOpenASavedProjectWithItsTemplates()
+        {
+            ISym3Project project = Operator.NewProject();
+            project.Templates.NewControlTemplate("ControlLabel").Name = "WarnLabel";
+            string folder = Path.Combine(Path.GetTempPath(), "opened-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "hmi.s3o");
+            project.SaveAs(file);
+
+            using (Sym3OperatorServerService server = Sym3OperatorServerService.Open(file, "", new RecordingLogger()))
+            using (Sym3OperatorClient client = Sym3OperatorClient.Open(file, "", System.Windows.Threading.Dispatcher.CurrentDispatcher))
+            using (DatalogRecorder recorder = DatalogRecorder.Open(file, "", folder))
+                foreach (ISym3Project opened in new[] { server.Project, client.Project, recorder.Project })
+                    Assert.Equal("WarnLabel", opened.Templates.Objects.Single().Name);
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
         public void DatalogRecordsTheValuesOfItsTagInItsStoreType()
         {
             ISym3Project project = Factory.CreateOperatorProject(true, ContextType.HMIDatalogger, DistanceUnit.Metric);

@@ -51,9 +51,9 @@ namespace FENRATRA.Talnedor.Operator.Runtime
         public static Sym3OperatorClient Open(string projectFile, string config, Dispatcher dispatcher)
         {
             ISym3Project project = Factory.CreateOperatorProject(false, ContextType.Operator, DistanceUnit.Metric);
+            ((Sym3OperatorProject)project).CreateSimulationContext(config);
             List<string> errors = new List<string>();
             project.Open(projectFile, null, ref errors);
-            ((Sym3OperatorProject)project).CreateSimulationContext(config);
             Sym3OperatorClient client = new Sym3OperatorClient(project, dispatcher);
             client.Start();
             return client;

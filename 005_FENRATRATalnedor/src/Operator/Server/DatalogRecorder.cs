@@ -37,9 +37,9 @@ namespace FENRATRA.Talnedor.Operator.Server
         public static DatalogRecorder Open(string projectFile, string config, string directory)
         {
             ISym3Project project = Factory.CreateOperatorProject(true, ContextType.HMIDatalogger, DistanceUnit.Metric);
+            ((Sym3OperatorProject)project).CreateSimulationContext(config);
             List<string> errors = new List<string>();
             project.Open(projectFile, null, ref errors);
-            ((Sym3OperatorProject)project).CreateSimulationContext(config);
             return new DatalogRecorder(project, directory);
         }
 

@@ -27,6 +27,7 @@ namespace FENRATRA.Talnedor.Operator.Server
         public static Sym3OperatorServerService Open(string projectFile, string config, ILogger logger)
         {
             ISym3Project project = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);
+            ((Sym3OperatorProject)project).CreateSimulationContext(config);
             List<string> errors = new List<string>();
             project.Open(projectFile, null, ref errors);
             foreach (string error in errors) logger?.Warn(error);
