@@ -32,11 +32,13 @@ namespace FENRATRA.Tests.Addins
         }
 
         [Fact]
-        public void TreeListsTheFolderAndANewFile()
+        public void TreeListsTheFolderMacrosAndANewOne()
         {
             Directory.CreateDirectory(Path.Combine(folder, "sub"));
             string first = Path.Combine(folder, "sub", "first.js");
             File.WriteAllText(first, "");
+            string notes = Path.Combine(folder, "notes.txt");
+            File.WriteAllText(notes, "");
             using (var form = new Form())
             {
                 var tree = new UserControlMacroTree();
@@ -46,6 +48,7 @@ namespace FENRATRA.Tests.Addins
                 UltraTree ultraTree = tree.Controls.OfType<UltraTree>().Single();
                 Assert.Equal(first, ultraTree.GetNodeByKey(first).Tag);
                 Assert.Equal("sub", ultraTree.GetNodeByKey(first).Parent.Text);
+                Assert.Null(ultraTree.GetNodeByKey(notes));
 
                 // Mono's watcher takes its first look at the folder on a thread of its own: a file
                 // made before that look counts as already there.

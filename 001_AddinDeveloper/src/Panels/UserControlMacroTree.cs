@@ -284,8 +284,8 @@ namespace Addin.Developer.Panels
 
         private void ScanFolder(string path, UltraTreeNode root)
         {
-            // Files
-            string[] files = Directory.GetFiles(path);
+            // Macro files, the names the watcher takes
+            string[] files = Directory.GetFiles(path, "*.js");
             
             // Directories
             string[] dirs = Directory.GetDirectories(path);
