@@ -48,9 +48,9 @@ namespace NativeEngine
 
         /// <summary>Reads properties from XML: each leaf element a value, each other element its inner XML.</summary>
         /// <remarks>
-        /// A list of Item elements (as the project file writes it, with capitalised names) is also
-        /// kept as the engine's collection of it: the property named with a small first letter,
-        /// each item's elements too.
+        /// An element of the project file's (capitalised names) is also kept under its name with a
+        /// small first letter, as the engine's readers ask for it: a leaf as its value, a list of
+        /// Item elements as the engine's collection of it, each item's elements renamed too.
         /// </remarks>
         public void FromXml(string xml)
         {
@@ -59,8 +59,8 @@ namespace NativeEngine
             {
                 string name = (string)e.Attribute("name") ?? e.Name.LocalName;
                 Properties[name] = e.HasElements ? string.Concat(e.Nodes()) : e.Value;
-                if (e.HasElements && e.Elements().All(i => i.Name.LocalName == "Item") && e.Attribute("name") == null)
-                    Properties[Camel(name)] = Collection(e.Elements());
+                if (e.Attribute("name") == null && (!e.HasElements || e.Elements().All(i => i.Name.LocalName == "Item")))
+                    Properties[Camel(name)] = e.HasElements ? Collection(e.Elements()) : e.Value;
             }
         }
 

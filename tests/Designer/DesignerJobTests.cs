@@ -195,20 +195,21 @@ namespace FENRATRA.Tests.Designer
                 IXLWorksheet sheet = book.AddWorksheet("Schedules");
                 sheet.Cell(1, 1).Value = "Schedule Name"; sheet.Cell(1, 2).Value = "Morning"; sheet.Cell(1, 3).Value = "Evening";
                 sheet.Cell(2, 1).Value = "Enabled"; sheet.Cell(2, 2).Value = "true"; sheet.Cell(2, 3).Value = "false";
-                sheet.Cell(3, 1).Value = "Length Max"; sheet.Cell(3, 2).Value = 0.8; sheet.Cell(3, 3).Value = 0.6;
+                sheet.Cell(3, 1).Value = "Length Min"; sheet.Cell(3, 2).Value = 0.35; sheet.Cell(3, 3).Value = 0.2;
                 sheet.Cell(4, 1).Value = "Colour"; sheet.Cell(4, 2).Value = "blue"; // a row the import does not know
-                sheet.Cell(5, 1).Value = 0.25; sheet.Cell(5, 2).Value = 60; sheet.Cell(5, 3).Value = 30;
+                sheet.Cell(5, 1).Value = 0.25; sheet.Cell(5, 2).Value = 180; sheet.Cell(5, 3).Value = 30;
                 sheet.Cell(6, 1).Value = 0.5; sheet.Cell(6, 2).Value = 0; sheet.Cell(6, 3).Value = 0;
+                sheet.Cell(7, 1).Value = "Destinations"; sheet.Cell(7, 2).Value = "Outfeed";
                 book.SaveAs(workbook);
             }
             using (var d = new TestDesigner())
             {
                 d.NewProjectBehindLicence();
                 Assert.Equal(2, d.ActionImportSchedules(workbook));
-                // The schedules' values go to the engine with the component (the engine stand-in
-                // keeps no schedule); the schedules themselves are in the project.
-                Assert.NotNull(d.Project.Equipment.GetByType("ProductSchedule", "Morning"));
-                Assert.NotNull(d.Project.Equipment.GetByType("ProductSchedule", "Evening"));
+                var morning = (FENRATRA.Talnedor.Equipment.IProductSchedule)d.Project.Equipment.GetByType("ProductSchedule", "Morning");
+                var evening = (FENRATRA.Talnedor.Equipment.IProductSchedule)d.Project.Equipment.GetByType("ProductSchedule", "Evening");
+                Assert.Equal(new object[] { true, 180.0, "Outfeed", 0.35 }, new object[] { morning.Enabled, morning.TotalProducts, morning.DestinationName, morning.MinProductLength });
+                Assert.Equal(new object[] { false, 30.0, 0.2 }, new object[] { evening.Enabled, evening.TotalProducts, evening.MinProductLength });
                 Assert.Equal(2, d.Project.Equipment.EquipmentByTypeName("ProductSchedule").Count);
                 // The same workbook again adds nothing: the schedules exist.
                 Assert.Equal(0, d.ActionImportSchedules(workbook));
