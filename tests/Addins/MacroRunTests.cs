@@ -4,11 +4,9 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Addin.Developer.Panels;
-using FENRATRA.Talnedor;
-using FENRATRA.Tests.UI;
+using FENRATRA.Tests.Designer;
 using FENRATRA.Undo;
 using Infragistics.Win.UltraWinTree;
-using Moq;
 using Xunit;
 using static FENRATRA.Tests.UI.UiTestSupport;
 
@@ -17,38 +15,35 @@ namespace FENRATRA.Tests.Addins
     public class MacroRunTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "macros" + Guid.NewGuid().ToString("N"));
-        private readonly ISym3Project project = Factory.CreateDesignerProject(true, DistanceUnit.Metric, false);
-        private readonly Mock<IUndoManager> undo = new Mock<IUndoManager>();
 
         public void Dispose()
         {
-            UndoManager.Instance = null;
             MessagesSettings.Reset();
             if (Directory.Exists(folder))
                 Directory.Delete(folder, true);
         }
 
         /// <summary>
-        /// Double-clicks the macro in a tree of its folder, giving the answer to the question about
-        /// clearing the undo history.
+        /// On a new project of the Designer with one undo step, double-clicks the macro in a tree of
+        /// its folder, giving the answer to the question about clearing the undo history.
         /// </summary>
-        private void RunFromTheTree(string script, string answer)
+        private void RunFromTheTree(TestDesigner designer, string script, string answer)
         {
             Directory.CreateDirectory(folder);
             string macro = Path.Combine(folder, "AddColor.js");
             File.WriteAllText(macro, script);
-            var editor = new Mock<ISym3BaseEditor>();
-            editor.Setup(e => e.Project).Returns(project);
+            designer.NewProjectBehindLicence();
+            UndoManager.Instance.NewOperation();
+            designer.Project.Equipment.New("Conveyor");
+            UndoManager.Instance.Commit("New conveyor");
 
-            using (var app = new TestApplication())
             using (var form = new Form())
             {
                 MessagesSettings.Reset();
-                UndoManager.Instance = undo.Object;
                 var tree = new UserControlMacroTree();
                 form.Controls.Add(tree);
                 form.Show();
-                tree.Init(null, editor.Object, folder);
+                tree.Init(null, designer, folder);
                 UltraTree ultraTree = tree.Controls.OfType<UltraTree>().Single();
                 UltraTreeNode node = ultraTree.GetNodeByKey(macro);
                 ultraTree.ActiveNode = node;
@@ -67,17 +62,23 @@ namespace FENRATRA.Tests.Addins
         [Fact]
         public void MacroOfTheTreeRunsOnTheProjectWhenTheUserAgrees()
         {
-            RunFromTheTree("Project.Colors.New('FromMacro');", "buttonYes");
-            Assert.NotNull(project.Colors.Get("FromMacro"));
-            undo.Verify(u => u.ResetHistory());
+            using (var d = new TestDesigner())
+            {
+                RunFromTheTree(d, "Project.Colors.New('FromMacro');", "buttonYes");
+                Assert.NotNull(d.Project.Colors.Get("FromMacro"));
+                Assert.Empty(UndoManager.Instance.UndoHistory.Cast<object>());
+            }
         }
 
         [Fact]
         public void MacroDoesNotRunAndHistoryStaysWhenTheUserRefuses()
         {
-            RunFromTheTree("Project.Colors.New('FromMacro');", "buttonNo");
-            Assert.Null(project.Colors.Get("FromMacro"));
-            undo.Verify(u => u.ResetHistory(), Times.Never());
+            using (var d = new TestDesigner())
+            {
+                RunFromTheTree(d, "Project.Colors.New('FromMacro');", "buttonNo");
+                Assert.Null(d.Project.Colors.Get("FromMacro"));
+                Assert.Single(UndoManager.Instance.UndoHistory.Cast<object>());
+            }
         }
     }
 }
