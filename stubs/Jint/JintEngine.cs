@@ -121,12 +121,29 @@ namespace Jint
                     {
                         o.Strict((options & Options.Strict) != 0);
                         o.DebugMode(debugMode);
-                        if (allowClr) o.AllowClr(AppDomain.CurrentDomain.GetAssemblies());
+                        if (allowClr) o.AllowClr(AppDomain.CurrentDomain.GetAssemblies().Where(TypesLoad).ToArray());
                     });
                     engine.Step += OnStep;
                     foreach (var g in globals) Apply(engine, g.Key, g.Value);
                 }
                 return engine;
+            }
+        }
+
+        /// <summary>
+        /// Whether the assembly's types load: Jint lists the types of each assembly it is handed
+        /// when it looks up a namespace, and one that fails (WPF types under Mono) fails every lookup.
+        /// </summary>
+        private static bool TypesLoad(System.Reflection.Assembly assembly)
+        {
+            try
+            {
+                assembly.GetTypes();
+                return true;
+            }
+            catch (System.Reflection.ReflectionTypeLoadException)
+            {
+                return false;
             }
         }
 
