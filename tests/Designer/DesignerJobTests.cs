@@ -268,6 +268,42 @@ namespace FENRATRA.Tests.Designer
             UiTestSupport.Pump();
         }
 
+        /// <summary>A project with the conveyor "Infeed", saved as the licensed Designer saves it.</summary>
+        private static string SavedProject()
+        {
+            string file = TempFile(".s3d");
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                d.Project.Equipment.NewConveyor().Name = "Infeed";
+                Assert.Equal(ExecuteActionResult.Ok, d.SaveProjectAs(file));
+            }
+            return file;
+        }
+
+        [Fact]
+        public void AnOpenedProjectsObjectsArePickedInTheExplorer()
+        {
+            string file = SavedProject();
+            using (var d = new TestDesigner())
+            {
+                Assert.Equal(ExecuteActionResult.Ok, d.ActionOpenProject(file));
+                var tree = (ProjectExplorer)d.PanelProjectExplorer.ProjectExplorer;
+                IBaseObject infeed = d.Project.Equipment.Get("Infeed");
+                d.ActionOpenProjectExplorer(true);
+                UiTestSupport.Pump();
+                tree.SelectedNode = tree.FindNode(infeed);
+                UiTestSupport.Pump();
+                Assert.Same(infeed, d.PanelPropertyEditor.PropertyGrid.SelectedObject);
+
+                // A double click on the scripts folder opens the code editor.
+                var click = new TreeNodeMouseClickEventArgs(tree.FindNode(d.Project.SimulationScripts), MouseButtons.Left, 2, 0, 0);
+                typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(tree, new object[] { click });
+                UiTestSupport.Pump();
+                Assert.Single(UiTestSupport.All(d.Form).OfType<FENRATRA.UI.Controls.CodeEditor>());
+            }
+        }
+
         [Fact]
         public void EventQueueDumpsToCsvAndAViewTakesAScreenshot()
         {

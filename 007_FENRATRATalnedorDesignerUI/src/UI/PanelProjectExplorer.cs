@@ -1,7 +1,7 @@
 namespace FENRATRA.Talnedor.UI
 {
 	/// <summary>The dockable panel holding the project explorer tree.</summary>
-	public class PanelProjectExplorer : DockablePanel, IPanelProjectExplorer
+	public class PanelProjectExplorer : DockablePanel, IPanelProjectExplorer, IProjectable
 	{
 		private readonly ProjectExplorer m_explorer = new ProjectExplorer();
 

@@ -164,7 +164,9 @@ namespace FENRATRA.Talnedor.UI
 			var editor = new FENRATRA.UI.Controls.CodeEditor { Dock = DockStyle.Fill };
 			editor.CodeText = script.SourceCode ?? "";
 			editor.TextChanged += (s, e) => script.SourceCode = editor.CodeText;
-			m_application.OpenDocument(FENRATRA.SAF.Factory.CreateDocument(editor, script.Name));
+			var form = new Form { Text = script.Name, FormBorderStyle = FormBorderStyle.None, ShowInTaskbar = false };
+			form.Controls.Add(editor);
+			m_application.OpenDocument(FENRATRA.SAF.Factory.CreateDocument(form, script.Name));
 		}
 		#endregion
 
