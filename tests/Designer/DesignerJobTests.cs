@@ -305,6 +305,22 @@ namespace FENRATRA.Tests.Designer
         }
 
         [Fact]
+        public void AnEditAfterOpenIsAnUndoStep()
+        {
+            string file = SavedProject();
+            using (var d = new TestDesigner())
+            {
+                d.ActionOpenProject(file);
+                FENRATRA.Undo.UndoManager.Instance.NewOperation();
+                d.Project.Equipment.New("Conveyor").Name = "Outfeed";
+                FENRATRA.Undo.UndoManager.Instance.Commit("New conveyor");
+
+                Assert.Equal(ExecuteActionResult.Ok, d.Run("Undo"));
+                Assert.Null(d.Project.Equipment.Get("Outfeed"));
+            }
+        }
+
+        [Fact]
         public void EventQueueDumpsToCsvAndAViewTakesAScreenshot()
         {
             using (var d = new TestDesigner())

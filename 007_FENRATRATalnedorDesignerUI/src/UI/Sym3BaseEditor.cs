@@ -609,6 +609,7 @@ namespace FENRATRA.Talnedor.UI
 				ActionAddUserMessage(LogType.Warn, error);
 			InitializeUndoManager(project);
 			AttachProject(project);
+			UndoManager.Instance.Enabled = true;
 			m_recentFilesManager.AddFile(project.FileName);
 			m_recentFilesManager.Save();
 			m_application.UpdateRecentFiles(m_recentFilesManager.RecentFiles);
