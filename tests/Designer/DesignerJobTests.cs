@@ -321,6 +321,25 @@ namespace FENRATRA.Tests.Designer
         }
 
         [Fact]
+        public void ToolboxOffersOnlyTheTypesMarkedForItAndEachOneAdds()
+        {
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                ListView list = UiTestSupport.Find<ListView>(d.PanelToolbox, "listViewToolbox");
+                Assert.DoesNotContain(list.Items.Cast<ListViewItem>(), i => (string)i.Tag == "Product");
+                foreach (ListViewItem item in list.Items)
+                {
+                    int count = d.Project.Equipment.Objects.Count;
+                    list.SelectedItems.Clear();
+                    item.Selected = true;
+                    d.PanelToolbox.CreateSelected();
+                    Assert.True(d.Project.Equipment.Objects.Count > count, (string)item.Tag);
+                }
+            }
+        }
+
+        [Fact]
         public void EventQueueDumpsToCsvAndAViewTakesAScreenshot()
         {
             using (var d = new TestDesigner())

@@ -4,8 +4,9 @@ using System.Windows.Forms;
 namespace FENRATRA.Talnedor.UI
 {
 	/// <summary>
-	/// The toolbox: the equipment (or control) types of the open project, by display name; a
-	/// double click on one asks the editor for a new component of that type.
+	/// The toolbox: the equipment (or control) types of the open project that their type offers in
+	/// the toolbox (IsToolboxAvailable), by display name; a double click on one asks the editor for
+	/// a new component of that type.
 	/// </summary>
 	public class PanelToolbox2 : DockablePanel, IProjectable
 	{
@@ -71,7 +72,7 @@ namespace FENRATRA.Talnedor.UI
 					entries.AddRange(types.MyEquipmentTypes);
 			}
 			foreach (ITypeBase type in entries)
-				if (type != null && type.IsValid)
+				if (type != null && type.IsValid && type.IsToolboxAvailable)
 					m_list.Items.Add(new ListViewItem(type.ComponentDisplayName) { Tag = type.ComponentTypeName });
 		}
 	}
