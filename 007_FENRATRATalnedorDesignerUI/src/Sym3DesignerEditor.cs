@@ -819,7 +819,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 
 		private void UpdateVirtualRealityViewToolmage()
 		{
-			IRibbonTool ribbonToolInstance = base.Application.GetRibbonToolInstance("Project", "Views", "ToggleView3D_VirtualReality");
+			IRibbonTool ribbonToolInstance = base.Application.GetRibbonToolInstance("StringProject", "Views", "ToggleView3D_VirtualReality");
 			if (ribbonToolInstance != null)
 			{
 				if (GetVirtualRealityView() == null)
@@ -1302,7 +1302,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 			// The VR view closes without asking. Only its ribbon icon is reset to the "open" eye.
 			if ((tab as View).ViewType == View3DType.VirtualReality)
 			{
-				IRibbonTool ribbonToolInstance = base.Application.GetRibbonToolInstance("Project", "Views", "ToggleView3D_VirtualReality");
+				IRibbonTool ribbonToolInstance = base.Application.GetRibbonToolInstance("StringProject", "Views", "ToggleView3D_VirtualReality");
 				if (ribbonToolInstance != null)
 				{
 					ribbonToolInstance.RibbonToolImage16 = FENRATRA.Resources.SharedResources.Talnedor_View3D_Eye_16;
@@ -1455,7 +1455,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 			base.Application.EnableTool("Undo", DesignerProject.SimulationState == SimulationRunningState.Stopped && enabled);
 			base.Application.EnableTool("Redo", DesignerProject.SimulationState == SimulationRunningState.Stopped && enabled);
 			base.Application.EnableRecentFiles(!DesignerProject.SimulationIsRunning);
-			IRibbonTool ribbonToolInstance = base.Application.GetRibbonToolInstance("Simulation", "SimulationStartStop", "PauseResumeSimulation");
+			IRibbonTool ribbonToolInstance = base.Application.GetRibbonToolInstance("StringSimulation", "SimulationStartStop", "PauseResumeSimulation");
 			if (ribbonToolInstance == null)
 			{
 				return;

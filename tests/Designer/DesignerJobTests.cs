@@ -139,10 +139,13 @@ namespace FENRATRA.Tests.Designer
                 Assert.Equal(SimulationRunningState.Running, p.SimulationState);
                 Assert.False(FENRATRA.Undo.UndoManager.Instance.Enabled);
 
+                Func<string> pause = () => UiTestSupport.Find<Control>(d.Form, "PauseResumeSimulation").Text;
                 d.Run("PauseResumeSimulation");
                 Assert.Equal(SimulationRunningState.Paused, p.SimulationState);
+                Assert.Equal("Resume", pause());
                 d.Run("PauseResumeSimulation");
                 Assert.Equal(SimulationRunningState.Running, p.SimulationState);
+                Assert.Equal("Pause", pause());
 
                 d.Run("TimeWarpTime");
                 Assert.Equal(3.0, p.WarpSpeed);
