@@ -82,6 +82,12 @@ namespace FENRATRA.Talnedor.Designer.UI
 
 		public PanelDivertRule PanelDivertRule { get; set; }
 
+		public PanelHandlerGroup PanelHandlerGroup { get; set; }
+
+		public PanelOperatorGroup PanelOperatorGroup { get; set; }
+
+		public PanelProductSchedule PanelProductSchedule { get; set; }
+
 		public FENRATRA.Talnedor.UI.PanelColorManager PanelColorManager { get; set; }
 
 		public FENRATRA.Talnedor.UI.PanelVersionControl PanelVersionControl { get; set; }
@@ -636,6 +642,15 @@ namespace FENRATRA.Talnedor.Designer.UI
 			PanelDivertRule = new PanelDivertRule(this);
 			PanelDivertRule.Enabled = false;
 			base.Sym3Application.AddDockablePanel(PanelDivertRule);
+			PanelHandlerGroup = new PanelHandlerGroup(this);
+			PanelHandlerGroup.Enabled = false;
+			base.Sym3Application.AddDockablePanel(PanelHandlerGroup);
+			PanelOperatorGroup = new PanelOperatorGroup(this);
+			PanelOperatorGroup.Enabled = false;
+			base.Sym3Application.AddDockablePanel(PanelOperatorGroup);
+			PanelProductSchedule = new PanelProductSchedule(this);
+			PanelProductSchedule.Enabled = false;
+			base.Sym3Application.AddDockablePanel(PanelProductSchedule);
 			PanelColorManager = new FENRATRA.Talnedor.UI.PanelColorManager(this);
 			PanelColorManager.Enabled = false;
 			base.Sym3Application.AddDockablePanel(PanelColorManager);

@@ -219,14 +219,14 @@ namespace FENRATRA.Tests.Designer
         }
 
         [Fact]
-        public void HandlerAndOperatorGroupAndDivertRulePanelsMakeDuplicateAndDelete()
+        public void TheDesignersGroupRuleAndSchedulePanelsMakeDuplicateAndDelete()
         {
             using (var d = new TestDesigner())
             {
                 d.NewProjectBehindLicence();
-                foreach (var panel in new UserControlBase[] { new PanelHandlerGroup(d), new PanelOperatorGroup(d), new PanelDivertRule(d) })
+                foreach (var panel in new UserControlBase[] { d.PanelHandlerGroup, d.PanelOperatorGroup, d.PanelDivertRule, d.PanelProductSchedule })
                 {
-                    string type = panel is PanelDivertRule ? "DivertRule" : panel is PanelHandlerGroup ? "HandlerGroup" : "OperatorGroup";
+                    string type = ((IDockablePanel)panel).Key.Substring("Panel".Length);
                     Func<int> count = () => d.Project.Equipment.EquipmentByTypeName(type).Count;
                     var host = new Form();
                     host.Controls.Add(panel);
