@@ -82,6 +82,12 @@ namespace FENRATRA.Talnedor.Designer.UI
 
 		public PanelDivertRule PanelDivertRule { get; set; }
 
+		public PanelHandlerGroup PanelHandlerGroup { get; set; }
+
+		public PanelOperatorGroup PanelOperatorGroup { get; set; }
+
+		public PanelProductSchedule PanelProductSchedule { get; set; }
+
 		public FENRATRA.Talnedor.UI.PanelColorManager PanelColorManager { get; set; }
 
 		public FENRATRA.Talnedor.UI.PanelVersionControl PanelVersionControl { get; set; }
@@ -636,6 +642,15 @@ namespace FENRATRA.Talnedor.Designer.UI
 			PanelDivertRule = new PanelDivertRule(this);
 			PanelDivertRule.Enabled = false;
 			base.Sym3Application.AddDockablePanel(PanelDivertRule);
+			PanelHandlerGroup = new PanelHandlerGroup(this);
+			PanelHandlerGroup.Enabled = false;
+			base.Sym3Application.AddDockablePanel(PanelHandlerGroup);
+			PanelOperatorGroup = new PanelOperatorGroup(this);
+			PanelOperatorGroup.Enabled = false;
+			base.Sym3Application.AddDockablePanel(PanelOperatorGroup);
+			PanelProductSchedule = new PanelProductSchedule(this);
+			PanelProductSchedule.Enabled = false;
+			base.Sym3Application.AddDockablePanel(PanelProductSchedule);
 			PanelColorManager = new FENRATRA.Talnedor.UI.PanelColorManager(this);
 			PanelColorManager.Enabled = false;
 			base.Sym3Application.AddDockablePanel(PanelColorManager);
@@ -819,7 +834,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 
 		private void UpdateVirtualRealityViewToolmage()
 		{
-			IRibbonTool ribbonToolInstance = base.Application.GetRibbonToolInstance("Project", "Views", "ToggleView3D_VirtualReality");
+			IRibbonTool ribbonToolInstance = base.Application.GetRibbonToolInstance("StringProject", "Views", "ToggleView3D_VirtualReality");
 			if (ribbonToolInstance != null)
 			{
 				if (GetVirtualRealityView() == null)
@@ -1302,7 +1317,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 			// The VR view closes without asking. Only its ribbon icon is reset to the "open" eye.
 			if ((tab as View).ViewType == View3DType.VirtualReality)
 			{
-				IRibbonTool ribbonToolInstance = base.Application.GetRibbonToolInstance("Project", "Views", "ToggleView3D_VirtualReality");
+				IRibbonTool ribbonToolInstance = base.Application.GetRibbonToolInstance("StringProject", "Views", "ToggleView3D_VirtualReality");
 				if (ribbonToolInstance != null)
 				{
 					ribbonToolInstance.RibbonToolImage16 = FENRATRA.Resources.SharedResources.Talnedor_View3D_Eye_16;
@@ -1455,7 +1470,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 			base.Application.EnableTool("Undo", DesignerProject.SimulationState == SimulationRunningState.Stopped && enabled);
 			base.Application.EnableTool("Redo", DesignerProject.SimulationState == SimulationRunningState.Stopped && enabled);
 			base.Application.EnableRecentFiles(!DesignerProject.SimulationIsRunning);
-			IRibbonTool ribbonToolInstance = base.Application.GetRibbonToolInstance("Simulation", "SimulationStartStop", "PauseResumeSimulation");
+			IRibbonTool ribbonToolInstance = base.Application.GetRibbonToolInstance("StringSimulation", "SimulationStartStop", "PauseResumeSimulation");
 			if (ribbonToolInstance == null)
 			{
 				return;

@@ -139,10 +139,13 @@ namespace FENRATRA.Tests.Designer
                 Assert.Equal(SimulationRunningState.Running, p.SimulationState);
                 Assert.False(FENRATRA.Undo.UndoManager.Instance.Enabled);
 
+                Func<string> pause = () => UiTestSupport.Find<Control>(d.Form, "PauseResumeSimulation").Text;
                 d.Run("PauseResumeSimulation");
                 Assert.Equal(SimulationRunningState.Paused, p.SimulationState);
+                Assert.Equal("Resume", pause());
                 d.Run("PauseResumeSimulation");
                 Assert.Equal(SimulationRunningState.Running, p.SimulationState);
+                Assert.Equal("Pause", pause());
 
                 d.Run("TimeWarpTime");
                 Assert.Equal(3.0, p.WarpSpeed);
@@ -217,14 +220,14 @@ namespace FENRATRA.Tests.Designer
         }
 
         [Fact]
-        public void HandlerAndOperatorGroupAndDivertRulePanelsMakeDuplicateAndDelete()
+        public void TheDesignersGroupRuleAndSchedulePanelsMakeDuplicateAndDelete()
         {
             using (var d = new TestDesigner())
             {
                 d.NewProjectBehindLicence();
-                foreach (var panel in new UserControlBase[] { new PanelHandlerGroup(d), new PanelOperatorGroup(d), new PanelDivertRule(d) })
+                foreach (var panel in new UserControlBase[] { d.PanelHandlerGroup, d.PanelOperatorGroup, d.PanelDivertRule, d.PanelProductSchedule })
                 {
-                    string type = panel is PanelDivertRule ? "DivertRule" : panel is PanelHandlerGroup ? "HandlerGroup" : "OperatorGroup";
+                    string type = ((IDockablePanel)panel).Key.Substring("Panel".Length);
                     Func<int> count = () => d.Project.Equipment.EquipmentByTypeName(type).Count;
                     var host = new Form();
                     host.Controls.Add(panel);
@@ -267,6 +270,77 @@ namespace FENRATRA.Tests.Designer
             Assert.True(item.Enabled, tool + " is disabled");
             item.PerformClick();
             UiTestSupport.Pump();
+        }
+
+        /// <summary>A project with the conveyor "Infeed", saved as the licensed Designer saves it.</summary>
+        private static string SavedProject()
+        {
+            string file = TempFile(".s3d");
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                d.Project.Equipment.NewConveyor().Name = "Infeed";
+                Assert.Equal(ExecuteActionResult.Ok, d.SaveProjectAs(file));
+            }
+            return file;
+        }
+
+        [Fact]
+        public void AnOpenedProjectsObjectsArePickedInTheExplorer()
+        {
+            string file = SavedProject();
+            using (var d = new TestDesigner())
+            {
+                Assert.Equal(ExecuteActionResult.Ok, d.ActionOpenProject(file));
+                var tree = (ProjectExplorer)d.PanelProjectExplorer.ProjectExplorer;
+                IBaseObject infeed = d.Project.Equipment.Get("Infeed");
+                d.ActionOpenProjectExplorer(true);
+                UiTestSupport.Pump();
+                tree.SelectedNode = tree.FindNode(infeed);
+                UiTestSupport.Pump();
+                Assert.Same(infeed, d.PanelPropertyEditor.PropertyGrid.SelectedObject);
+
+                // A double click on the scripts folder opens the code editor.
+                var click = new TreeNodeMouseClickEventArgs(tree.FindNode(d.Project.SimulationScripts), MouseButtons.Left, 2, 0, 0);
+                typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(tree, new object[] { click });
+                UiTestSupport.Pump();
+                Assert.Single(UiTestSupport.All(d.Form).OfType<FENRATRA.UI.Controls.CodeEditor>());
+            }
+        }
+
+        [Fact]
+        public void AnEditAfterOpenIsAnUndoStep()
+        {
+            string file = SavedProject();
+            using (var d = new TestDesigner())
+            {
+                d.ActionOpenProject(file);
+                FENRATRA.Undo.UndoManager.Instance.NewOperation();
+                d.Project.Equipment.New("Conveyor").Name = "Outfeed";
+                FENRATRA.Undo.UndoManager.Instance.Commit("New conveyor");
+
+                Assert.Equal(ExecuteActionResult.Ok, d.Run("Undo"));
+                Assert.Null(d.Project.Equipment.Get("Outfeed"));
+            }
+        }
+
+        [Fact]
+        public void ToolboxOffersOnlyTheTypesMarkedForItAndEachOneAdds()
+        {
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                ListView list = UiTestSupport.Find<ListView>(d.PanelToolbox, "listViewToolbox");
+                Assert.DoesNotContain(list.Items.Cast<ListViewItem>(), i => (string)i.Tag == "Product");
+                foreach (ListViewItem item in list.Items)
+                {
+                    int count = d.Project.Equipment.Objects.Count;
+                    list.SelectedItems.Clear();
+                    item.Selected = true;
+                    d.PanelToolbox.CreateSelected();
+                    Assert.True(d.Project.Equipment.Objects.Count > count, (string)item.Tag);
+                }
+            }
         }
 
         [Fact]
