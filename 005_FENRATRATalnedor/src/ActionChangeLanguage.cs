@@ -76,8 +76,8 @@ namespace FENRATRA.Talnedor
         public override string ToXmlString()
         {
             var helper = new ToolXmlFormatterHelper(this._name);
-            // The language object is written under "Language", while loading reads that element
-            // back as a Guid. Base XML is not included, unlike the other action.
+            // The language is written under "Language" as its id, which loading reads back as a
+            // Guid. Base XML is not included, unlike the other action.
             helper.AddElement("Language", this.Language);
             return helper.ToString();
         }

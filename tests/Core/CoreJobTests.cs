@@ -308,5 +308,31 @@ namespace FENRATRA.Tests.Core
 
 			Assert.Equal(new[] { log4net.Core.Level.Warn.Value + " Sym3Designer.Simulation Conveyor C1 jammed" }, events);
 		}
+
+		[Fact]
+		public void UsersWithTheirRolesAndAFramesWindowAreOpenedAgainFromTheProjectFile()
+		{
+			ISym3Project project = OperatorProject();
+			var operatorRole = (IRole)project.Roles.New("Operator");
+			operatorRole.AddPermission((IPermission)project.Permissions.New("StopLine"));
+			var engineer = (IRole)project.Roles.New("Engineer");
+			engineer.AddPermission((IPermission)project.Permissions.New("EditRecipes"));
+			((User)project.Users.New("ann")).Role = operatorRole;
+			((User)project.Users.New("bob")).Role = engineer;
+			((IFrame)project.Frames.New("Top")).DefaultWindow = (IWindow)project.Windows.New("Main");
+			string file = Path.Combine(dir, "users.s3o");
+
+			project.SaveAs(file);
+			ISym3Project opened = OperatorProject();
+			var errors = new List<string>();
+			opened.Open(file, null, ref errors);
+
+			Assert.Empty(errors);
+			IRole annRole = ((User)opened.Users.Get("ann")).Role;
+			Assert.True(annRole.HasPermission((IPermission)opened.Permissions.Get("StopLine")));
+			Assert.False(annRole.HasPermission((IPermission)opened.Permissions.Get("EditRecipes")));
+			Assert.Equal("Engineer", ((IBaseObject)((User)opened.Users.Get("bob")).Role).Name);
+			Assert.Equal("Main", ((IBaseObject)((IFrame)opened.Frames.Get("Top")).DefaultWindow).Name);
+		}
 	}
 }

@@ -68,7 +68,7 @@ namespace FENRATRA
 			return "<" + rootName + ">" + content + "</" + rootName + ">";
 		}
 
-		/// <summary>The text a value is written as: invariant numbers, 1/0 for booleans, ARGB for colours.</summary>
+		/// <summary>The text a value is written as: invariant numbers, 1/0 for booleans, ARGB for colours, a project object's id.</summary>
 		public static string FormatValue(object value)
 		{
 			switch (value)
@@ -82,6 +82,7 @@ namespace FENRATRA
 				case DateTime t: return t.ToString("o", CultureInfo.InvariantCulture);
 				case Enum e: return e.ToString();
 				case IFormattable fo: return fo.ToString(null, CultureInfo.InvariantCulture);
+				case IBaseObject o: return o.Id.ToString();
 				default: return value.ToString();
 			}
 		}
