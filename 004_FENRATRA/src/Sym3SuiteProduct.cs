@@ -26,10 +26,14 @@ namespace FENRATRA
 		Sym3Operator = Operator,
 		MyEquipment = MyEquipmentEditor,
 		AllSoftware = All,
+		// The operator's actions (run by its client) and the operator server, which runs operator projects.
+		Sym3SuiteClient = Operator,
+		Normal = Operator,
+		RuntimeSystem = Operator,
+		Sym3OperatorServer = Operator,
+		// The products that run a simulation with their scripts and web services.
+		Simulation = Designer | Integrator,
 		// Further products the callers name, one bit each.
-		Sym3SuiteClient = 1 << 4,
-		Simulation = 1 << 5,
-		Normal = 1 << 6,
 		SymMax = 1 << 7,
 		Sym3Design = 1 << 8,
 		Virtual = 1 << 9,
@@ -39,9 +43,7 @@ namespace FENRATRA
 		Library = 1 << 13,
 		Engineering = 1 << 14,
 		TALNEDOR_BUILD = 1 << 15,
-		Sym3OperatorServer = 1 << 16,
 		Soter = 1 << 17,
-		RuntimeSystem = 1 << 18,
 		MMI = 1 << 19,
 		Conveyors = 1 << 20,
 		INTEGRATOR = Integrator,

@@ -39,7 +39,7 @@ namespace FENRATRA.Talnedor
         {
             base.Initialize();
 
-            if( Sym3Project != null && this.Sym3Project.Product == Sym3SuiteProduct.Simulation )
+            if( Sym3Project != null && Sym3SuiteProduct.Simulation.HasFlag(this.Sym3Project.Product) )
             {
                 Sym3Project.OnSimulationStateChanging += new SimulationStateChangingEventHandler(OnProjectSimulationRunningChanging);
             }      
@@ -47,7 +47,7 @@ namespace FENRATRA.Talnedor
 
         protected override void ReleaseManagedResources()
         {
-            if( Sym3Project != null && this.Sym3Project.Product == Sym3SuiteProduct.Simulation )
+            if( Sym3Project != null && Sym3SuiteProduct.Simulation.HasFlag(this.Sym3Project.Product) )
             {
                 Sym3Project.OnSimulationStateChanging -= new SimulationStateChangingEventHandler(OnProjectSimulationRunningChanging);            
             }
@@ -59,7 +59,8 @@ namespace FENRATRA.Talnedor
         {
             if (project == null) return;
 
-            if (project.SimulationState == SimulationRunningState.Running)
+            // The project still holds the state it leaves: from stopped, the simulation starts.
+            if (project.SimulationState == SimulationRunningState.Stopped)
                 StartServices();
             else
                 StopServices();

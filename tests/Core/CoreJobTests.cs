@@ -334,5 +334,55 @@ namespace FENRATRA.Tests.Core
 			Assert.Equal("Engineer", ((IBaseObject)((User)opened.Users.Get("bob")).Role).Name);
 			Assert.Equal("Main", ((IBaseObject)((IFrame)opened.Frames.Get("Top")).DefaultWindow).Name);
 		}
+
+		[Fact]
+		public void EachProgramsActionsAreOfferedToItsProjectsAndAHotKeysActionIsOpenedAgain()
+		{
+			ISym3Project project = OperatorProject();
+			var action = (IActionChangeLanguage)project.ActionService.NewActionInstance("Change Current Language");
+			action.Language = (ILanguage)project.Languages.New("French");
+			project.HotKeys.New(HotKeyType.F2).ActionDown = action;
+			string file = Path.Combine(dir, "keys.s3o");
+
+			project.SaveAs(file);
+			ISym3Project opened = OperatorProject();
+			var errors = new List<string>();
+			opened.Open(file, null, ref errors);
+			ISym3Project designer = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
+
+			Assert.Empty(errors);
+			var again = (IActionChangeLanguage)((IHotKey)opened.HotKeys.Objects.Single()).ActionDown;
+			Assert.Equal("French", ((IBaseObject)again.Language).Name);
+			Assert.Equal(new[] { "(None)", "Call Simulation Script Function" }, designer.ActionService.ActionDefinitions.Select(d => d.DisplayName));
+		}
+
+		[Fact]
+		public void AnIntegratorProjectsWebServiceRunsWithItsSimulation()
+		{
+			// Web services are the Integrator's, whose project Factory makes only after its licence check: the test
+			// begins behind it, as Factory goes on.
+			var project = new Sym3IntegratorProject(DistanceUnit.Metric);
+			project.Init(true, false);
+			var service = (WebService)project.Services.New("WebService");
+			service.CallbackFunctionName = "onRequest";
+			var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			probe.Start();
+			service.Port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+
+			project.StartSimulation(false);
+			string answer;
+			try
+			{
+				using (var http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+					answer = http.GetStringAsync("http://127.0.0.1:" + service.Port + "/line?id=7").Result;
+			}
+			finally
+			{
+				project.StopSimulation();
+			}
+
+			Assert.Equal("id:7SUCCESS", answer);
+		}
 	}
 }
