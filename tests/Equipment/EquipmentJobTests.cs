@@ -119,6 +119,21 @@ namespace FENRATRA.Tests.Equipment
             Assert.Null(second.ConnectionDestination);
             Assert.Null(apart.ConnectionSource);
         }
+
+        [Fact]
+        public void AConveyorEndingAtAMergesEntry_IsConnectedToTheMerge()
+        {
+            ISym3Project project = Designer.NewProject();
+            IMerge merge = project.Equipment.NewMerge();
+            merge.X = 20;
+            IConveyor feed = project.Equipment.NewConveyor();
+            feed.Length = 4;
+            feed.X = 16;
+
+            project.ConnectEquipment();
+
+            Assert.Contains(feed.ConnectionDestination, ((IBaseEquipment)merge).Children);
+        }
     
         [Fact]
         public void DivertRuleWithCondition_HandlerAndOperatorGroups_ScheduleWithPeriods()

@@ -204,7 +204,7 @@ namespace FENRATRA.Talnedor.Equipment
                 // flag decides whether it also becomes a child.
                 if (addChild)
                 {
-                    Children.Add(child);
+                    AddChild(child);
                 }
             }
 

@@ -110,7 +110,7 @@ namespace FENRATRA.Talnedor.Equipment
                 }
                 if (addChild)
                 {
-                    this.Children.Add(child);
+                    AddChild(child);
                 }
 
                 // Set Child Name.

@@ -1062,7 +1062,7 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 			}
 			if (addChild)
 			{
-				base.Children.Add(baseEquipment);
+				AddChild(baseEquipment);
 			}
 		}
 		// A zero or negative stored id is returned unchanged without touching Children.

@@ -216,7 +216,7 @@ namespace FENRATRA.Talnedor.Equipment
                 // under this sorter.
                 if (addChild)
                 {
-                    this.Children.Add(child);
+                    AddChild(child);
                 }
 
             }
