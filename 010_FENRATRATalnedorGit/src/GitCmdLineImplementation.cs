@@ -23,15 +23,13 @@ namespace FENRATRA.Talnedor.Git
     public GitCmdResponse LastCommand { get; private set; }
 
     public void CheckoutBranch(string repository, string branchName) {
-      // The trailing "." makes this a pathspec checkout, so files are restored from the branch
-      // into the working tree while HEAD stays where it is.
-      LastCommand = ProcessHelper.Execute(_gitExe, $"checkout {ProcessHelper.QuoteArgument(branchName)} .", repository);
+      // HEAD moves to the branch and the working tree takes its files, as in the library version.
+      LastCommand = ProcessHelper.Execute(_gitExe, $"checkout {ProcessHelper.QuoteArgument(branchName)}", repository);
     }
 
     public void CheckoutCommit(string repository, byte[] commitId) {
-      // Same pathspec form as the branch checkout: files come from the commit and HEAD is not
-      // moved.
-      LastCommand = ProcessHelper.Execute(_gitExe, $"checkout {commitId.ToHexString()} .", repository);
+      // HEAD is detached at the commit and the working tree takes its files.
+      LastCommand = ProcessHelper.Execute(_gitExe, $"checkout {commitId.ToHexString()}", repository);
     }
 
     /// <summary>

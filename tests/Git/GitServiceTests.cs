@@ -111,6 +111,28 @@ namespace FENRATRA.Tests.Git
 			Assert.Equal("v3", File.ReadAllText(file));
 		}
 
+		// the command line took the other commit's files without switching HEAD: files that commit lacks stayed, staged
+		[Fact]
+		public void CommandLineCheckoutSwitchesToTheOtherCommit()
+		{
+			var git = new GitCmdLineImplementation("git");
+			string tags = Path.Combine(dir, "tags.csv"), io = Path.Combine(dir, "io.csv");
+			git.InitialiseRepository(dir);
+			File.WriteAllText(tags, "Motor1");
+			Commit(git, "v1");
+			File.Delete(tags);
+			File.WriteAllText(io, "Running");
+			Commit(git, "v2");
+			var ids = git.GetLog(dir).Commits.Select(c => c.Id.RawId).Reverse().ToArray();
+			git.CreateBranch(dir, "latest", ids[1]);
+
+			git.CheckoutCommit(dir, ids[0]);
+			Assert.Equal((true, false), (File.Exists(tags), File.Exists(io)));
+			git.CheckoutBranch(dir, "latest");
+			Assert.Equal((false, true), (File.Exists(tags), File.Exists(io)));
+			Assert.Equal(ids[1], git.GetLog(dir).Head.RawId);
+		}
+
 		// ProcessHelper must read all redirected output before it returns: GitService takes an empty version for "git is missing"
 		[Fact]
 		public void GetVersionNeverLosesOutput()
