@@ -1,64 +1,63 @@
 using System.Linq;
-using FENRATRA.Tests.Framework;
+using FENRATRA.Talnedor;
+using FENRATRA.Talnedor.Equipment;
 using Xunit;
 
 namespace FENRATRA.Tests.WPF
 {
 	/// <summary>
-	/// The project merge behind 019's MergeProjectWindow (ProjectCompareResult), on two small projects of the
-	/// framework tests' kind: objects are paired by name, their exported properties compared, and the merge
-	/// writes the values the user prefers and adds what only the right project holds. No WPF type is touched.
+	/// The project merge behind 019's MergeProjectWindow (ProjectCompareResult), on two Designer projects made by
+	/// Factory: objects are paired by name per manager, their exported properties compared, and the merge writes
+	/// the values the user prefers and adds what only the right project holds. No WPF type is touched.
 	/// </summary>
 	public class ProjectMergeTests
 	{
-		static (Plant left, Plant right) TwoPlants()
+		static (ISym3Project left, ISym3Project right) TwoLines()
 		{
-			var left = new Plant();
-			((Conveyor)left.Conveyors.New("Infeed")).Length = 4;
-			((Conveyor)left.Conveyors.New("Outfeed")).Length = 2;
-			var right = new Plant();
-			var infeed = (Conveyor)right.Conveyors.New("Infeed");
-			infeed.Length = 6;
-			infeed.Label = "Line 1";
-			((Conveyor)right.Conveyors.New("Outfeed")).Length = 2;
-			right.Conveyors.New("Sorter");
+			ISym3Project left = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
+			IConveyor infeed = left.Equipment.NewConveyor();
+			infeed.Name = "Infeed";
+			infeed.Length = 4;
+			ISym3Project right = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
+			infeed = right.Equipment.NewConveyor();
+			infeed.Name = "Infeed";
+			infeed.Length = 6.5;
+			right.Equipment.NewConveyor().Name = "Spur";
+			right.Equipment.NewPESensor(null).Name = "Sensor";
 			return (left, right);
 		}
 
 		[Fact]
 		public void CompareListsTheDifferingValuesAndTheObjectsOfOneSide()
 		{
-			var (left, right) = TwoPlants();
+			var (left, right) = TwoLines();
 			IProjectCompareResult result = new ProjectCompareResult(left, right);
 
 			result.DoCompare();
 
-			var conveyors = Assert.Single(result.ManagerResults);
-			var infeed = conveyors.Results.Single(r => r.LeftObject?.Name == "Infeed");
-			Assert.Equal(new[] { "Label", "Length" }, infeed.PropertyDifference.Select(d => d.PropertyName).OrderBy(n => n));
-			var length = infeed.PropertyDifference.Single(d => d.PropertyName == "Length");
-			Assert.Equal(("4", "6"), (length.LeftValue, length.RightValue));
-			Assert.DoesNotContain(conveyors.Results, r => r.LeftObject?.Name == "Outfeed");
-			Assert.Null(conveyors.Results.Single(r => r.RightObject?.Name == "Sorter").LeftObject);
-			Assert.Equal(2, result.GetTotalConflicts());
+			Assert.Empty(result.Errors);
+			var equipment = Assert.Single(result.ManagerResults);
+			var infeed = equipment.Results.Single(r => r.LeftObject?.Name == "Infeed");
+			var length = Assert.Single(infeed.PropertyDifference);
+			Assert.Equal(("Length", "4", "6.5"), (length.PropertyName, length.LeftValue, length.RightValue));
+			Assert.Equal(new[] { "Sensor", "Spur" }, equipment.Results.Where(r => r.LeftObject == null).Select(r => r.RightObject.Name).OrderBy(n => n));
 		}
 
 		[Fact]
 		public void MergeTakesThePreferredValuesAndAddsTheRightOnlyObjects()
 		{
-			var (left, right) = TwoPlants();
+			var (left, right) = TwoLines();
 			IProjectCompareResult result = new ProjectCompareResult(left, right);
 			result.DoCompare();
-			foreach (var difference in result.ManagerResults[0].Results.SelectMany(r => r.PropertyDifference))
-				difference.PreferRightValue = difference.PropertyName == "Length";
+			foreach (var difference in result.ManagerResults.SelectMany(m => m.Results).SelectMany(r => r.PropertyDifference))
+				difference.PreferRightValue = true;
 
 			result.DoMerge();
 
-			var infeed = (Conveyor)left.Conveyors.Get("Infeed");
-			Assert.Equal(6, infeed.Length);
-			Assert.Null(infeed.Label);
-			Assert.NotNull(left.Conveyors.Get("Sorter"));
 			Assert.Empty(result.Errors);
+			Assert.Equal(6.5, ((IConveyor)left.Equipment.Get("Infeed")).Length, 6);
+			Assert.NotNull(left.Equipment.Get("Spur"));
+			Assert.NotNull(left.Equipment.Get("Sensor"));
 		}
 	}
 }

@@ -148,7 +148,8 @@ namespace FENRATRA
                             IBaseManagerCollection manager;
                             if (managers.TryGetValue(managerResult.ObjectBaseName, out manager))
                             {
-                                manager.NewFromXml(result.RightObject.ToXmlString());
+                                // A manager of several types (the equipment) makes the object by its type name.
+                                ((BaseManagerCollection)manager).NewFromXml(result.RightObject.TypeName, result.RightObject.ToXmlString());
                             }
                             continue;
                         }
@@ -174,13 +175,16 @@ namespace FENRATRA
         private IEnumerable<(IBaseManagerCollection Left, IBaseManagerCollection Right)> Managers()
         {
             var rightType = RightProject.GetType();
+            // A manager two properties hold (MyEquipmentTypes, UserEquipmentTypes) is paired once.
+            var paired = new HashSet<IBaseManagerCollection>();
             foreach (var property in LeftProject.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public))
             {
                 if (!typeof(IBaseManagerCollection).IsAssignableFrom(property.PropertyType) || property.GetIndexParameters().Length > 0) continue;
-                var rightProperty = rightType.GetProperty(property.Name, BindingFlags.Instance | BindingFlags.Public);
+                // Name and type together pick one property where a project hides its base's (Types).
+                var rightProperty = rightType.GetProperty(property.Name, property.PropertyType);
                 var left = property.GetValue(LeftProject, null) as IBaseManagerCollection;
                 var right = rightProperty?.GetValue(RightProject, null) as IBaseManagerCollection;
-                if (left != null && right != null) yield return (left, right);
+                if (left != null && right != null && paired.Add(left)) yield return (left, right);
             }
         }
 
