@@ -40,6 +40,7 @@ namespace FENRATRA.Talnedor
         protected uint m_FileUpdates = 0;
         private FileStream fsRecorder;
         private DateTime m_simulationStateChangeTime;
+        private System.Windows.Forms.Timer m_delayTimer;
         private double m_Value;
         private IResourceColor m_StrokeColor;
         private IResourceColor m_BackColor;
@@ -1191,8 +1192,13 @@ namespace FENRATRA.Talnedor
                 case SimulationRunningState.Stopped:
                     // Counters are stopped and unsubscribed before the file is closed, so no
                     // value-change callback writes after close; the window counter is then dropped
-                    // so the next start rebuilds it.
-                    StopRecording();
+                    // so the next start rebuilds it. A stop before the delayed start drops that start:
+                    // no counter was started.
+                    if (m_delayTimer != null)
+                        m_delayTimer.Dispose();
+                    else
+                        StopRecording();
+                    m_delayTimer = null;
                     CloseOutputFile();
                     ClearWindowControlCounter();
                     break;
@@ -1207,7 +1213,7 @@ namespace FENRATRA.Talnedor
                     {
                         InitializeWindowControlCounter();
                         //Delay the start of recording so that the simulation is ready
-                        System.Windows.Forms.Timer delayTimer = new System.Windows.Forms.Timer();
+                        System.Windows.Forms.Timer delayTimer = m_delayTimer = new System.Windows.Forms.Timer();
                         // Recording starts 100 ms after the state change, on the UI thread, using
                         // the time captured at the change rather than the time the tick fires.
                         delayTimer.Interval = 100;
@@ -1231,6 +1237,7 @@ namespace FENRATRA.Talnedor
         {
             (sender as System.Windows.Forms.Timer).Tick -= delayTimer_Tick;
             (sender as System.Windows.Forms.Timer).Dispose();
+            m_delayTimer = null;
             StartRecording(m_simulationStateChangeTime);
         }
 

@@ -8,6 +8,8 @@ using FENRATRA.SAF;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Designer.UI;
 using FENRATRA.Tests.UI;
+using FENRATRA.UI.Forms;
+using Xunit;
 
 namespace FENRATRA.Tests.Designer
 {
@@ -17,6 +19,8 @@ namespace FENRATRA.Tests.Designer
     /// </summary>
     public sealed class TestDesigner : Sym3DesignerEditor, IDisposable
     {
+        private readonly ErrorBoxWatch m_errorBoxes = new ErrorBoxWatch();
+
         public TestDesigner() : base(new NullLogger())
         {
             UiTestSupport.Pump();
@@ -56,6 +60,7 @@ namespace FENRATRA.Tests.Designer
         {
             ExecuteActionResult result = ExecuteAction(action, null, items ?? new List<IBaseObject>());
             UiTestSupport.Pump();
+            m_errorBoxes.Check();
             return result;
         }
 
@@ -70,11 +75,51 @@ namespace FENRATRA.Tests.Designer
             if (!Form.IsDisposed)
                 Form.Dispose();
             UiTestSupport.Pump();
+            m_errorBoxes.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Closes an error box as soon as it shows (no user is there to close it) and keeps its text:
+    /// Check fails the test with it. A new watch ends the one before, which a failed test leaves.
+    /// </summary>
+    public sealed class ErrorBoxWatch : IDisposable
+    {
+        private static ErrorBoxWatch s_last;
+        private readonly Timer m_timer = new Timer { Interval = 100 };
+        private string m_shown;
+
+        public ErrorBoxWatch()
+        {
+            s_last?.m_timer.Dispose();
+            s_last = this;
+            m_timer.Tick += (s, e) =>
+            {
+                FormMessage box = Application.OpenForms.OfType<FormMessage>().FirstOrDefault(f => f.Visible && (f.MessageType == MessageType.Error || f.MessageType == MessageType.FatalError));
+                if (box == null)
+                    return;
+                m_shown = m_shown ?? box.MessageText;
+                box.Close();
+            };
+            m_timer.Start();
+        }
+
+        public void Check()
+        {
+            Assert.True(m_shown == null, "An error box showed: " + m_shown);
+        }
+
+        public void Dispose()
+        {
+            m_timer.Dispose();
+            Check();
         }
     }
 
     public static class DesignerSupport
     {
+        private static ErrorBoxWatch s_startedErrorBoxes;
+
         public static string TempFile(string extension)
         {
             return Path.Combine(Path.GetTempPath(), "DesignerTest" + Guid.NewGuid().ToString("N") + extension);
@@ -126,6 +171,7 @@ namespace FENRATRA.Tests.Designer
             FieldInfo logger = program.GetField("Logger", BindingFlags.Public | BindingFlags.Static);
             if (logger.GetValue(null) == null)
                 logger.SetValue(null, new NullLogger());
+            s_startedErrorBoxes = new ErrorBoxWatch();
             var editor = (Sym3DesignerEditor)program.GetMethod("StartIDE", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { args });
             UiTestSupport.Pump();
             return editor;
@@ -138,6 +184,7 @@ namespace FENRATRA.Tests.Designer
             if (!form.IsDisposed)
                 form.Dispose();
             UiTestSupport.Pump();
+            s_startedErrorBoxes.Dispose();
         }
     }
 }
