@@ -1,9 +1,11 @@
 using FENRATRA;
+using FENRATRA.Talnedor.Communication;
 using FENRATRA.Talnedor.Core;
 using FENRATRA.Talnedor.Designer.UI;
 using FENRATRA.Talnedor.UI;
 using FENRATRA.UI;
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -83,6 +85,7 @@ namespace FENRATRA.Talnedor.Designer
       // Application.Run without a form keeps the message loop alive until something calls
       // Application.Exit; it is skipped when help or version ran or the editor failed to start.
       if (launchui) Application.Run();
+      MyEquipmentServiceCommunication.Instance.CloseServer();
       Logger.Dispose();
     }
 
@@ -96,6 +99,13 @@ namespace FENRATRA.Talnedor.Designer
       try
       {
         sym3Editor = new Sym3DesignerEditor(Logger);
+
+        // The equipment editor, started with this process id, connects to this server over a
+        // named pipe, which only Windows serves (Mono opens the host but accepts no editor).
+        if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+          MyEquipmentServiceCommunication.Instance.StartServer(sym3Editor, Process.GetCurrentProcess().Id);
+        else
+          Logger.Warn("No named pipes on this platform: the equipment editor cannot connect to this Designer.");
 
         string filename = "";
         // One argument is taken as the file itself; with two, the first is the switch and the

@@ -11,6 +11,21 @@ namespace FENRATRA.Tests.Designer
     public class DesignerStartTests
     {
         [Fact]
+        public void StartSaysTheEquipmentEditorCannotConnectWithoutNamedPipesAndTheActionStartsIt()
+        {
+            // The link's named pipes are Windows ones: under Mono the Designer says so and runs on.
+            var log = new FENRATRA.Tests.Controls.RecordingLogger();
+            FieldInfo logger = Assembly.Load("FENRATRA.Talnedor.Designer").GetType("FENRATRA.Talnedor.Designer.Program").GetField("Logger");
+            logger.SetValue(null, log);
+            Sym3DesignerEditor editor = StartIDE();
+            logger.SetValue(null, new NullLogger());
+            Assert.True(log.Has("the equipment editor cannot connect"));
+            // The editor is WPF: under Mono it ends as soon as it starts.
+            Assert.Equal(ExecuteActionResult.Ok, editor.ActionOpenMyEquipmentEditor());
+            Close(editor);
+        }
+
+        [Fact]
         public void SimulationStoppedRightAfterItsStartStops()
         {
             using (var d = new TestDesigner())

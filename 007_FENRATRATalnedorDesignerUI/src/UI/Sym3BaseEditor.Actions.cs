@@ -268,6 +268,21 @@ namespace FENRATRA.Talnedor.UI
 		}
 		#endregion
 
+		#region Equipment editor
+		/// <summary>
+		/// Starts the equipment editor beside the program, told this process's id: it connects to
+		/// the server the Designer started for it (MyEquipmentServiceCommunication).
+		/// </summary>
+		public ExecuteActionResult ActionOpenMyEquipmentEditor()
+		{
+			string editor = System.IO.Path.Combine(ToolApplication.ExecutingPath, "FENRATRA.Talnedor.EquipmentEditor.exe");
+			if (!System.IO.File.Exists(editor))
+				return ExecuteActionResult.ActionError;
+			System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(editor, "-p " + System.Diagnostics.Process.GetCurrentProcess().Id) { UseShellExecute = false });
+			return ExecuteActionResult.Ok;
+		}
+		#endregion
+
 		#region Not implemented in this editor
 		// The editors of these actions (merge window, import wizards, device, tag, text and
 		// equipment-type managers, OPC browser) are WPF windows or belong to other products; the
@@ -308,7 +323,6 @@ namespace FENRATRA.Talnedor.UI
 		public ExecuteActionResult ActionManageTexts() { return ExecuteActionResult.NotImplemented; }
 		public ExecuteActionResult ActionExportTexts() { return ExecuteActionResult.NotImplemented; }
 		public ExecuteActionResult ActionImportTexts() { return ExecuteActionResult.NotImplemented; }
-		public ExecuteActionResult ActionOpenMyEquipmentEditor() { return ExecuteActionResult.NotImplemented; }
 		public ExecuteActionResult ActionOpenImportMyEquipment() { return ExecuteActionResult.NotImplemented; }
 		public void MyEquipmentEditorConnected(int clientProcessId) { LogInfo("Equipment editor connected (process " + clientProcessId + ")."); }
 		public void ActionEditProductScheduleEntryComponents(IProductSchedule iProductSchedule) { ActionEditProperties(iProductSchedule); }
