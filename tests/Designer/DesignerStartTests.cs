@@ -26,6 +26,13 @@ namespace FENRATRA.Tests.Designer
         }
 
         [Fact]
+        public void HelpFindsItsPageBesideTheProgram()
+        {
+            using (var d = new TestDesigner())
+                Assert.Equal(ExecuteActionResult.Ok, d.Run("Help"));
+        }
+
+        [Fact]
         public void SimulationStoppedRightAfterItsStartStops()
         {
             using (var d = new TestDesigner())

@@ -180,6 +180,8 @@ namespace FENRATRA.SAF
 
 			m_panels = new ManagerPanel(this);
 			TextManager.Application = this;
+			// Help opens Default_CSH.htm of the Help folder beside the program.
+			ManagerHelp.HelpDirectory = System.IO.Path.Combine(ToolApplication.ExecutingPath, "Help");
 		}
 
 		/// <summary>
