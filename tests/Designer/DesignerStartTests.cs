@@ -20,9 +20,13 @@ namespace FENRATRA.Tests.Designer
             Sym3DesignerEditor editor = StartIDE();
             logger.SetValue(null, new NullLogger());
             Assert.True(log.Has("the equipment editor cannot connect"));
-            // The editor is WPF: under Mono it ends as soon as it starts.
-            Assert.Equal(ExecuteActionResult.Ok, editor.ActionOpenMyEquipmentEditor());
             Close(editor);
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                // The editor is WPF: under Mono it ends as soon as it starts.
+                Assert.Equal(ExecuteActionResult.Ok, d.ActionOpenMyEquipmentEditor());
+            }
         }
 
         [Fact]

@@ -271,10 +271,12 @@ namespace FENRATRA.Talnedor.UI
 		#region Equipment editor
 		/// <summary>
 		/// Starts the equipment editor beside the program, told this process's id: it connects to
-		/// the server the Designer started for it (MyEquipmentServiceCommunication).
+		/// the server the Designer started for it (MyEquipmentServiceCommunication) and edits the
+		/// open project's equipment types.
 		/// </summary>
 		public ExecuteActionResult ActionOpenMyEquipmentEditor()
 		{
+			RequireProject("open the equipment editor");
 			string editor = System.IO.Path.Combine(ToolApplication.ExecutingPath, "FENRATRA.Talnedor.EquipmentEditor.exe");
 			if (!System.IO.File.Exists(editor))
 				return ExecuteActionResult.ActionError;
