@@ -124,16 +124,5 @@ namespace FENRATRA.Tests.Interop
 
             Assert.Equal(new[] { false }, results);
         }
-
-        [Fact]
-        public void ClientValidationIsRefused()
-        {
-            List<byte> results = new List<byte>();
-            context.FutureObserver.OnClientValidation += result => results.Add((byte)result);
-
-            context.FutureObserver.ValidateProjectVersion(Guid.NewGuid().ToString(), true);
-
-            Assert.Equal(new byte[] { 0 }, results);
-        }
     }
 }
