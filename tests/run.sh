@@ -8,6 +8,13 @@ dotnet build FENRATRA.slnx -nologo -v q -clp:ErrorsOnly
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 out=$(mktemp)
+# The programs keep their user settings (the Designer's recent projects, panel layouts, macro folder)
+# under ApplicationData and LocalApplicationData, which Mono takes from XDG_CONFIG_HOME and
+# XDG_DATA_HOME: the run keeps them in a folder of its own, removed when it ends.
+settings=$(mktemp -d)
+trap 'rm -rf "$settings"' EXIT
+mkdir -p "$settings/config" "$settings/data"
+export XDG_CONFIG_HOME="$settings/config" XDG_DATA_HOME="$settings/data"
 # Mono's libgdiplus can abort the whole runner natively now and then (a double free in its font
 # code, outside the project); only then, with no summary printed, the run is made once more.
 for attempt in 1 2; do
