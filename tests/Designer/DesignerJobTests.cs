@@ -286,44 +286,14 @@ namespace FENRATRA.Tests.Designer
         }
 
         [Fact]
-        public void UndoTakesBackANewComponent()
+        public void ANewComponentAndAnEditInThePropertiesPanelAreUndoneAndRedone()
         {
             using (var d = new TestDesigner())
             {
                 d.NewProjectBehindLicence();
                 FENRATRA.Undo.UndoManager.Instance.NewOperation();
-                d.Project.Equipment.New("Conveyor").Name = "Loop";
-                FENRATRA.Undo.UndoManager.Instance.Commit("New conveyor");
-
-                Assert.Equal(ExecuteActionResult.Ok, d.Run("Undo"));
-                Assert.Null(d.Project.Equipment.Get("Loop"));
-                Assert.Single(FENRATRA.Undo.UndoManager.Instance.RedoHistory.Cast<object>());
-            }
-        }
-
-        [Fact]
-        public void RedoBringsBackAnUndoneComponent()
-        {
-            using (var d = new TestDesigner())
-            {
-                d.NewProjectBehindLicence();
-                FENRATRA.Undo.UndoManager.Instance.NewOperation();
-                d.Project.Equipment.New("Conveyor").Name = "Loop";
-                FENRATRA.Undo.UndoManager.Instance.Commit("New conveyor");
-                d.Run("Undo");
-
-                Assert.Equal(ExecuteActionResult.Ok, d.Run("Redo"));
-                Assert.Single(d.Project.Equipment.Conveyors);
-            }
-        }
-
-        [Fact]
-        public void AnEditInThePropertiesPanelIsUndoneAndRedone()
-        {
-            using (var d = new TestDesigner())
-            {
-                d.NewProjectBehindLicence();
                 IBaseObject conveyor = d.Project.Equipment.New("Conveyor");
+                FENRATRA.Undo.UndoManager.Instance.Commit("New conveyor");
                 FENRATRA.Undo.UndoManager.Instance.NewOperation();
                 string before = conveyor.Name;
                 d.ActionEditProperties(conveyor);
@@ -339,8 +309,14 @@ namespace FENRATRA.Tests.Designer
 
                 Assert.Equal(ExecuteActionResult.Ok, d.Run("Undo"));
                 Assert.Equal(before, conveyor.Name);
+                Assert.Equal(ExecuteActionResult.Ok, d.Run("Undo"));
+                Assert.Empty(d.Project.Equipment.Conveyors);
+                Assert.Equal(2, FENRATRA.Undo.UndoManager.Instance.RedoHistory.Cast<object>().Count());
+                // The component is made again from its XML, then renamed again.
                 Assert.Equal(ExecuteActionResult.Ok, d.Run("Redo"));
-                Assert.Equal("Loop", conveyor.Name);
+                Assert.Equal(before, d.Project.Equipment.Conveyors.Single().Name);
+                Assert.Equal(ExecuteActionResult.Ok, d.Run("Redo"));
+                Assert.Equal("Loop", d.Project.Equipment.Conveyors.Single().Name);
             }
         }
 
@@ -355,9 +331,17 @@ namespace FENRATRA.Tests.Designer
                 Assert.True(d.Project.VersionControl.Enabled);
                 d.CommitMessageToGive = "Layout with infeed";
                 d.Project.Equipment.New("Conveyor");
-                Assert.Equal(ExecuteActionResult.Ok, d.SaveProjectAs(TempFile(".s3d")));
+                string file = TempFile(".s3d");
+                Assert.Equal(ExecuteActionResult.Ok, d.SaveProjectAs(file));
                 Assert.Equal("Layout with infeed", d.Project.VersionControl.History.First().MessageShort);
                 Assert.True(d.PanelVersionControl.Items.Count >= 1);
+
+                // Saved again (the project now has the file's name), then once more with nothing
+                // changed: that save adds no commit.
+                Assert.Equal(ExecuteActionResult.Ok, d.SaveProjectAs(file));
+                int commits = d.Project.VersionControl.History.Count;
+                Assert.Equal(ExecuteActionResult.Ok, d.SaveProjectAs(file));
+                Assert.Equal(commits, d.Project.VersionControl.History.Count);
             }
         }
     }
