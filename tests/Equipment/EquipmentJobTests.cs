@@ -62,14 +62,20 @@ namespace FENRATRA.Tests.Equipment
         }
 
         [Fact]
-        public void ProjectWithEquipment_SavedAndOpenedAgain_HasTheSameEquipmentAndProperties()
+        public void ProjectWithEquipment_SavedAndOpenedAgain_HasTheSameObjectsUnitAndProperties()
         {
-            ISym3Project project = Designer.NewProject();
+            // In an imperial project distances are shown in feet; the engine keeps metres.
+            ISym3Project project = Factory.CreateDesignerProject(DistanceUnit.Imperial);
+            ((Sym3BaseProject)project).Init(false);
+            ILayer layer = (ILayer)project.Layers.New("Conveyors");
+            IBaseScript script = (IBaseScript)project.SimulationScripts.New("Startup");
+            script.SourceCode = "function start() { return 1 < 2 && 'a' != \"b\"; }";
             IConveyor conveyor = project.Equipment.NewConveyor();
             conveyor.Name = "Infeed";
             conveyor.Length = 4.5;
             conveyor.Height = 0.8;
             conveyor.X = 10;
+            conveyor.Layer = layer;
             ITiltTraySorter sorter = project.Equipment.NewTiltTraySorter();
             sorter.TrayWidth = 0.7;
             sorter.AddSection(12, 0, 0, 0);
@@ -77,18 +83,24 @@ namespace FENRATRA.Tests.Equipment
             try
             {
                 project.SaveAs(file);
+                Assert.Equal(ProjectModificationState.Unmodified, project.ModificationState);
 
                 ISym3Project reopened = Designer.NewProject();
                 List<string> errors = new List<string>();
                 reopened.Open(file, null, ref errors);
 
                 Assert.True(errors.Count == 0, string.Join("\n", errors));
+                Assert.Equal(System.IO.Path.GetFileNameWithoutExtension(file), reopened.Name);
+                Assert.Equal(DistanceUnit.Imperial, reopened.DistanceUnit);
+                Assert.Equal(ProjectModificationState.Unmodified, reopened.ModificationState);
+                Assert.Equal(script.SourceCode, ((IBaseScript)reopened.SimulationScripts.Get("Startup")).SourceCode);
                 IConveyor conveyorAgain = reopened.Equipment.Conveyors.Single();
                 Assert.Equal("Infeed", conveyorAgain.Name);
+                Assert.Same(reopened.Layers.Get("Conveyors"), conveyorAgain.Layer);
                 Assert.Equal(4.5, conveyorAgain.Length, 6);
                 Assert.Equal(0.8, conveyorAgain.Height, 6);
                 Assert.Equal(10, conveyorAgain.X, 6);
-                Assert.Equal(0.8, conveyorAgain.ManagedComponent3D.GetPropertyDouble("height"), 6);
+                Assert.Equal(0.8 * 0.3048, conveyorAgain.ManagedComponent3D.GetPropertyDouble("height"), 6);
                 ITiltTraySorter sorterAgain = reopened.Equipment.TiltTraySorters.Single();
                 Assert.Equal(0.7, sorterAgain.TrayWidth, 6);
                 Assert.Equal(12, sorterAgain.Length, 6);
@@ -96,6 +108,7 @@ namespace FENRATRA.Tests.Equipment
             finally
             {
                 File.Delete(file);
+                Sym3DistanceUnit.UseImperialMeasurements = false;
             }
         }
 
@@ -264,10 +277,10 @@ namespace FENRATRA.Tests.Equipment
             string file = Designer.TempFile(".csv");
             File.WriteAllLines(file, new[]
             {
-                "Id,Name,Height,Width",
-                first.Id + ",Infeed,0.9,1.2",
-                "not-an-id,Lost,0.5,0.5",
-                second.Id + ",Outfeed,0.4,0.8",
+                "Id,Name,Height,Width,LayerId",
+                first.Id + ",Infeed,0.9,1.2,",
+                "not-an-id,Lost,0.5,0.5,",
+                second.Id + ",Outfeed,0.4,0.8,",
             });
             try
             {
