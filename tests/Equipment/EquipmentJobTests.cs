@@ -79,6 +79,7 @@ namespace FENRATRA.Tests.Equipment
             ITiltTraySorter sorter = project.Equipment.NewTiltTraySorter();
             sorter.TrayWidth = 0.7;
             sorter.AddSection(12, 0, 0, 0);
+            project.ClearedIdentifiedColor = (IResourceColor)project.Colors.New("Cleared");
             string file = Designer.TempFile(".s3d");
             try
             {
@@ -104,6 +105,7 @@ namespace FENRATRA.Tests.Equipment
                 ITiltTraySorter sorterAgain = reopened.Equipment.TiltTraySorters.Single();
                 Assert.Equal(0.7, sorterAgain.TrayWidth, 6);
                 Assert.Equal(12, sorterAgain.Length, 6);
+                Assert.Same(reopened.Colors.Get("Cleared"), reopened.ClearedIdentifiedColor);
             }
             finally
             {

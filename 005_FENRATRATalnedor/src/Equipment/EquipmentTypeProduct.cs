@@ -358,7 +358,7 @@ namespace FENRATRA.Talnedor.Equipment
 
             // Status colours are written only for the Conveyors and Simulation products. In other
             // products they are left out of the XML entirely, so loading leaves them unchanged.
-            if (this.Sym3Project.Product == Sym3SuiteProduct.Conveyors || this.Sym3Project.Product == Sym3SuiteProduct.Simulation)
+            if (this.Sym3Project.Product == Sym3SuiteProduct.Conveyors || Sym3SuiteProduct.Simulation.HasFlag(this.Sym3Project.Product))
             {
                 // A colour whose getter returns null is skipped rather than written as an empty
                 // element.
