@@ -398,24 +398,26 @@ namespace FENRATRA.Tests.Designer
             using (var d = new TestDesigner())
             {
                 d.NewProjectBehindLicence();
-                IBaseObject conveyor = d.Project.Equipment.New("Conveyor");
-                FENRATRA.Undo.UndoManager.Instance.NewOperation();
-                string before = conveyor.Name;
+                IConveyor conveyor = d.Project.Equipment.NewConveyor();
+                conveyor.Length = 3;
                 d.ActionEditProperties(conveyor);
                 PropertyGrid grid = d.PanelPropertyEditor.PropertyGrid;
                 GridItem root = grid.SelectedGridItem;
                 while (root.Parent != null) root = root.Parent;
-                GridItem name = Items(root).First(i => i.PropertyDescriptor?.Name == "Name");
+                grid.SelectedGridItem = Items(root).First(i => i.PropertyDescriptor?.Name == "Length");
+                UiTestSupport.Pump();
 
-                // The grid sets the value, then reports the change.
-                name.PropertyDescriptor.SetValue(conveyor, "Loop");
-                typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(name, before) });
+                // Typed into the selected row and entered, as the grid takes a user's edit.
+                UiTestSupport.All(grid).OfType<TextBox>().First(t => t.Visible).Text = "4.5";
+                Control view = UiTestSupport.All(grid).First(c => c.GetType().Name == "PropertyGridView");
+                typeof(Control).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(view, new object[] { Keys.Enter });
+                Assert.Equal(4.5, conveyor.Length, 6);
 
                 Assert.Equal(ExecuteActionResult.Ok, d.Run("Undo"));
-                Assert.Equal(before, conveyor.Name);
+                Assert.Equal(3, conveyor.Length, 6);
+                Assert.DoesNotContain(UiTestSupport.All(grid).OfType<TextBox>(), t => t.Visible && t.Text == "4.5");
                 Assert.Equal(ExecuteActionResult.Ok, d.Run("Redo"));
-                Assert.Equal("Loop", conveyor.Name);
+                Assert.Equal(4.5, conveyor.Length, 6);
             }
         }
 

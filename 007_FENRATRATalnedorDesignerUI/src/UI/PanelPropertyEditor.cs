@@ -18,6 +18,8 @@ namespace FENRATRA.Talnedor.UI
 		private object m_holder;
 		private bool m_holderFailed;
 		private PropertyGrid m_grid;
+		/// <summary>Each shown object's value of the selected row's property, the old value of an edit there.</summary>
+		private object[] m_oldValues = new object[0];
 
 		public PanelPropertyEditor(ISym3BaseEditor editor, Func<object> createHolder)
 			: base(editor, "PanelPropertyEditor", "Properties", PanelPosition.Right, true)
@@ -57,9 +59,21 @@ namespace FENRATRA.Talnedor.UI
 			{
 				m_grid = new PropertyGrid { Name = "propertyGrid", Dock = DockStyle.Fill };
 				m_grid.PropertyValueChanged += (sender, e) => RecordEdit(e);
+				m_grid.SelectedGridItemChanged += (sender, e) => KeepOldValues();
 				Controls.Add(m_grid);
 			}
 			m_grid.SelectedObjects = SelectedObjects;
+			KeepOldValues();
+		}
+
+		/// <summary>
+		/// Keeps the values the selected row shows; the grid reports an edit only once the value is
+		/// set (Mono's PropertyValueChangedEventArgs.OldValue holds the new value).
+		/// </summary>
+		private void KeepOldValues()
+		{
+			string property = m_grid.SelectedGridItem?.PropertyDescriptor?.Name;
+			m_oldValues = SelectedObjects.Select(o => ReflectionSupport.GetPropertyValue(o, property)).ToArray();
 		}
 
 		/// <summary>An edit made in the grid becomes one undo step, as the property views make it.</summary>
@@ -69,9 +83,10 @@ namespace FENRATRA.Talnedor.UI
 			string property = e.ChangedItem?.PropertyDescriptor?.Name;
 			if (undo == null || property == null) return;
 			undo.NewOperation();
-			foreach (BaseObject edited in SelectedObjects.OfType<BaseObject>())
-				edited.TrackUndoChange(property, e.OldValue, e.ChangedItem.Value);
+			for (int i = 0; i < SelectedObjects.Length; i++)
+				(SelectedObjects[i] as BaseObject)?.TrackUndoChange(property, m_oldValues[i], e.ChangedItem.Value);
 			undo.Commit("Set " + property);
+			KeepOldValues();
 		}
 
 		public void Clear()

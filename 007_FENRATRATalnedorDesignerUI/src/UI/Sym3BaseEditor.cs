@@ -748,6 +748,7 @@ namespace FENRATRA.Talnedor.UI
 			if (UndoManager.Instance == null || !UndoManager.Instance.Enabled)
 				return ExecuteActionResult.ActionError;
 			UndoManager.Instance.Undo();
+			PanelPropertyEditor?.Show(PanelPropertyEditor.SelectedObjects);
 			return ExecuteActionResult.Ok;
 		}
 
@@ -756,6 +757,7 @@ namespace FENRATRA.Talnedor.UI
 			if (UndoManager.Instance == null || !UndoManager.Instance.Enabled)
 				return ExecuteActionResult.ActionError;
 			UndoManager.Instance.Redo();
+			PanelPropertyEditor?.Show(PanelPropertyEditor.SelectedObjects);
 			return ExecuteActionResult.Ok;
 		}
 
@@ -765,6 +767,7 @@ namespace FENRATRA.Talnedor.UI
 			if (undo == null || !undo.Enabled)
 				return ExecuteActionResult.ActionError;
 			undo.UndoTo(id);
+			PanelPropertyEditor?.Show(PanelPropertyEditor.SelectedObjects);
 			return ExecuteActionResult.Ok;
 		}
 
@@ -774,6 +777,7 @@ namespace FENRATRA.Talnedor.UI
 			if (undo == null || !undo.Enabled)
 				return ExecuteActionResult.ActionError;
 			undo.RedoTo(id);
+			PanelPropertyEditor?.Show(PanelPropertyEditor.SelectedObjects);
 			return ExecuteActionResult.Ok;
 		}
 
