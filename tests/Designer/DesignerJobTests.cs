@@ -367,31 +367,33 @@ namespace FENRATRA.Tests.Designer
             {
                 d.NewProjectBehindLicence();
                 FENRATRA.Undo.UndoManager.Instance.NewOperation();
-                IBaseObject conveyor = d.Project.Equipment.New("Conveyor");
+                IConveyor conveyor = d.Project.Equipment.NewConveyor();
+                conveyor.Length = 3;
                 FENRATRA.Undo.UndoManager.Instance.Commit("New conveyor");
-                FENRATRA.Undo.UndoManager.Instance.NewOperation();
-                string before = conveyor.Name;
                 d.ActionEditProperties(conveyor);
                 PropertyGrid grid = d.PanelPropertyEditor.PropertyGrid;
                 GridItem root = grid.SelectedGridItem;
                 while (root.Parent != null) root = root.Parent;
-                GridItem name = Items(root).First(i => i.PropertyDescriptor?.Name == "Name");
+                grid.SelectedGridItem = Items(root).First(i => i.PropertyDescriptor?.Name == "Length");
+                UiTestSupport.Pump();
 
-                // The grid sets the value, then reports the change.
-                name.PropertyDescriptor.SetValue(conveyor, "Loop");
-                typeof(PropertyGrid).GetMethod("OnPropertyValueChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(grid, new object[] { new PropertyValueChangedEventArgs(name, before) });
+                // Typed into the selected row and entered, as the grid takes a user's edit.
+                UiTestSupport.All(grid).OfType<TextBox>().First(t => t.Visible).Text = "4.5";
+                Control view = UiTestSupport.All(grid).First(c => c.GetType().Name == "PropertyGridView");
+                typeof(Control).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(view, new object[] { Keys.Enter });
+                Assert.Equal(4.5, conveyor.Length, 6);
 
                 Assert.Equal(ExecuteActionResult.Ok, d.Run("Undo"));
-                Assert.Equal(before, conveyor.Name);
+                Assert.Equal(3, conveyor.Length, 6);
+                Assert.DoesNotContain(UiTestSupport.All(grid).OfType<TextBox>(), t => t.Visible && t.Text == "4.5");
                 Assert.Equal(ExecuteActionResult.Ok, d.Run("Undo"));
                 Assert.Empty(d.Project.Equipment.Conveyors);
                 Assert.Equal(2, FENRATRA.Undo.UndoManager.Instance.RedoHistory.Cast<object>().Count());
-                // The component is made again from its XML, then renamed again.
+                // The component is made again from its XML, then edited again.
                 Assert.Equal(ExecuteActionResult.Ok, d.Run("Redo"));
-                Assert.Equal(before, d.Project.Equipment.Conveyors.Single().Name);
+                Assert.Equal(3, d.Project.Equipment.Conveyors.Single().Length, 6);
                 Assert.Equal(ExecuteActionResult.Ok, d.Run("Redo"));
-                Assert.Equal("Loop", d.Project.Equipment.Conveyors.Single().Name);
+                Assert.Equal(4.5, d.Project.Equipment.Conveyors.Single().Length, 6);
             }
         }
 
