@@ -1,7 +1,6 @@
 using FENRATRA.Talnedor.Operator.Server;
 using System;
 using System.IO;
-using System.Threading;
 
 namespace FENRATRA.Talnedor.HMIDatalogger
 {
@@ -42,19 +41,10 @@ namespace FENRATRA.Talnedor.HMIDatalogger
       {
         recorder.Start();
         Console.WriteLine("Datalogger writing to " + Path.GetFullPath(folder) + "; press Enter or Ctrl+C to stop.");
-        WaitUntilStopped();
+        OperatorServer.ConsoleStop.WaitUntilStopped();
       }
       Logger.Dispose();
       return 0;
-    }
-
-    /// <summary>Returns when Enter or Ctrl+C is pressed; without console input only Ctrl+C stops.</summary>
-    private static void WaitUntilStopped()
-    {
-      ManualResetEvent stopped = new ManualResetEvent(false);
-      Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stopped.Set(); };
-      new Thread(() => { if (Console.ReadLine() != null) stopped.Set(); }) { IsBackground = true }.Start();
-      stopped.WaitOne();
     }
   }
 }

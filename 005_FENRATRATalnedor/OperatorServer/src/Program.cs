@@ -1,7 +1,6 @@
 using FENRATRA.Talnedor.Operator.Server;
 using System;
 using System.IO;
-using System.Threading;
 
 namespace FENRATRA.Talnedor.OperatorServer
 {
@@ -40,20 +39,11 @@ namespace FENRATRA.Talnedor.OperatorServer
       {
         server.Start();
         Console.WriteLine("Operator server running on " + args[0] + "; press Enter or Ctrl+C to stop.");
-        WaitUntilStopped();
+        ConsoleStop.WaitUntilStopped();
         server.Stop();
       }
       Logger.Dispose();
       return 0;
-    }
-
-    /// <summary>Returns when Enter or Ctrl+C is pressed; without console input only Ctrl+C stops.</summary>
-    private static void WaitUntilStopped()
-    {
-      ManualResetEvent stopped = new ManualResetEvent(false);
-      Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stopped.Set(); };
-      new Thread(() => { if (Console.ReadLine() != null) stopped.Set(); }) { IsBackground = true }.Start();
-      stopped.WaitOne();
     }
   }
 }
