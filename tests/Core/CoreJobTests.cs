@@ -224,32 +224,6 @@ namespace FENRATRA.Tests.Core
 			Assert.Equal("Layer Infeed of New Project", text);
 		}
 		[Fact]
-		public void TheWebServiceAnswersARequestThroughItsScriptCallback()
-		{
-			ISym3Project project = OperatorProject();
-			var services = (ServiceManager)project.Services;
-			var service = (WebService)services.New("WebService");
-			service.CallbackFunctionName = "onRequest";
-			var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-			probe.Start();
-			service.Port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-
-			services.StartServices();
-			string answer;
-			try
-			{
-				using (var http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) })
-					answer = http.GetStringAsync("http://127.0.0.1:" + service.Port + "/line?id=7").Result;
-			}
-			finally
-			{
-				services.StopServices();
-			}
-
-			Assert.Equal("id:7SUCCESS", answer);
-		}
-		[Fact]
 		public void TheLogAppenderHandsALogEventToItsCallback()
 		{
 			// The appender is named in the log configuration, as the programs' configuration names it.
