@@ -22,7 +22,7 @@ for attempt in 1 2; do
   xvfb-run -a mono "$runner" bin/FENRATRA.Tests.dll -noshadow -parallel none "$@" | tee "$out"
   code=${PIPESTATUS[0]}
   set -e
-  summary=$(grep -E "Total: [0-9]+" "$out" | tail -1)
+  summary=$(grep -E "Total: [0-9]+" "$out" | tail -1 || true)
   [ -z "$summary" ] && grep -q "Native Crash Reporting" "$out" || break
   echo "The test runner crashed natively (attempt $attempt)."
 done

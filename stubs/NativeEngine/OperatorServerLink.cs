@@ -144,6 +144,7 @@ namespace NativeEngine
                 }
                 catch (IOException) { }
                 catch (ObjectDisposedException) { }
+                catch (InvalidOperationException) { } // the peer was closed before this thread started
                 lock (peers) peers.Remove(peer);
                 peer.Socket.Close();
             }
