@@ -164,6 +164,25 @@ namespace FENRATRA.Tests.Controls
         }
 
         [Fact]
+        public void OperatorServerRunsItsProjectsWebServiceUntilItStops()
+        {
+            ISym3Project serverProject = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);
+            WebService service = (WebService)serverProject.Services.New("WebService");
+            service.CallbackFunctionName = "onRequest";
+            service.Port = Operator.FreePort();
+            string url = "http://127.0.0.1:" + service.Port + "/line?id=7";
+
+            using (Sym3OperatorServerService server = new Sym3OperatorServerService(serverProject, "ServerHost=127.0.0.1\nServerPort=" + Operator.FreePort(), new RecordingLogger()))
+            using (var http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+            {
+                server.Start();
+                Assert.Equal("id:7SUCCESS", http.GetStringAsync(url).Result);
+                server.Stop();
+                Assert.ThrowsAny<Exception>(() => http.GetStringAsync(url).Result);
+            }
+        }
+
+        [Fact]
         public void DisposingTheOperatorServerStopsItsMacroTimers()
         {
             ISym3Project serverProject = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);

@@ -7,8 +7,8 @@ namespace FENRATRA.Talnedor.Operator.Server
     /// <summary>
     /// The operator server (ISym3OperatorServerService): it opens
     /// an operator project, makes its simulation context with the engine configuration (which names
-    /// where clients reach it), runs the project's server scripts in a ServerMacroManager and takes
-    /// the context online. Server-side code sets tags through LiveValues.
+    /// where clients reach it), runs the project's server scripts in a ServerMacroManager, takes
+    /// the context online and starts the project's services. Server-side code sets tags through LiveValues.
     /// </summary>
     public class Sym3OperatorServerService : ISym3OperatorServerService, IDisposable
     {
@@ -57,6 +57,7 @@ namespace FENRATRA.Talnedor.Operator.Server
             Dictionary<string, string> scripts = (Project.ServerScripts?.Objects ?? Enumerable.Empty<IBaseObject>())
                 .OfType<IBaseScript>().ToDictionary(s => s.Name, s => s.SourceCode);
             context.GoOnline(scripts, Project.Colors, Sym3DistanceUnit.UseImperialMeasurements);
+            Project.Services.StartServices();
             online = true;
             logger.Info("Operator server started.");
         }
@@ -65,6 +66,7 @@ namespace FENRATRA.Talnedor.Operator.Server
         {
             if (!online) return;
             online = false;
+            Project.Services.StopServices();
             Project.SimulationContext.GoOffline();
             logger.Info("Operator server stopped.");
         }
