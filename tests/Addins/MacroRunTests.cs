@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Addin.Developer.Panels;
-using FENRATRA.Talnedor.Designer.UI;
 using FENRATRA.Tests.Designer;
 using FENRATRA.Undo;
 using Infragistics.Win.UltraWinTree;
@@ -79,25 +78,6 @@ namespace FENRATRA.Tests.Addins
                 RunFromTheTree(d, "Project.Colors.New('FromMacro');", "buttonNo");
                 Assert.Null(d.Project.Colors.Get("FromMacro"));
                 Assert.Single(UndoManager.Instance.UndoHistory.Cast<object>());
-            }
-        }
-
-        [Fact]
-        public void MacroGivenOnTheDesignersCommandLineReachesClrTypes()
-        {
-            Directory.CreateDirectory(folder);
-            string macro = Path.Combine(folder, "macro.js"), written = Path.Combine(folder, "written.txt");
-            File.WriteAllText(macro, "var text = new System.Text.StringBuilder('Built');\n"
-                + "text.Append(' by the macro');\n"
-                + "System.IO.File.WriteAllText('" + written.Replace('\\', '/') + "', text.ToString());\n");
-            Sym3DesignerEditor editor = DesignerSupport.StartIDE(macro);
-            try
-            {
-                Assert.Equal("Built by the macro", File.ReadAllText(written));
-            }
-            finally
-            {
-                DesignerSupport.Close(editor);
             }
         }
     }

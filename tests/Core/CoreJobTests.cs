@@ -243,8 +243,9 @@ namespace FENRATRA.Tests.Core
 		}
 
 		[Fact]
-		public void UsersWithTheirRolesAndAFramesWindowAreOpenedAgainFromTheProjectFile()
+		public void ObjectsThatOthersReferToAreFoundAgainWhenTheProjectFileIsOpened()
 		{
+			// A user's role, a role's permissions, a frame's window and a hot key's action's language are written as their ids.
 			ISym3Project project = OperatorProject();
 			var operatorRole = (IRole)project.Roles.New("Operator");
 			operatorRole.AddPermission((IPermission)project.Permissions.New("StopLine"));
@@ -253,6 +254,9 @@ namespace FENRATRA.Tests.Core
 			((User)project.Users.New("ann")).Role = operatorRole;
 			((User)project.Users.New("bob")).Role = engineer;
 			((IFrame)project.Frames.New("Top")).DefaultWindow = (IWindow)project.Windows.New("Main");
+			var action = (IActionChangeLanguage)project.ActionService.NewActionInstance("Change Current Language");
+			action.Language = (ILanguage)project.Languages.New("French");
+			project.HotKeys.New(HotKeyType.F2).ActionDown = action;
 			string file = Path.Combine(dir, "users.s3o");
 
 			project.SaveAs(file);
@@ -266,26 +270,16 @@ namespace FENRATRA.Tests.Core
 			Assert.False(annRole.HasPermission((IPermission)opened.Permissions.Get("EditRecipes")));
 			Assert.Equal("Engineer", ((IBaseObject)((User)opened.Users.Get("bob")).Role).Name);
 			Assert.Equal("Main", ((IBaseObject)((IFrame)opened.Frames.Get("Top")).DefaultWindow).Name);
+			var again = (IActionChangeLanguage)((IHotKey)opened.HotKeys.Objects.Single()).ActionDown;
+			Assert.Equal("French", ((IBaseObject)again.Language).Name);
 		}
 
 		[Fact]
-		public void EachProgramsActionsAreOfferedToItsProjectsAndAHotKeysActionIsOpenedAgain()
+		public void EachProgramsActionsAreOfferedToItsProjects()
 		{
-			ISym3Project project = OperatorProject();
-			var action = (IActionChangeLanguage)project.ActionService.NewActionInstance("Change Current Language");
-			action.Language = (ILanguage)project.Languages.New("French");
-			project.HotKeys.New(HotKeyType.F2).ActionDown = action;
-			string file = Path.Combine(dir, "keys.s3o");
-
-			project.SaveAs(file);
-			ISym3Project opened = OperatorProject();
-			var errors = new List<string>();
-			opened.Open(file, null, ref errors);
 			ISym3Project designer = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
 
-			Assert.Empty(errors);
-			var again = (IActionChangeLanguage)((IHotKey)opened.HotKeys.Objects.Single()).ActionDown;
-			Assert.Equal("French", ((IBaseObject)again.Language).Name);
+			Assert.Contains("Change Current Language", OperatorProject().ActionService.ActionDefinitions.Select(d => d.DisplayName));
 			Assert.Equal(new[] { "(None)", "Call Simulation Script Function" }, designer.ActionService.ActionDefinitions.Select(d => d.DisplayName));
 		}
 

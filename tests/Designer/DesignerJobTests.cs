@@ -17,7 +17,7 @@ using static FENRATRA.Tests.Designer.DesignerSupport;
 
 namespace FENRATRA.Tests.Designer
 {
-    /// <summary>The jobs of the Designer (issue 9), through its editor as the program makes it, under Xvfb.</summary>
+    /// <summary>The jobs of the Designer, through its editor as the program makes it, under Xvfb.</summary>
     public class DesignerJobTests
     {
         [Fact]
@@ -413,7 +413,7 @@ namespace FENRATRA.Tests.Designer
                 Assert.Equal("Layout with infeed", d.Project.VersionControl.History.First().MessageShort);
                 Assert.True(d.PanelVersionControl.Items.Count >= 1);
 
-                // Saved again (the project now has the file's name), then once more with nothing
+                // Saved again (the project has the file's name from the first save), then once more with nothing
                 // changed: that save adds no commit.
                 Assert.Equal(ExecuteActionResult.Ok, d.SaveProjectAs(file));
                 int commits = d.Project.VersionControl.History.Count;

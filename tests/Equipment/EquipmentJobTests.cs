@@ -28,7 +28,7 @@ namespace FENRATRA.Tests.Equipment
 
         public static string TempFile(string extension)
         {
-            return System.IO.Path.Combine(System.IO.Path.GetTempPath(), "equip6_" + Guid.NewGuid().ToString("N") + extension);
+            return System.IO.Path.Combine(System.IO.Path.GetTempPath(), "equipment_" + Guid.NewGuid().ToString("N") + extension);
         }
     }
 

@@ -43,34 +43,17 @@ namespace FENRATRA.Tests.Git
 		public void ServicePicksTheLibraryOnLinux() => Assert.IsType<GitLibraryImplementation>(GitService.Instance);
 
 		[Theory, InlineData(false), InlineData(true)]
-		public void InitialiseRepository(bool cmdLine)
-		{
-			var git = Git(cmdLine);
-			Assert.True(git.InitialiseRepository(dir));
-			Assert.True(git.IsRepository(dir));
-		}
-
-		[Theory, InlineData(false), InlineData(true)]
-		public void CommitAll(bool cmdLine)
-		{
-			var git = Git(cmdLine);
-			git.InitialiseRepository(dir);
-			Commit(git, "v1");
-			var commit = Assert.Single(git.GetLog(dir).Commits);
-			Assert.Equal("save v1", commit.MessageShort);
-			Assert.Equal("tester@example.com", commit.Author.EMail);
-		}
-
-		[Theory, InlineData(false), InlineData(true)]
 		public void GetLog(bool cmdLine)
 		{
 			var git = Git(cmdLine);
 			var ids = TwoCommits(git);
+			Assert.True(git.IsRepository(dir));
 			var log = git.GetLog(dir);
 			Assert.Equal(2, log.Commits.Count);
 			Assert.Equal(ids[1], log.Head.RawId);
 			Assert.Equal(ids[0], Assert.Single(log.Commits[0].Parents).RawId);
 			Assert.Equal("Tester", log.Commits[1].Committer.Name);
+			Assert.Equal(("save v1", "tester@example.com"), (log.Commits[1].MessageShort, log.Commits[1].Author.EMail));
 		}
 
 		[Theory, InlineData(false), InlineData(true)]
@@ -85,17 +68,8 @@ namespace FENRATRA.Tests.Git
 			Assert.Equal("v2", File.ReadAllText(file));
 		}
 
-		[Theory, InlineData(false), InlineData(true)]
-		public void CheckoutCommit(bool cmdLine)
-		{
-			var git = Git(cmdLine);
-			var ids = TwoCommits(git);
-			git.CheckoutCommit(dir, ids[0]);
-			Assert.Equal("v1", File.ReadAllText(file));
-		}
-
-		// the library found commits only in HEAD's history: from branch "old" (v1, v3) the tip of master (v2) was not
-		// found, nor v3 once HEAD sat at v2
+		// the library finds a commit in any branch's history: from branch "old" (v1, v3) the tip of master (v2), and
+		// from there v3
 		[Fact]
 		public void CheckoutOtherBranchesTip()
 		{
@@ -111,7 +85,7 @@ namespace FENRATRA.Tests.Git
 			Assert.Equal("v3", File.ReadAllText(file));
 		}
 
-		// the command line took the other commit's files without switching HEAD: files that commit lacks stayed, staged
+		// the command line switches HEAD to the other commit: files that commit lacks are gone, and its own are back
 		[Fact]
 		public void CommandLineCheckoutSwitchesToTheOtherCommit()
 		{

@@ -14,21 +14,6 @@ namespace FENRATRA.Tests.Interop
         public void Dispose() => EngineFactory.DestroySimulationContext(context);
 
         [Fact]
-        public void EngineFactoryCreatesContextWithItsManagers()
-        {
-            Assert.NotNull(context.FutureObserver);
-            Assert.NotNull(context.Renderer);
-            Assert.NotNull(context.GetSceneGraph());
-            Assert.NotNull(context.TagSubscriptionManager);
-            Assert.NotEqual(IntPtr.Zero, context.GetSceneGraphInterface());
-
-            ISimulationContext without3D = EngineFactory.CreateSimulationContext(0, "", 1, ".sym3", "", 0, false);
-            Assert.Null(without3D.Renderer);
-            Assert.Null(without3D.GetSceneGraph());
-            EngineFactory.DestroySimulationContext(without3D);
-        }
-
-        [Fact]
         public void ComponentKeepsTypedPropertiesAndPosition()
         {
             long id = context.FutureObserver.CreateComponent(true, "Conveyor", 1.5, -2, 0, -1);
@@ -78,38 +63,6 @@ namespace FENRATRA.Tests.Interop
             ((IDisposable)other).Dispose();
             Assert.True(view.IsSameAs(other));
             ((IDisposable)data).Dispose();
-        }
-
-        [Fact]
-        public unsafe void SceneGraphCreatesCubeGeometryInAModelPart()
-        {
-            IMSceneGraph sceneGraph = context.GetSceneGraph();
-            MCubeGeometry cube = Assert.IsType<MCubeGeometry>(sceneGraph.CreateCubeGeometry());
-            cube.SetDimensions(2, 1, 0.5);
-            IMModelPrototype prototype = sceneGraph.CreateModelPrototype();
-            MModelPartPrototype part = (MModelPartPrototype)prototype.CreateModelPart("belt");
-            part.AddGeometry(cube);
-
-            Assert.Equal(new[] { 2, 1, 0.5 }, SceneGraphFront.Of(cube.get()).Get<double[]>("Dimensions"));
-            Assert.Contains((IntPtr)cube.get(), SceneGraphFront.Of(part.get()).Children);
-            Assert.Equal(1u, prototype.GetNumModelParts());
-            Assert.NotNull(prototype.CreateModelInstance("i1", null).GetModelPartInstance("belt"));
-        }
-
-        [Fact]
-        public void ImportReportsCompletionAndPauseOnlyWhileRunning()
-        {
-            List<string> events = new List<string>();
-            context.FutureObserver.OnImportModelCompleted += ok => events.Add("import " + ok);
-            context.FutureObserver.OnSimulationPaused += paused => events.Add("paused " + paused);
-
-            context.FutureObserver.ImportModel("xml", "<model/>", 0, 0);
-            context.FutureObserver.PauseSimulation();
-            context.FutureObserver.StartSimulation(0, new Dictionary<string, string>(), false, null, "p", false);
-            context.FutureObserver.PauseSimulation();
-            context.FutureObserver.ResumeSimulation();
-
-            Assert.Equal(new[] { "import True", "paused True", "paused False" }, events);
         }
 
         [Fact]

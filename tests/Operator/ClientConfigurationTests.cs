@@ -17,7 +17,7 @@ namespace FENRATRA.Tests.Operator
     /// </summary>
     public class ClientConfigurationTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "op12-" + Guid.NewGuid().ToString("N"));
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "operator-client-" + Guid.NewGuid().ToString("N"));
         private readonly string savedAllUsersProfile = Environment.GetEnvironmentVariable("ALLUSERSPROFILE");
         private readonly Sym3OperatorClient shellClient;
 

@@ -21,7 +21,8 @@ namespace FENRATRA.Tests.WebSocket
         [Fact]
         public void ServerAndClientExchangeMessageBothWays()
         {
-            var ep = new EndPoint("127.0.0.1", FreePort(), "chat");
+            // A mixed-case topic, and a client without retries (interval 0).
+            var ep = new EndPoint("127.0.0.1", FreePort(), "Chat");
             var servers = new ServerManager();
             var clients = new ClientManager();
             string fromClient = null, clientId = null, fromServer = null;
@@ -32,7 +33,7 @@ namespace FENRATRA.Tests.WebSocket
             try
             {
                 Assert.True(servers.AddServer(ep));
-                Assert.True(clients.AddClient(ep));
+                Assert.True(clients.AddClient(ep, 0));
                 Assert.True(clients.SendMessage(ep, "ping"));
                 Assert.True(atServer.WaitOne(5000));
                 Assert.Equal("ping", fromClient);
@@ -83,40 +84,6 @@ namespace FENRATRA.Tests.WebSocket
             servers.RemoveServer(ep);
             Assert.Empty(servers.GetEndpoints());
             Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", ep.Port));
-        }
-
-        [Fact]
-        public void ZeroRetriesConnectsWithoutRetrying()
-        {
-            var ep = new EndPoint("127.0.0.1", FreePort(), "once");
-            var servers = new ServerManager();
-            var clients = new ClientManager();
-            var opened = new ManualResetEvent(false);
-            clients.OnOpen += (u, i) => opened.Set();
-            try
-            {
-                Assert.True(servers.AddServer(ep));
-                Assert.True(clients.AddClient(ep, 0));
-                Assert.True(opened.WaitOne(5000));
-            }
-            finally { clients.RemoveClient(ep); servers.RemoveServer(ep); }
-        }
-
-        [Fact]
-        public void MixedCaseTopicReachesItsServer()
-        {
-            var ep = new EndPoint("127.0.0.1", FreePort(), "Mixed");
-            var servers = new ServerManager();
-            var clients = new ClientManager();
-            var opened = new ManualResetEvent(false);
-            servers.OnSocketOpenEvent += (s, i) => opened.Set();
-            try
-            {
-                Assert.True(servers.AddServer(ep));
-                Assert.True(clients.AddClient(ep));
-                Assert.True(opened.WaitOne(5000));
-            }
-            finally { clients.RemoveClient(ep); servers.RemoveServer(ep); }
         }
     }
 }
