@@ -30,9 +30,10 @@ namespace FENRATRA.Tests.Core
 		}
 
 		[Fact]
-		public void AlarmsKeepCommasAndUserPropertyValuesThroughTheProjectFile()
+		public void AlarmsKeepCommasAndUserPropertyValuesAndATagItsDataTypeThroughTheProjectFile()
 		{
 			ISym3Project project = OperatorProject();
+			((ITag)project.Tags.New("Speed")).DataType = TagDataType.Double;
 			project.UserProperties.New(UserPropertyType.Integer, "Alarm").Name = "Zone";
 			var alarm = (AlarmDefinition)project.Alarms.New("Jam");
 			alarm.Message = "Jam at infeed, lane 2";
@@ -48,6 +49,7 @@ namespace FENRATRA.Tests.Core
 			Assert.Equal(alarm.Id, again.Id);
 			Assert.Equal("Jam at infeed, lane 2", again.Message);
 			Assert.Equal(4, again.UserPropertyInstances.Single(i => i.Name == "Zone").Value);
+			Assert.Equal(TagDataType.Double, ((ITag)opened.Tags.Get("Speed")).DataType);
 		}
 
 		[Fact]

@@ -206,7 +206,10 @@ namespace FENRATRA
 			FromXmlString(new ToolXmlToObjectHelper(rootElement));
 		}
 
-		/// <summary>Reads Id, Name and the [Sym3ExportImport] properties present in the XML.</summary>
+		/// <summary>
+		/// Reads Id, Name and the [Sym3ExportImport] properties present in the XML, each from the
+		/// first element of its name, the one ToXmlString writes here.
+		/// </summary>
 		public virtual void FromXmlString(IToolXmlToObjectHelper helper)
 		{
 			Guid? id = helper.GetGuid("Id");
@@ -215,7 +218,7 @@ namespace FENRATRA
 			foreach (PropertyInfo property in ExportedProperties(GetType()))
 			{
 				if (!property.CanWrite || property.GetSetMethod() == null || !helper.Exists(property.Name)) continue;
-				XElement element = helper.GetXElement(property.Name);
+				XElement element = helper.RootElement.Element(property.Name);
 				object value;
 				if (ReflectionSupport.TryConvert(element.Value, property.PropertyType, out value))
 					property.SetValue(this, value, null);

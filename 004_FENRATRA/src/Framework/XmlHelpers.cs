@@ -121,7 +121,8 @@ namespace FENRATRA
 
 	/// <summary>
 	/// Reads an object's XML. The text may be one element (its root) or a fragment of several
-	/// elements, which is read as if it stood inside one root.
+	/// elements, which is read as if it stood inside one root. Of elements of the same name the
+	/// last is read: the one a derived class writes in its own form after its base's elements.
 	/// </summary>
 	public class ToolXmlToObjectHelper : IToolXmlToObjectHelper
 	{
@@ -154,12 +155,12 @@ namespace FENRATRA
 
 		private string Text(string name)
 		{
-			XElement e = RootElement == null ? null : RootElement.Element(name);
+			XElement e = GetXElement(name);
 			return e == null ? null : e.Value;
 		}
 
 		public bool Exists(string name) { return RootElement != null && RootElement.Element(name) != null; }
-		public XElement GetXElement(string name) { return RootElement == null ? null : RootElement.Element(name); }
+		public XElement GetXElement(string name) { return RootElement == null ? null : RootElement.Elements(name).LastOrDefault(); }
 		public XElement GetElement(string name) { return GetXElement(name); }
 
 		public string GetElementAttributeValue(string attributeName)
