@@ -80,6 +80,7 @@ namespace FENRATRA.Tests.Equipment
             sorter.TrayWidth = 0.7;
             sorter.AddSection(12, 0, 0, 0);
             project.ClearedIdentifiedColor = (IResourceColor)project.Colors.New("Cleared");
+            project.Equipment.NewLabel().Style = LabelStyle.SingleColorFont;
             string file = Designer.TempFile(".s3d");
             try
             {
@@ -106,6 +107,7 @@ namespace FENRATRA.Tests.Equipment
                 Assert.Equal(0.7, sorterAgain.TrayWidth, 6);
                 Assert.Equal(12, sorterAgain.Length, 6);
                 Assert.Same(reopened.Colors.Get("Cleared"), reopened.ClearedIdentifiedColor);
+                Assert.Equal(LabelStyle.SingleColorFont, reopened.Equipment.Labels.Single().Style);
             }
             finally
             {

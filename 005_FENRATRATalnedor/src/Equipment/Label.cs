@@ -188,7 +188,7 @@ namespace FENRATRA.Talnedor.Equipment
             // relies on a missing element leaving the default in place.
             if (Color != null) helper.AddElement("Color", Color.Id);
             if (!Visible) helper.AddElement("Visible", Visible);
-            if (Style != LabelStyle.None) helper.AddElement("Style", Style);
+            if (Style != LabelStyle.None) helper.AddElement("Style", (int)Style);
 
             // Without a 3D component the text and height exist only in the fields, so they are
             // written out explicitly; the height goes in metres, so a height of 250 in a
