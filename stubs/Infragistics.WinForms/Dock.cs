@@ -621,6 +621,9 @@ namespace Infragistics.Win.UltraWinDock
                     foreach (PaneView v in visible)
                     {
                         var page = new TabPage(v.Pane.Text) { Name = v.Pane.Key };
+                        // Shown before it goes on the page: when Mono makes the page's window, it moves only
+                        // the shown child windows into it.
+                        v.Visible = true;
                         page.Controls.Add(v);
                         tabs.TabPages.Add(page);
                     }

@@ -34,6 +34,20 @@ namespace FENRATRA.Tests.Designer
                     Assert.True(d.Application.GetDockablePanel(panel) != null, panel);
                 Assert.True(d.Application.IsDockablePanelOpened("PanelMessageViewer"));
                 Assert.Null(d.Project);
+
+                // Undo History opened as the ribbon does, beside Properties: the Properties tab, chosen
+                // again, shows the pane on the screen (not one flat colour).
+                d.Application.ExecuteTool("PanelUndoHistory");
+                var page = UiTestSupport.Find<TabPage>(d.Form, "PanelPropertyEditor");
+                ((TabControl)page.Parent).SelectedTab = page;
+                UiTestSupport.Pump();
+                System.Drawing.Rectangle r = page.RectangleToScreen(page.ClientRectangle);
+                using (var shot = new System.Drawing.Bitmap(r.Width, r.Height))
+                {
+                    using (var g = System.Drawing.Graphics.FromImage(shot))
+                        g.CopyFromScreen(r.Location, System.Drawing.Point.Empty, r.Size);
+                    Assert.True(Enumerable.Range(0, r.Width * r.Height).Select(i => shot.GetPixel(i % r.Width, i / r.Width)).Distinct().Count() > 1);
+                }
             }
         }
 
