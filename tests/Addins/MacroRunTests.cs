@@ -49,9 +49,6 @@ namespace FENRATRA.Tests.Addins
                 ultraTree.ActiveNode = node;
                 node.Selected = true;
 
-                // A dialog watch another test left running (tests/UI waits 1 s for a message that
-                // never comes) would close this prompt: let such timers run out first.
-                MacroTreeTests.WaitFor(() => false, 1200);
                 var shown = WhenShown<FormMessage>(f => Find<Button>(f, answer).PerformClick());
                 typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(ultraTree, new object[] { new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0) });

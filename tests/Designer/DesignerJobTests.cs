@@ -263,13 +263,6 @@ namespace FENRATRA.Tests.Designer
                     Assert.Single(list.SelectedItems);
                     var asked = Answer("", "Yes");
                     Click(panel, "buttonDelete");
-                    if (!asked() && count() == 2)
-                    {
-                        // Under Mono, on a busy run, a message box on a test thread that earlier
-                        // tests' windows used was seen to end before it showed: clicked once more.
-                        asked = Answer("", "Yes");
-                        Click(panel, "buttonDelete");
-                    }
                     Assert.True(asked());
                     Assert.Equal(1, count());
                     panel.DetachProject();

@@ -87,6 +87,7 @@ namespace FENRATRA.Tests.UI
                 var second = WhenShown<FormMessage>(f => f.Close(), 1000);
                 Assert.Equal(MessageResult.Yes, TextManager.Current.ShowMessageInformation(null, true, "Layout saved"));
                 Assert.False(second.Seen);
+                second.Stop();
 
                 // A new start of the application reads the choice back from its settings file.
                 MessagesSettings.Reset();

@@ -144,8 +144,8 @@ namespace FENRATRA.Tests.UI
         /// </summary>
         public static Watch WhenShown<T>(Action<T> act, int timeoutMs = 10000) where T : Form
         {
-            var watch = new Watch();
             var timer = new Timer { Interval = 100 };
+            var watch = new Watch { Timer = timer };
             int elapsed = 0;
             bool busy = false, done = false;
             timer.Tick += (s, e) =>
@@ -198,6 +198,13 @@ namespace FENRATRA.Tests.UI
         {
             public bool Seen;
             public Exception Error;
+            internal Timer Timer;
+
+            /// <summary>Ends the watch, so it acts on no later test's form.</summary>
+            public void Stop()
+            {
+                Timer.Stop();
+            }
 
             /// <summary>Fails the test when the form never showed or the action threw.</summary>
             public void Check()
