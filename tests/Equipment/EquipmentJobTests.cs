@@ -81,6 +81,8 @@ namespace FENRATRA.Tests.Equipment
             sorter.AddSection(12, 0, 0, 0);
             project.ClearedIdentifiedColor = (IResourceColor)project.Colors.New("Cleared");
             project.Equipment.NewLabel().Style = LabelStyle.SingleColorFont;
+            // A new piece starts with its own values, a minimum below its maximum among them.
+            Assert.Equal(2.5, project.Equipment.NewXRayMachine().MinScreeningTime);
             string file = Designer.TempFile(".s3d");
             try
             {
@@ -108,6 +110,7 @@ namespace FENRATRA.Tests.Equipment
                 Assert.Equal(12, sorterAgain.Length, 6);
                 Assert.Same(reopened.Colors.Get("Cleared"), reopened.ClearedIdentifiedColor);
                 Assert.Equal(LabelStyle.SingleColorFont, reopened.Equipment.Labels.Single().Style);
+                Assert.Equal(2.5, reopened.Equipment.XRayMachines.Single().MinScreeningTime);
             }
             finally
             {

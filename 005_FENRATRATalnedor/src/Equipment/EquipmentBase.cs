@@ -124,6 +124,9 @@ namespace FENRATRA.Talnedor.Equipment
             {
                 m_identifier = identifier;
             }
+            // A second pass sets the values a setter refused against one not set yet (a minimum
+            // checked against its maximum).
+            for (int pass = 0; pass < 2; pass++)
             foreach (KeyValuePair<PropertyInfo, object> value in starting)
             {
                 UnmanagedAttribute unmanaged = value.Key.GetCustomAttributes(typeof(UnmanagedAttribute), true).OfType<UnmanagedAttribute>().First();
