@@ -127,16 +127,18 @@ namespace FENRATRA.Talnedor.Equipment
             // A second pass sets the values a setter refused against one not set yet (a minimum
             // checked against its maximum).
             for (int pass = 0; pass < 2; pass++)
-            foreach (KeyValuePair<PropertyInfo, object> value in starting)
             {
-                UnmanagedAttribute unmanaged = value.Key.GetCustomAttributes(typeof(UnmanagedAttribute), true).OfType<UnmanagedAttribute>().First();
-                if (component.GetPropertyString(unmanaged.InternalName) != "") continue;
-                try
+                foreach (KeyValuePair<PropertyInfo, object> value in starting)
                 {
-                    value.Key.SetValue(this, value.Value, null);
-                }
-                catch (TargetInvocationException)
-                {
+                    UnmanagedAttribute unmanaged = value.Key.GetCustomAttributes(typeof(UnmanagedAttribute), true).OfType<UnmanagedAttribute>().First();
+                    if (component.GetPropertyString(unmanaged.InternalName) != "") continue;
+                    try
+                    {
+                        value.Key.SetValue(this, value.Value, null);
+                    }
+                    catch (TargetInvocationException)
+                    {
+                    }
                 }
             }
         }
