@@ -83,6 +83,7 @@ namespace FENRATRA.Tests.Equipment
             project.Equipment.NewLabel().Style = LabelStyle.SingleColorFont;
             // A new piece starts with its own values, a minimum below its maximum among them.
             Assert.Equal(2.5, project.Equipment.NewXRayMachine().MinScreeningTime);
+            project.Equipment.NewDiverge();
             string file = Designer.TempFile(".s3d");
             try
             {
@@ -98,8 +99,7 @@ namespace FENRATRA.Tests.Equipment
                 Assert.Equal(DistanceUnit.Imperial, reopened.DistanceUnit);
                 Assert.Equal(ProjectModificationState.Unmodified, reopened.ModificationState);
                 Assert.Equal(script.SourceCode, ((IBaseScript)reopened.SimulationScripts.Get("Startup")).SourceCode);
-                IConveyor conveyorAgain = reopened.Equipment.Conveyors.Single();
-                Assert.Equal("Infeed", conveyorAgain.Name);
+                IConveyor conveyorAgain = reopened.Equipment.Conveyors.Single(c => c.Name == "Infeed");
                 Assert.Same(reopened.Layers.Get("Conveyors"), conveyorAgain.Layer);
                 Assert.Equal(4.5, conveyorAgain.Length, 6);
                 Assert.Equal(0.8, conveyorAgain.Height, 6);
@@ -111,6 +111,9 @@ namespace FENRATRA.Tests.Equipment
                 Assert.Same(reopened.Colors.Get("Cleared"), reopened.ClearedIdentifiedColor);
                 Assert.Equal(LabelStyle.SingleColorFont, reopened.Equipment.Labels.Single().Style);
                 Assert.Equal(2.5, reopened.Equipment.XRayMachines.Single().MinScreeningTime);
+                IDiverge divergeAgain = reopened.Equipment.Diverges.Single();
+                IPESensor decisionSensor = reopened.Equipment.PESensors.Single(s => s.Name == divergeAgain.Name + "_DecisionPE");
+                Assert.Equal(decisionSensor.Identifier, divergeAgain.ManagedComponent3D.GetPropertyInt64("decisionPESensor"));
             }
             finally
             {

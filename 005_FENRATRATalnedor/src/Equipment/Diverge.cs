@@ -1808,11 +1808,12 @@ namespace FENRATRA.Talnedor.Equipment
                 LineColor = guid.HasValue ? (IResourceColor)this.Sym3Project.Colors.GetById(guid.Value) : null;
             }
 
-            // A save without a DecisionPESensor element gets a new PESensor named after this
-            // diverge with the "_DecisionPE" suffix. Its identifier is stored before
-            // base.FromXmlString runs, so the later load steps see a decision sensor. When the
-            // element exists, its identifier comes from CompareFromXmlString instead.
-            if (!helper.Exists("DecisionPESensor"))
+            // A save with neither a DecisionPESensor element nor a decision sensor named by its
+            // component gets a new PESensor named after this diverge with the "_DecisionPE"
+            // suffix. Its identifier is stored before base.FromXmlString runs, so the later load
+            // steps see a decision sensor. When the element exists, its identifier comes from
+            // CompareFromXmlString instead; a sensor the component names loads from its own file.
+            if (!helper.Exists("DecisionPESensor") && (MComponent3D == null || MComponent3D.GetPropertyInt64("decisionPESensor") <= 0))
             {
                 var pe2 = this.Sym3Project.Equipment.New("PESensor") as IBaseEquipment;
                 pe2.Name = Name + "_DecisionPE";
