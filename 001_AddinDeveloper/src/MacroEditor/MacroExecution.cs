@@ -43,7 +43,7 @@ namespace Addin.Developer.MacroEditor
             {
                 jintEngine.Run(File.ReadAllText(filepath));
             }
-            catch (Exception) { }
+            catch (Exception ex) { Log("Macro error: " + ex.Message); }
         }
 
         private void Log(object o) { Console.WriteLine(o); }
