@@ -268,7 +268,7 @@ namespace Addin.Developer.Panels
                 {
                     Invoke(new Action(() =>
                     {
-                        AddFile(e.FullPath, null);
+                        AddFile(e.FullPath, ultraTree1.GetNodeByKey(Path.GetDirectoryName(e.FullPath)));
                     }));
                 }
             }
