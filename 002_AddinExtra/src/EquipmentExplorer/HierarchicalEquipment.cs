@@ -239,6 +239,7 @@ namespace Addin.Extra.EquipmentExplorer
             }
 
             // Lets a later change of Parent move the node.
+            equipment.PropertyChanged -= new PropertyChangedEventHandler(this.equipment_PropertyChanged);
             equipment.PropertyChanged += new PropertyChangedEventHandler(this.equipment_PropertyChanged);
 
             this.Locked = false;
