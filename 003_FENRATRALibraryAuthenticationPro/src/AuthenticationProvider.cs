@@ -232,8 +232,16 @@ namespace FENRATRA.Library.Authentication.Provider
                 // The countdown is refilled only when logoff succeeds. If a handler refuses the
                 // logoff, the count stays at or below zero and logoff is tried again on the next
                 // tick.
-                if (Logoff(LogoffReason.Automatic, null))
-                    ResetTimeToAutoLogoff();
+                try
+                {
+                    if (Logoff(LogoffReason.Automatic, null))
+                        ResetTimeToAutoLogoff();
+                }
+                catch (Exception)
+                {
+                    // A failed logoff leaves the countdown at or below zero, so it is tried again
+                    // on the next tick.
+                }
             }
         }
 
@@ -584,6 +592,9 @@ namespace FENRATRA.Library.Authentication.Provider
 
                 if (user.IsDeleted)
                     throw ExceptionFactory.UserDeleted(_userName);
+
+                if (user.IsLocked)
+                    throw ExceptionFactory.UserLocked(_userName);
 
                 user.Roles.RemoveAll(r => r.IsDisabled || r.IsDeleted);
 

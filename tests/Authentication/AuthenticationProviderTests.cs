@@ -123,6 +123,17 @@ namespace FENRATRA.Tests.Authentication
         }
 
         [Fact]
+        public void LockedUserCannotLogOn()
+        {
+            m_Auth.Logon("Admin", "Admin", (string)null);
+            m_Users.AddUser(new User("op") { IsLocked = true }, "secret", m_Users.GetContext("Plant"));
+            m_Auth.Logoff();
+            var e = Assert.Throws<LogonFailedException>(() => m_Auth.Logon("op", "secret", (string)null));
+            Assert.Equal(ErrorCode.UserLocked, e.Code);
+            Assert.False(m_Auth.IsLoggedon);
+        }
+
+        [Fact]
         public void LogonByPinDropsPasswordOnlyRoles()
         {
             User op = AddUser("op", "secret", new Role("Operator"), new Role("Engineer") { IsPasswordOnly = true });
