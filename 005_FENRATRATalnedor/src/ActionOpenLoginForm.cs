@@ -179,7 +179,7 @@ namespace FENRATRA.Talnedor
             foreach (var prop in typeof(ActionOpenLoginForm).GetProperties().Where(pi => pi.GetCustomAttributes<BrowsableAttribute>().Contains(BrowsableAttribute.Yes)).ToList())
             {
                 var lValue = prop.GetValue(this);
-                var rValue = prop.GetValue(m_right);
+                var rValue = m_right != null ? prop.GetValue(m_right) : null;
 
                 var lValueString = lValue != null ? prop.GetValue(this).ToString() : "";
                 var rValueString = rValue != null ? prop.GetValue(m_right).ToString() : "";
