@@ -57,11 +57,11 @@ namespace FENRATRA.Talnedor
         public virtual void FromXmlString(XElement rootElement)
         {
             ToolXmlToObjectHelper helper = new ToolXmlToObjectHelper(rootElement);
-            FromXmlString(rootElement.ToString());
+            FromXmlString(string.Concat(rootElement.Elements()));
         }
 
         public virtual void FromXmlString(IToolXmlToObjectHelper helper)
-        { FromXmlString(helper.RootElement.ToString()); }
+        { FromXmlString(string.Concat(helper.RootElement.Elements())); }
 
         public void FromXmlString(string xmlText)
         {
@@ -89,7 +89,7 @@ namespace FENRATRA.Talnedor
             {
                 Name = PEsensor.Name;
                 // Set through the field, so loading raises no PropertyChanged.
-                _IsSelected = xmlText.Contains(">1<");
+                _IsSelected = xmlText.Contains("<flag>1</flag>");
             }
         }
 
