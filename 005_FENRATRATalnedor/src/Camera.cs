@@ -591,13 +591,16 @@ namespace FENRATRA.Talnedor
 			foreach (LayerTransform incomingLayerTransform in transformsToFill)
 			{
 				// Each incoming transform is copied through its xml form, so the camera never
-				// holds the caller's instances. The copies get no PropertyChanged handler, so
-				// later edits to them are not logged for undo.
+				// holds the caller's instances. The copies get the PropertyChanged handler, so
+				// later edits to them are logged for undo.
 				LayerTransform newLayerTransform = new LayerTransform();
 				newLayerTransform.FromXmlString(incomingLayerTransform.ToXmlString());
+				newLayerTransform.PropertyChanged += new PropertyChangedEventHandler(LayerTransform_PropertyChanged);
 				m_LayerTransformList.Add(newLayerTransform);
 
 			}
+
+			SnapshotLayerState();
 		}
 
 		void Layer_PropertyChanged(object sender, PropertyChangedEventArgs e)
