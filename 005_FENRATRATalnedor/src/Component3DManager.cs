@@ -53,7 +53,10 @@ namespace FENRATRA.Talnedor
             }
 
             //We deselect transient objects as a workaround, so they don't stay "selected" forever...
-            SimulationContext.FutureObserver.DeselectTransient();
+            if (SimulationContext != null && SimulationContext.FutureObserver != null)
+            {
+                SimulationContext.FutureObserver.DeselectTransient();
+            }
 
             //Lastly, we set the new selection
             if (equipment != null)

@@ -144,6 +144,35 @@ namespace FENRATRA.Tests.Equipment
         }
 
         [Fact]
+        public void ProjectWithoutSimulationContext_SelectsEquipment()
+        {
+            ISym3Project project = Factory.CreateDesignerProject(DistanceUnit.Metric, false);
+            ((Sym3BaseProject)project).Init(false);
+            IConveyor conveyor = project.Equipment.NewConveyor();
+            project.Equipment.Select(conveyor);
+            Assert.True(conveyor.Selected);
+        }
+
+        [Fact]
+        public void Connection_WrittenUnderACommaCulture_ReadsBackTheSameDistance()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                string xml = new Connection { Id = 42, Distance = 1.5 }.ToXmlString();
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                Connection read = new Connection();
+                read.FromXmlString(xml);
+                Assert.Equal(1.5, read.Distance);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void AConveyorEndingAtAMergesEntry_IsConnectedToTheMerge()
         {
             ISym3Project project = Designer.NewProject();
