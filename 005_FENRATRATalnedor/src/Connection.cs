@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -47,7 +48,7 @@ namespace FENRATRA.Talnedor
         {
             // Id is written as the target. The "r" format keeps the double exact on reload: Id 42
             // with Distance 1.5 gives "<target>42</target><distance>1.5</distance>".
-            return string.Format("<target>{0}</target><distance>{1}</distance>", Id, Distance.ToString("r"));
+            return string.Format("<target>{0}</target><distance>{1}</distance>", Id, Distance.ToString("r", CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -101,18 +102,21 @@ namespace FENRATRA.Talnedor
                 {
                     distance = 0;
                 }
-                else if (double.MaxValue.ToString().ToLower() == tempDistance)
+                else if (double.MaxValue.ToString(CultureInfo.InvariantCulture).ToLower() == tempDistance)
                 {
                     distance = double.MaxValue;
                 }
-                else if (double.MinValue.ToString().ToLower() == tempDistance)
+                else if (double.MinValue.ToString(CultureInfo.InvariantCulture).ToLower() == tempDistance)
                 {
                     distance = double.MinValue;
                 }
                 else
                 {
                     // If parsing fails, TryParse sets distance to 0.
-                    double.TryParse(tempDistance, out distance);
+                    if (!double.TryParse(tempDistance, NumberStyles.Float, CultureInfo.InvariantCulture, out distance))
+                    {
+                        double.TryParse(tempDistance, out distance);
+                    }
                 }
 
                 Distance = distance;
@@ -134,7 +138,7 @@ namespace FENRATRA.Talnedor
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Id.GetHashCode();
         }
     }
 }

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Equipment;
 using Xunit;

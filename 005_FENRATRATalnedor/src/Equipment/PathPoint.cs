@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Linq;
 
 namespace FENRATRA.Talnedor.Equipment
@@ -89,19 +90,19 @@ namespace FENRATRA.Talnedor.Equipment
             // Values are written in metres, not the current unit, and the "r" format lets the
             // doubles read back exactly.
             return String.Format("<x>{0}</x><y>{1}</y><z>{2}</z><bulge>{3}</bulge>",
-                                                            m_XInMetrics.ToString("r"),
-                                                            m_YInMetrics.ToString("r"),
-                                                            m_ZInMetrics.ToString("r"),
-                                                            this.Bulge.ToString("r"));
+                                                            m_XInMetrics.ToString("r", CultureInfo.InvariantCulture),
+                                                            m_YInMetrics.ToString("r", CultureInfo.InvariantCulture),
+                                                            m_ZInMetrics.ToString("r", CultureInfo.InvariantCulture),
+                                                            this.Bulge.ToString("r", CultureInfo.InvariantCulture));
         }
         public virtual string ToFileXmlString()
         {
             return String.Format(
                         "<X>{0}</X><Y>{1}</Y><Z>{2}</Z><Bulge>{3}</Bulge>",
-                        m_XInMetrics.ToString("r"),
-                        m_YInMetrics.ToString("r"),
-                        m_ZInMetrics.ToString("r"),
-                        Bulge.ToString("r"));
+                        m_XInMetrics.ToString("r", CultureInfo.InvariantCulture),
+                        m_YInMetrics.ToString("r", CultureInfo.InvariantCulture),
+                        m_ZInMetrics.ToString("r", CultureInfo.InvariantCulture),
+                        Bulge.ToString("r", CultureInfo.InvariantCulture));
         }
         public virtual void FromFileXmlString(string xmlText)
         {
@@ -181,18 +182,21 @@ namespace FENRATRA.Talnedor.Equipment
             // Default ToString rounds MaxValue and MinValue so that parsing the text back would
             // overflow and TryParse would give 0. Matching the lower-cased default text restores
             // the exact limit instead.
-            if (double.MaxValue.ToString().ToLower() == text)
+            if (double.MaxValue.ToString(CultureInfo.InvariantCulture).ToLower() == text)
             {
                 return double.MaxValue;
             }
-            else if (double.MinValue.ToString().ToLower() == text)
+            else if (double.MinValue.ToString(CultureInfo.InvariantCulture).ToLower() == text)
             {
                 return double.MinValue;
             }
             double ret = 0.0;
             // Text that does not parse leaves ret at 0.0, so a malformed value loads as zero
             // rather than throwing.
-            Double.TryParse(text, out ret);
+            if (!Double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out ret))
+            {
+                Double.TryParse(text, out ret);
+            }
             return ret;
         }
         #endregion
