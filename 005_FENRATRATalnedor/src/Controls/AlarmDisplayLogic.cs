@@ -88,7 +88,7 @@ namespace FENRATRA.Talnedor.Controls
         /// These starting values stay in force for any element that FromXmlString does not find in
         /// the XML.
         /// </summary>
-        private string _DateTimeFormat = "dd/MM/yy hh:mm:ss";
+        private string _DateTimeFormat = "dd/MM/yy HH:mm:ss";
         private int _MaxRows = 1000;
         private int _MaxDays = 7;
         private uint m_borderWidth = 1;

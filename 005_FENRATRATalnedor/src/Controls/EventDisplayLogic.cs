@@ -92,7 +92,7 @@ namespace FENRATRA.Talnedor.Controls
         /// .NET custom date format string. For example, 5 March 2024 at 14:07:09 shows as "05/03/24
         /// 02:07:09" with this default.
         /// </summary>
-        private string _DateTimeFormat = "dd/MM/yy hh:mm:ss";
+        private string _DateTimeFormat = "dd/MM/yy HH:mm:ss";
 
         #endregion
 
