@@ -117,8 +117,7 @@ namespace FENRATRA.Talnedor.Controls
 		{
 			base.Clone(sourceComponent);
 
-			// Only the chart name and its visibility are copied here; the theme, print and export
-			// flags of a clone keep this instance's values.
+			// The chart name, its visibility and the theme, print and export flags are copied here.
 			if (sourceComponent is IControlDataLogChart source == false)
 				return;
 
@@ -126,6 +125,9 @@ namespace FENRATRA.Talnedor.Controls
 			// preview for each copied value.
 			ChartName = source.ChartName;
 			ShowChartName = source.ShowChartName;
+			IsDarkTheme = source.IsDarkTheme;
+			IsPrintEnabled = source.IsPrintEnabled;
+			IsExportEnabled = source.IsExportEnabled;
 		}
 
 		#endregion
