@@ -579,7 +579,7 @@ namespace FENRATRA.Talnedor.Controls
             {
                 if (HeaderBackgroundStartColor != null) HeaderBackgroundStartColor.PropertyChanged -= HeaderBackgroundColorStart_PropertyChanged;
                 if (value == null) HeaderBackgroundStartColorId = null; else HeaderBackgroundStartColorId = value.Id;
-                NotifyPropertyChanged("HeaderBackgroundColorStart");
+                NotifyPropertyChanged("HeaderBackgroundStartColor");
                 UpdatePreviewWindow();
                 if (HeaderBackgroundStartColor != null) HeaderBackgroundStartColor.PropertyChanged += HeaderBackgroundColorStart_PropertyChanged;
             }
@@ -601,7 +601,7 @@ namespace FENRATRA.Talnedor.Controls
             {
                 if (HeaderBackgroundEndColor != null) HeaderBackgroundEndColor.PropertyChanged -= HeaderBackgroundColorEnd_PropertyChanged;
                 if (value == null) HeaderBackgroundEndColorId = null; else HeaderBackgroundEndColorId = value.Id;
-                NotifyPropertyChanged("HeaderBackgroundColorEnd");
+                NotifyPropertyChanged("HeaderBackgroundEndColor");
                 UpdatePreviewWindow();
                 if (HeaderBackgroundEndColor != null) HeaderBackgroundEndColor.PropertyChanged += HeaderBackgroundColorEnd_PropertyChanged;
             }
@@ -875,12 +875,12 @@ namespace FENRATRA.Talnedor.Controls
         {
             // Uses the same property name as the start colour setter's notification, so listeners
             // see a single name for both kinds of change.
-            NotifyPropertyChanged("HeaderBackgroundColorStart");
+            NotifyPropertyChanged("HeaderBackgroundStartColor");
         }
 
         private void HeaderBackgroundColorEnd_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            NotifyPropertyChanged("HeaderBackgroundColorEnd");
+            NotifyPropertyChanged("HeaderBackgroundEndColor");
         }
         #endregion
     }

@@ -633,7 +633,7 @@ namespace FENRATRA.Talnedor.Controls
 
                 // This name must match the one raised by
                 // HeaderBackgroundColorStart_PropertyChanged, so that listeners see one property.
-                this.NotifyPropertyChanged("HeaderBackgroundColorStart");
+                this.NotifyPropertyChanged("HeaderBackgroundStartColor");
                 this.UpdatePreviewWindow();
 
                 if (HeaderBackgroundStartColor != null)
@@ -674,7 +674,7 @@ namespace FENRATRA.Talnedor.Controls
                     this.HeaderBackgroundEndColorId = value.Id;
 
                 // This name must match the one raised by HeaderBackgroundColorEnd_PropertyChanged.
-                this.NotifyPropertyChanged("HeaderBackgroundColorEnd");
+                this.NotifyPropertyChanged("HeaderBackgroundEndColor");
                 this.UpdatePreviewWindow();
 
                 if (HeaderBackgroundEndColor != null)
@@ -924,12 +924,12 @@ namespace FENRATRA.Talnedor.Controls
 
         void HeaderBackgroundColorStart_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            this.NotifyPropertyChanged("HeaderBackgroundColorStart");
+            this.NotifyPropertyChanged("HeaderBackgroundStartColor");
         }
 
         void HeaderBackgroundColorEnd_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            this.NotifyPropertyChanged("HeaderBackgroundColorEnd");
+            this.NotifyPropertyChanged("HeaderBackgroundEndColor");
         }
         #endregion
 
