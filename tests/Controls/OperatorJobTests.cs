@@ -51,6 +51,21 @@ namespace FENRATRA.Tests.Controls
         }
 
         [Fact]
+        public void ACopiedGaugeTakesTheRangeAndValueOfItsSource()
+        {
+            ISym3Project project = Operator.NewProject();
+            IWindow window = (IWindow)project.Windows.New("Main");
+            IControlGauge source = (IControlGauge)window.NewControl("ControlGauge"), copy = (IControlGauge)window.NewControl("ControlGauge");
+            source.MaxValue = 300;
+            source.MinValue = 200;
+            source.Value = 250;
+
+            Assert.True(copy.Clone(source.Id));
+
+            Assert.Equal(new[] { 200.0, 300.0, 250.0 }, new[] { copy.MinValue, copy.MaxValue, copy.Value });
+        }
+
+        [Fact]
         public void ButtonActionsOpenAWindowChangeTheLanguageAndAcknowledgeSelectedAlarms()
         {
             ISym3Project project = Operator.NewProject();

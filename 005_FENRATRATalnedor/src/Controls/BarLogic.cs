@@ -66,13 +66,14 @@ namespace FENRATRA.Talnedor.Controls
                 return;
 
             // Order matters: each limit setter re-centres Value and the Value setter clamps it, so
-            // the copied Value is overwritten once Maximum and Minimum are copied, and a source
-            // limit can be refused if it crosses the current opposite limit.
+            // the copied Value is overwritten once Maximum and Minimum are copied. Maximum is copied
+            // again after Minimum, as a limit is refused if it crosses the current opposite limit.
             Value = logic.Value;
             ValueColor = logic.ValueColor;
             BackColor = logic.BackColor;
             Maximum = logic.Maximum;
             Minimum = logic.Minimum;
+            Maximum = logic.Maximum;
             Orientation = logic.Orientation;
         }
 

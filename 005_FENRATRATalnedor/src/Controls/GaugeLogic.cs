@@ -188,9 +188,10 @@ namespace FENRATRA.Talnedor.Controls
 			this.ScaleNumbersStepScaleLines = sourceGauge.ScaleNumbersStepScaleLines;
 			// The range goes in before Value because the Value setter clamps to whatever range is
 			// current at that moment. Each range setter also checks against the other bound's
-			// current value, so the order of these two lines decides which one can be accepted.
+			// current value, so MinValue is set again once MaxValue is in place.
 			this.MinValue = sourceGauge.MinValue;
 			this.MaxValue = sourceGauge.MaxValue;
+			this.MinValue = sourceGauge.MinValue;
 			this.Value = sourceGauge.Value;
 		}
 
