@@ -208,7 +208,7 @@ namespace FENRATRA.Talnedor.Controls
       helper.AddString( base.ToXmlString() );
 
 
-      helper.AddElement( "ResourceImageId", ResourceImage );
+      helper.AddElement( "ResourceImageId", ResourceImageId );
 
 
       return helper.ToString();
