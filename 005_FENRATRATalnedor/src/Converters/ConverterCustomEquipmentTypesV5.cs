@@ -49,6 +49,7 @@ namespace FENRATRA.Talnedor.Converters
                     // The item is added before its model and texture load, so if either fails it
                     // stays in the collection half-loaded and the error is recorded.
                     manager.Add(newItem);
+                    rtn++;
 
                     this.LoadModel(ref compoundFile, newItem);
 
