@@ -131,7 +131,7 @@ namespace FENRATRA.Talnedor
 				helper.GetString("EquipmentType", ref _EquipmentType);
 
 			// Initialize the device Type from the name, if it's blank
-			if (String.IsNullOrEmpty(_EquipmentType))
+			if (String.IsNullOrEmpty(_EquipmentType) && (Sym3Project != null))
 			{
 				IBaseEquipment mappedDevice = null;
 				mappedDevice = Sym3Project.Equipment.Get(_EquipmentName) as IBaseEquipment;
