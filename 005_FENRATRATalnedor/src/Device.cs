@@ -339,8 +339,9 @@ namespace FENRATRA.Talnedor
 
 		/// <summary>
 		/// Maps each DeviceID to the first listenport/localport value found in its config, where a
-		/// matching line looks like "listenport=5000". Two devices sharing a DeviceID make Add
-		/// throw. A port value that is not an integer makes int.Parse throw.
+		/// matching line looks like "listenport=5000". When two devices share a DeviceID, the later
+		/// device's port replaces the earlier one. A port value that is not an integer makes
+		/// int.Parse throw.
 		/// </summary>
 		private Dictionary<int, int> GetPortsInUseWithDevice()
 		{
@@ -355,7 +356,7 @@ namespace FENRATRA.Talnedor
 						string[] tokens = line.Split('=');
 						if (tokens.Count() > 1)
 						{
-							usedPorts.Add(d.DeviceID, int.Parse(tokens[1].Trim()));
+							usedPorts[d.DeviceID] = int.Parse(tokens[1].Trim());
 							break;
 						}
 					}
