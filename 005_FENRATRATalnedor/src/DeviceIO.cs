@@ -650,6 +650,10 @@ namespace FENRATRA.Talnedor
                 {
                     _DeviceId = value.Id;
                 }
+                else
+                {
+                    _DeviceId = null;
+                }
 
                 _Device = value;
                 NotifyPropertyChanged("Device");
@@ -786,7 +790,7 @@ namespace FENRATRA.Talnedor
                 var isLong = long.TryParse(value, out result);
                 // For Size 1, any text goes through ToolBoolean and becomes 1 or 0. Wider signals
                 // need a whole decimal number; anything else clears the override.
-                if (isBoolean)
+                if (isBoolean && value != null)
                 {
                     tempOverrideValue = parsedBoolOverride ? 1 : 0;
                 }
