@@ -252,7 +252,11 @@ namespace FENRATRA.Talnedor
                 // The flag is cleared before UpdateBackEnd, because that method returns early
                 // while the flag is set.
                 this._SuppressBackEndUpdates = false;
+                var loadedTypeGuid = this._MessageTypeGuid;
                 this.UpdateBackEnd();
+
+                // The loaded GUID is kept even when the data types cannot resolve it yet.
+                this._MessageTypeGuid = loadedTypeGuid;
             }
             catch
             {
