@@ -529,7 +529,7 @@ namespace FENRATRA.Talnedor.Equipment
         /// </summary>
         public override string ToXmlString()
         {
-            string xml = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, Sym3Project.CurrentProjectVersion);
+            string xml = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", System.Security.SecurityElement.Escape(TypeName), System.Security.SecurityElement.Escape(Name), Sym3Project.CurrentProjectVersion);
 
             ToolXmlFormatterHelper helper = new ToolXmlFormatterHelper();
             helper.AddString(base.ToXmlString());
