@@ -140,7 +140,7 @@ namespace FENRATRA.Talnedor.Equipment
         [Browsable(true)]
         [Category("Geometry")]
         [DisplayName("FullCircleSteps")]
-        [Unmanaged("model")]
+        [Unmanaged("fullCircleSteps")]
         [Sym3ExportImport]
         [Sym3Templatable(true)]
         public uint FullCircleSteps { get => MComponent3D == null ? m_fullCircleSteps : (uint)MComponent3D.GetPropertyInteger("fullCircleSteps"); set { if (MComponent3D != null) MComponent3D.SetPropertyInteger("fullCircleSteps", (int)value); m_fullCircleSteps = value; NotifyPropertyChanged("fullCircleSteps"); } }
@@ -185,7 +185,7 @@ namespace FENRATRA.Talnedor.Equipment
         /// </summary>
         public override string ToXmlString()
         {
-            string result = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, Sym3Project.CurrentProjectVersion);
+            string result = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, System.Security.SecurityElement.Escape(Name), Sym3Project.CurrentProjectVersion);
 
             ToolXmlFormatterHelper formatter = new ToolXmlFormatterHelper();
 
