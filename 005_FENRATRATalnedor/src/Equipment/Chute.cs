@@ -922,15 +922,16 @@ namespace FENRATRA.Talnedor.Equipment
             {
                 if (MComponent3D != null)
                 {
-                    // Each read rebuilds the list and rehooks change handlers, so references taken
-                    // from an earlier read are no longer the list that change events write back.
+                    // Each read rebuilds the list and hooks change handlers; a change on a pair makes
+                    // the list holding that pair the one that change events write back.
                     List<string> itemList = MComponent3D.GetPropertyCollection("triggerPointTrackingExclusions", false);
-                    m_ExclusionNodeList = new ExclusionNodeList();
+                    ExclusionNodeList list = new ExclusionNodeList();
+                    m_ExclusionNodeList = list;
                     foreach (string item in itemList)
                     {
                         BooleanIdentifierPair identpair = new BooleanIdentifierPair(Sym3Project);
                         identpair.FromXmlString(item);
-                        identpair.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(ExclusionPropertyChanged);
+                        identpair.PropertyChanged += (s, e) => { m_ExclusionNodeList = list; ExclusionPropertyChanged(s, e); };
                         m_ExclusionNodeList.Add(identpair);
                     }
                     return m_ExclusionNodeList;
@@ -1444,7 +1445,7 @@ namespace FENRATRA.Talnedor.Equipment
         /// </summary>
         public override string ToXmlString()
         {
-            string s = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, Sym3Project.CurrentProjectVersion);
+            string s = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, System.Security.SecurityElement.Escape(Name), Sym3Project.CurrentProjectVersion);
             s += base.ToXmlString();
             ToolXmlFormatterHelper helper = new ToolXmlFormatterHelper();
             if (BaseColor != null)
@@ -1694,16 +1695,23 @@ namespace FENRATRA.Talnedor.Equipment
             {
                 BaseHeight = Sym3DistanceUnit.ConvertToCurrentUnit(helper.GetDouble("BaseHeight"));
             }
-            // Width is applied before Radius, so for a spiral chute the Width/2 < Radius check
-            // compares the new width with the radius still held from before this load.
+            // For a spiral chute a larger loaded radius is applied before Width, so the
+            // Width/2 < Radius check compares the new width with the new radius.
+            if (ChuteType == ChuteType.Spiral && helper.Exists("Radius"))
+            {
+                double radius = Sym3DistanceUnit.ConvertToCurrentUnit(helper.GetDouble("Radius"));
+                if (radius > Radius)
+                {
+                    Radius = radius;
+                }
+            }
             if (helper.Exists("Width"))
             {
                 Width = Sym3DistanceUnit.ConvertToCurrentUnit(helper.GetDouble("Width"));
             }
-            // Length is loaded regardless of type, so a spiral-type document carrying a Length
-            // element makes the Length setter raise its spiral error; ToXmlString always writes
-            // Length, so this path is reached on round trips of spiral chutes.
-            if (helper.Exists("Length"))
+            // Length is loaded only for non-spiral chutes, as the Length setter rejects spiral
+            // chutes; ToXmlString always writes Length, so spiral documents carry it too.
+            if (ChuteType != ChuteType.Spiral && helper.Exists("Length"))
             {
                 Length = Sym3DistanceUnit.ConvertToCurrentUnit(helper.GetDouble("Length"));
             }

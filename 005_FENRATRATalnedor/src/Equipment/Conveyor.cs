@@ -1438,9 +1438,10 @@ namespace FENRATRA.Talnedor.Equipment
                     return m_ExclusionNodeList;
                 }
                 // Rebuilds the list from the component on every read and hooks each pair so edits
-                // write straight back.
+                // write straight back the list holding that pair.
                 List<string> triggerPointTrackingExclusions = MComponent3D.GetPropertyCollection("triggerPointTrackingExclusions", false);
-                m_ExclusionNodeList = new ExclusionNodeList();
+                ExclusionNodeList list = new ExclusionNodeList();
+                m_ExclusionNodeList = list;
                 var needSync = false;
                 foreach (var node in triggerPointTrackingExclusions)
                 {
@@ -1450,7 +1451,7 @@ namespace FENRATRA.Talnedor.Equipment
                     // cleaned list is written back so the component stops carrying them.
                     if (pair.Name != null)
                     {
-                        pair.PropertyChanged += ExclusionPropertyChanged;
+                        pair.PropertyChanged += (sender, e) => { m_ExclusionNodeList = list; ExclusionPropertyChanged(sender, e); };
                         m_ExclusionNodeList.Add(pair);
                     }
                     else
