@@ -280,7 +280,7 @@ namespace FENRATRA.Talnedor.Equipment
 
 		public override string ToXmlString()
 		{
-			string xml = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, Sym3Project.CurrentProjectVersion);
+			string xml = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", System.Security.SecurityElement.Escape(TypeName), System.Security.SecurityElement.Escape(Name), Sym3Project.CurrentProjectVersion);
 
 			xml += base.ToXmlString();
 
