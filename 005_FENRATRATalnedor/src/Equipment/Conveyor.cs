@@ -4248,8 +4248,8 @@ namespace FENRATRA.Talnedor.Equipment
         }
 
         /// <summary>
-        /// Undo and redo both reload from the stored XML snapshot. Sensors are merged into the
-        /// dictionary, while sections and exclusions are replaced.
+        /// Undo and redo both reload from the stored XML snapshot. Sensors, sections and
+        /// exclusions are replaced.
         /// </summary>
         public override void ApplyUndoableChange(IUndoableChange change, string propertyName, UndoEditMode mode)
         {
@@ -4263,6 +4263,7 @@ namespace FENRATRA.Talnedor.Equipment
                     break;
                 case UndoableEditType.PeSensor:
                     ToolXmlToObjectHelper helper = new ToolXmlToObjectHelper((string)propValue);
+                    m_PESensors.Clear();
                     PESensorsFromXML(helper.RootElement);
                     break;
                 case UndoableEditType.ExclusionNode:
