@@ -466,7 +466,7 @@ namespace FENRATRA.Talnedor.Equipment
         {
             // TypeName can come from the equipment type, so the written type attribute varies with
             // TypeEquipment.
-            string xml = String.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", this.TypeName, Name, Sym3Project.CurrentProjectVersion);
+            string xml = String.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", this.TypeName, System.Security.SecurityElement.Escape(Name), Sym3Project.CurrentProjectVersion);
             xml += base.ToXmlString();
 
             ToolXmlFormatterHelper arguments = new ToolXmlFormatterHelper();
