@@ -579,7 +579,7 @@ namespace FENRATRA.Talnedor.Equipment
                 version = Sym3Project.CurrentProjectVersion;
             }
 
-            String xml = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name,
+            String xml = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, System.Security.SecurityElement.Escape(Name),
                 version);
             xml += base.ToXmlString();
 
