@@ -662,9 +662,9 @@ namespace FENRATRA.Talnedor.Equipment
     /// <returns>the XML string</returns>
     public override string ToXmlString()
     {
-      // Name and type go into attributes unescaped, so a quote or angle bracket in either would
-      // break the XML.
-      string toXml = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", this.TypeName, this.Name, this.Sym3Project.CurrentProjectVersion);
+      // Name and type are escaped before going into attributes, so a quote or angle bracket in
+      // either keeps the XML well formed.
+      string toXml = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", System.Security.SecurityElement.Escape(this.TypeName), System.Security.SecurityElement.Escape(this.Name), this.Sym3Project.CurrentProjectVersion);
 
       ToolXmlFormatterHelper helper = new ToolXmlFormatterHelper();
 
