@@ -900,7 +900,7 @@ namespace FENRATRA.Talnedor.Equipment
             StringBuilder sb = new StringBuilder();
             // The header records the type name, the object name and the project version, so the
             // loader can pick the type and handle versions.
-            sb.AppendFormat("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, this.Sym3Project.CurrentProjectVersion);
+            sb.AppendFormat("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, System.Security.SecurityElement.Escape(Name), this.Sym3Project.CurrentProjectVersion);
             var helper = new ToolXmlFormatterHelper();
             // The base class content goes first, followed by the elements for this class.
             helper.AddString(base.ToXmlString());
@@ -933,6 +933,7 @@ namespace FENRATRA.Talnedor.Equipment
                 helper.AddElement("Length", Sym3DistanceUnit.ConvertCurrentUnitToMetres(Length));
                 helper.AddElement("BaseHeight", Sym3DistanceUnit.ConvertCurrentUnitToMetres(BaseHeight));
                 helper.AddElement("SidePanelWidth", Sym3DistanceUnit.ConvertCurrentUnitToMetres(SidePanelWidth));
+                helper.AddElement("SidePanelHeight", Sym3DistanceUnit.ConvertCurrentUnitToMetres(SidePanelHeight));
                 helper.AddElement("RollerDiameter", Sym3DistanceUnit.ConvertCurrentUnitToMetres(RollerDiameter));
                 helper.AddElement("RollerGap", Sym3DistanceUnit.ConvertCurrentUnitToMetres(RollerGap));
             }
@@ -1053,6 +1054,8 @@ namespace FENRATRA.Talnedor.Equipment
                 BaseHeight = Sym3DistanceUnit.ConvertToCurrentUnit(helper.GetDouble("BaseHeight"));
             if (helper.Exists("SidePanelWidth"))
                 SidePanelWidth = Sym3DistanceUnit.ConvertToCurrentUnit(helper.GetDouble("SidePanelWidth"));
+            if (helper.Exists("SidePanelHeight"))
+                SidePanelHeight = Sym3DistanceUnit.ConvertToCurrentUnit(helper.GetDouble("SidePanelHeight"));
             if (helper.Exists("RollerDiameter"))
                 RollerDiameter = Sym3DistanceUnit.ConvertToCurrentUnit(helper.GetDouble("RollerDiameter"));
             if (helper.Exists("RollerGap"))
