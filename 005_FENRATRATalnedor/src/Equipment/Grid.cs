@@ -392,7 +392,7 @@ namespace FENRATRA.Talnedor.Equipment
     /// <returns>the XML string</returns>
     public override string ToXmlString()
     {
-      string toXml = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", this.TypeName, this.Name, this.Sym3Project.CurrentProjectVersion);
+      string toXml = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", this.TypeName, System.Security.SecurityElement.Escape(this.Name), this.Sym3Project.CurrentProjectVersion);
 
       ToolXmlFormatterHelper helper = new ToolXmlFormatterHelper();
 
