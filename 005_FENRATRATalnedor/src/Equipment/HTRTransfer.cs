@@ -1077,7 +1077,7 @@ namespace FENRATRA.Talnedor.Equipment
         /// </summary>
         public override string ToXmlString()
         {
-            string rs = $"<Component3D type=\"{this.TypeName}\" name=\"{this.Name}\" version=\"{this.Sym3Project.CurrentProjectVersion}\">\n";
+            string rs = $"<Component3D type=\"{this.TypeName}\" name=\"{System.Security.SecurityElement.Escape(this.Name)}\" version=\"{this.Sym3Project.CurrentProjectVersion}\">\n";
             ToolXmlFormatterHelper formatter = new ToolXmlFormatterHelper();
             formatter.AddString(base.ToXmlString());
             if ( this.SurfaceColor != null ) { formatter.AddElement( "SurfaceColor", this.SurfaceColor.Id ); }
@@ -1183,7 +1183,7 @@ namespace FENRATRA.Talnedor.Equipment
                 m_StraightConveyorId = helper.GetLong("StraightConveyor");
                 if (this.Sym3Project.Equipment != null)
                 {
-                    m_StraightConveyor = this.Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId).Name;
+                    m_StraightConveyor = this.Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId)?.Name;
                 }
             }
             else if (helper.Exists("StraightTrailConveyor"))
@@ -1191,7 +1191,7 @@ namespace FENRATRA.Talnedor.Equipment
                 m_StraightConveyorId = helper.GetLong("StraightTrailConveyor");
                 if (this.Sym3Project.Equipment != null)
                 {
-                    m_StraightConveyor = this.Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId).Name;
+                    m_StraightConveyor = this.Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId)?.Name;
                 }
             }
             if (helper.Exists("TransferConveyor"))
@@ -1199,7 +1199,7 @@ namespace FENRATRA.Talnedor.Equipment
                 m_TransferConveyorId = helper.GetLong("TransferConveyor");
                 if (this.Sym3Project.Equipment != null)
                 {
-                    m_TransferConveyor = this.Sym3Project.Equipment.GetByIdentifier(m_TransferConveyorId).Name;
+                    m_TransferConveyor = this.Sym3Project.Equipment.GetByIdentifier(m_TransferConveyorId)?.Name;
                 }
             }
             if (helper.Exists("PESensor"))
@@ -1207,7 +1207,7 @@ namespace FENRATRA.Talnedor.Equipment
                 m_PESensorId = helper.GetLong("PESensor");
                 if (this.Sym3Project.Equipment != null)
                 {
-                    m_PESensor = this.Sym3Project.Equipment.GetByIdentifier(m_PESensorId).Name;
+                    m_PESensor = this.Sym3Project.Equipment.GetByIdentifier(m_PESensorId)?.Name;
                 }
             }
             if (helper.Exists("StraightPESensor"))
@@ -1215,7 +1215,7 @@ namespace FENRATRA.Talnedor.Equipment
                 m_StraightPESensorId = helper.GetLong("StraightPESensor");
                 if (this.Sym3Project.Equipment != null)
                 {
-                    m_StraightPESensor = this.Sym3Project.Equipment.GetByIdentifier(m_StraightPESensorId).Name;
+                    m_StraightPESensor = this.Sym3Project.Equipment.GetByIdentifier(m_StraightPESensorId)?.Name;
                 }
             }
 
@@ -1313,7 +1313,7 @@ namespace FENRATRA.Talnedor.Equipment
             }
             // CopyChildren is called even when the conveyor was already in copiedObjects, so its
             // own children are still visited.
-            straightConveyor.CopyChildren(ref builder, copiedObjects);
+            straightConveyor?.CopyChildren(ref builder, copiedObjects);
 
             ////child transfer conveyor 
             var transderConveyor = project.Equipment.Get(this.TransferConveyor) as IBaseEquipment;
@@ -1322,7 +1322,7 @@ namespace FENRATRA.Talnedor.Equipment
                 builder.Append(transderConveyor.ToXmlString());
                 copiedObjects.Add(transderConveyor);
             }
-            transderConveyor.CopyChildren(ref builder, copiedObjects);
+            transderConveyor?.CopyChildren(ref builder, copiedObjects);
         }
     }
 }
