@@ -913,7 +913,7 @@ namespace FENRATRA.Talnedor.Equipment
             {
                 version = Sym3Project.CurrentProjectVersion;
             }
-            string xmlString = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, version);
+            string xmlString = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, System.Security.SecurityElement.Escape(Name), version);
             // The base writes the shared properties. The elements below are added only when there
             // is no component, because otherwise the component holds these values.
             xmlString += base.ToXmlString();
@@ -1090,20 +1090,16 @@ namespace FENRATRA.Talnedor.Equipment
             {
                 NoOfHandlers = helper.GetInteger("NumberOfHandlers");
             }
-            // Assigned in the order Min, Mean, Max through the validating setters. Each check uses
-            // the values already in place, so this order matters.
-            if (helper.Exists("MinHandlingTime"))
-            {
-                MinHandlingTime = helper.GetDouble("MinHandlingTime");
-            }
-            if (helper.Exists("MeanHandlingTime"))
-            {
-                MeanHandlingTime = helper.GetDouble("MeanHandlingTime");
-            }
-            if (helper.Exists("MaxHandlingTime"))
-            {
-                MaxHandlingTime = helper.GetDouble("MaxHandlingTime");
-            }
+            // Assigned through the validating setters. Each check uses the values already in
+            // place, so the range is first widened, then Mean is set, then Min and Max.
+            double minTime = helper.Exists("MinHandlingTime") ? helper.GetDouble("MinHandlingTime") : MinHandlingTime;
+            double meanTime = helper.Exists("MeanHandlingTime") ? helper.GetDouble("MeanHandlingTime") : MeanHandlingTime;
+            double maxTime = helper.Exists("MaxHandlingTime") ? helper.GetDouble("MaxHandlingTime") : MaxHandlingTime;
+            MaxHandlingTime = Math.Max(maxTime, MaxHandlingTime);
+            MinHandlingTime = Math.Min(minTime, MinHandlingTime);
+            MeanHandlingTime = meanTime;
+            MinHandlingTime = minTime;
+            MaxHandlingTime = maxTime;
             if (helper.Exists("LateralOffset"))
             {
                 // The file holds metres. The value is converted to the current unit here because
