@@ -179,7 +179,7 @@ namespace FENRATRA.Talnedor.Equipment
 
         public override string ToXmlString()
         {
-            string xmlString = $"<Component3D type=\"{TypeName}\" name=\"{Name}\" version=\"{Sym3Project.CurrentProjectVersion}\">\n";
+            string xmlString = $"<Component3D type=\"{TypeName}\" name=\"{SecurityElement.Escape(Name)}\" version=\"{Sym3Project.CurrentProjectVersion}\">\n";
             
             ToolXmlFormatterHelper helper = new ToolXmlFormatterHelper();
             helper.AddString(base.ToXmlString());
@@ -336,7 +336,7 @@ namespace FENRATRA.Talnedor.Equipment
             // key.
             if (_Text == null || _Text.Equals(resolvedText) || resolvedText.Equals("TextExtended"))
             {
-                resultString = MComponent3D.GetPropertyObject("billboardText");
+                resultString = MComponent3D.GetPropertyString("billboardText");
             }
 
             // Values are escaped with SecurityElement.Escape on the way in, so they are
