@@ -979,9 +979,14 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 			{
 				return Sym3DistanceUnit.ConvertToCurrentUnit(m_lineWidth);
 			}
-			// The displayed line width is the straight conveyor's value. The setter writes the
+			// The displayed line width is the straight conveyor's value, or the cached width when
+			// that conveyor is missing. The setter writes the
 			// same value to both conveyors so that they stay equal.
 			IBaseEquipment byIdentifier = Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId);
+			if (byIdentifier == null || byIdentifier.ManagedComponent3D == null)
+			{
+				return Sym3DistanceUnit.ConvertToCurrentUnit(m_lineWidth);
+			}
 			return Sym3DistanceUnit.ConvertToCurrentUnit(byIdentifier.ManagedComponent3D.GetPropertyDouble("lineWidth"));
 		}
 		set
@@ -1071,7 +1076,7 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 
 	public override string ToXmlString()
 	{
-		string text = $"<Component3D type=\"{TypeName}\" name=\"{Name}\" version=\"{((IBaseProject)base.Sym3Project).CurrentProjectVersion}\">\n";
+		string text = $"<Component3D type=\"{TypeName}\" name=\"{System.Security.SecurityElement.Escape(Name)}\" version=\"{((IBaseProject)base.Sym3Project).CurrentProjectVersion}\">\n";
 		ToolXmlFormatterHelper toolXmlFormatterHelper = new ToolXmlFormatterHelper();
 		toolXmlFormatterHelper.AddString(base.ToXmlString());
 		// Colours are saved by resource id and resolved again through the project's colour manager
@@ -1253,7 +1258,7 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 			// so loading before it is available keeps just the ids.
 			if (Sym3Project.Equipment != null)
 			{
-				m_StraightConveyor = Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId).Name;
+				m_StraightConveyor = Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId)?.Name;
 			}
 		}
 		if (helper.Exists("MergeConveyor"))
@@ -1261,7 +1266,7 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 			m_MergeConveyorId = helper.GetLong("MergeConveyor");
 			if (Sym3Project.Equipment != null)
 			{
-				m_MergeConveyor = Sym3Project.Equipment.GetByIdentifier(m_MergeConveyorId).Name;
+				m_MergeConveyor = Sym3Project.Equipment.GetByIdentifier(m_MergeConveyorId)?.Name;
 			}
 		}
 		if (helper.Exists("PESensor"))
@@ -1269,7 +1274,7 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 			m_PESensorId = helper.GetLong("PESensor");
 			if (Sym3Project.Equipment != null)
 			{
-				m_PESensor = Sym3Project.Equipment.GetByIdentifier(m_PESensorId).Name;
+				m_PESensor = Sym3Project.Equipment.GetByIdentifier(m_PESensorId)?.Name;
 			}
 		}
 		if (helper.Exists("IsLeft"))
@@ -1355,13 +1360,13 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 		}
 		// Recursion into the conveyor's own children runs even when the conveyor itself was
 		// already copied, so its sub-parts still get their own duplicate check.
-		baseEquipment.CopyChildren(ref builder, copiedObjects);
+		baseEquipment?.CopyChildren(ref builder, copiedObjects);
 		IBaseEquipment baseEquipment2 = ((IBaseManager)obj.Equipment).Get(MergeConveyor) as IBaseEquipment;
 		if (baseEquipment2 != null && !copiedObjects.Contains(baseEquipment2))
 		{
 			builder.Append(((IStorable)baseEquipment2).ToXmlString());
 			copiedObjects.Add(baseEquipment2);
 		}
-		baseEquipment2.CopyChildren(ref builder, copiedObjects);
+		baseEquipment2?.CopyChildren(ref builder, copiedObjects);
 	}
 }
