@@ -587,7 +587,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 					continue;
 				}
 
-				string xml = string.Format("<Component3D type=\"ProductSchedule\" name=\"{0}\">\n", ps.name);
+				string xml = string.Format("<Component3D type=\"ProductSchedule\" name=\"{0}\">\n", System.Security.SecurityElement.Escape(ps.name));
 
 				{
 					ToolXmlFormatterHelper profileFormatter = new ToolXmlFormatterHelper();

@@ -1044,10 +1044,8 @@ namespace FENRATRA.Talnedor.Equipment
 		/// </returns>
 		public override string ToXmlString()
 		{
-			// Name is inserted without escaping, so the header is well-formed XML only as long as
-			// the name contains no quotes or markup characters.
 			string xml = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n",
-				TypeName, Name, Sym3Project.CurrentProjectVersion);
+				TypeName, System.Security.SecurityElement.Escape(Name), Sym3Project.CurrentProjectVersion);
 
 			ToolXmlFormatterHelper helper = new ToolXmlFormatterHelper();
 			// The base XML carries the unmanaged properties and sits inside the Component3D

@@ -3633,7 +3633,7 @@ namespace FENRATRA.Talnedor.Equipment
         /// </summary>
         public override string ToXmlString()
         {
-            StringBuilder strb = new StringBuilder(String.Format("<{0} type=\"{1}\" name=\"{2}\" version=\"{3}\">\n", "Component3D", TypeName, this.Name, (Sym3Project as IBaseProject).CurrentProjectVersion));
+            StringBuilder strb = new StringBuilder(String.Format("<{0} type=\"{1}\" name=\"{2}\" version=\"{3}\">\n", "Component3D", TypeName, System.Security.SecurityElement.Escape(this.Name), (Sym3Project as IBaseProject).CurrentProjectVersion));
             strb.Append(base.ToXmlString());
 
             ToolXmlFormatterHelper formatter = new ToolXmlFormatterHelper();

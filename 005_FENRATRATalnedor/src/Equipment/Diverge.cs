@@ -1620,7 +1620,7 @@ namespace FENRATRA.Talnedor.Equipment
             // The root element carries type, name and the project's current version. This type's
             // and the base type's elements go inside, then the element is closed at the end.
             string xmlString = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n",
-                TypeName, Name, this.Sym3Project.CurrentProjectVersion);
+                TypeName, System.Security.SecurityElement.Escape(Name), this.Sym3Project.CurrentProjectVersion);
 
             var xmlFomatter = new ToolXmlFormatterHelper();
 

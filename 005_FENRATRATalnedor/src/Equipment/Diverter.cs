@@ -1265,7 +1265,7 @@ namespace FENRATRA.Talnedor.Equipment
 		public override string ToXmlString()
 		{
 			string xmlText =
-				$"<Component3D type=\"{TypeName}\" name=\"{Name}\" version=\"{Sym3Project.CurrentProjectVersion}\">\n";
+				$"<Component3D type=\"{TypeName}\" name=\"{System.Security.SecurityElement.Escape(Name)}\" version=\"{Sym3Project.CurrentProjectVersion}\">\n";
 			ToolXmlFormatterHelper helper = new ToolXmlFormatterHelper();
 
 			helper.AddString(base.ToXmlString());

@@ -969,7 +969,7 @@ namespace FENRATRA.Talnedor.Equipment
         {
             string xmlText = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n",
                 TypeName,
-                Name,
+                System.Security.SecurityElement.Escape(Name),
                 Sym3Project.CurrentProjectVersion);
 
             ToolXmlFormatterHelper xml = new ToolXmlFormatterHelper();

@@ -320,7 +320,7 @@ namespace FENRATRA.Talnedor.Equipment
         {
             // The root element carries the type name and the project version. CompareFromXmlString
             // reads the "type" attribute back into m_typeName.
-            string xmlText = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, baseProject.CurrentProjectVersion);
+            string xmlText = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", System.Security.SecurityElement.Escape(TypeName), System.Security.SecurityElement.Escape(Name), baseProject.CurrentProjectVersion);
             ToolXmlFormatterHelper formatter = new ToolXmlFormatterHelper();
             formatter.AddString(base.ToXmlString());
             formatter.AddList("PartVisuals", Parts);

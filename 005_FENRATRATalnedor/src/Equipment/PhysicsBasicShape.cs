@@ -336,7 +336,7 @@ namespace FENRATRA.Talnedor.Equipment
             // The version attribute records the current project version, not the version the file
             // was loaded from.
             return string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">{3}</Component3D>\n", 
-                TypeName, Name, Sym3Project.CurrentProjectVersion, formatter);
+                TypeName, System.Security.SecurityElement.Escape(Name), Sym3Project.CurrentProjectVersion, formatter);
         }
 
         public override void FromXmlString(string xml)

@@ -546,7 +546,7 @@ namespace FENRATRA.Talnedor.Equipment
 
             String l_Temp = String.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n",
                                             TypeName,
-                                            Name,
+                                            System.Security.SecurityElement.Escape(Name),
                                             Sym3Project.CurrentProjectVersion);
 
             ToolXmlFormatterHelper l_Formatter = new ToolXmlFormatterHelper();

@@ -1222,7 +1222,7 @@ namespace FENRATRA.Talnedor.Equipment
             // The version is written as 0 when the equipment is not in a Talnedor project.
             int version = (this.Sym3Project != null) ? this.Sym3Project.CurrentProjectVersion : 0;
 
-            string xmlString = String.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, version);
+            string xmlString = String.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, System.Security.SecurityElement.Escape(Name), version);
             // The base element content goes inside this Component3D element, before the
             // type-specific values.
             xmlString += base.ToXmlString();

@@ -444,7 +444,7 @@ namespace FENRATRA.Talnedor.Equipment
       // The version attribute records the current project version, so a later load can tell
       // whether FromXmlStringV6 conversion is needed.
       string s = string.Format(@"<Component3D type=""{0}"" name=""{1}"" version=""{2}"">" + "\n",
-        TypeName, this.Name, Sym3Project.CurrentProjectVersion);
+        TypeName, System.Security.SecurityElement.Escape(this.Name), Sym3Project.CurrentProjectVersion);
 
       ToolXmlFormatterHelper helper = new ToolXmlFormatterHelper();
       helper.AddString(base.ToXmlString());

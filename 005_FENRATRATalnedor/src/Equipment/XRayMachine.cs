@@ -580,7 +580,7 @@ namespace FENRATRA.Talnedor.Equipment
         {
             // The outer element carries type, name and project version; the body comes from the
             // helper and the element is closed after it.
-            string sDef = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", this.TypeName, this.Name, this.Sym3Project.CurrentProjectVersion);
+            string sDef = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", this.TypeName, System.Security.SecurityElement.Escape(this.Name), this.Sym3Project.CurrentProjectVersion);
 
             ToolXmlFormatterHelper helper = new ToolXmlFormatterHelper();
             helper.AddString(base.ToXmlString());
