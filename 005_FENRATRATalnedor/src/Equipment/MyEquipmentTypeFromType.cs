@@ -208,10 +208,14 @@ namespace FENRATRA.Talnedor.Equipment
         /// </summary>
         public override Type ComponentClassType
         {
-            // Throws NullReferenceException if the base type cannot be resolved, unlike
-            // ComponentTypeName, which returns null.
+            // Returns null if the base type cannot be resolved, like ComponentTypeName.
             get
             {
+                if (this.BasedOnEquipmentType == null)
+                {
+                    return null;
+                }
+
                 return BasedOnEquipmentType.ComponentClassType;
             }
         }
