@@ -125,6 +125,36 @@ namespace FENRATRA.Tests.Equipment
         }
 
         [Fact]
+        public void EquipmentNamedWithAnAmpersandQuotesAndBrackets_SavedAndOpenedAgain_KeepsItsName()
+        {
+            ISym3Project project = Designer.NewProject();
+            string[] typeNames = { "OperatorGroup", "Path", "ShoeSorter", "PESensor", "Polyline", "PhysicsConveyor", "PhysicsPESensor", "PhysicsBasicShape", "ProductGenerator", "ProductSchedule", "Rack", "XRayMachine", "Label", "Conveyor", "Chute", "FreeRollerConveyor", "Merge", "Diverge", "Diverter", "HighSpeedDiverter", "CamPusher", "ATR", "BasicShape", "Composite", "ConveyorController", "DivertRule", "Grid", "EStop", "VerticalSorter" };
+            foreach (string typeName in typeNames)
+            {
+                ((IBaseEquipment)project.Equipment.New(typeName)).Name = "Sort & \"Pack\" <" + typeName + ">";
+            }
+            string file = Designer.TempFile(".s3d");
+            try
+            {
+                project.SaveAs(file);
+
+                ISym3Project reopened = Designer.NewProject();
+                List<string> errors = new List<string>();
+                reopened.Open(file, null, ref errors);
+
+                Assert.True(errors.Count == 0, string.Join("\n", errors));
+                foreach (string typeName in typeNames)
+                {
+                    Assert.NotNull(reopened.Equipment.Get("Sort & \"Pack\" <" + typeName + ">"));
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void TwoConveyors_EndToStart_AreConnected()
         {
             ISym3Project project = Designer.NewProject();

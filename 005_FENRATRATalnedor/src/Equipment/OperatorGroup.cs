@@ -1170,9 +1170,9 @@ namespace FENRATRA.Talnedor.Equipment
             Int32 projectVersion = 0;
             if (Sym3Project != null)
                 projectVersion = Sym3Project.CurrentProjectVersion;
-            // TypeName and Name are inserted without XML escaping, so a name containing a quote or
-            // an angle bracket yields malformed XML.
-            string xml = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, projectVersion);
+            // TypeName is inserted without XML escaping; Name is escaped so that quotes, ampersands
+            // and angle brackets in it keep the XML well formed.
+            string xml = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, System.Security.SecurityElement.Escape(Name), projectVersion);
             xml += base.ToXmlString();
             // Unmanaged values and lists are written only when there is no native component.
             // Otherwise the base XML above already carries them.
