@@ -423,7 +423,7 @@ namespace FENRATRA.Talnedor.Equipment
 
                 // Setting Z here is what snaps the sensor back to the conveyor height at the new
                 // distance.
-                if (m_freePositioning == false && pallet == false)
+                if (FreePositioning == false && pallet == false)
                 {
                     // Z will be updated accordingly
                     Z = Sym3Project.PESensorDefaultHeight;
@@ -830,7 +830,7 @@ namespace FENRATRA.Talnedor.Equipment
         {
               // The header carries the project version, so the reader can tell which format wrote
               // the file.
-              string xmlText = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", this.TypeName, this.Name, this.Sym3Project.CurrentProjectVersion);
+              string xmlText = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", this.TypeName, System.Security.SecurityElement.Escape(this.Name), this.Sym3Project.CurrentProjectVersion);
 
             ToolXmlFormatterHelper helper = new ToolXmlFormatterHelper();
             helper.AddString(base.ToXmlString());
