@@ -400,7 +400,7 @@ namespace FENRATRA.Talnedor.Equipment
         {
             StringBuilder strBuilder = new StringBuilder();
             strBuilder.AppendFormat("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n",
-                    TypeName, Name, Sym3Project.CurrentProjectVersion);
+                    System.Security.SecurityElement.Escape(TypeName), System.Security.SecurityElement.Escape(Name), Sym3Project.CurrentProjectVersion);
             strBuilder.Append(base.ToXmlString());
 
             var tool = new ToolXmlFormatterHelper();
