@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
+using System.Security;
 using System.Text;
 using System.Xml.Linq;
 
@@ -103,8 +104,8 @@ namespace FENRATRA.Talnedor.Equipment
         /// </summary>
         public virtual string ToXmlString()
         {
-            StringBuilder sb = new StringBuilder("<name>" + Name + "</name><previousSection>" + PreviousSection +
-                                        "</previousSection><nextSection>" + NextSection + "</nextSection>");
+            StringBuilder sb = new StringBuilder("<name>" + SecurityElement.Escape(Name) + "</name><previousSection>" + SecurityElement.Escape(PreviousSection) +
+                                        "</previousSection><nextSection>" + SecurityElement.Escape(NextSection) + "</nextSection>");
             sb.Append(String.Format("<pointList><count>{0}</count><item_version>0</item_version>", Points.Count));
             
             foreach (IPathPoint point in Points)
@@ -128,8 +129,8 @@ namespace FENRATRA.Talnedor.Equipment
         /// </summary>
         public virtual string ToFileXmlString()
         {
-            StringBuilder sb = new StringBuilder("<Name>" + Name + "</Name><PreviousSection>" + PreviousSection +
-                                        "</PreviousSection><NextSection>" + NextSection + "</NextSection>");
+            StringBuilder sb = new StringBuilder("<Name>" + SecurityElement.Escape(Name) + "</Name><PreviousSection>" + SecurityElement.Escape(PreviousSection) +
+                                        "</PreviousSection><NextSection>" + SecurityElement.Escape(NextSection) + "</NextSection>");
             sb.Append("<Points>");
 
             foreach (IPathPoint point in Points)
