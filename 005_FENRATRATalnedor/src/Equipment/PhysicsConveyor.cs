@@ -105,7 +105,7 @@ namespace FENRATRA.Talnedor.Equipment
 		public override string ToXmlString()
 		{
 			StringBuilder sb = new StringBuilder();
-			sb.Append(string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, Sym3Project.CurrentProjectVersion));
+			sb.Append(string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, System.Security.SecurityElement.Escape(Name), Sym3Project.CurrentProjectVersion));
 
 			sb.Append(base.ToXmlString());
 
@@ -702,10 +702,9 @@ namespace FENRATRA.Talnedor.Equipment
 
 				double m = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
 
-				// The half-width check applies only to curved conveyors. Here m is in metres but
-				// Radius is in the current unit, so the two match only when the current unit is
-				// metres.
-				if (this.ConveyorType == ConveyorType.Curved && (m * 0.5) >= this.Radius)
+				// The half-width check applies only to curved conveyors. It compares the value in
+				// the current unit with Radius, which is also in the current unit.
+				if (this.ConveyorType == ConveyorType.Curved && (value * 0.5) >= this.Radius)
 				{
 					ThrowExceptionForUI("Width/2 must be less than the Radius.");
 				}
@@ -1917,7 +1916,7 @@ namespace FENRATRA.Talnedor.Equipment
 					// stored through Acceleration, so the range checks there apply. Example: 1.3 /
 					// 0.5 gives 2.6. A zero time gives infinity, which then fails the "< 1000"
 					// check.
-					double d = Sym3DistanceUnit.ConvertCurrentUnitToMetres((this.TargetSpeed / value));
+					double d = this.TargetSpeed / value;
 					this.Acceleration = d;
 				}
 				else
@@ -1998,7 +1997,7 @@ namespace FENRATRA.Talnedor.Equipment
 				{
 					// Same conversion as AccelerationTime: deceleration = target speed / time, so
 					// a zero time makes the Deceleration setter reject the value.
-					this.Deceleration = Sym3DistanceUnit.ConvertCurrentUnitToMetres(this.TargetSpeed / value);
+					this.Deceleration = this.TargetSpeed / value;
 				}
 				else
 				{
