@@ -390,9 +390,9 @@ namespace FENRATRA.Talnedor.Equipment
                     spiralCoveyorParent = true;
                 }
 
-                // The backing field is read rather than FreePositioning, so the check also works
-                // before a 3D component exists.
-                if (!m_freePositioning && !spiralCoveyorParent)
+                // FreePositioning is read rather than the backing field, so the check works both
+                // before and after a 3D component exists.
+                if (!FreePositioning && !spiralCoveyorParent)
                 {
                     Z = Sym3Project.PESensorDefaultHeight;
                 }
@@ -801,7 +801,7 @@ namespace FENRATRA.Talnedor.Equipment
         {
             // The header carries the type, name and current project version that the loader
             // checks.
-            string t = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, Sym3Project.CurrentProjectVersion);
+            string t = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, System.Security.SecurityElement.Escape(Name), Sym3Project.CurrentProjectVersion);
             ToolXmlFormatterHelper fmt = new ToolXmlFormatterHelper();
             fmt.AddString(base.ToXmlString());
 
