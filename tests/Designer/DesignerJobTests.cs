@@ -404,6 +404,36 @@ namespace FENRATRA.Tests.Designer
             }
         }
 
+        [Fact]
+        public void APolylineCoordinateAddedInFeetIsUndone()
+        {
+            using (var d = new TestDesigner())
+            {
+                d.NewProjectBehindLicence();
+                try
+                {
+                    d.Project.DistanceUnit = DistanceUnit.Imperial;
+                    var polyline = (FENRATRA.Talnedor.Equipment.IPolyline)d.Project.Equipment.New("Polyline");
+                    polyline.SetCoordinates(new List<double> { 0, 0, 0, 10, 0, 0 });
+                    // As the geometry panel records a coordinate added in its grid.
+                    var before = polyline.MakeUndoableEdit("Coordinates", polyline.Coordinates);
+                    polyline.AddCoordinates(20, 0, 0);
+                    var after = polyline.MakeUndoableEdit("Coordinates", polyline.Coordinates);
+                    FENRATRA.Undo.UndoManager.Instance.NewOperation();
+                    FENRATRA.Undo.UndoManager.Instance.ObjectEditBefore(polyline.Id, "Coordinates", before);
+                    FENRATRA.Undo.UndoManager.Instance.ObjectEditAfter(polyline.Id, "Coordinates", after);
+                    FENRATRA.Undo.UndoManager.Instance.Commit("Added coordinate");
+
+                    Assert.Equal(ExecuteActionResult.Ok, d.Run("Undo"));
+                    Assert.Equal(new double[] { 0, 10 }, polyline.Coordinates.Select(p => Math.Round(p.X, 6)));
+                }
+                finally
+                {
+                    Sym3DistanceUnit.UseImperialMeasurements = false;
+                }
+            }
+        }
+
         private static IEnumerable<GridItem> Items(GridItem item) => new[] { item }.Concat(item.GridItems.Cast<GridItem>().SelectMany(Items));
 
         [Fact]

@@ -391,7 +391,7 @@ namespace FENRATRA.Talnedor.Equipment
         {
             // The Component3D element carries the type, name and project version. Child elements
             // follow the base class output.
-            string xmlText = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, Sym3Project.CurrentProjectVersion);
+            string xmlText = string.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, System.Security.SecurityElement.Escape(Name), Sym3Project.CurrentProjectVersion);
             xmlText += base.ToXmlString();
 
             ToolXmlFormatterHelper doc = new ToolXmlFormatterHelper();
@@ -532,8 +532,8 @@ namespace FENRATRA.Talnedor.Equipment
         }
         /// <summary>
         /// Reads flat Item values in threes into the given collection. A value that fails to parse
-        /// becomes 0. Up to two leftover values are dropped. The values are used without unit
-        /// conversion.
+        /// becomes 0. Up to two leftover values are dropped. The values are read as metres and
+        /// converted to the current unit.
         /// </summary>
         public void CoordinatesFromString(string xmlText, ObservableCollection<IPolylinePoint> coordinates)
         {
@@ -555,9 +555,9 @@ namespace FENRATRA.Talnedor.Equipment
 
                 for (int i = 0; i < values.Count / 3; i++)
                 {
-                    double x = values[i * 3];
-                    double y = values[i * 3 + 1];
-                    double z = values[i * 3 + 2];
+                    double x = Sym3DistanceUnit.ConvertToCurrentUnit(values[i * 3]);
+                    double y = Sym3DistanceUnit.ConvertToCurrentUnit(values[i * 3 + 1]);
+                    double z = Sym3DistanceUnit.ConvertToCurrentUnit(values[i * 3 + 2]);
                     coordinates.Add(new PolylinePoint(x, y, z));
                 }
             }
