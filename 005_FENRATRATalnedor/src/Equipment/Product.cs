@@ -239,12 +239,11 @@ namespace FENRATRA.Talnedor.Equipment
             {
                 if (this.MComponent3D == null)
                 {
-                    return this.m_length;
+                    return Sym3DistanceUnit.ConvertToCurrentUnit(this.m_length);
                 }
 
                 // The component stores metres, and the value is converted to the user's current
-                // unit when shown. With no component, the cached value is returned without this
-                // conversion.
+                // unit when shown. With no component, the cached value is converted the same way.
                 return Sym3DistanceUnit.ConvertToCurrentUnit(MComponent3D.GetPropertyDouble("length"));
             }
 
@@ -285,7 +284,7 @@ namespace FENRATRA.Talnedor.Equipment
             {
                 if (this.MComponent3D == null)
                 {
-                    return this.m_width;
+                    return Sym3DistanceUnit.ConvertToCurrentUnit(this.m_width);
                 }
 
                 return Sym3DistanceUnit.ConvertToCurrentUnit(MComponent3D.GetPropertyDouble("width"));
@@ -324,7 +323,7 @@ namespace FENRATRA.Talnedor.Equipment
             {
                 if (this.MComponent3D == null)
                 {
-                    return this.m_height;
+                    return Sym3DistanceUnit.ConvertToCurrentUnit(this.m_height);
                 }
 
                 return Sym3DistanceUnit.ConvertToCurrentUnit(MComponent3D.GetPropertyDouble("height"));
@@ -421,7 +420,7 @@ namespace FENRATRA.Talnedor.Equipment
             {
                 if (this.MComponent3D == null)
                 {
-                    return this.m_lateralOffset;
+                    return Sym3DistanceUnit.ConvertToCurrentUnit(this.m_lateralOffset);
                 }
 
                 return Sym3DistanceUnit.ConvertToCurrentUnit(MComponent3D.GetPropertyDouble("lateralOffset"));
