@@ -4,6 +4,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -99,7 +100,7 @@ namespace FENRATRA.Talnedor.Equipment
             return
                 $"<exitId>{(Exit == null ? ExitId : Exit.Identifier)}</exitId><ruleId>{(Rule == null ? RuleId : Rule.Identifier)}</ruleId>" +
                 $"<rightOfSorter>{(RightOfSorter ? 1 : 0)}</rightOfSorter>" +
-                $"<distance>{_DistanceInMetrics}</distance><divert>{(Divert ? 1 : 0)}</divert><proxOffset>{_ProxOffsetInMetrics}</proxOffset>";
+                $"<distance>{_DistanceInMetrics.ToString(CultureInfo.InvariantCulture)}</distance><divert>{(Divert ? 1 : 0)}</divert><proxOffset>{_ProxOffsetInMetrics.ToString(CultureInfo.InvariantCulture)}</proxOffset>";
         }
 
         public void FromXmlString(XElement rootElement)
@@ -211,7 +212,7 @@ namespace FENRATRA.Talnedor.Equipment
             node = item.Element("distance");
             if (node != null)
             {
-                _DistanceInMetrics = Convert.ToDouble(node.Value);
+                _DistanceInMetrics = Convert.ToDouble(node.Value, CultureInfo.InvariantCulture);
             }
 
             node = item.Element("divert");
@@ -223,7 +224,7 @@ namespace FENRATRA.Talnedor.Equipment
             node = item.Element("proxOffset");
             if (node != null)
             {
-                _ProxOffsetInMetrics = Convert.ToDouble(node.Value);
+                _ProxOffsetInMetrics = Convert.ToDouble(node.Value, CultureInfo.InvariantCulture);
             }
 
             node = item.Element("proxStatus");
