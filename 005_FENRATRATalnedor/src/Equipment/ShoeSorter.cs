@@ -1182,18 +1182,18 @@ namespace FENRATRA.Talnedor.Equipment
                         // 5,000,000 ticks gives 0.5 s.
                         double delta = ((Sym3Project.SimulationTime) - acceleratedStartTime) * NANO_TO_SEC;
                         // TargetSpeed and Acceleration are in the current unit while speed is in
-                        // metres, so the sum matches only when the unit is metres.
-                        if (TargetSpeed > speed)
+                        // metres, so they are converted to metres before use.
+                        if (Sym3DistanceUnit.ConvertCurrentUnitToMetres(TargetSpeed) > speed)
                         {
                             // For example, 0.5 m/s plus 3.33 m/s² times 0.5 s gives about 2.17
                             // m/s. The result is not capped at the target speed.
-                            speed += (Acceleration * delta);
+                            speed += (Sym3DistanceUnit.ConvertCurrentUnitToMetres(Acceleration) * delta);
                         }
                         else if (TargetSpeed >= 0)
                         {
                             // Deceleration applies only when the target is zero or more. The
                             // result is not floored at the target and can go below it.
-                            speed -= (Deceleration * delta);
+                            speed -= (Sym3DistanceUnit.ConvertCurrentUnitToMetres(Deceleration) * delta);
                         }
                     }
                 }
@@ -3023,9 +3023,8 @@ namespace FENRATRA.Talnedor.Equipment
         /// </returns>
         public override string ToXmlString()
         {
-            // The name is inserted without XML escaping, so special characters in it end up raw in
-            // the output.
-            string text = String.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, (Sym3Project as IBaseProject).CurrentProjectVersion);
+            // The name is XML-escaped before it is inserted into the attribute.
+            string text = String.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, System.Security.SecurityElement.Escape(Name), (Sym3Project as IBaseProject).CurrentProjectVersion);
             // Base properties come first, then this sorter's elements.
             text += base.ToXmlString();
 
@@ -3485,13 +3484,22 @@ namespace FENRATRA.Talnedor.Equipment
 
             if (helper.Exists("AccelerationInSeconds"))
             {
-                // Applied whatever the mode; a zero value throws here.
-                AccelerationTime = helper.GetDouble("AccelerationInSeconds");
+                // Applied whatever the mode; zero is skipped rather than sent to the setter, which
+                // would throw.
+                var actime = helper.GetDouble("AccelerationInSeconds");
+                if (actime > 0)
+                {
+                    AccelerationTime = actime;
+                }
             }
 
             if (helper.Exists("DecelerationInSeconds"))
             {
-                DecelerationTime = helper.GetDouble("DecelerationInSeconds");
+                var dectime = helper.GetDouble("DecelerationInSeconds");
+                if (dectime > 0)
+                {
+                    DecelerationTime = dectime;
+                }
             }
 
             // The base class compares its own state last.
