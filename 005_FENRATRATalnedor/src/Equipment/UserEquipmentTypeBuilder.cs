@@ -31,17 +31,20 @@ namespace FENRATRA.Talnedor.Equipment
       ModuleBuilder module = dynamicAssembly.DefineDynamicModule(dynamicAssemblyName.Name);
 
       // Only ITypeMyEquipmentFromShape sets a base class. Any other ITypeBase leaves
-      // m_dotNetToBuild null, so the type derives from Object and the base constructor lookups
-      // below return null.
+      // m_dotNetToBuild null, so the type derives from Object and keeps only its default
+      // constructor.
       if (typeToBuild is ITypeMyEquipmentFromShape)
       {
         m_dotNetToBuild = typeof(MyEquipmentInstanceFromShape);
       }
 
       m_TypeBuilder = module.DefineType(typeToBuild.Name, TypeAttributes.Public, m_dotNetToBuild);
-      CreateConstructor_OneArgument();
-      CreateConstructor_TwoArguments();
-      CreateConstructor_ThreeArguments();
+      if (m_dotNetToBuild != null)
+      {
+        CreateConstructor_OneArgument();
+        CreateConstructor_TwoArguments();
+        CreateConstructor_ThreeArguments();
+      }
 
 
     }
