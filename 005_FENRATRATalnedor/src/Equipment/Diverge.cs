@@ -852,7 +852,7 @@ namespace FENRATRA.Talnedor.Equipment
 
                 // The name is looked up from the current identifier and cached in
                 // m_StraightConveyor. The cache is returned once the managed component is gone.
-                m_StraightConveyor = this.Sym3Project.Equipment.GetByIdentifier(this.StraightConveyorId).Name;
+                m_StraightConveyor = this.Sym3Project.Equipment.GetByIdentifier(this.StraightConveyorId)?.Name;
                 return m_StraightConveyor;
             }
         }
@@ -875,7 +875,7 @@ namespace FENRATRA.Talnedor.Equipment
                     return this.m_DivergeConveyor;
                 }
 
-                m_DivergeConveyor = this.Sym3Project.Equipment.GetByIdentifier(this.DivergeConveyorId).Name;
+                m_DivergeConveyor = this.Sym3Project.Equipment.GetByIdentifier(this.DivergeConveyorId)?.Name;
                 return m_DivergeConveyor;
             }
         }
@@ -901,7 +901,7 @@ namespace FENRATRA.Talnedor.Equipment
                 // The sensor identifier and name are both refreshed here. Unlike the conveyors,
                 // there is no separate identifier property for this sensor.
                 m_PESensorId = MComponent3D.GetPropertyInt64("peSensor");
-                m_PESensor = this.Sym3Project.Equipment.GetByIdentifier(this.m_PESensorId).Name;
+                m_PESensor = this.Sym3Project.Equipment.GetByIdentifier(this.m_PESensorId)?.Name;
                 return m_PESensor;
             }
         }

@@ -469,7 +469,7 @@ namespace FENRATRA.Talnedor.Equipment
                 {
                     return m_StraightConveyor;
                 }
-                m_StraightConveyor = this.Sym3Project.Equipment.GetByIdentifier(this.StraightConveyorId).Name;
+                m_StraightConveyor = this.Sym3Project.Equipment.GetByIdentifier(this.StraightConveyorId)?.Name;
                 return m_StraightConveyor;
             }
         }
@@ -488,7 +488,7 @@ namespace FENRATRA.Talnedor.Equipment
                 {
                     return m_TransferConveyor;
                 }
-                m_TransferConveyor = this.Sym3Project.Equipment.GetByIdentifier(this.TransferConveyorId).Name;
+                m_TransferConveyor = this.Sym3Project.Equipment.GetByIdentifier(this.TransferConveyorId)?.Name;
                 return m_TransferConveyor;
             }
         }
@@ -509,7 +509,7 @@ namespace FENRATRA.Talnedor.Equipment
                     return m_PESensor;
                 }
                 m_PESensorId = this.MComponent3D.GetPropertyInt64("peSensor");
-                m_PESensor = this.Sym3Project.Equipment.GetByIdentifier(m_PESensorId).Name;
+                m_PESensor = this.Sym3Project.Equipment.GetByIdentifier(m_PESensorId)?.Name;
                 return m_PESensor;
             }
         }
@@ -529,7 +529,7 @@ namespace FENRATRA.Talnedor.Equipment
                     return m_StraightPESensor;
                 }
                 m_StraightPESensorId = this.MComponent3D.GetPropertyInt64("straightPESensor");
-                m_StraightPESensor = this.Sym3Project.Equipment.GetByIdentifier(m_StraightPESensorId).Name;
+                m_StraightPESensor = this.Sym3Project.Equipment.GetByIdentifier(m_StraightPESensorId)?.Name;
                 return m_StraightPESensor;
             }
         }

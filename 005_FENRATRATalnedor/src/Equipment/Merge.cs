@@ -308,7 +308,7 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 			{
 				return m_StraightConveyor;
 			}
-			m_StraightConveyor = Sym3Project.Equipment.GetByIdentifier(StraightConveyorId).Name;
+			m_StraightConveyor = Sym3Project.Equipment.GetByIdentifier(StraightConveyorId)?.Name;
 			return m_StraightConveyor;
 		}
 	}
@@ -327,7 +327,7 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 			{
 				return m_MergeConveyor;
 			}
-			m_MergeConveyor = Sym3Project.Equipment.GetByIdentifier(MergeConveyorId).Name;
+			m_MergeConveyor = Sym3Project.Equipment.GetByIdentifier(MergeConveyorId)?.Name;
 			return m_MergeConveyor;
 		}
 	}
@@ -644,7 +644,7 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 			}
 			// Reading the name also refreshes the cached sensor id.
 			m_PESensorId = base.MComponent3D.GetPropertyInt64("peSensor");
-			m_PESensor = Sym3Project.Equipment.GetByIdentifier(m_PESensorId).Name;
+			m_PESensor = Sym3Project.Equipment.GetByIdentifier(m_PESensorId)?.Name;
 			return m_PESensor;
 		}
 	}

@@ -417,7 +417,7 @@ namespace FENRATRA.Talnedor.Equipment
                 // That keeps ToXmlString and the component actions consistent after the component
                 // changes them.
                 m_LeadingConveyorId = MComponent3D.GetPropertyInt64("leadingConveyor");
-                m_LeadingConveyor = Sym3Project.Equipment.GetByIdentifier(m_LeadingConveyorId).Name;
+                m_LeadingConveyor = Sym3Project.Equipment.GetByIdentifier(m_LeadingConveyorId)?.Name;
                 return m_LeadingConveyor;
             }
         }
@@ -442,7 +442,7 @@ namespace FENRATRA.Talnedor.Equipment
 
                 // The trailing getter refreshes its cached id and name in the same way.
                 m_TrailingConveyorId = MComponent3D.GetPropertyInt64("trailingConveyor");
-                m_TrailingConveyor = Sym3Project.Equipment.GetByIdentifier(m_TrailingConveyorId).Name;
+                m_TrailingConveyor = Sym3Project.Equipment.GetByIdentifier(m_TrailingConveyorId)?.Name;
                 return m_TrailingConveyor;
             }
         }
@@ -625,7 +625,7 @@ namespace FENRATRA.Talnedor.Equipment
         /// <returns>The XML string.</returns>
         public override string ToXmlString()
         {
-            string tempXmlText = String.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, Name, Sym3Project.CurrentProjectVersion);
+            string tempXmlText = String.Format("<Component3D type=\"{0}\" name=\"{1}\" version=\"{2}\">\n", TypeName, System.Security.SecurityElement.Escape(Name), Sym3Project.CurrentProjectVersion);
             ToolXmlFormatterHelper xmlHelper = new ToolXmlFormatterHelper();
 
             xmlHelper.AddString(base.ToXmlString());
@@ -731,7 +731,7 @@ namespace FENRATRA.Talnedor.Equipment
                 // Otherwise only the id is kept.
                 if (Sym3Project.Equipment != null)
                 {
-                    m_LeadingConveyor = Sym3Project.Equipment.GetByIdentifier(m_LeadingConveyorId).Name;
+                    m_LeadingConveyor = Sym3Project.Equipment.GetByIdentifier(m_LeadingConveyorId)?.Name;
                 }
             }
 
@@ -740,7 +740,7 @@ namespace FENRATRA.Talnedor.Equipment
                 m_TrailingConveyorId = helper.GetLong("TrailingConveyor");
                 if (Sym3Project.Equipment != null)
                 {
-                    m_TrailingConveyor = Sym3Project.Equipment.GetByIdentifier(m_TrailingConveyorId).Name;
+                    m_TrailingConveyor = Sym3Project.Equipment.GetByIdentifier(m_TrailingConveyorId)?.Name;
                 }
             }
 
