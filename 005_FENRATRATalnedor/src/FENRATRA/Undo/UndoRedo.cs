@@ -460,9 +460,9 @@ namespace FENRATRA.Undo
             equipment.Children.ForEach(childEquipment =>
             {
                 // Skips children that are already listed, which also stops duplicates when a child
-                // appears under several parents. Assumes every listed entry is an
-                // UndoableBaseObject; any other kind throws here.
-                if (null == _undoableObjects.Find(undoableObject => ((undoableObject as UndoableBaseObject).ObjectGuid == childEquipment.Id)))
+                // appears under several parents. Entries that are not an UndoableBaseObject never
+                // match.
+                if (null == _undoableObjects.Find(undoableObject => ((undoableObject as UndoableBaseObject)?.ObjectGuid == childEquipment.Id)))
                 {
                     // Children that are not found in the project are not recorded.
                     if (_project.GetObjectById(childEquipment.Id) != null)
@@ -699,9 +699,9 @@ namespace FENRATRA.Undo
                             else if (isEquipment || undoableObject is UndoableBaseObject)
                             {
                                 IBaseObject baseObject = RecreateBaseObject(undoableObject.Xml);
-                                if (isEquipment)
+                                if (isEquipment && baseObject != null)
                                 {
-                                    // A null result is added here when the manager type is
+                                    // A null result is skipped here when the manager type is
                                     // unknown.
                                     equipmentPastedObjects.Add(baseObject as IBaseEquipment);
                                 }
