@@ -287,7 +287,7 @@ namespace FENRATRA.Talnedor
       if(!connected)
       {
         // Bad quality is pushed to every binding before going offline so screens show the loss.
-        // Index 0 is always used here, not each subscription's own index.
+        // Each subscription's own index is used.
         SendBackQualityToAllSubscribers();
         Disconnect();
       }
@@ -305,7 +305,7 @@ namespace FENRATRA.Talnedor
         foreach(var subscription in subscriptions.ToList())
         {
           Quality quality = (Quality)0xFFFF;
-          subscription.SourceObject.UpdateBinding(subscription.PropertyName, 0, null, quality);
+          subscription.SourceObject.UpdateBinding(subscription.PropertyName, subscription.Index, null, quality);
         }
       }
     }
