@@ -93,8 +93,8 @@ namespace FENRATRA.Talnedor
             // with Color.FromArgb.
             return string.Format(
                 @"<PartName>{0}</PartName><ModelRef>{1}</ModelRef><ARGBColour>{2}</ARGBColour>",
-                PartName,
-                ModelRef,
+                System.Security.SecurityElement.Escape(PartName),
+                System.Security.SecurityElement.Escape(ModelRef),
                 ARGBColour.ToArgb());
         }
 
