@@ -11,7 +11,7 @@ namespace FENRATRA.Talnedor
         public static ModelPrototype LoadModelPrototypeAndSplitParts(string modelPath)
         {
             ModelPrototype parent = new ModelPrototype();
-            using (FileStream fs = new FileStream(modelPath, FileMode.Open))
+            using (FileStream fs = new FileStream(modelPath, FileMode.Open, FileAccess.Read))
             {
                 using (StreamReader reader = new StreamReader(fs))
                 {
