@@ -505,6 +505,7 @@ namespace FENRATRA.Talnedor
                 if ((butModelFile && updateInstances) || CheckRecreateInstancesRequired(xml, jsString))
                 {
                     this.RecreateExistingInstances(xml, newEquipmentName, obj, callback, ref compoundFile, myEquipmentName);
+                    UpdateInstanceSimulationScript(obj);
                     return true;
                 }
 
@@ -519,19 +520,19 @@ namespace FENRATRA.Talnedor
                     // counter records prompts that are still open, so that the final "done" report
                     // (-1) is sent only once, by whichever finishes last: this thread or
                     // ImportMyEquipmentFromFile.
+                    Interlocked.Increment(ref updateRunningThreadCount);
                     Thread thread = new Thread(() =>
                     {
                         lock (this)
                         {
-                            updateRunningThreadCount++;
                             if (MessageBox.Show("Some settings has been changed on MyEquipment (" + myEquipmentName + ") , Would you like to apply those settings to existing MyEquipment instances", "Talnedor", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                             {
                                 this.UpdateInstancesSettings(xml, obj, true, callback);
                             }
-                            updateRunningThreadCount--;
+                            Interlocked.Decrement(ref updateRunningThreadCount);
                         }
-                        // The short sleep lets any other prompt thread take the lock and raise the
-                        // counter before the zero check runs.
+                        // The short sleep gives any other prompt thread time to take the lock
+                        // before the zero check runs.
                         Thread.Sleep(500);
                         if (this.updateRunningThreadCount == 0 && !this.updateFinishedSentFlag)
                         {
@@ -1236,13 +1237,13 @@ namespace FENRATRA.Talnedor
             ITypeMyEquipmentFromType etfr = type as ITypeMyEquipmentFromType;
             if(et != null)
             {
-                // A shape type without a model file stops here, so its children's models are not
-                // saved either. SaveTexture does the same when there is no texture.
-                if(string.IsNullOrEmpty(et.ModelFile))
-                    return;
-
-                var pathName = folder + et.Name + et.ModelExtension;
-                compoundFile.AddDiskFile(pathName, et.ModelFile);
+                // A shape type without a model file saves none of its own; its children's models
+                // are still saved.
+                if(!string.IsNullOrEmpty(et.ModelFile))
+                {
+                    var pathName = folder + et.Name + et.ModelExtension;
+                    compoundFile.AddDiskFile(pathName, et.ModelFile);
+                }
 
                 foreach (var item in et.Children)
                     SaveModel(ref compoundFile,item as ITypeMyEquipment, folder);
@@ -1263,11 +1264,11 @@ namespace FENRATRA.Talnedor
             if (et != null)
             {
                 string ext = Path.GetExtension(et.TextureFile);
-                if (string.IsNullOrWhiteSpace(ext))
-                    return;
-
-                var pathName = folder + et.Name + ext;
-                compoundFile.AddDiskFile(pathName, et.TextureFile);
+                if (!string.IsNullOrWhiteSpace(ext))
+                {
+                    var pathName = folder + et.Name + ext;
+                    compoundFile.AddDiskFile(pathName, et.TextureFile);
+                }
 
                 foreach(var item in et.Children)
                     SaveTexture(ref compoundFile, item as ITypeEquipment, folder);
@@ -1418,11 +1419,9 @@ namespace FENRATRA.Talnedor
                         try
                         {
                             // This line must match the one written for each instance on simulation
-                            // start, character for character, or the delete finds nothing. It uses
-                            // the type name as both the constructor and the second argument. For
-                            // an instance "C1" of type "T" it is: "    var _C1 = new T(\"C1\",
-                            // \"T\");\n".
-                            string toRemoveFromSimulationStart = string.Format("    var _{0} = new {1}(\"{0}\", \"{1}\");\n", equipments[i].Name, myEquipmentName);
+                            // start, character for character, or the delete finds nothing, so it
+                            // is built by the same helper that wrote it.
+                            string toRemoveFromSimulationStart = this.GetMyEquipmentInstantiateString(equipments[i]);
                             ((IBaseProject)Sym3Project).RemoveObject(equipments[i]);
                             Sym3Project.SimulationScripts.DeleteFromOnSimulationStart(toRemoveFromSimulationStart);
                         }
