@@ -53,7 +53,15 @@ namespace FENRATRA.Talnedor.Operator.Server
             if (Service == null) return;
             // The first argument is passed as an empty string; the machine name identifies the
             // sender.
-            Service.AddLog("", Environment.MachineName, text);
+            try
+            {
+                Service.AddLog("", Environment.MachineName, text);
+            }
+            catch (Exception e)
+            {
+                _Service = null;
+                _server.Logger.Error("EventService: AddLog exception:" + e.Message);
+            }
         }
     }
 }
