@@ -37,11 +37,11 @@ namespace FENRATRA.Talnedor
         // Should the manager remain subscribed to service events or not?
         private void CheckSubscription()
         {
-            if (HasSubscribers && !m_HasSubscribedToObserver)
+            if (HasSubscribers && !m_HasSubscribedToObserver && Observer != null)
             {
                 m_HasSubscribedToObserver = true;
-                // If Observer is null at this point, this line throws after the flag has already
-                // been set.
+                // Subscription is only attempted once an observer exists; until then the flag
+                // stays false so a later add or remove retries it.
                 Observer.OnProduct3DAdded += Observer_OnProduct3DAdded;
                 Observer.OnProduct3DRemoved += Observer_OnProduct3DRemoved;
             }
