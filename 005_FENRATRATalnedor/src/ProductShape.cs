@@ -424,9 +424,9 @@ namespace FENRATRA.Talnedor
                 typeName = this.Name;
             }
             var ShapeDesb = new StringBuilder();
-            ShapeDesb.AppendLine("<TypeName>" + this.Name + "</TypeName>");
-            ShapeDesb.AppendLine("<TypeDisplayName>" + this.Name + "</TypeDisplayName>");
-            ShapeDesb.AppendLine("<TypeDescription>" + this.Description + "</TypeDescription>");
+            ShapeDesb.AppendLine("<TypeName>" + System.Security.SecurityElement.Escape(this.Name) + "</TypeName>");
+            ShapeDesb.AppendLine("<TypeDisplayName>" + System.Security.SecurityElement.Escape(this.Name) + "</TypeDisplayName>");
+            ShapeDesb.AppendLine("<TypeDescription>" + System.Security.SecurityElement.Escape(this.Description) + "</TypeDescription>");
             string xml = "<ShapeDef>\n";
             xml += ShapeDesb.ToString() + "\n";
             xml += GetXmlDef();

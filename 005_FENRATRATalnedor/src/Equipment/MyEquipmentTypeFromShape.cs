@@ -654,11 +654,9 @@ namespace FENRATRA.Talnedor.Equipment
             }
 
             System.Text.StringBuilder part1 = new StringBuilder();
-            // Name and Description are concatenated without escaping, so characters such as '<' or
-            // '&' produce malformed definitions.
-            part1.AppendLine("<TypeName>" + this.Name + "</TypeName>");
-            part1.AppendLine("<TypeDisplayName>" + this.Name + "</TypeDisplayName>");
-            part1.AppendLine("<TypeDescription>" + this.Description + "</TypeDescription>");
+            part1.AppendLine("<TypeName>" + System.Security.SecurityElement.Escape(this.Name) + "</TypeName>");
+            part1.AppendLine("<TypeDisplayName>" + System.Security.SecurityElement.Escape(this.Name) + "</TypeDisplayName>");
+            part1.AppendLine("<TypeDescription>" + System.Security.SecurityElement.Escape(this.Description) + "</TypeDescription>");
 
             // stateDef
             string stateDef = "<StateDef>\n";
