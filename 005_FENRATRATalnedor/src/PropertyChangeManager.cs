@@ -472,10 +472,14 @@ namespace FENRATRA.Talnedor.Reports
         /// </summary>
         private void UpdateSystemProperties()
         {
-            // Snapshots the values so the worker thread can keep adding to the cache during the
-            // loop.
-            foreach (var eventArg in m_SystemPropertyUpdateEvents.Values.ToList())
+            // Snapshots the keys so the worker thread can keep adding to the cache during the
+            // loop; each entry is taken out of the cache as it is dispatched.
+            foreach (int key in m_SystemPropertyUpdateEvents.Keys.ToList())
             {
+                if (!m_SystemPropertyUpdateEvents.TryRemove(key, out SystemPropertyUpdateArgs eventArg))
+                {
+                    continue;
+                }
                 // Check if some one is watching it. If yet call the watcher instead
                 if ((m_UserAndSystemPropertiesUpdates.ContainsKey(eventArg.SubscriberId)))
                 {
