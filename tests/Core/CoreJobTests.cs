@@ -205,6 +205,28 @@ namespace FENRATRA.Tests.Core
 			Assert.EndsWith(",7,4", lines.Last());
 		}
 		[Fact]
+		public void ADifferenceOverAFiveMinuteSpanKeepsTheValuesOfThatSpan()
+		{
+			var project = new Sym3DesignerProject(DistanceUnit.Metric) { IsLicensed = true };
+			project.Init(true, false);
+			var report = (IReport)project.Reports.New("Throughput");
+			string file = Path.Combine(dir, "difference.csv");
+			report.FilePath = file;
+			report.LogFormat = ReportLogType.Comma_Separated_Values;
+			report.Recording = true;
+			IDifferenceSinceX difference = report.NewDifferenceSinceX();
+			difference.Span = 300;
+			DateTime start = new DateTime(2024, 1, 1, 8, 0, 0);
+
+			report.StartRecording(start);
+			((IPropertyChangeSubscriber)difference).PropertyChange(1, 0, 10.0, start.AddSeconds(1).ToFileTime());
+			((ISimualtionElapsedReceiver)project.PropertyChangeManager).OnSimTimeElapsed(start.AddSeconds(2).ToFileTime(), ElapseTimeInterval.Seconds);
+			report.StopRecording();
+			report.Recording = false;
+
+			Assert.EndsWith(",10", File.ReadAllLines(file).Last());
+		}
+		[Fact]
 		public void AScriptAndATextWithAScriptVariableRunThroughTheScriptEngine()
 		{
 			ISym3Project project = Factory.CreateDesignerProject(true, DistanceUnit.Metric);

@@ -35,7 +35,7 @@ namespace FENRATRA.Talnedor.Reports
 		protected override void Init(double value, DateTime time)
 		{
 			// Set initial conditions
-			m_CurrentPropertyValue = 0;
+			m_CurrentPropertyValue = value;
 			m_LastRemovedValue = m_CurrentPropertyValue;
 			m_ValuesLastX.Clear();
 			m_ValuesLastX[time.ToFileTime()] = m_CurrentPropertyValue;
@@ -70,7 +70,7 @@ namespace FENRATRA.Talnedor.Reports
 		void PurgeData(long time)
 		{
 			//Time is 100 nano sec, not sec
-			long removeValue = time - Span * I100NanoToSecFactor;
+			long removeValue = time - (long)Span * I100NanoToSecFactor;
 			// Sorted newest first so that the newest value falling out of the window becomes the
 			// reference value in m_LastRemovedValue.
 			var remove = m_ValuesLastX
