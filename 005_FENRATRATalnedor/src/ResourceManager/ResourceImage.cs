@@ -46,7 +46,10 @@ namespace FENRATRA.Talnedor.ResourceManager
             this.Extension = Path.GetExtension(filePath);
             // The image is stored as compressed JPEG through the Image setter, so the source file
             // is not kept open after this call.
-            this.Image = new Bitmap(filePath);
+            using (Bitmap bitmap = new Bitmap(filePath))
+            {
+                this.Image = bitmap;
+            }
             this.OriginalSourceFilePath = filePath;
         }
 
@@ -75,6 +78,8 @@ namespace FENRATRA.Talnedor.ResourceManager
             // binding updates for the preview happen there.
             this.worker.RunWorkerCompleted += (s, e) =>
             {
+                if (e.Error != null || this.previewImage == null)
+                    return;
                 this.NotifyPropertyChanged("PreviewImage");
             };
         }
@@ -298,7 +303,10 @@ namespace FENRATRA.Talnedor.ResourceManager
             }
 
             this.Extension = Path.GetExtension(filePath);
-            this.Image = new Bitmap(filePath);
+            using (Bitmap bitmap = new Bitmap(filePath))
+            {
+                this.Image = bitmap;
+            }
 			
 			//update image preview
 			this.UpdatePreview();
