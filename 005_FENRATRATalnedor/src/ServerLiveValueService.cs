@@ -178,6 +178,8 @@ namespace FENRATRA.Talnedor
         public void OnTagValueUpdate(int id, string propertyName, object value, ushort quality, int objectIndex)
         {
             IServerLiveValueUpdate callback = null;
+            string callbackPropertyName = null;
+            int callbackIndexID = 0;
             lock (this)
             {
                 if (m_TagSubscriptions.ContainsKey(id))
@@ -213,6 +215,8 @@ namespace FENRATRA.Talnedor
                     m_TagSubscriptions[id].CurrentValue = value;
                     m_TagSubscriptions[id].CurrentQuality = quality;
                     callback = m_TagSubscriptions[id].Callback;
+                    callbackPropertyName = m_TagSubscriptions[id].PropertyName;
+                    callbackIndexID = m_TagSubscriptions[id].CallbackIndexID;
                 }
                 else
                 {
@@ -222,9 +226,8 @@ namespace FENRATRA.Talnedor
             }
             if (callback != null)
             {
-                // Reads the dictionary outside the lock; if the entry was removed in between, this
-                // indexer throws KeyNotFoundException.
-                callback.OnTagValueUpdate(id, m_TagSubscriptions[id].PropertyName, value, quality, m_TagSubscriptions[id].CallbackIndexID);
+                // Uses the property name and index read while the lock was held.
+                callback.OnTagValueUpdate(id, callbackPropertyName, value, quality, callbackIndexID);
             }
         }
 
@@ -235,6 +238,8 @@ namespace FENRATRA.Talnedor
         public void OnTagValueUpdate(int id, object value, ushort quality, int objectIndex)
         {
             IServerLiveValueUpdate callback = null;
+            string callbackPropertyName = null;
+            int callbackIndexID = 0;
             lock (this)
             {
                 if (m_TagSubscriptions.ContainsKey(id))
@@ -267,6 +272,8 @@ namespace FENRATRA.Talnedor
                     m_TagSubscriptions[id].CurrentValue = value;
                     m_TagSubscriptions[id].CurrentQuality = quality;
                     callback = m_TagSubscriptions[id].Callback;
+                    callbackPropertyName = m_TagSubscriptions[id].PropertyName;
+                    callbackIndexID = m_TagSubscriptions[id].CallbackIndexID;
                 }
                 else
                 {
@@ -276,7 +283,7 @@ namespace FENRATRA.Talnedor
             }
             if (callback != null)
             {
-                callback.OnTagValueUpdate(id, m_TagSubscriptions[id].PropertyName, value, quality, m_TagSubscriptions[id].CallbackIndexID);
+                callback.OnTagValueUpdate(id, callbackPropertyName, value, quality, callbackIndexID);
             }
         }
 
