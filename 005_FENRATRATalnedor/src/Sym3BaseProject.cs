@@ -1242,14 +1242,13 @@ namespace FENRATRA.Talnedor
                         // Arc length = radius × angle in radians. A radius of 2 with a 90° arc
                         // gives 2 × π/2 ≈ 3.14.
                         double curveLength = firstEquipment.Radius * ToolMath.DegreeToRadian(firstEquipment.Arc);
-                        // The curved and straight branches use the equipment's own Tilt and
-                        // Direction, not the parent-adjusted values from GetEquipmentPosition.
-                        // Only x, y and z carry the parent offset.
-                        ToolMath.GetCurveEndPoint(ref x, ref y, ref z, firstEquipment.Arc, curveLength, firstEquipment.Tilt, firstEquipment.Direction);
+                        // The curved and straight branches use the parent-adjusted tilt and
+                        // direction from GetEquipmentPosition, matching the world start point.
+                        ToolMath.GetCurveEndPoint(ref x, ref y, ref z, firstEquipment.Arc, curveLength, tilt, direction);
                     }
                     else
                     {
-                        ToolMath.GetStraightEndPoint(ref x, ref y, ref z, firstEquipment.Length, firstEquipment.Tilt, firstEquipment.Direction);
+                        ToolMath.GetStraightEndPoint(ref x, ref y, ref z, firstEquipment.Length, tilt, direction);
                     }
 
                     // conveyors
@@ -2424,7 +2423,8 @@ namespace FENRATRA.Talnedor
                 this.OnSimulationStateChanged(this, old, startTime);
             }
 
-            // A new colour service is created on every start.
+            // A new colour service replaces the previous one on every start.
+            this.dynamicColorService?.Dispose();
             this.dynamicColorService = new DynamicColorService(this);
             this.dynamicColorService.StartService();
         }
@@ -2504,7 +2504,7 @@ namespace FENRATRA.Talnedor
             // The color service is handled before the simulation stops, few data in the colors object are already cleared afterwards.
             if (this.dynamicColorService != null)
             {
-                this.dynamicColorService.StartService();
+                this.dynamicColorService.StopService();
             }
 
             // raisevent
