@@ -40,14 +40,15 @@ namespace FENRATRA.Talnedor
 			beforeValue1 = GetCurrentOrderOfControls();
 
 			Dictionary<int, Guid> newOrder = new Dictionary<int, Guid>();
-			// Indexes come from the UI container, so a child that is not an IControlUI leaves a
-			// gap. With [btn, other, lbl] the map is {0: btn, 2: lbl}.
+			// Indexes count only the IControlUI children of the UI container, so a child that is
+			// not an IControlUI is skipped. With [btn, other, lbl] the map is {0: btn, 1: lbl}.
+			int index = 0;
 			for (int i = 0; i < windowUi.Controls.Count; i++)
 			{
 				var control = windowUi.Controls[i] as IControlUI;
 				if (control != null)
 				{
-					newOrder[i] = control.ComponentLogic.Id;
+					newOrder[index++] = control.ComponentLogic.Id;
 				}
 			}
 
@@ -314,7 +315,7 @@ namespace FENRATRA.Talnedor
 				string componentTypeName = component.Name.ToString();
 				// Older text displays are mapped to newer control types by their content. A
 				// "%time%" or "%date%" placeholder becomes a Clock, "%user%" becomes a User, and
-				// an empty text tag with an empty "MapIndex.Tag" becomes a Label. Anything else
+				// an empty text tag with an empty or absent "MapIndex.Tag" becomes a Label. Anything else
 				// keeps its own element name.
 				if (componentTypeName == "Component2DTextDisplay")
 				{
@@ -338,8 +339,8 @@ namespace FENRATRA.Talnedor
 					XElement text = component.Element("Text.Tag");
 					XElement otherColor = component.Element("MapIndex.Tag");
 					// If "Text.Tag" is present but "MapIndex.Tag" is absent, otherColor is null
-					// and reading its Value throws.
-					if (text != null && string.IsNullOrEmpty(text.Value) && string.IsNullOrEmpty(otherColor.Value) == true)
+					// and is treated as empty.
+					if (text != null && string.IsNullOrEmpty(text.Value) && string.IsNullOrEmpty(otherColor?.Value) == true)
 					{
 						NewControlFromXml("Label", component);
 						continue;
