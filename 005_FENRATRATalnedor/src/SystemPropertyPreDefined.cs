@@ -43,9 +43,9 @@ namespace FENRATRA.Talnedor
                         // then set the Type to the passed Value type.
                         if (Type==null)
                         {
-                            // The Type setter of this class does nothing, so m_Type stays null and
-                            // ChangeType then gets a null type.
-                            Type = value.GetType();
+                            // The Type setter of this class does nothing, so m_Type is set
+                            // directly.
+                            m_Type = value.GetType();
                         }
                         m_Value = Convert.ChangeType( value, Type );
                     }
