@@ -447,12 +447,12 @@ namespace FENRATRA.Talnedor
         void project_OnSimulationContextChanged(ISym3Project project)
         {
             // Each time the context changes, the predefined properties published by the simulation
-            // are added as new entries with their current values.
+            // are added when missing, and their current values are applied.
             if (SimulationContext != null && SimulationContext.FutureObserver != null)
             {
                 List<SystemPropertyData> predefinedProps = SimulationContext.FutureObserver.GetPredefinedProperties();
                 foreach (var item in predefinedProps)
-                    NewSystemProperty(item.PropertyType, item.Name, true, item.Description).Value = item.value;
+                    (GetSystemProperty(item.Name) ?? NewSystemProperty(item.PropertyType, item.Name, true, item.Description)).Value = item.value;
             }
         }
         #endregion
