@@ -168,7 +168,7 @@ namespace FENRATRA.Talnedor
             helper.GetString("EquipmentType", ref value);
             // An empty stored type is filled in from the equipment found by name, so later lookups
             // can go by type; if none is found it stays empty.
-            if (String.IsNullOrEmpty(value))
+            if (String.IsNullOrEmpty(value) && Sym3Project != null)
             {
                 IBaseEquipment eq = null;
                 eq = Sym3Project.Equipment.Get(_EquipmentName) as IBaseEquipment;
