@@ -1398,7 +1398,7 @@ namespace FENRATRA.Talnedor
                 _UpdateRate = Convert.ToInt32(values[4]);
                 _SimulateTag = Convert.ToBoolean(Convert.ToInt32(values[5]));
                 // primaryBitwordTag 
-                if (values.Length < 13 && values.Length > 6 && values[6] == m_name)
+                if ((values.Length < 13 || Sym3Project.Product == Sym3SuiteProduct.Sym3OperatorEditor) && values.Length > 6 && values[6] == m_name)
                 {
                     _primaryBitWordTagId = Id;
                     _operatorBitwordIOType = (OperatorTagIOType)Enum.Parse(typeof(OperatorTagIOType), values[7]);

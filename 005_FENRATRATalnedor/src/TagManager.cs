@@ -355,7 +355,7 @@ namespace FENRATRA.Talnedor
 
 						//We need to get the primary tag name here. From normal columns, bitword columns are shifted. 6 is (TagName) primary tag column name. 13 is secondary tag primary tag id
 						//which is resolved in the tagfromxml
-						if (columns.Length < 13)
+						if (columns.Length < 13 || baseProject.Product == Sym3SuiteProduct.Sym3OperatorEditor)
 							primaryTagName = columns[6];
 						else
 							primaryTagName = columns[13];
