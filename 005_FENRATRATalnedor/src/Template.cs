@@ -299,16 +299,17 @@ namespace FENRATRA.Talnedor
         {
             if (setterToFill == null) return;
             // Assigning the list replaces all setters with fresh copies of the given ones; the
-            // copies are not hooked to setter_PropertyChanged, so later changes to them do not
-            // raise TemplateChanged.
+            // copies are hooked to setter_PropertyChanged, so later changes to them raise
+            // TemplateChanged.
+            foreach (var oldSetter in _Setters)
+                ((INotifyPropertyChanged)oldSetter).PropertyChanged -= setter_PropertyChanged;
             _Setters.Clear();
 
             foreach (TemplateSetter setter in setterToFill)
             {
-                // The copy keeps the source setter's template reference, which can point to a
-                // different template.
-                ITemplateSetter newSetter = new TemplateSetter(setter.Template, setter.PropertyName, setter.Value);
-                _Setters.Add(newSetter);
+                // The copy belongs to this template.
+                ITemplateSetter newSetter = new TemplateSetter(this, setter.PropertyName, setter.Value);
+                AddSetter(newSetter);
             }
         }
         private void AddSetter(ITemplateSetter setter)

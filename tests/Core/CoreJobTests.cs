@@ -178,6 +178,19 @@ namespace FENRATRA.Tests.Core
 			Assert.Equal("AlarmRed", ((IBaseObject)other.FontColor).Name);
 		}
 		[Fact]
+		public void SettersAssignedToATemplateRaiseTemplateChangedWhenEdited()
+		{
+			ISym3Project project = OperatorProject();
+			ITemplate template = project.Templates.NewControlTemplate("ControlLabel");
+			template.Setters = new System.Collections.ObjectModel.ObservableCollection<ITemplateSetter> { new TemplateSetter(template, "Text", "Infeed") };
+			var changed = new List<string>();
+			template.TemplateChanged += (t, setter, property) => changed.Add(property);
+
+			template.GetSetter("Text").Value = "Outfeed";
+
+			Assert.Equal(new[] { "Text" }, changed);
+		}
+		[Fact]
 		public void AReportRecordsItsCountersToItsFile()
 		{
 			// Reports come with a licensed Designer: the test begins behind the program's licence check.
