@@ -127,8 +127,16 @@ namespace FENRATRA.Talnedor
                     }
                     jintEngine.SetParameter("This", objectDefinition);
                 }
-                text = text.Replace("this.", "This.");
+                text = ReplaceInScripts(text);
             }
+        }
+
+        private static string ReplaceInScripts(string text)
+        {
+            var parts = text.Split(new[] { OpenMark }, StringSplitOptions.None);
+            for (var i = 1; i < parts.Length - 1; i += 2)
+                parts[i] = parts[i].Replace("this.", "This.");
+            return string.Join(OpenMark, parts);
         }
     }
 }

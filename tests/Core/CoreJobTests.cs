@@ -259,6 +259,16 @@ namespace FENRATRA.Tests.Core
 			Assert.Equal("Layer Infeed of New Project", text);
 		}
 		[Fact]
+		public void TextOutsideTheScriptVariablesIsLeftAsWritten()
+		{
+			ISym3Project project = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
+			var layer = project.Layers.New("Infeed");
+
+			string text = TextVariables.Resolve(project, null, "Look at this. Layer %this.Name%", layer, null);
+
+			Assert.Equal("Look at this. Layer Infeed", text);
+		}
+		[Fact]
 		public void TheLogAppenderHandsALogEventToItsCallback()
 		{
 			// The appender is named in the log configuration, as the programs' configuration names it.
