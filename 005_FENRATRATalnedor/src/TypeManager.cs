@@ -254,9 +254,10 @@ namespace FENRATRA.Talnedor
             var equipmentType = GetEquipmentTypeByTypeName(componentTypeName) as IEquipmentTypeStandard;
             if (equipmentType == null) return false;
 
-            // FullClassType is resolved without an assembly qualifier here, unlike in
-            // GetWatchableFields, so types living in other assemblies return false.
-            var reflectionType = System.Type.GetType(equipmentType.FullClassType);
+            // FullClassType is qualified with its assembly here, as in GetWatchableFields, so
+            // types living in other assemblies resolve as well.
+            var assembly = equipmentType.ComponentAssembly;
+            var reflectionType = System.Type.GetType(assembly == null ? equipmentType.FullClassType : equipmentType.FullClassType + ", " + assembly.GetName());
             if (reflectionType == null) return false;
 
             foreach (var field in reflectionType.GetProperties(BindingFlags.Instance | BindingFlags.Public))
@@ -275,7 +276,9 @@ namespace FENRATRA.Talnedor
             var returnList = new List<ITypeEquipment>();
             foreach (var type in StandardEquipmentTypes)
             {
-                var properties = GetPublicProperties(((IEquipmentTypeStandard)type).FullClassType);
+                var assembly = ((IEquipmentTypeStandard)type).ComponentAssembly;
+                var fullClassType = ((IEquipmentTypeStandard)type).FullClassType;
+                var properties = GetPublicProperties(assembly == null ? fullClassType : fullClassType + ", " + assembly.GetName());
                 if (properties != null)
                 {
                     // This is an exact, case-sensitive name match.
