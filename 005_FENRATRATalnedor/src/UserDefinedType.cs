@@ -29,7 +29,12 @@ namespace FENRATRA.Talnedor
         public UserDefinedType(IBaseProject project, String xml)
             : base(project, xml)
         {
+            _Fields.CollectionChanged += new NotifyCollectionChangedEventHandler (CollectionChangedEvent);
 
+            foreach (INotifyPropertyChanged field in _Fields)
+            {
+                field.PropertyChanged += new PropertyChangedEventHandler(UserDefinedType_PropertyChanged);
+            }
         }
 
         #region IDisposable
@@ -228,7 +233,10 @@ namespace FENRATRA.Talnedor
                 return;
             }
 
-            _Fields.Clear();
+            while (_Fields.Count > 0)
+            {
+                _Fields.RemoveAt(_Fields.Count - 1);
+            }
 
             foreach (UserDefinedTypeField field in fieldsToFill)
             {
