@@ -78,11 +78,12 @@ namespace FENRATRA.Talnedor
 
             _helper.AddElement("BackgroundColor", m_backgroundColor);
 
-            // The camera is saved only while a managed view exists, after copying the view's
-            // current matrix into it; without a view no camera element is written.
-            if (m_internalCamera != null && m_managedView != null)
+            // The camera is always saved; while a managed view exists, the view's current matrix
+            // is copied into it first.
+            if (m_internalCamera != null)
             {
-                m_internalCamera.ViewData = m_managedView.Matrix;
+                if (m_managedView != null)
+                    m_internalCamera.ViewData = m_managedView.Matrix;
                 _helper.AddString(m_internalCamera.ToXmlString());
             }
             return _helper.ToString();

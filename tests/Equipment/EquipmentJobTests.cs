@@ -125,6 +125,28 @@ namespace FENRATRA.Tests.Equipment
         }
 
         [Fact]
+        public void ViewNeverOpened_SavedAndOpenedAgain_KeepsItsCamera()
+        {
+            ISym3Project project = Designer.NewProject();
+            IView3D view = (IView3D)project.Views.New("Top");
+            ((Camera)view.Camera).Distance = 42.5;
+            string file = Designer.TempFile(".s3d");
+            try
+            {
+                project.SaveAs(file);
+                ISym3Project reopened = Designer.NewProject();
+                List<string> errors = new List<string>();
+                reopened.Open(file, null, ref errors);
+
+                Assert.Equal(42.5, ((Camera)((IView3D)reopened.Views.Get("Top")).Camera).Distance);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void EquipmentNamedWithAnAmpersandQuotesAndBrackets_SavedAndOpenedAgain_KeepsItsName()
         {
             ISym3Project project = Designer.NewProject();
