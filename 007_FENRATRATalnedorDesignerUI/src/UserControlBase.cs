@@ -345,7 +345,7 @@ namespace FENRATRA.Talnedor.Designer.UI
         /// </summary>
         private void Equipment_OnObjectsRemoved(ICollection value)
         {
-            if (value.Count == 0)
+            if (value == null || value.Count == 0)
             {
                 return;
             }
