@@ -207,6 +207,11 @@ namespace FENRATRA.Talnedor.EquipmentEditor
 			// can update bound properties.
 			worker.RunWorkerCompleted += (s, e) =>
 			{
+				if (e.Error != null)
+				{
+					SetWorkingState(false, null);
+					return;
+				}
 				if (e.Result != null)
 				{
 					if (functions.ContainsKey(e.Result.ToString()))
@@ -289,10 +294,10 @@ namespace FENRATRA.Talnedor.EquipmentEditor
 		void OpenLibrary()
 		{
 			string filter = "Talnedor Library files (*.s3lib)|*.s3lib|All files (*.*)|*.*";
-			SelectedPath = dialogService.OpenFileDialog(filter, FENRATRA.LanguageService.Instance["StringOpenLibrary"]);
-			// SelectedPath has already been overwritten by this point, even though a cancel
-			// returns early.
-			if (SelectedPath == null) return; // cancel was pressed
+			string selectedPath = dialogService.OpenFileDialog(filter, FENRATRA.LanguageService.Instance["StringOpenLibrary"]);
+			// SelectedPath is only overwritten once a file has been chosen.
+			if (selectedPath == null) return; // cancel was pressed
+			SelectedPath = selectedPath;
 
 			// The old project is closed before the new one is created, so its layers, cameras and
 			// Types do not mix with the opened library.
@@ -641,6 +646,10 @@ namespace FENRATRA.Talnedor.EquipmentEditor
 			string filter = "Talnedor Library files (*.s3lib)|*.s3lib|All files (*.*)|*.*";
             string selectedPath = dialogService.SaveFileDialog(filter, FENRATRA.LanguageService.Instance["StringExport"]);
             if (string.IsNullOrEmpty(selectedPath)) return;
+            foreach (ViewModelTreeViewItem_Type vmType in Types)
+            {
+                UpdateInstanceXML_StandardType(vmType);
+            }
             LibraryProject.SaveAs(selectedPath);
 		}
 
