@@ -66,8 +66,8 @@ namespace FENRATRA.Talnedor.Git
         Commit comit = repo.Lookup<Commit>(new ObjectId(commitId));
 
         Branch branch = repo.Branches.Add(branchName, comit, true);
-        // The commit is checked out rather than the new branch, which leaves HEAD detached at it.
-        Commands.Checkout(repo, comit);
+        // The new branch is checked out, so HEAD points at the branch.
+        Commands.Checkout(repo, branch);
       }
     }
 

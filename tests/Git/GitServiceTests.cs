@@ -68,6 +68,20 @@ namespace FENRATRA.Tests.Git
 			Assert.Equal("v2", File.ReadAllText(file));
 		}
 
+		// the new branch is checked out, not its commit alone, so the next commit moves that branch
+		[Theory, InlineData(false), InlineData(true)]
+		public void CommitAfterCreateBranchAndCheckoutMovesTheBranch(bool cmdLine)
+		{
+			var git = Git(cmdLine);
+			var ids = TwoCommits(git);
+			git.CreateBranch(dir, "latest", ids[1]);
+			git.CreateBranchAndCheckout(dir, "old", ids[0]);
+			Commit(git, "v3");
+			git.CheckoutBranch(dir, "latest");
+			git.CheckoutBranch(dir, "old");
+			Assert.Equal("v3", File.ReadAllText(file));
+		}
+
 		// the library finds a commit in any branch's history: from branch "old" (v1, v3) the tip of master (v2), and
 		// from there v3
 		[Fact]
