@@ -3,6 +3,7 @@ using FENRATRA.Talnedor.Git.DataModels;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -240,8 +241,8 @@ namespace FENRATRA.Talnedor.Git
       if (logstring.StartsWith("AuthorDate:") || logstring.StartsWith("CommitDate:")) {
         var dtstr = logstring.Substring(11).Trim();
         // The pattern matches git's default date, for example "Tue May 21 09:03:00 2024 +1000";
-        // the current culture is used, so day and month names must match it.
-        return DateTimeOffset.ParseExact(dtstr, "ddd MMM d HH:mm:ss yyyy zzz", null);
+        // the invariant culture is used, so English day and month names are expected.
+        return DateTimeOffset.ParseExact(dtstr, "ddd MMM d HH:mm:ss yyyy zzz", CultureInfo.InvariantCulture);
       }
       else
         return DateTimeOffset.MinValue;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using FENRATRA.Talnedor.Git;
@@ -54,6 +55,18 @@ namespace FENRATRA.Tests.Git
 			Assert.Equal(ids[0], Assert.Single(log.Commits[0].Parents).RawId);
 			Assert.Equal("Tester", log.Commits[1].Committer.Name);
 			Assert.Equal(("save v1", "tester@example.com"), (log.Commits[1].MessageShort, log.Commits[1].Author.EMail));
+		}
+
+		// git writes English day and month names, whatever the culture the program runs in
+		[Fact]
+		public void CommandLineLogReadsUnderAGermanCulture()
+		{
+			var git = new GitCmdLineImplementation("git");
+			TwoCommits(git);
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try { Assert.Equal(2, git.GetLog(dir).Commits.Count); }
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 
 		[Theory, InlineData(false), InlineData(true)]
