@@ -73,9 +73,13 @@ internal unsafe partial class MComponent3D : IMComponent3D
 
     public virtual Int64 GetPropertyInt64(string propertyName)
     {
-        // Unlike the other getters, an empty string is not special-cased here and goes straight to
-        // Convert.ToInt64.
-        return Convert.ToInt64(this.GetPropertyString(propertyName));
+        // An empty property reads as 0; any other text goes to Convert.ToInt64.
+        string value = this.GetPropertyString(propertyName);
+        if (value == "")
+        {
+            return 0;
+        }
+        return Convert.ToInt64(value);
     }
     //----------------------------------
 
@@ -368,12 +372,12 @@ internal unsafe partial class MComponent3D : IMComponent3D
 
     //----------------
     xml_value = xml_value.Replace("<item>\n", "");
-    // Each item's closing sequence becomes a comma, and the list is split on commas, so a key or
-    // value whose text holds a comma comes back as separate entries.
-    xml_value = xml_value.Replace("\n</item>\n", ",");
+    // Each item's closing sequence becomes a NUL character, which cannot appear in XML text, and
+    // the list is split on it, so commas inside a key or value are kept.
+    xml_value = xml_value.Replace("\n</item>\n", "\0");
 
     List<string> splitter = new List<string>();
-    splitter.Add(",");
+    splitter.Add("\0");
     List<string> parts = new List<string>();
     parts.AddRange(xml_value.Split(splitter.ToArray(), StringSplitOptions.RemoveEmptyEntries));
     return parts;

@@ -42,6 +42,23 @@ namespace FENRATRA.Tests.Interop
         }
 
         [Fact]
+        public void Int64PropertyNeverSetReadsAsNoIdentifier()
+        {
+            IMComponent3D component = context.FutureObserver.GetComponent(context.FutureObserver.CreateComponent(true, "Conveyor"));
+            Assert.Equal(0L, component.GetPropertyInt64("upstreamConnection"));
+        }
+
+        [Fact]
+        public void DictionaryPropertyKeepsCommasInsideItsItems()
+        {
+            IMComponent3D component = context.FutureObserver.GetComponent(context.FutureObserver.CreateComponent(true, "Conveyor"));
+            component.SetPropertyDictionary("zones", new Dictionary<object, object> { { "Line 1, Zone A", 3 }, { "Line 2", 4 } }, true, true);
+
+            Assert.Equal(new[] { "<zones>Line 1, Zone A</zones><zones>3</zones>", "<zones>Line 2</zones><zones>4</zones>" },
+                component.GetPropertyDictionary("zones", true, true));
+        }
+
+        [Fact]
         public void ViewDataGoesToTheViewCameraAndViewsAreDestroyed()
         {
             IView3DData data = EngineFactory.CreateViewData();
