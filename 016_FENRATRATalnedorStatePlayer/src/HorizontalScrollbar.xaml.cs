@@ -220,9 +220,12 @@ namespace FENRATRA.Talnedor.StatePlayer {
         }
 
         /// <summary>
-        /// Uses the stored sizes. If m_ContentSize is 0 the division gives NaN or Infinity.
+        /// Uses the stored sizes. If m_ContentSize is 0 there is nothing to scroll, so 0 is returned.
         /// </summary>
         double GetIndicatorSize() {
+            if (m_ContentSize == 0.0) {
+                return 0.0;
+            }
             double siz = (m_DisplayedSize / m_ContentSize) * m_ScrollAreaWidth;
 
             if (siz < btnIndicator.MinWidth) {
