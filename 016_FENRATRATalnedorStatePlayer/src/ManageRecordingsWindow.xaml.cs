@@ -124,7 +124,7 @@ namespace FENRATRA.Talnedor.StatePlayer {
             var hitTest = VisualTreeHelper.HitTest(this, pos);
             var item = hitTest.VisualHit as TextBlock;
 
-            if (item != null) {
+            if (item != null && btnOpen.IsEnabled) {
                 m_OpenIsSelected = true;
 
                 Close();
@@ -135,10 +135,20 @@ namespace FENRATRA.Talnedor.StatePlayer {
             var item = FindSelectedItem();
             bool isCurrentSet = false;
 
-            // The current recording cannot be opened or deleted. With several items selected, only
-            // the anchor item is checked.
+            // The current recording cannot be opened or deleted. With several items selected, every
+            // selected item is checked.
             if (item != null) {
                 isCurrentSet = item.IsCurrent;
+            }
+
+            if (listBox1.SelectedItems != null) {
+                foreach (var sel in listBox1.SelectedItems) {
+                    var selItem = FindItem(sel as string);
+
+                    if (selItem != null && selItem.IsCurrent) {
+                        isCurrentSet = true;
+                    }
+                }
             }
 
             // check if an item <open> button can be enabled
