@@ -145,9 +145,13 @@ namespace FENRATRA.Talnedor.TourVideoRecorder
         private void UpdateSelectedTourSettings()
         {
             Tour t = tourSelector1.SelectedTour;
+            if (t == null)
+                return;
             // The recording path is used with no separator added here, so it must already end with
             // a backslash for "videos" to fall inside it.
             videoSettings1.Settings.FrameFolder = m_RecordingPath + "videos\\" + t.Name;
+            if (t.Children.Count == 0)
+                return;
             OnTourSetCurrentViewPoint(t.Children[0].ViewData);
             OnTourSetCurrentReplayTime(t.Children[0].StartTime, false);
         }
