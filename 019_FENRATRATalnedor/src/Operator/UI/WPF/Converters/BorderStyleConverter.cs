@@ -67,10 +67,13 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Converters
             if (parameter == null)
                 return null;
 
+            if (value is bool && !(bool)value)
+                return Binding.DoNothing;
+
             var strPara = parameter.ToString();
             var result = FENRATRA.Talnedor.Controls.ControlBorderStyle.None;
 
-            // The incoming value is only checked for null, not for true or false. The style
+            // An unchecked toggle writes nothing back. Otherwise the style
             // returned depends on the parameter alone.
             switch (strPara)
             {

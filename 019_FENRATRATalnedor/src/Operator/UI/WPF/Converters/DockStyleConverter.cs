@@ -68,9 +68,12 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Converters
             if (parameter == null)
                 return null;
 
+            if (value is bool && !(bool)value)
+                return Binding.DoNothing;
+
             var strPara = parameter.ToString();
             var result = System.Windows.Forms.DockStyle.None;
-            // Only the parameter decides the result; the bound value just has to be non-null.
+            // An unchecked toggle writes nothing back. Otherwise only the parameter decides the result.
             switch (strPara)
             {
                 case "1":
