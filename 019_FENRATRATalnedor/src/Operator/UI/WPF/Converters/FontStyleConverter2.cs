@@ -11,6 +11,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Converters
     public sealed class FontStyleConverter2 : IValueConverter
 
     {
+        private System.Drawing.FontStyle _state;
         #region "Methods"
         /// <summary>
         /// Convert.
@@ -32,6 +33,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Converters
             // This cast throws if the bound value is not a FontStyle; only null is screened out
             // above.
             var state = (System.Drawing.FontStyle)value;
+            _state = state;
             // The parameters equal the FontStyle flag values (Bold 1, Italic 2, Underline 4,
             // Strikeout 8). Each toggle tests one bit, so several can be true at once. For
             // example, Bold|Italic (3) gives true for "1" and for "2".
@@ -67,21 +69,28 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Converters
 
             var strPara = parameter.ToString();
             var result = System.Drawing.FontStyle.Regular;
-            // The result is the single flag named by the parameter; it is not combined with flags
-            // already set on the source.
+            // The flag named by the parameter is set or cleared on the last converted state, so
+            // other flags already set are kept.
             switch (strPara)
             {
                 case "1":
-                    return result = System.Drawing.FontStyle.Bold;
+                    result = System.Drawing.FontStyle.Bold;
+                    break;
                 case "2":
-                    return result = System.Drawing.FontStyle.Italic;
+                    result = System.Drawing.FontStyle.Italic;
+                    break;
                 case "4":
-                    return result = System.Drawing.FontStyle.Underline;
+                    result = System.Drawing.FontStyle.Underline;
+                    break;
                 case "8":
-                    return result = System.Drawing.FontStyle.Strikeout;
+                    result = System.Drawing.FontStyle.Strikeout;
+                    break;
             }
             // An unknown parameter writes back Regular.
-            return result;
+            if (result == System.Drawing.FontStyle.Regular)
+                return result;
+            _state = (value is bool && (bool)value) ? (_state | result) : (_state & ~result);
+            return _state;
         }
 
         #endregion "Methods"
