@@ -69,14 +69,17 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Converters
             if (value == null)
                 return null;
 
+            if (value is bool && !(bool)value)
+                return Binding.DoNothing;
+
             if (parameter == null)
                 return null;
 
             var strPara = parameter.ToString();
             var result = FENRATRA.Talnedor.Controls.ControlGradientStyle.None;
 
-            // The incoming value is only checked for null. The gradient style returned depends
-            // solely on the parameter.
+            // An unchecked toggle writes nothing back. Otherwise the gradient style returned
+            // depends solely on the parameter.
             switch (strPara)
             {
                 case "1":
