@@ -155,12 +155,12 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Editors
         /// </summary>
         public static readonly RoutedEvent DefaultColorChangedEvent =
                 EventManager.RegisterRoutedEvent("DefaultColorChanged", RoutingStrategy.Direct,
-                typeof(RoutedPropertyChangedEventHandler<Double>), typeof(ColorEditor));
+                typeof(RoutedPropertyChangedEventHandler<Color>), typeof(ColorEditor));
 
         /// <summary>
         /// Occurs when the DefaultColor property changes.
         /// </summary>
-        public event RoutedPropertyChangedEventHandler<IResourceColor> DefaultColorChanged
+        public event RoutedPropertyChangedEventHandler<Color> DefaultColorChanged
         {
             add => AddHandler(DefaultColorChangedEvent, value);
             remove => RemoveHandler(DefaultColorChangedEvent, value);
