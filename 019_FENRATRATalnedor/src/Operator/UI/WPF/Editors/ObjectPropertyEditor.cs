@@ -55,12 +55,12 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Editors
                 new UIPropertyMetadata(null, OnProjectChanged));
 
         /// <summary>
-        /// Only casts the sender; changing Project does not rebuild the list, which follows
-        /// SourceObject alone.
+        /// Changing Project rebuilds the list from the current SourceObject.
         /// </summary>
         private static void OnProjectChanged(DependencyObject sender, DependencyPropertyChangedEventArgs args)
         {
             var editor = (ObjectPropertyEditor)sender;
+            editor.InitSourceObject();
         }
 
         /// <summary>
