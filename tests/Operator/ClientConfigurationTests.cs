@@ -103,6 +103,31 @@ namespace FENRATRA.Tests.Operator
         }
 
         [Fact]
+        public void ARenameTheFileSystemRefusesKeepsTheFile()
+        {
+            ClientConfiguration made = new ConfigurationManager(shellClient, Dispatcher.CurrentDispatcher).NewConfiguration();
+            made.Name = "Line 1/2";
+
+            Assert.ThrowsAny<IOException>(() => made.Save());
+            Assert.True(File.Exists(made.ConfigFile));
+        }
+
+        [Fact]
+        public void AServerEntryWithABadPortLeavesTheEarlierEntryWhole()
+        {
+            string file = Path.Combine(folder, "Servers.s3oc");
+            File.WriteAllText(file, "<configuration>"
+                + "<alarmservers><alarmserver host=\"alarm1\" port=\"21011\" /><alarmserver host=\"alarm2\" port=\"x\" /></alarmservers>"
+                + "<authenticationservers><authenticationserver host=\"auth1\" port=\"21012\" /><authenticationserver host=\"auth2\" port=\"-1\" /></authenticationservers>"
+                + "</configuration>");
+            ClientConfiguration configuration = ClientConfiguration.FromFile(shellClient, file);
+            configuration.Load();
+
+            Assert.Equal(("alarm1", 21011), (configuration.AlarmServerHost, configuration.AlarmServerPort));
+            Assert.Equal(("auth1", 21012), (configuration.AuthenticationServerHost, configuration.AuthenticationServerPort));
+        }
+
+        [Fact]
         public void ABadServerPortIsReportedAndTheDefaultKept()
         {
             string file = Path.Combine(folder, "Bad.s3oc");

@@ -676,7 +676,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Model
                     continue;
                 }
 
-                AlarmServerHost = (string)e.Attribute("host").Value;
+                string host = (string)e.Attribute("host").Value;
                 int port = -1;
 
                 if (!int.TryParse(e.Attribute("port").Value, out port))
@@ -691,6 +691,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Model
                     continue;
                 }
 
+                AlarmServerHost = host;
                 AlarmServerPort = port;
                 // HasAlarmServer is only ever set here, never cleared, so turning it on takes at
                 // least one fully valid entry.
@@ -731,7 +732,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Model
                     continue;
                 }
 
-                AuthenticationServerHost = (string)e.Attribute("host").Value;
+                string host = (string)e.Attribute("host").Value;
                 int port = -1;
 
                 if (!int.TryParse(e.Attribute("port").Value, out port))
@@ -746,6 +747,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Model
                     continue;
                 }
 
+                AuthenticationServerHost = host;
                 AuthenticationServerPort = port;                
 
             }
@@ -764,20 +766,25 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Model
             // XDocument.ToString omits the XML declaration, so it is prepended here.
             saveValue = "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + Environment.NewLine + saveValue;
 
-            // delete file if the config name changed
+            // use a new file name if the config name changed
+            string targetFile = this.ConfigFile;
             if (this.Name != Path.GetFileNameWithoutExtension(this.ConfigFile))
             {
-                // delete file
-                File.Delete(this.ConfigFile);
                 // create with new name
-                this.ConfigFile = Path.Combine(Path.GetDirectoryName(this.ConfigFile), this.Name + ".s3oc");
+                targetFile = Path.Combine(Path.GetDirectoryName(this.ConfigFile), this.Name + ".s3oc");
             }
 
-            // When Name differs from the file name, the old file has just been deleted and the
-            // path now ends in Name plus ".s3oc" in the same folder. For example, Main.s3oc
-            // renamed to Backup writes Backup.s3oc. WriteAllText writes UTF-8, matching the
-            // declaration.
-            System.IO.File.WriteAllText(this.ConfigFile, saveValue);
+            // When Name differs from the file name, the target path ends in Name plus ".s3oc"
+            // in the same folder. For example, Main.s3oc renamed to Backup writes Backup.s3oc.
+            // WriteAllText writes UTF-8, matching the declaration.
+            System.IO.File.WriteAllText(targetFile, saveValue);
+
+            // delete the old file once the new one has been written
+            if (!string.Equals(targetFile, this.ConfigFile, StringComparison.OrdinalIgnoreCase))
+            {
+                File.Delete(this.ConfigFile);
+            }
+            this.ConfigFile = targetFile;
         }
 
         /// <summary>
