@@ -142,6 +142,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Model
             // The name becomes the new file name without its extension, for example "Line 2.s3oc"
             // gives "Line 2". The entry is found by its old path.
             c.Name = Path.GetFileNameWithoutExtension(newName);
+            c.ConfigFile = newName;
 
             c.Save();
         }
@@ -235,9 +236,16 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Model
             _Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Input, new ThreadStart(() =>
             {
                 // When our own Save creates a file, this callback runs later on the dispatcher
-                // thread, after Configurations.Add. The Find check in NewConfiguration then
-                // returns the existing entry instead of adding a duplicate.
-                this.NewConfiguration(e.FullPath);
+                // thread, after Configurations.Add. The Find check then skips the existing
+                // entry instead of adding a duplicate.
+                if (this.Find(e.FullPath) == null)
+                {
+                    var loaded = ClientConfiguration.FromFile(this.client, e.FullPath);
+                    if (loaded != null)
+                    {
+                        Configurations.Add(loaded);
+                    }
+                }
             }));
         }
 
