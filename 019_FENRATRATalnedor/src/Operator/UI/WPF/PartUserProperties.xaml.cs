@@ -122,6 +122,8 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 			// Cleared before the null and empty checks, so an empty selection leaves a blank panel
 			// rather than stale rows.
 			mainGrid.Children.Clear();
+			mainGrid.RowDefinitions.Clear();
+			nbRow = 0;
 
 			if (viewModel.SelectedEntities == null)
 			{
@@ -332,7 +334,11 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 					}
 					else
 					{
-						SetUserPropertyValue(upiName, GetUserPropertyValue(upiName));
+						object current = GetUserPropertyValue(upiName);
+						if (current != null)
+						{
+							SetUserPropertyValue(upiName, current);
+						}
 					}
 				}
 				else  // it's an integer
@@ -346,7 +352,11 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 					}
 					else
 					{
-						SetUserPropertyValue(upiName, GetUserPropertyValue(upiName));
+						object current = GetUserPropertyValue(upiName);
+						if (current != null)
+						{
+							SetUserPropertyValue(upiName, current);
+						}
 					}
 				}
 			};
@@ -401,6 +411,10 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 			ctrl.DataContext = upi;
 			ctrl.Style = checkBoxStyle;
 			
+			object value = GetUserPropertyValue(upi.Name);
+			// A null common value leaves the tick box indeterminate when the selection disagrees.
+			ctrl.IsChecked = (bool?)value;
+
 			ctrl.Checked += delegate (object sender, RoutedEventArgs e)
 			{
 				SetUserPropertyValue((((CheckBox)sender).DataContext as IUserPropertyInstance).Name, true);
@@ -410,10 +424,6 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 			{
 				SetUserPropertyValue((((CheckBox)sender).DataContext as IUserPropertyInstance).Name, false);
 			};
-
-			object value = GetUserPropertyValue(upi.Name);
-			// A null common value leaves the tick box indeterminate when the selection disagrees.
-			ctrl.IsChecked = (bool?)value;
 
 			AddControl(ctrl);
 		}
@@ -460,17 +470,16 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 			{
 				if (io is IBaseEquipment ibe)
 				{
-					// The "before" value is the selection's common value, not each entity's own,
-					// so a mixed selection records null as its prior value.
+					// The "before" value is each entity's own current value.
 					IUndoableEdit before =
-						ibe.MakeUndoableEdit(userPropertyName, GetUserPropertyValue(userPropertyName));
+						ibe.MakeUndoableEdit(userPropertyName, io.GetUserPropertyValue(userPropertyName));
 					IUndoableEdit modified = ibe.MakeUndoableEdit(userPropertyName, value);
 					ApplyUserPropertyToUndoManager(userPropertyName, before, modified, ibe.Id);
 				}
 				else if (io is IAlarmDefinition iad)
 				{
 					IUndoableEdit before =
-						iad.MakeUndoableEdit(userPropertyName, GetUserPropertyValue(userPropertyName));
+						iad.MakeUndoableEdit(userPropertyName, io.GetUserPropertyValue(userPropertyName));
 					IUndoableEdit modified = iad.MakeUndoableEdit(userPropertyName, value);
 					ApplyUserPropertyToUndoManager(userPropertyName, before, modified, iad.Id);
 				}
