@@ -317,6 +317,8 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         {
             if (project == null) return;
 
+            if (OperatorProject?.UserProperties == null) return;
+
             var properties = OperatorProject.UserProperties.GetByOwnerTypeName("Alarm");
 
             foreach (IUserProperty p in properties)
