@@ -136,9 +136,13 @@ namespace FENRATRA.Talnedor.UI.WPF
                 return;
             }
 
-            // Throws if the type is not a UserControl; a null from CreateInstance, for an unknown
-            // type name, fails on the next line.
+            // Throws if the type is not a UserControl; an unknown type name gives null from
+            // CreateInstance, which leaves the grid empty.
             UserControl userControl = (UserControl)assembly.CreateInstance(action.UserInterfaceWPFControlName);
+            if (userControl == null)
+            {
+                return;
+            }
 
             userControl.DataContext = action;
             userControl.Tag = this.CurrentEditor;

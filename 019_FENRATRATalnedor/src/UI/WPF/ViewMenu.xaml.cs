@@ -262,8 +262,10 @@ namespace FENRATRA.Talnedor.UI.WPF
             if (assembly == null)
                 return;
             // The cast throws if the named type is not a UserControl. CreateInstance returns null
-            // if the type is missing, and the next line then fails.
+            // if the type is missing, which leaves the grid empty.
             UserControl userControl = (UserControl)assembly.CreateInstance(action.UserInterfaceWPFControlName);
+            if (userControl == null)
+                return;
             userControl.DataContext = action;
             userControl.Tag = CurrentEditor;
 

@@ -150,6 +150,10 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 
 			// CreateInstance returns null when the type name is not found in that assembly.
 			var uc = (UserControl)assembly.CreateInstance(action.UserInterfaceWPFControlName);
+			if (uc == null)
+			{
+				return;
+			}
 			uc.DataContext = action;
 			// The editor travels in Tag and the action is the DataContext, so the hosted control
 			// edits the action object directly.
