@@ -24,6 +24,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         private bool lockSelection = true;
         private ObservableCollection<IPermission> m_OldPermissions = null;
         private bool m_LockPermissionLoading = false;
+        private IControlButton m_SubscribedButton = null;
 
         /// <summary>
         /// The text is localized before the view model is set, and the font lists are filled after
@@ -157,11 +158,18 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
             UpdateAction(gridActionOnActive, comboBoxAction1, ViewModelControlButton.OnActiveActionProperty);
             UpdateAction(gridActionOnInactive, comboBoxAction2, ViewModelControlButton.OnInactiveActionProperty);
 
-            // The handler is attached on every source change and never detached here, so a button
-            // that becomes the source again gets one more subscription each time.
+            // The handler is detached from the previous source before being attached to the new
+            // one, so each button holds at most one subscription.
+            if (m_SubscribedButton != null)
+            {
+                m_SubscribedButton.Permissions.CollectionChanged -= new NotifyCollectionChangedEventHandler(CollectionChangedMethod);
+                m_SubscribedButton = null;
+            }
+
             if (ViewModel != null && First != null)
             {
                 First.Permissions.CollectionChanged += new NotifyCollectionChangedEventHandler(CollectionChangedMethod);
+                m_SubscribedButton = First;
             }
 
             LoadPermissions();
@@ -216,9 +224,13 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
                 return;
             }
 
-            // The cast assumes the named type is a UserControl. CreateInstance returns null when
-            // the type is not found in the assembly, which would fail on the next line.
-            UserControl control = (UserControl)assembly.CreateInstance(action.UserInterfaceWPFControlName);
+            // CreateInstance returns null when the type is not found in the assembly, and a type
+            // that is not a UserControl also yields null here; both leave the grid empty.
+            UserControl control = assembly.CreateInstance(action.UserInterfaceWPFControlName) as UserControl;
+            if (control == null)
+            {
+                return;
+            }
             control.DataContext = action;
             control.Tag = CurrentEditor;
 

@@ -17,6 +17,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
     {
         private ObservableCollection<IPermission> m_OldPermissions;
         private bool m_LockPermissionLoading;
+        private FENRATRA.Talnedor.Controls.IControlNumericDisplay m_SubscribedControl;
         /// <summary>
         /// Starts true so selection events raised while the list is first filled are not saved back
         /// as user edits.
@@ -114,11 +115,18 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         {
             base.AfterSourceChange();
 
+            // The handler is detached from the previous source before being attached to the new
+            // one, so each control holds at most one subscription.
+            if (m_SubscribedControl != null)
+            {
+                m_SubscribedControl.Permissions.CollectionChanged -= new NotifyCollectionChangedEventHandler(CollectionChangedMethod);
+                m_SubscribedControl = null;
+            }
+
             if (ViewModel != null && FirstControl != null)
             {
-                // A handler is added on every source change and never removed here, so repeated
-                // calls on the same control add it again.
                 FirstControl.Permissions.CollectionChanged += new NotifyCollectionChangedEventHandler(CollectionChangedMethod);
+                m_SubscribedControl = FirstControl;
             }
 
             // Runs even when no control is selected; LoadPermissions returns early in that case.

@@ -23,6 +23,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         /// stops CollectionChangedMethod from reloading the list box in the middle of the edit.
         /// </summary>
         bool m_LockPermissionLoading = false;
+        FENRATRA.Talnedor.Controls.IControlPropertyDisplay m_SubscribedControl = null;
         public ViewControlPropertyDisplay(ISym3BaseEditor editor)
         {
             InitializeComponent();
@@ -95,11 +96,17 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         {
             base.AfterSourceChange();
 
-            // The handler is added on every source change and is never removed here. The same
-            // control can therefore trigger LoadPermissions more than once per change.
+            // The handler is detached from the previous source before being attached to the new
+            // one, so each control holds at most one subscription.
+            if (m_SubscribedControl != null)
+            {
+                m_SubscribedControl.Permissions.CollectionChanged -= CollectionChangedMethod;
+                m_SubscribedControl = null;
+            }
             if (ViewModel != null && this.FirstControl != null)
             {
                 this.FirstControl.Permissions.CollectionChanged += CollectionChangedMethod;
+                m_SubscribedControl = this.FirstControl;
             }
             LoadPermissions();
         }

@@ -29,6 +29,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         /// CollectionChanged handler does not reload the list box from a half-rebuilt collection.
         /// </summary>
         private bool m_LockPermissionLoading = false;
+        private IControlTextDisplay m_SubscribedControl = null;
         /// <summary>
         /// Starts true so selection changes raised while the list is first filled are not saved
         /// back as user edits; LoadPermissions clears it once the selection mirrors the model.
@@ -149,11 +150,18 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         {
             base.AfterSourceChange();
 
+            // The handler is detached from the previous source before being attached to the new
+            // one, so each control holds at most one subscription.
+            if (m_SubscribedControl != null)
+            {
+                m_SubscribedControl.Permissions.CollectionChanged -= new System.Collections.Specialized.NotifyCollectionChangedEventHandler(CollectionChangedMethod);
+                m_SubscribedControl = null;
+            }
+
             if (ViewModel != null && FirstControl != null)
             {
-                // A handler is added on every source change and none is removed here, so a control
-                // visited again raises reloads through several handlers.
                 FirstControl.Permissions.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(CollectionChangedMethod);
+                m_SubscribedControl = FirstControl;
             }
             LoadPermissions();
         }
