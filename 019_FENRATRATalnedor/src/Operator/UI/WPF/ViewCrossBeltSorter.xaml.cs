@@ -193,7 +193,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
                 }
             }
             var undoableEditAfter = crossBeltSorter.MakeUndoableEdit("Sections", m_ItemSource);
-            OperationCompleteEvent e2 = new OperationCompleteEvent("Sections", crossBeltSorter, m_undoableEditBefore, undoableEditAfter, null);
+            OperationCompleteEvent e2 = new OperationCompleteEvent("Sections", crossBeltSorter, undoableEditBefore, undoableEditAfter, null);
             RaiseEvent(new RoutedEventArgs(UserControlPropertiesHolder.OperationCompleteEvent, e2));
         }
 
