@@ -539,7 +539,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
                     cvs.Source = eventClientService.Logs;
                     this.collectionView = (ListCollectionView)cvs.View;
                     ((ObservableCollection<object>)eventClientService.Logs).CollectionChanged
-                        += (s, notification) => { eventClientService_DataModified(s, notification); };
+                        += eventClientService_DataModified;
                 }
                 return collectionView;
             }
@@ -563,13 +563,16 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         }
 
         /// <summary>
-        /// Removes the filter and the event subscriptions. Reading CollectionView here builds the
-        /// view if it does not exist yet.
+        /// Removes the filter and the event subscriptions. A view that was never built is left
+        /// unbuilt.
         /// </summary>
         public void BeforeDispose()
         {
-            if (CollectionView != null)
-                CollectionView.Filter = null;
+            if (collectionView != null)
+            {
+                collectionView.Filter = null;
+                ((ObservableCollection<object>)collectionView.SourceCollection).CollectionChanged -= eventClientService_DataModified;
+            }
             if (eventDisplayLogic != null)
                 eventDisplayLogic.PropertyChanged -= ComponentLogicPropertyChanged;
             if (eventClientService != null && eventClientService.Client != null)
