@@ -97,9 +97,9 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
             if (filepaths == null) return;
             List<IResourceImage> images = OperatorEditor.ActionImportImages(filepaths);
 
-            if (images == null) return;
+            if (images == null || images.Count == 0) return;
 
-            // Last() throws on an empty list; only null is filtered out.
+            // Last() throws on an empty list; null and empty results are filtered out.
             SelectItem(images.Last());
         }
 
