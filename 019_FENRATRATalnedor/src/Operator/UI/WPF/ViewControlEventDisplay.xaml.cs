@@ -105,12 +105,15 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
             SetValue(HeaderFontAlignmentProperty);
             SetValue(HeaderFontColorProperty);
 
+            SetValue(BackgroundColorProperty);
+            SetValue(HeaderBackgroundStartColorProperty);
+            SetValue(HeaderBackgroundEndColorProperty);
+
             // DateTimeFormat is bound to a free text box, so it accepts any string, including an
             // empty one.
             SetValue(DateTimeFormatProperty);
 
-            // MaxRows, BackgroundColor and the header background colours are registered below but
-            // are not reloaded here.
+            // MaxRows is registered below but is not reloaded here.
             SetValue(OnSelectionChangedActionProperty);
         }
         #region Property
@@ -144,8 +147,8 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         public static readonly DependencyProperty HeaderFontColorProperty = DependencyProperty.Register("HeaderFontColor", typeof(IResourceColor), typeof(ViewModelControlEventDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
 
         public static readonly DependencyProperty BackgroundColorProperty = DependencyProperty.Register("BackgroundColor", typeof(IResourceColor), typeof(ViewModelControlEventDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
-        public static readonly DependencyProperty HeaderBackgroundColorStartProperty = DependencyProperty.Register("HeaderBackgroundColorStart", typeof(IResourceColor), typeof(ViewModelControlEventDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
-        public static readonly DependencyProperty HeaderBackgroundColorEndProperty = DependencyProperty.Register("HeaderBackgroundColorEnd", typeof(IResourceColor), typeof(ViewModelControlEventDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
+        public static readonly DependencyProperty HeaderBackgroundStartColorProperty = DependencyProperty.Register("HeaderBackgroundStartColor", typeof(IResourceColor), typeof(ViewModelControlEventDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
+        public static readonly DependencyProperty HeaderBackgroundEndColorProperty = DependencyProperty.Register("HeaderBackgroundEndColor", typeof(IResourceColor), typeof(ViewModelControlEventDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
 
         public static readonly DependencyProperty OnSelectionChangedActionProperty = DependencyProperty.Register("OnSelectionChangedAction", typeof(IBaseAction), typeof(ViewModelControlEventDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
         #endregion

@@ -47,6 +47,9 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 			SetValue(HeaderFontStyleProperty);
 			SetValue(HeaderFontAlignmentProperty);
 			SetValue(HeaderFontColorProperty);
+			SetValue(BackgroundColorProperty);
+			SetValue(HeaderBackgroundStartColorProperty);
+			SetValue(HeaderBackgroundEndColorProperty);
 			SetValue(DateTimeFormatProperty);
 
 			// Loaded last so the view's AfterSourceChange can read the action through GetValue and
@@ -96,8 +99,8 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 		public static readonly DependencyProperty HeaderFontAlignmentProperty = DependencyProperty.Register("HeaderFontAlignment", typeof(HorizontalAlignment?), typeof(ViewModelControlAlarmDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
 		public static readonly DependencyProperty HeaderFontColorProperty = DependencyProperty.Register("HeaderFontColor", typeof(IResourceColor), typeof(ViewModelControlAlarmDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
 		public static readonly DependencyProperty BackgroundColorProperty = DependencyProperty.Register("BackgroundColor", typeof(IResourceColor), typeof(ViewModelControlAlarmDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
-		public static readonly DependencyProperty HeaderBackgroundColorStartProperty = DependencyProperty.Register("HeaderBackgroundColorStart", typeof(IResourceColor), typeof(ViewModelControlAlarmDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
-		public static readonly DependencyProperty HeaderBackgroundColorEndProperty = DependencyProperty.Register("HeaderBackgroundColorEnd", typeof(IResourceColor), typeof(ViewModelControlAlarmDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
+		public static readonly DependencyProperty HeaderBackgroundStartColorProperty = DependencyProperty.Register("HeaderBackgroundStartColor", typeof(IResourceColor), typeof(ViewModelControlAlarmDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
+		public static readonly DependencyProperty HeaderBackgroundEndColorProperty = DependencyProperty.Register("HeaderBackgroundEndColor", typeof(IResourceColor), typeof(ViewModelControlAlarmDisplay), new UIPropertyMetadata(null, OnPropertyValueChanged));
 
 		/// <summary>
 		/// Stores the action instance itself. SetAction in the view writes a new instance here
