@@ -135,6 +135,8 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
       // Old editors are removed before any early return, so an empty or invalid selection leaves
       // the panel blank rather than stale.
       this.mainGrid.Children.Clear();
+      this.mainGrid.RowDefinitions.Clear();
+      this.nbRow = 0;
 
       if (viewModelCustomComponent.SelectedEntities == null)
       {
