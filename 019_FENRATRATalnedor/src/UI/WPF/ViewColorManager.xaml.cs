@@ -131,7 +131,7 @@ namespace FENRATRA.Talnedor.UI.WPF
 
         private void MenuItemPaste_Click(object sender, RoutedEventArgs e)
         {
-            this.Editor.PasteFromClipboard();
+            if (this.Editor != null) this.Editor.PasteFromClipboard();
         }
         #endregion
 

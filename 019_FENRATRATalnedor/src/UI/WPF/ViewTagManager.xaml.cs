@@ -522,7 +522,7 @@ namespace FENRATRA.Talnedor.UI.WPF
 
         private void MenuItemPaste_Click(object sender, RoutedEventArgs e)
         {
-            Editor.PasteFromClipboard();
+            if (Editor != null) Editor.PasteFromClipboard();
         }
 
         public override bool HandleCopyKeyDown()

@@ -167,7 +167,7 @@ namespace FENRATRA.Talnedor.UI.WPF {
         }
 
         private void MenuItemPaste_Click(object sender, RoutedEventArgs e) {
-            this.Editor.PasteFromClipboard();
+            if (this.Editor != null) this.Editor.PasteFromClipboard();
         }
         /// <summary>
         /// The return value tells the caller whether the copy key was handled here.

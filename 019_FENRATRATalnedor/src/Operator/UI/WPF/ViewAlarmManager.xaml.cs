@@ -464,7 +464,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         {
             // Paste goes through the editor, which reads the clipboard text produced by the copy
             // methods.
-            Editor.PasteFromClipboard();
+            if (Editor != null) Editor.PasteFromClipboard();
         }
 
         #endregion

@@ -168,7 +168,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         private void MenuItemPaste_Click(object sender, RoutedEventArgs e)
         {
             // paste
-            Editor.PasteFromClipboard();
+            if (Editor != null) Editor.PasteFromClipboard();
         }
 
         #endregion

@@ -208,11 +208,8 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF {
         private void MenuItemCopy_Click(object sender, System.Windows.RoutedEventArgs e) {
             CopyFrames();
         }
-        /// <summary>
-        /// Unlike copy, paste does not check Editor for null.
-        /// </summary>
         private void MenuItemPaste_Click(object sender, System.Windows.RoutedEventArgs e) {
-            Editor.PasteFromClipboard();
+            if (null != Editor) Editor.PasteFromClipboard();
         }
         /// <summary>
         /// Null while no project is attached, which makes the add button do nothing.

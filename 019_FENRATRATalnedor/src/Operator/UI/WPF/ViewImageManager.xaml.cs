@@ -231,7 +231,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         private void MenuItemPaste_Click(object sender, RoutedEventArgs e)
         {
             // paste
-            Editor.PasteFromClipboard();
+            if (Editor != null) Editor.PasteFromClipboard();
         }
 
         #endregion

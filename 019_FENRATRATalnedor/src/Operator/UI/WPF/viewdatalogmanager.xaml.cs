@@ -162,7 +162,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 
 		private void MenuItemPaste_Click(object sender, RoutedEventArgs e)
 		{
-			Editor.PasteFromClipboard();
+			if (Editor != null) Editor.PasteFromClipboard();
 		}
 
 		/// <summary>

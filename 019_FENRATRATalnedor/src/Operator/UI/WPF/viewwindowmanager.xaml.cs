@@ -115,7 +115,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         private void MenuItemPaste_Click(object sender, RoutedEventArgs e)
         {
             // ask the editor to do all the work. We do not know here what types are allowed (for example a file can only paste a file)
-            Editor.PasteFromClipboard();
+            if (Editor != null) Editor.PasteFromClipboard();
         }
         #endregion
         #region Overridables

@@ -140,7 +140,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Messages
 
         private void MenuItemPaste_Click(object sender, RoutedEventArgs e)
         {
-            this.Editor.PasteFromClipboard();
+            if (this.Editor != null) this.Editor.PasteFromClipboard();
         }
 
         protected override ItemsControl ItemsControl

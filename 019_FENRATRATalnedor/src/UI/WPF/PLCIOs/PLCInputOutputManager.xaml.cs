@@ -751,7 +751,7 @@ namespace FENRATRA.Talnedor.UI.WPF.PLCIOs
 
     private void MenuItemPaste_Click( object sender, RoutedEventArgs e )
     {
-      editor.PasteFromClipboard();
+      editor?.PasteFromClipboard();
     }
     #endregion
   }
