@@ -74,7 +74,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Controls
 
         private void XamColorPickerEx_LostFocus(object sender, EventArgs e)
         {
-            if (_undoManager != null && _baseObjects.Count > 0)
+            if (_undoManager != null && _colorPropertyName != null && _baseObjects.Count > 0)
             {
                 _undoManager.Enabled = true;
 
@@ -240,13 +240,22 @@ namespace FENRATRA.Talnedor.UI.WPF.Controls
 
         private void DataGridManager_CellEditEnding(object sender, DataGridCellEditEndingEventArgs e)
         {
+            if (e.EditAction == DataGridEditAction.Cancel)
+            {
+                return;
+            }
             var bo = e.Row.DataContext as BaseObject;
             if (bo != null)
             {
-                UndoManager.Instance?.NewOperation();
-                var newValue = ReflectionSupport.GetPropertyValue(e.Row.DataContext, e.Column.SortMemberPath);
-                bo.TrackUndoChange(e.Column.SortMemberPath, m_OldValue, newValue);
-                UndoManager.Instance?.Commit("Edited " + bo.Name + "." + e.Column.SortMemberPath);
+                var oldValue = m_OldValue;
+                var path = e.Column.SortMemberPath;
+                Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
+                {
+                    UndoManager.Instance?.NewOperation();
+                    var newValue = ReflectionSupport.GetPropertyValue(bo, path);
+                    bo.TrackUndoChange(path, oldValue, newValue);
+                    UndoManager.Instance?.Commit("Edited " + bo.Name + "." + path);
+                }));
             }
         }
 
