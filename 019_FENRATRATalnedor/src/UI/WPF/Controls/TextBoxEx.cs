@@ -144,7 +144,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Controls
         protected void UpdateSource()
         {
             // No need to update anything if we have not changed the value 
-            if (UpdateOnlyIfDifferent && (OriginalText == Text || LastUpdatedText == Text))
+            if (UpdateOnlyIfDifferent && LastUpdatedText == Text)
                 return;
 
             // Update binding source only if we have a Binding object
