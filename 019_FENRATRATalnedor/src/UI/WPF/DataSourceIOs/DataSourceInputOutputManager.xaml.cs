@@ -114,6 +114,7 @@ namespace FENRATRA.Talnedor.UI.WPF.DataSourceIOs
             project = null;
 
             this.DataContext = null;
+            this.collectionView = null;
 
             return true;
         }
@@ -293,6 +294,7 @@ namespace FENRATRA.Talnedor.UI.WPF.DataSourceIOs
             {
                 this.filterText = value;
                 this.Filter();
+                this.NotifyPropertyChanged( "ObjectsCount" );
             }
 
             get
