@@ -94,7 +94,10 @@ namespace FENRATRA.Talnedor.UI.WPF.DataTypes
 
         private void DataGrid_CellEditEnding(object sender, System.Windows.Controls.DataGridCellEditEndingEventArgs e)
         {
-			this.AfterOperation("Edit Datatype Field");
+			// The binding writes the edited value after this event, so the after snapshot is deferred.
+			// The before snapshot is kept for it, as editing the next cell takes a new one first.
+			var oldFields = m_OldFields;
+			this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new System.Action(() => this.AfterOperation("Edit Datatype Field", oldFields)));
         }
 
 
@@ -118,11 +121,12 @@ namespace FENRATRA.Talnedor.UI.WPF.DataTypes
 			}
 		}
 
-		private void AfterOperation(string operationDescription)
+		private void AfterOperation(string operationDescription, ObservableCollection<IUserDefinedTypeField> oldFields = null)
 		{
+			oldFields = oldFields ?? m_OldFields;
 			// With no earlier snapshot there is no old state to record, so nothing is tracked or
 			// committed.
-			if (m_OldFields == null)
+			if (oldFields == null)
 				return;
 
 			UserDefinedType userDefType = this.UserDefinedType as UserDefinedType;
@@ -138,7 +142,7 @@ namespace FENRATRA.Talnedor.UI.WPF.DataTypes
 
 			// Records the old and new field lists as one undo change. It is skipped when the
 			// object is not the concrete UserDefinedType.
-			userDefType?.TrackUndoChange("Fields", m_OldFields, newFields);
+			userDefType?.TrackUndoChange("Fields", oldFields, newFields);
 
 			FENRATRA.Undo.UndoManager.Instance?.Commit(operationDescription);
 		}
