@@ -38,6 +38,11 @@ namespace FENRATRA.Talnedor.UI.WPF
             btn_Ok.IsEnabled = false;
             m_RootNodes = new List<TreeNode>();
             this.Loaded += new RoutedEventHandler(Window_Loaded);
+            this.Closed += (s, e) =>
+            {
+                if (m_SimulationContext != null)
+                    m_SimulationContext.TagSubscriptionManager.OnBrowseDataSourcesEvent -= TagSubscriptionManager_OnBrowseDataSourcesEvent;
+            };
         }
 
         void UpdateUIText()
@@ -262,7 +267,7 @@ namespace FENRATRA.Talnedor.UI.WPF
         /// <summary>
         /// For OPC DA, the parent label (localhost or a workstation) is the machine that gets
         /// browsed, and the server list is filled synchronously. For OPC UA, the result arrives
-        /// through OnBrowseDataSourcesEvent, and the handler is added again on every call.
+        /// through OnBrowseDataSourcesEvent, and the handler is registered once at a time.
         /// </summary>
         void BrowseInstance(TreeNode node)
         {
@@ -300,6 +305,7 @@ namespace FENRATRA.Talnedor.UI.WPF
                 // The event handler fills whichever type node was browsed last, so a result that
                 // arrives late is attached to the current node.
                 m_BrowseInstance = node;
+                m_SimulationContext.TagSubscriptionManager.OnBrowseDataSourcesEvent -= TagSubscriptionManager_OnBrowseDataSourcesEvent;
                 m_SimulationContext.TagSubscriptionManager.OnBrowseDataSourcesEvent += TagSubscriptionManager_OnBrowseDataSourcesEvent;
 
                 m_SimulationContext.TagSubscriptionManager.browseDataSources(TagDataSourceBrowseType.OPC_UA_SERVERS, node.Parent.Label);
@@ -468,11 +474,12 @@ namespace FENRATRA.Talnedor.UI.WPF
                     }
                 }
             }            
+            Dispatcher.BeginInvoke(new Action(RefreshTreeLayout));
         }
 
         string FormatEndpointUrl(IMOPCUAServerEndpoint ep)
         {
-            return ep.ServerEndpointUrl.Substring(0, ep.ServerEndpointUrl.IndexOf(':')+1) + " - " + 
+            return ep.ServerEndpointUrl + " - " + 
                 ep.SecurityMode.ToString() + " - " + ep.SecurityPolicy;
         }
 
