@@ -76,6 +76,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.Conveyors
             SetValue(ForwardSpeedAdjustmentPEProperty);
             SetValue(ReverseSpeedAdjustmentPEProperty);
             SetValue(BeltDirectionAngleProperty);
+            SetValue(DistanceTravelledProperty);
             SetValue(EnableEncoderProperty);
             SetValue(MaxDistanceTravelledProperty);
             SetValue(SurfaceVisibleProperty);
@@ -262,8 +263,8 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.Conveyors
             new UIPropertyMetadata(null, ViewModelBaseEntity.OnPropertyValueChanged));
 
         /// <summary>
-        /// This is registered here but has no refresh call in the selection handler, so it keeps
-        /// whatever value was last set on it.
+        /// This is registered here and is re-read in the selection handler along with the other
+        /// properties.
         /// </summary>
         public static readonly DependencyProperty DistanceTravelledProperty = DependencyProperty.Register("DistanceTravelled", typeof(uint?), typeof(ViewModelConveyor),
             new UIPropertyMetadata(null, ViewModelBaseEntity.OnPropertyValueChanged));
