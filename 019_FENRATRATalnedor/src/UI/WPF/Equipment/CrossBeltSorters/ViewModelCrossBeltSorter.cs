@@ -41,6 +41,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.CrossBeltSorters
             SetValue(BeltWidthProperty);
             SetValue(NumBeltsPerIslandProperty);
             SetValue(RunningProperty);
+            SetValue(SpeedProperty);
             SetValue(DefaultSpeedProperty);
             SetValue(BeltSpeedProperty);
             SetValue(ProductCountProperty);
@@ -59,6 +60,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.CrossBeltSorters
             SetValue(DecelerationTimeProperty);
             SetValue(UseAccelerationTimeProperty);
             SetValue(StartStopStatusProperty);
+            SetValue(DistanceTravelledProperty);
             SetValue(EnableEncoderProperty);
             SetValue(MaxDistanceTravelledProperty);
             // The visibility and colour properties for the base, islands and belts are set in
