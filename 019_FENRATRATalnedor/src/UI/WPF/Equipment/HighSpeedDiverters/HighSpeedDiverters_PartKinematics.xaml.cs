@@ -35,9 +35,10 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.HighSpeedDiverters
             
             base.AfterSourceChange();
             
-            // The rule list is rebuilt on each source change; unlike the other parts, this one
-            // does not check CurrentEditor or Project for null first.
-            adapterRule.ItemsSource = CurrentEditor.Project.Equipment.GetCollectionViewByInterface("FENRATRA.IRule.1", false);
+            // The rule list is rebuilt on each source change; like the other parts, this one
+            // checks CurrentEditor and Project for null first.
+            if (CurrentEditor != null && CurrentEditor.Project != null)
+                adapterRule.ItemsSource = CurrentEditor.Project.Equipment.GetCollectionViewByInterface("FENRATRA.IRule.1", false);
         }
 
     }
