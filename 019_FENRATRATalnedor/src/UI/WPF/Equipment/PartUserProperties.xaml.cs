@@ -35,6 +35,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment
         /// attached it first.
         /// </summary>
         private static Boolean _OnSimulationStateChangedAssigned;
+        private Boolean _simulationStateHandlerAttachedHere;
         private IBaseObject previousFirstComponent;
 
         public PartUserProperties()
@@ -68,10 +69,11 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment
 
         private void Cleanup()
         {
-            if (_OnSimulationStateChangedAssigned)
+            if (_OnSimulationStateChangedAssigned && _simulationStateHandlerAttachedHere)
             {
                 CurrentProject.OnSimulationStateChanged -= CurrentProject_OnSimulationStateChanged;
                 _OnSimulationStateChangedAssigned = false;
+                _simulationStateHandlerAttachedHere = false;
             }
         }
 
@@ -159,6 +161,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment
             {
                 CurrentProject.OnSimulationStateChanged += CurrentProject_OnSimulationStateChanged;
                 _OnSimulationStateChangedAssigned = true;
+                _simulationStateHandlerAttachedHere = true;
             }
         }
 
@@ -620,9 +623,8 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment
                 IBaseEquipment equipment = objectEntity as IBaseEquipment;
                 if (equipment != null)
                 {
-                    // The "before" value is the shared selection value, not each item's own value.
-                    // It can be null when items differ.
-                    var beforeEdit = equipment.MakeUndoableEdit(userPropertyName, GetUserPropertyValue(userPropertyName));
+                    // The "before" value is each item's own value.
+                    var beforeEdit = equipment.MakeUndoableEdit(userPropertyName, equipment.GetUserPropertyValue(userPropertyName));
                     var afterEdit = equipment.MakeUndoableEdit(userPropertyName, value);
                     beforeEdit.EditType = afterEdit.EditType = UndoableEditType.UserProperty;
                     // No undo record is made when old and new values are equal and non-null. A
