@@ -24,6 +24,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.Polylines
         /// fresh snapshot and then replaces it.
         /// </summary>
         private IUndoableEdit _undoOriginalChange;
+        private IPolyline _subscribedPolyline;
 
         public PolylinesPartGeometry()
         {
@@ -55,7 +56,10 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.Polylines
 
             // Keeps the snapshot in step when undo or redo rewrites Coordinates, otherwise the
             // next commit would start from a stale state.
+            if (_subscribedPolyline != null)
+                _subscribedPolyline.UndoChangeApplied -= PolyLine_UndoChangeApplied;
             polyLine.UndoChangeApplied += PolyLine_UndoChangeApplied;
+            _subscribedPolyline = polyLine;
         }
 
         private void PolyLine_UndoChangeApplied(IUndoableChange change, string propertyName, UndoEditMode mode)
