@@ -146,11 +146,10 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.ProductSchedules
                 // A zero interval would divide by zero, so it is plotted as a rate of 0 instead.
                 if (period.ProductInterval != 0)
                 {
-                    // Ten minutes is 6,000,000,000 ticks. Both operands are long, so the division
-                    // is integer and truncates before the result becomes a double. For example, an
-                    // interval of 600,000,000 ticks (60 s) gives 10, and an interval of
-                    // 700,000,000 ticks gives 8.
-                    productsPerMinute =  DateTime.MinValue.AddMinutes(10).Ticks / period.ProductInterval;
+                    // One minute is 600,000,000 ticks. The numerator is cast to double, so the
+                    // division keeps its fraction. For example, an interval of 600,000,000 ticks
+                    // (60 s) gives 1, and an interval of 1,200,000,000 ticks gives 0.5.
+                    productsPerMinute =  (double)DateTime.MinValue.AddMinutes(1).Ticks / period.ProductInterval;
                 }
                 else
                 {
