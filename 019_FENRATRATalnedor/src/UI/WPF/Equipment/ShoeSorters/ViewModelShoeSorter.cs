@@ -69,6 +69,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment.ShoeSorters {
             SetValue(DecelerationTimeProperty);
             SetValue(UseAccelerationTimeProperty);
             SetValue(StartStopStatusProperty);
+            SetValue(DistanceTravelledProperty);
             SetValue(EnableEncoderProperty);
             SetValue(MaxDistanceTravelledProperty);
             // Visibility and colour come in pairs for base, slats and shoes; keep both calls of a
