@@ -363,6 +363,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment
             this.SetValue(ViewModelPhysicsConveyor.ReversedProperty);
             this.SetValue(ViewModelPhysicsConveyor.BeltDirectionAngleProperty);
             this.SetValue(ViewModelPhysicsConveyor.UseAccelerationTimeProperty);
+            this.SetValue(ViewModelPhysicsConveyor.DistanceTravelledProperty);
             this.SetValue(ViewModelPhysicsConveyor.EnableEncoderProperty);
             this.SetValue(ViewModelPhysicsConveyor.MaxDistanceTravelledProperty);
             this.SetValue(ViewModelPhysicsConveyor.FrictionProperty);
