@@ -206,6 +206,15 @@ namespace FENRATRA.Talnedor.UI.WPF
             {
                 leftProject.Open(fileA, null, ref errors);
                 rightProject.Open(fileB, null, ref errors);
+                // Open reports load problems and notices alike, so the user decides whether to go on.
+                if (errors.Count > 0 &&
+                    MessageBox.Show("Opening the projects reported:" + Environment.NewLine + string.Join(Environment.NewLine, errors),
+                                    "Open project",
+                                    MessageBoxButton.OKCancel,
+                                    MessageBoxImage.Warning) != MessageBoxResult.OK)
+                {
+                    return null;
+                }
                 // No implicit unit conversion is done while comparing/merging so far. Allow this only for the same units.
                 if (leftProject.DistanceUnit != rightProject.DistanceUnit)
                 {
