@@ -1,6 +1,7 @@
 using System.Linq;
 using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Equipment;
+using FENRATRA.Talnedor.UI.WPF.Model;
 using Xunit;
 
 namespace FENRATRA.Tests.WPF
@@ -58,6 +59,23 @@ namespace FENRATRA.Tests.WPF
 			Assert.Equal(6.5, ((IConveyor)left.Equipment.Get("Infeed")).Length, 6);
 			Assert.NotNull(left.Equipment.Get("Spur"));
 			Assert.NotNull(left.Equipment.Get("Sensor"));
+		}
+
+		[Fact]
+		public void MergeDirectionPassesOverAnAllRowOfTheSameObject()
+		{
+			var (left, right) = TwoLines();
+			IProjectCompareResult result = new ProjectCompareResult(left, right);
+			result.DoCompare();
+			var equipment = Assert.Single(result.ManagerResults);
+			var infeed = equipment.Results.Single(r => r.LeftObject?.Name == "Infeed");
+			var conflicts = new ConflictItems();
+			conflicts.Items.Add(new ConflictItem { ManagerObjectName = equipment.ObjectBaseName, ObjectType = infeed.ObjectType, ObjectName = "Infeed", PropertyDisplayName = "-- ALL --" });
+			conflicts.Items.Add(new ConflictItem { ManagerObjectName = equipment.ObjectBaseName, ObjectType = infeed.ObjectType, ObjectName = "Infeed", PropertyName = "Length", PreferRightValue = true });
+
+			conflicts.UpdateMergeDirection(ref result);
+
+			Assert.True(Assert.Single(infeed.PropertyDifference).PreferRightValue);
 		}
 	}
 }

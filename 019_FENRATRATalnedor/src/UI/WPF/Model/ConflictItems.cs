@@ -134,9 +134,9 @@ namespace FENRATRA.Talnedor.UI.WPF.Model
         /// </summary>
         private bool GetRightPreferedValue(string managerObjName, string objType, string objName, string propName)
         {
-            // Rows built as "-- ALL --" have a null PropertyName, so if they come before the
-            // match, PropertyName.Equals throws.
-            var item = Items.FirstOrDefault(i => i.ManagerObjectName.Equals(managerObjName) && i.ObjectType.Equals(objType) && i.ObjectName.Equals(objName) && i.PropertyName.Equals(propName));
+            // Rows built as "-- ALL --" have a null PropertyName, so it is compared with the
+            // static string.Equals.
+            var item = Items.FirstOrDefault(i => i.ManagerObjectName.Equals(managerObjName) && i.ObjectType.Equals(objType) && i.ObjectName.Equals(objName) && string.Equals(i.PropertyName, propName));
             if (item == null)
             {
                 return false;
