@@ -49,6 +49,8 @@ namespace FENRATRA.Talnedor.UI.WPF.PLCIOs
 
     private bool enableDeviceIOCopyPaste = true;
 
+    private PropertyChangedEventHandler projectPropertyChanged;
+
     #endregion Private fields
 
     public PLCInputOutputManager( ISym3BaseEditor editor )
@@ -116,13 +118,14 @@ namespace FENRATRA.Talnedor.UI.WPF.PLCIOs
       // count are right before any change.
       Objects_CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, this.project.DeviceIOs.Objects));
       this.PLCs = this.project.Devices.Objects;
-      ((INotifyPropertyChanged)project).PropertyChanged += ( s, e ) =>
+      projectPropertyChanged = ( s, e ) =>
       {
         if (e.PropertyName == nameof(ISym3Project.SimulationIsRunning))
         {
           SimulationStateChanged();
         }
       };
+      ((INotifyPropertyChanged)project).PropertyChanged += projectPropertyChanged;
       if (this.project != null)
       {
         this.project.OnSimulationStateChanging += OnProjectSimulationRunningChanging;
@@ -160,6 +163,7 @@ namespace FENRATRA.Talnedor.UI.WPF.PLCIOs
     {
       project.OnSimulationStateChanging -= OnProjectSimulationRunningChanging;
       project.DeviceIOs.Objects.CollectionChanged -= Objects_CollectionChanged;
+      ((INotifyPropertyChanged)project).PropertyChanged -= projectPropertyChanged;
       collectionView = null;
       project = null;
       this.DataContext = null;
@@ -477,11 +481,15 @@ namespace FENRATRA.Talnedor.UI.WPF.PLCIOs
     /// </summary>
     private void DataGrid_CellEditEnding( object sender, DataGridCellEditEndingEventArgs e )
     {
-      UndoManager.Instance?.NewOperation();
-      object newValue = ReflectionSupport.GetPropertyValue(e.Row.DataContext, e.Column.SortMemberPath);
-      BaseObject tag = e.Row.DataContext as BaseObject;
-      tag?.TrackUndoChange(e.Column.SortMemberPath, m_OldValue, newValue);
-      UndoManager.Instance?.Commit("Set Tag " + tag?.Name + ", Property " + e.Column.SortMemberPath);
+      object oldValue = m_OldValue;
+      Dispatcher.BeginInvoke(new Action(() =>
+      {
+        UndoManager.Instance?.NewOperation();
+        object newValue = ReflectionSupport.GetPropertyValue(e.Row.DataContext, e.Column.SortMemberPath);
+        BaseObject tag = e.Row.DataContext as BaseObject;
+        tag?.TrackUndoChange(e.Column.SortMemberPath, oldValue, newValue);
+        UndoManager.Instance?.Commit("Set Tag " + tag?.Name + ", Property " + e.Column.SortMemberPath);
+      }));
       enableDeviceIOCopyPaste = true;
     }
 
@@ -545,6 +553,7 @@ namespace FENRATRA.Talnedor.UI.WPF.PLCIOs
         // Assigning Filter again makes the view re-evaluate every item.
         filterText = value;
         Filter();
+        NotifyPropertyChanged(nameof(ObjectsCount));
       }
     }
 
@@ -563,7 +572,7 @@ namespace FENRATRA.Talnedor.UI.WPF.PLCIOs
       IBaseObject tag = obj as IBaseObject;
       if (tag == null)
         return false;
-      return (tag.Name.ToLower().Contains(FilterText));
+      return (tag.Name.ToLower().Contains(FilterText.ToLower()));
     }
 
     protected ListCollectionView GetListCollectionView()
