@@ -38,8 +38,8 @@ namespace FENRATRA.Talnedor.UI.WPF.PLCs
             "OnMessageReceivedHandler", typeof(string), typeof(ViewModelPLC), new UIPropertyMetadata(null, OnPropertyValueChanged));
 
         /// <summary>
-        /// The default list instance in the metadata is one object shared by every ViewModelPLC
-        /// that never assigns DeviceTypes, so Add calls on one instance show up in all of them.
+        /// The default list instance in the metadata is one object shared by every ViewModelPLC,
+        /// so each instance assigns its own list in the constructor.
         /// </summary>
         public static readonly DependencyProperty DeviceTypesProperty = DependencyProperty.Register(
             nameof(DeviceTypes), typeof(List<object>), typeof(ViewModelPLC), new UIPropertyMetadata(new List<object>()));
@@ -62,6 +62,7 @@ namespace FENRATRA.Talnedor.UI.WPF.PLCs
         public ViewModelPLC(ISym3BaseEditor editor)
             :base(editor)
         {
+            DeviceTypes = new List<object>();
         }
 
         /// <summary>
