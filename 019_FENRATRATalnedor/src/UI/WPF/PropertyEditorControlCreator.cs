@@ -107,7 +107,7 @@ namespace FENRATRA.Talnedor.UI.WPF
 					as UserControl;
 			}
 
-			if (Directory.Exists(ToolApplication.ExecutingPath))
+			if (Directory.Exists(ToolApplication.ExecutingPath + "\\Components\\"))
 			{
 				foreach (var componentFile in Directory.GetFiles(ToolApplication.ExecutingPath + "\\Components\\"))
 				{
