@@ -12,13 +12,21 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
     public partial class EquipmentEditor2 : UserControl
     {
         /// <summary>
-        /// No change callback is registered, so the selection is synced from Equipment only when
-        /// Project changes.
+        /// A change callback syncs the selection from Equipment whenever Equipment changes.
         /// </summary>
         public static readonly DependencyProperty EquipmentProperty =
             DependencyProperty.Register(
                 "Equipment", typeof(IBaseEquipment), typeof(EquipmentEditor2),
-                new UIPropertyMetadata(null));
+                new UIPropertyMetadata(null,
+                    new PropertyChangedCallback(OnEquipmentChanged)));
+
+        private static void OnEquipmentChanged(DependencyObject sender, DependencyPropertyChangedEventArgs args)
+        {
+            EquipmentEditor2 control = (EquipmentEditor2)sender;
+            if (control.Project == null || control.PART_SelectorCombo == null) return;
+            control.PART_SelectorCombo.SelectedItem =
+                control.Equipment == null ? (object)control.nullEntity : control.Equipment;
+        }
 
         public static readonly DependencyProperty ProjectProperty =
             DependencyProperty.Register(
