@@ -213,7 +213,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
             (
                 "DefaultLogicalProcessorChanged",
                 RoutingStrategy.Direct,
-                typeof(RoutedPropertyChangedEventHandler<double>),
+                typeof(RoutedPropertyChangedEventHandler<ILogicalProcessor>),
                 typeof( LogicalProcessorEditor )
             );
 
@@ -225,7 +225,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
 
         private void OnDefaultLogicalProcessorChanged( LogicalProcessor oldValue, LogicalProcessor newValue)
         {
-            RoutedPropertyChangedEventArgs<LogicalProcessor> evtArgs = new RoutedPropertyChangedEventArgs<LogicalProcessor>(oldValue, newValue);
+            RoutedPropertyChangedEventArgs<ILogicalProcessor> evtArgs = new RoutedPropertyChangedEventArgs<ILogicalProcessor>(oldValue, newValue);
             evtArgs.RoutedEvent = LogicalProcessorEditor.DefaultLogicalProcessorChangedEvent;
             RaiseEvent( evtArgs );
         }
