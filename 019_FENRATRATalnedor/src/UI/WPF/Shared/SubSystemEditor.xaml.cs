@@ -221,7 +221,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
             (
                 "DefaultSubSystemChanged",
                 RoutingStrategy.Direct,
-                typeof(RoutedPropertyChangedEventHandler<double>),
+                typeof(RoutedPropertyChangedEventHandler<ISubSystem>),
                 typeof(SubSystemEditor)
             );
 
@@ -233,7 +233,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
 
         private void OnDefaultSubSystemChanged(SubSystem oldValue, SubSystem newValue)
         {
-            RoutedPropertyChangedEventArgs<SubSystem> evtArgs = new RoutedPropertyChangedEventArgs<SubSystem>(oldValue, newValue);
+            RoutedPropertyChangedEventArgs<ISubSystem> evtArgs = new RoutedPropertyChangedEventArgs<ISubSystem>(oldValue, newValue);
             evtArgs.RoutedEvent = SubSystemEditor.DefaultSubSystemChangedEvent;
             RaiseEvent( evtArgs );
         }
