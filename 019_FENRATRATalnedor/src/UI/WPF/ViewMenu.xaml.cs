@@ -443,16 +443,16 @@ namespace FENRATRA.Talnedor.UI.WPF
 
         private void UpdateDefaultCheckbox()
         {
-            // This dereferences CurrentProject unguarded. The checkbox applies only to the first
+            // Views without a project are skipped. The checkbox applies only to the first
             // item, and only for OPERATOR and INDIVIDUAL products.
-            if (this.CurrentProject.Product == Sym3SuiteProduct.OPERATOR || this.CurrentProject.Product == Sym3SuiteProduct.INDIVIDUAL)
+            if (this.CurrentProject != null && (this.CurrentProject.Product == Sym3SuiteProduct.OPERATOR || this.CurrentProject.Product == Sym3SuiteProduct.INDIVIDUAL))
             {
                 if (this.listBox.SelectedIndex == 0)
                 {
                     cbDefaultAction.Visibility = Visibility.Visible;
-                    // IsChecked.Value throws while IsChecked is null, which the nullable
-                    // IsDefaultAction binding can produce.
-                    if (cbDefaultAction.IsChecked.Value)
+                    // IsChecked is null while the nullable IsDefaultAction binding is null,
+                    // which is treated as unchecked.
+                    if (cbDefaultAction.IsChecked == true)
                     {
                         lblDefaultAction.Visibility = Visibility.Visible;
                     }
