@@ -443,9 +443,9 @@ namespace FENRATRA.Talnedor.UI.WPF
         void entity_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // A DependencyObject may only be touched on its dispatcher thread. Changes from other
-            // threads are queued at Inactive priority.
+            // threads are queued at Normal priority.
             if (CheckAccess()) UpdateProperty(e.PropertyName);
-            else Dispatcher.BeginInvoke(new Action(() => UpdateProperty(e.PropertyName)), DispatcherPriority.Inactive);
+            else Dispatcher.BeginInvoke(new Action(() => UpdateProperty(e.PropertyName)), DispatcherPriority.Normal);
         }
 
         private void UpdateProperty(string propertyName)
