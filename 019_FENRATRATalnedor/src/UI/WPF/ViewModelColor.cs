@@ -51,8 +51,8 @@ namespace FENRATRA.Talnedor.UI.WPF {
                 new System.Windows.UIPropertyMetadata(null, new System.Windows.PropertyChangedCallback(OnPropertyValueChanged)));
 
         /// <summary>
-        /// ActiveColor is registered but not refreshed in OnSelectedObjectsChanged, so it keeps its
-        /// last value when the selection changes.
+        /// ActiveColor is refreshed in OnSelectedObjectsChanged with the other properties, so it
+        /// follows the selection when it changes.
         /// </summary>
         public static readonly Property ActiveColorProperty =
             Property.Register("ActiveColor",
@@ -82,6 +82,7 @@ namespace FENRATRA.Talnedor.UI.WPF {
             SetValue(FlashProperty);
             SetValue(FlashRateProperty);
             SetValue(SubSystemProperty);
+            SetValue(ActiveColorProperty);
 
         }
 
