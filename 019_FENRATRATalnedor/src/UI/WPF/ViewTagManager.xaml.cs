@@ -575,13 +575,10 @@ namespace FENRATRA.Talnedor.UI.WPF
             // Product is a flag set, so it is tested with a mask. Index 2 is the "Locate
             // Equipment" context menu item, which is hidden for non-operator projects.
             m_DisplayTagEquipmentProperties = (project.Product & Sym3SuiteProduct.Sym3Operator) == Sym3SuiteProduct.Sym3Operator;
-            if (!m_DisplayTagEquipmentProperties)
+            MenuItem menuItem = this.dataGrid.ContextMenu.Items[2] as MenuItem;
+            if(menuItem != null)
             {
-                MenuItem menuItem = this.dataGrid.ContextMenu.Items[2] as MenuItem;
-                if(menuItem != null)
-                {
-                    menuItem.Visibility = Visibility.Collapsed;
-                }
+                menuItem.Visibility = m_DisplayTagEquipmentProperties ? Visibility.Visible : Visibility.Collapsed;
             }
             UpdateDataGridColumns();
             bool result = base.AttachProject(project);
