@@ -251,6 +251,8 @@ namespace FENRATRA.Talnedor.UI.WPF.WinformIntegration
                 return;
 
             this.project = project;
+            if (userModel != null)
+                userModel.PropertyChanged -= userModel_PropertyChanged;
             userModel = userType;
 
             if (SimulationContext == null)
