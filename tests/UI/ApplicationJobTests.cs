@@ -70,6 +70,26 @@ namespace FENRATRA.Tests.UI
         }
 
         [Fact]
+        public void WindowSizeIsRestoredAtTheNextStart()
+        {
+            using (var t = new TestApplication())
+            {
+                t.Show();
+                t.Form.WindowState = FormWindowState.Normal;
+                t.Form.Size = new System.Drawing.Size(900, 700);
+                Pump();
+                System.Drawing.Size saved = t.Form.Size;
+                t.App.CloseApplication();
+
+                using (var again = new TestApplication(t.Company))
+                {
+                    again.Show();
+                    Assert.Equal(saved, again.Form.Size);
+                }
+            }
+        }
+
+        [Fact]
         public void MessageWithDontShowAgainIsRemembered()
         {
             using (var t = new TestApplication())

@@ -730,7 +730,7 @@ namespace FENRATRA.SAF
                 {
                     if (ApplicationForm.IsResizable)
                     {
-                        ApplicationForm.ClientSize = formSize;
+                        ApplicationForm.Size = formSize;
                     }
                 }
 
@@ -827,7 +827,7 @@ namespace FENRATRA.SAF
             {
                 try
                 {
-                    DockableControlPanesCollection dockablePanelsCount = DockManager.ControlPanes;
+                    int dockablePanelsCount = DockManager.ControlPanes.Count;
                     // Load the XML from our file stream
                     if (_BinarySerializing)
                     {
@@ -838,7 +838,7 @@ namespace FENRATRA.SAF
                         DockManager.LoadFromXML(readWriteStream);
                     }
 
-                    if (DockManager.ControlPanes.Count != dockablePanelsCount.Count)
+                    if (DockManager.ControlPanes.Count != dockablePanelsCount)
                     {
                         return false;
                     }
