@@ -40,6 +40,16 @@ namespace FENRATRA.Tests.UI
         }
 
         [Fact]
+        public void AComboBoxToolAddsNoInstance()
+        {
+            using (var t = new TestApplication())
+            {
+                IRibbonTool tool = Factory.CreateRibbonTool("ToolChoice", "Choice", "", ToolType.ComboBox, ToolSize.Large, "", "Home", "Start", null, null);
+                Assert.Null(t.App.AddRibbonTool(tool));
+            }
+        }
+
+        [Fact]
         public void SettingsKeepTypedValuesAndMarkedFieldsAcrossStarts()
         {
             using (var t = new TestApplication())

@@ -62,6 +62,7 @@ namespace FENRATRA.SAF
             object im32, object im16, string shortcut)
         {
             ToolBase tool = CreateToolFromType(toolKey, toolType);
+            if (tool == null) { return; }
 
             tool.SharedPropsInternal.Caption = LanguageService.Instance.Get(toolText);
 
@@ -149,7 +150,7 @@ namespace FENRATRA.SAF
 
             //Infragistics: group.Key = group.Tab.Key + "." + groupKey, so it is not groupKey
             //so for us groupKey is what we'll use
-            string ribbonTabKey = tab.Caption;
+            string ribbonTabKey = tab.Key;
             string ribbonTabGroupKey = groupKey;
             
             // These throw if either appearance was never assigned; AddRibbonTool only assigns one
