@@ -156,6 +156,11 @@ namespace FENRATRA.UI.Controls
 		private void Office2007ListView_DrawItem(object sender, DrawListViewItemEventArgs e)
 		{
 			Office2007ListViewItem item = e.Item as Office2007ListViewItem;
+			if (item == null)
+			{
+				e.DrawDefault = true;
+				return;
+			}
 			Rectangle itemRectangle = new Rectangle(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height);
 
 			// 畫出 Hot 時的 Item.
