@@ -131,7 +131,7 @@ namespace FENRATRA.UI.Controls
       }
       set
       {
-        (this as self.Scintilla).Folding.IsEnabled = true;
+        (this as self.Scintilla).Folding.IsEnabled = value;
       }
     }
 
