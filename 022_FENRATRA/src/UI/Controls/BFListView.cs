@@ -236,6 +236,7 @@ namespace FENRATRA.UI.Controls
 			format.Trimming = StringTrimming.None;
 			layoutRectangle.X += iconWidth;
 			graphics.DrawString(toolItem.Text, this.m_fontMain, this.m_brushText, layoutRectangle, format);
+			format.Dispose();
 		}
 
 		/// <summary>
@@ -295,6 +296,7 @@ namespace FENRATRA.UI.Controls
 			RectangleF subTextRect = layoutRectangle;
 			subTextRect.Y = layoutRectangle.Y + 14;
 			graphics.DrawString(toolItem.SubText, m_fontMain, m_brushSubText, subTextRect, format);
+			format.Dispose();
 		}
 
         /// <summary>
@@ -343,6 +345,7 @@ namespace FENRATRA.UI.Controls
 			layoutRectangle.Width -= iconWidth;
 			layoutRectangle.Y = Bounds.Y + (Bounds.Height - (2*m_fontSize)) / 2 - 4;
 			graphics.DrawString(toolItem.Text, m_fontMain, m_brushText, layoutRectangle, format);
+			format.Dispose();
 		}
 
 		/// <summary>

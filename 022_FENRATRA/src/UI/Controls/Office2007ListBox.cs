@@ -131,6 +131,9 @@ namespace FENRATRA.UI.Controls
       RectangleF textRectangle = new RectangleF(textPoint.X, textPoint.Y, this.Bounds.Width - item.MarginLeft * 2, 14);
 
       g.DrawString(item.Text, font, sb, textRectangle, sf);
+      sf.Dispose();
+      sb.Dispose();
+      font.Dispose();
     }
 
     /// <summary>
