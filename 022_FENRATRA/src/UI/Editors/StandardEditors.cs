@@ -41,7 +41,7 @@ namespace FENRATRA.UI.Editors
 
     public static EmbeddableEditorBase EditorDateTime()
     {
-      return new FontNameEditor();
+      return new DateTimeEditor();
     }
 
     /// <summary>
@@ -319,6 +319,7 @@ namespace FENRATRA.UI.Editors
       for (int r = 0; r < lst.Items.Count; r++)
       {
         ListViewItem item = lst.Items[r];
+        item.Checked = false;
         foreach (string s in values)
         {
           string value = "";
@@ -333,8 +334,7 @@ namespace FENRATRA.UI.Editors
 
           if (s.Trim() == value)
           {
-            // Items are only ever checked here, never unchecked, so a check left from an earlier
-            // drop-down stays.
+            // Every item is cleared first, so only flags in the current value end up checked.
             item.Checked = true;
           }
         }
