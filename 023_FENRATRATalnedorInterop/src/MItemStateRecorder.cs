@@ -81,10 +81,7 @@ namespace FENRATRA.Talnedor.Interop
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] System.Boolean disposing)
         {
-            if (!disposing)
-            {
-                DestroyNative();
-            }
+            DestroyNative();
         }
 
         public void Dispose()
