@@ -56,9 +56,9 @@ namespace FENRATRA.Talnedor.Interop
         /// <summary>
         /// Only the true path runs __dtor_MRuntimeSetupControl. A call with false releases nothing.
         /// </summary>
-        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.__dtor_MRuntimeSetupControl();
                 return;

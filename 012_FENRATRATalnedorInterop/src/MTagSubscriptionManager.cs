@@ -11,9 +11,9 @@ namespace FENRATRA.Talnedor.Interop
         /// Only the true path reaches __dtor_MTagSubscriptionManager and from there Clear(). A call
         /// with false releases nothing.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.__dtor_MTagSubscriptionManager();
             }
