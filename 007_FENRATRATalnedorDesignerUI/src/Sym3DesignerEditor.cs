@@ -131,7 +131,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 				}
 				m_currentProject.VersionControl.CommitMessage = text;
 			}
-			string text2;
+			string filePath;
 			if (string.IsNullOrEmpty(fileName))
 			{
 				SaveFileDialog saveFileDialog = new SaveFileDialog();
@@ -141,17 +141,17 @@ namespace FENRATRA.Talnedor.Designer.UI
 				{
 					return ExecuteActionResult.ActionCancelByUser;
 				}
-				text2 = saveFileDialog.FileName;
+				filePath = saveFileDialog.FileName;
 			}
 			else
 			{
-				text2 = fileName;
+				filePath = fileName;
 			}
 			// Timer slot 1 measures only the save dialog. Slot 3 is used by ExecuteAction.
 			ToolExecutingTime.Instance.Start(1);
 			if (new FormSaving
 			{
-				File = text2,
+				File = filePath,
 				Project = m_currentProject
 			}.ShowDialog() != DialogResult.OK)
 			{
@@ -160,7 +160,7 @@ namespace FENRATRA.Talnedor.Designer.UI
 				return ExecuteActionResult.ActionError;
 			}
 			string arg = ToolExecutingTime.Instance.Stop(1);
-			m_logger.Info("Project \"{0}\" has been saved in {1}", new object[2] { text2, arg });
+			m_logger.Info("Project \"{0}\" has been saved in {1}", new object[2] { filePath, arg });
 			// The recent file is taken from the project after saving. It reflects the new path
 			// when a save-as changed it.
 			m_recentFilesManager.AddFile(m_currentProject.FileName);
@@ -727,9 +727,9 @@ namespace FENRATRA.Talnedor.Designer.UI
 			{
 				m_currentProject.Reports.OnObjectsAdded += base.OnObjectsAdded;
 				m_currentProject.Reports.OnObjectsRemoved += base.OnObjectsRemoved;
-				foreach (IReport object2 in m_currentProject.Reports.Objects)
+				foreach (IReport report in m_currentProject.Reports.Objects)
 				{
-					SubscribeReportEvents(object2);
+					SubscribeReportEvents(report);
 				}
 			}
 			if (m_currentProject.SimulationScripts != null)
@@ -764,9 +764,9 @@ namespace FENRATRA.Talnedor.Designer.UI
 			{
 				m_currentProject.Reports.OnObjectsAdded -= base.OnObjectsAdded;
 				m_currentProject.Reports.OnObjectsRemoved -= base.OnObjectsRemoved;
-				foreach (IReport object2 in m_currentProject.Reports.Objects)
+				foreach (IReport report in m_currentProject.Reports.Objects)
 				{
-					UnsubscribeReportEvents(object2);
+					UnsubscribeReportEvents(report);
 				}
 			}
 			if (DesignerProject.SimulationScripts != null)
@@ -1032,11 +1032,11 @@ namespace FENRATRA.Talnedor.Designer.UI
 					UseShellExecute = false,
 					FileName = text
 				};
-				string text2 = base.Application.ProductName.ToLower();
+				string productName = base.Application.ProductName.ToLower();
 				// The player is told which product launched it. Any product name containing
 				// "integrator" gets piIntegrator; every other name gets piDesigner.
 				string arguments = "piDesigner";
-				if (text2.Contains("integrator"))
+				if (productName.Contains("integrator"))
 				{
 					arguments = "piIntegrator";
 				}
@@ -1263,22 +1263,22 @@ namespace FENRATRA.Talnedor.Designer.UI
 			// and only hours, minutes and seconds are shown, each zero-padded to two digits.
 			DateTime dateTime = DateTime.FromFileTime(base.SimulationContext.FutureObserver.SimulationTime);
 			int eventQueueSize = base.SimulationContext.FutureObserver.EventQueueSize;
-			string text = dateTime.Hour.ToString();
+			string hours = dateTime.Hour.ToString();
 			if (dateTime.Hour < 10)
 			{
-				text = "0" + text;
+				hours = "0" + hours;
 			}
-			string text2 = dateTime.Minute.ToString();
+			string minutes = dateTime.Minute.ToString();
 			if (dateTime.Minute < 10)
 			{
-				text2 = "0" + text2;
+				minutes = "0" + minutes;
 			}
-			string text3 = dateTime.Second.ToString();
+			string seconds = dateTime.Second.ToString();
 			if (dateTime.Second < 10)
 			{
-				text3 = "0" + text3;
+				seconds = "0" + seconds;
 			}
-			base.Sym3Application.StatusBarText = $"Simulation Time = {text}:{text2}:{text3}  Event Queue Size = {eventQueueSize}";
+			base.Sym3Application.StatusBarText = $"Simulation Time = {hours}:{minutes}:{seconds}  Event Queue Size = {eventQueueSize}";
 		}
 
 		private void CreateDefaultReports(ISym3Project project)
@@ -1499,17 +1499,17 @@ namespace FENRATRA.Talnedor.Designer.UI
 		{
 			// The dump folder is created under the user's documents, inside a folder named after
 			// the product.
-			string text = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), base.Application.ProductName, "Dumps");
-			if (!Directory.Exists(text))
+			string dumpFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), base.Application.ProductName, "Dumps");
+			if (!Directory.Exists(dumpFolder))
 			{
-				Directory.CreateDirectory(text);
+				Directory.CreateDirectory(dumpFolder);
 			}
 			// Dump files are named by local time to the second. Two dumps in the same second share
 			// a name.
 			string file = string.Format("{0:yyyy_MM_dd_HHmmss}_EventQueue.csv", DateTime.Now);
-			string text2 = Path.Combine(text, file);
-			base.Project.DumpEventQueue(text2);
-			return text2;
+			string dumpFile = Path.Combine(dumpFolder, file);
+			base.Project.DumpEventQueue(dumpFile);
+			return dumpFile;
 		}
 
 		public void ActionImportSchedules()
@@ -1653,16 +1653,16 @@ namespace FENRATRA.Talnedor.Designer.UI
 							// ProductScheduleStruct is a struct, so the dictionary hands back a
 							// copy. Every change must be written back with `dictionary[j] = ...`,
 							// or it is lost.
-							ProductScheduleStruct value2 = dictionary[j];
-							if (value2.periods == null)
+							ProductScheduleStruct schedule = dictionary[j];
+							if (schedule.periods == null)
 							{
-								value2.periods = new List<IProductSchedulePeriod>();
+								schedule.periods = new List<IProductSchedulePeriod>();
 							}
 							// A new period row closes the previous period. Its end time becomes
 							// this row's start, and its raw count is turned into an interval.
-							if (value2.periods.Count > 0)
+							if (schedule.periods.Count > 0)
 							{
-								IProductSchedulePeriod productSchedulePeriod = value2.periods[value2.periods.Count - 1];
+								IProductSchedulePeriod productSchedulePeriod = schedule.periods[schedule.periods.Count - 1];
 								// A time of 0 (midnight) after an earlier period is read as the
 								// end of the day, 24 h = 864,000,000,000 ticks. This lets a final
 								// "00:00" row close the last period of the day.
@@ -1686,131 +1686,131 @@ namespace FENRATRA.Talnedor.Designer.UI
 								// or less leaves the interval unchanged.
 								if (productInterval > 0)
 								{
-									value2.totalProducts += Convert.ToInt32(productInterval);
+									schedule.totalProducts += Convert.ToInt32(productInterval);
 									productInterval = (productSchedulePeriod.EndTime - productSchedulePeriod.StartTime) / productInterval;
 									productSchedulePeriod.ProductInterval = productInterval;
 								}
-								value2.periods[value2.periods.Count - 1] = productSchedulePeriod;
+								schedule.periods[schedule.periods.Count - 1] = productSchedulePeriod;
 							}
-							IProductSchedulePeriod productSchedulePeriod2 = new ProductSchedulePeriod();
-							productSchedulePeriod2.StartTime = (long)obj;
-							productSchedulePeriod2.ProductInterval = 0L;
+							IProductSchedulePeriod newPeriod = new ProductSchedulePeriod();
+							newPeriod.StartTime = (long)obj;
+							newPeriod.ProductInterval = 0L;
 							// A cell that is not a whole number leaves the new period's count at
 							// 0.
 							if (long.TryParse(value.ToString(), out var result))
 							{
-								productSchedulePeriod2.ProductInterval = result;
+								newPeriod.ProductInterval = result;
 							}
-							value2.periods.Add(productSchedulePeriod2);
-							dictionary[j] = value2;
+							schedule.periods.Add(newPeriod);
+							dictionary[j] = schedule;
 							continue;
 						}
 						switch (obj as string)
 						{
 						case "enabled":
 						{
-							ProductScheduleStruct value3 = dictionary[j];
+							ProductScheduleStruct schedule = dictionary[j];
 							// Only the text "true" enables a schedule, in any case. An Excel
 							// boolean TRUE also matches, because its string form is "True".
 							// Anything else leaves the schedule disabled.
-							value3.enable = value.ToString().ToLower() == "true";
-							dictionary[j] = value3;
+							schedule.enable = value.ToString().ToLower() == "true";
+							dictionary[j] = schedule;
 							break;
 						}
 						case "orientation":
 						{
-							ProductScheduleStruct value3 = dictionary[j];
+							ProductScheduleStruct schedule = dictionary[j];
 							// "randomised" maps to orientation 0. Any other text maps to 1, which
 							// is the default set with the name.
-							value3.orientation = ((value.ToString().ToLower() == "randomised") ? 0 : 1);
-							dictionary[j] = value3;
+							schedule.orientation = ((value.ToString().ToLower() == "randomised") ? 0 : 1);
+							dictionary[j] = schedule;
 							break;
 						}
 						case "shape":
 						{
-							ProductScheduleStruct value3 = dictionary[j];
-							value3.shape = value.ToString();
-							dictionary[j] = value3;
+							ProductScheduleStruct schedule = dictionary[j];
+							schedule.shape = value.ToString();
+							dictionary[j] = schedule;
 							break;
 						}
 						case "entry points":
 						{
-							ProductScheduleStruct value3 = dictionary[j];
+							ProductScheduleStruct schedule = dictionary[j];
 							// Entry points are a comma-separated list of equipment names. Names
 							// that do not resolve are dropped quietly.
-							value3.entrys = FindEntryEquipment(value.ToString());
-							dictionary[j] = value3;
+							schedule.entrys = FindEntryEquipment(value.ToString());
+							dictionary[j] = schedule;
 							break;
 						}
 						case "destinations":
 						{
-							ProductScheduleStruct value3 = dictionary[j];
-							value3.destination = value.ToString();
-							dictionary[j] = value3;
+							ProductScheduleStruct schedule = dictionary[j];
+							schedule.destination = value.ToString();
+							dictionary[j] = schedule;
 							break;
 						}
 						case "length min":
 						{
-							ProductScheduleStruct value3 = dictionary[j];
-							if (double.TryParse(value.ToString(), out var result2))
+							ProductScheduleStruct schedule = dictionary[j];
+							if (double.TryParse(value.ToString(), out var parsed))
 							{
 								// Sheet dimensions are scaled by 100 before the later
 								// ConvertToCurrentUnit call. For example, 0.4 becomes 40. A cell
 								// that does not parse leaves the limit null, so no element is
 								// written for it.
-								value3.minLength = result2 * 100.0;
+								schedule.minLength = parsed * 100.0;
 							}
-							dictionary[j] = value3;
+							dictionary[j] = schedule;
 							break;
 						}
 						case "length max":
 						{
-							ProductScheduleStruct value3 = dictionary[j];
+							ProductScheduleStruct schedule = dictionary[j];
 							if (double.TryParse(value.ToString(), out var result3))
 							{
-								value3.maxLength = result3 * 100.0;
+								schedule.maxLength = result3 * 100.0;
 							}
-							dictionary[j] = value3;
+							dictionary[j] = schedule;
 							break;
 						}
 						case "width min":
 						{
-							ProductScheduleStruct value3 = dictionary[j];
+							ProductScheduleStruct schedule = dictionary[j];
 							if (double.TryParse(value.ToString(), out var result4))
 							{
-								value3.minWidth = result4 * 100.0;
+								schedule.minWidth = result4 * 100.0;
 							}
-							dictionary[j] = value3;
+							dictionary[j] = schedule;
 							break;
 						}
 						case "width max":
 						{
-							ProductScheduleStruct value3 = dictionary[j];
+							ProductScheduleStruct schedule = dictionary[j];
 							if (double.TryParse(value.ToString(), out var result5))
 							{
-								value3.maxWidth = result5 * 100.0;
+								schedule.maxWidth = result5 * 100.0;
 							}
-							dictionary[j] = value3;
+							dictionary[j] = schedule;
 							break;
 						}
 						case "height min":
 						{
-							ProductScheduleStruct value3 = dictionary[j];
+							ProductScheduleStruct schedule = dictionary[j];
 							if (double.TryParse(value.ToString(), out var result6))
 							{
-								value3.minHeight = result6 * 100.0;
+								schedule.minHeight = result6 * 100.0;
 							}
-							dictionary[j] = value3;
+							dictionary[j] = schedule;
 							break;
 						}
 						case "height max":
 						{
-							ProductScheduleStruct value3 = dictionary[j];
+							ProductScheduleStruct schedule = dictionary[j];
 							if (double.TryParse(value.ToString(), out var result7))
 							{
-								value3.maxHeight = result7 * 100.0;
+								schedule.maxHeight = result7 * 100.0;
 							}
-							dictionary[j] = value3;
+							dictionary[j] = schedule;
 							break;
 						}
 						}
