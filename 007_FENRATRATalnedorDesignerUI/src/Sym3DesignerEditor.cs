@@ -109,8 +109,8 @@ namespace FENRATRA.Talnedor.Designer.UI
 			}
 			IntPtr handle = IntPtr.Zero;
 			handle = process.MainWindowHandle;
-			// 9 is SW_RESTORE. It un-minimises the window before bringing it to the foreground.
-			ShowWindowAsync(new HandleRef(null, handle), 9);
+			// SW_RESTORE un-minimises the window before bringing it to the foreground.
+			ShowWindowAsync(new HandleRef(null, handle), SW_RESTORE);
 			SetForegroundWindow(process.MainWindowHandle);
 		}
 
