@@ -241,9 +241,9 @@ namespace FENRATRA.Talnedor
                             this.NewFromXml(element);
                             loaded++;
                         }
-                        catch (Exception xale)
+                        catch (Exception ex)
                         {
-                            string errorMessage = string.Format("Failed to load " + ObjectBaseName + "s. Error: {0}", xale.Message);
+                            string errorMessage = string.Format("Failed to load " + ObjectBaseName + "s. Error: {0}", ex.Message);
                             errorList.Add(errorMessage);
                         }
 
@@ -290,9 +290,9 @@ namespace FENRATRA.Talnedor
                         alarmsToLoad.Add(item);
                         loaded++;
                     }
-                    catch (Exception xale)
+                    catch (Exception ex)
                     {
-                        string errorMessage = string.Format("Failed to load object '{0}'. Error: {1}", compoundFile.FileName, xale.Message);
+                        string errorMessage = string.Format("Failed to load object '{0}'. Error: {1}", compoundFile.FileName, ex.Message);
                         errorList.Add(errorMessage);
                     }
                     callBack?.Invoke();

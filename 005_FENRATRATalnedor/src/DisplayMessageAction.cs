@@ -80,7 +80,7 @@ namespace FENRATRA.Talnedor
     }
     #endregion
 
-    protected override object Execute(object sende, ISym3OperatorClient client)
+    protected override object Execute(object sender, ISym3OperatorClient client)
     {
       if (client == null)
       {

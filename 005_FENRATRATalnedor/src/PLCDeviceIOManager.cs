@@ -130,7 +130,7 @@ namespace FENRATRA.Talnedor
             warnings = new List<string>();
             try
             {
-                List<IDeviceIO> dios = new List<IDeviceIO>();
+                List<IDeviceIO> deviceIOs = new List<IDeviceIO>();
                 foreach (var obj in m_objects)
                 {
                     IDeviceIO dio = obj as IDeviceIO;
@@ -138,7 +138,7 @@ namespace FENRATRA.Talnedor
                     // and end up in the catch as an internal error.
                     if (dio.Device != null)
                     {
-                        dios.Add(obj as IDeviceIO);
+                        deviceIOs.Add(obj as IDeviceIO);
                     }
                     else
                     {
@@ -151,7 +151,7 @@ namespace FENRATRA.Talnedor
                 // order for the overlap scan. Items with no device were already reported and left
                 // out, so Device.Name is not read on null.
                 var sortedData =
-                    from Group1 in dios.GroupBy(data => data.Device.Name)
+                    from Group1 in deviceIOs.GroupBy(data => data.Device.Name)
                     from Group2 in Group1.GroupBy(data => data.MessageType)
                     from Group3 in Group2.OrderBy(data => data.StartBit).GroupBy(data => data.DeviceIOType.ToString())
                     group Group3 by Group2.Key;
