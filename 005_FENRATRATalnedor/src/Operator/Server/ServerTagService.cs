@@ -4,7 +4,6 @@ using System.ComponentModel;
 
 using FENRATRA.Talnedor.Interfaces;
 using Jint.Native;
-using SFSG = FENRATRA.Talnedor.SceneGraph;
 
 namespace FENRATRA.Talnedor.Operator.Server
 {
