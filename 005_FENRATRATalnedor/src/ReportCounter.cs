@@ -469,8 +469,7 @@ namespace FENRATRA.Talnedor
             {
                 try
                 {
-                    double output = Convert.ToDouble(value);
-                    return output;
+                    return Convert.ToDouble(value);
                 }         
                 catch (FormatException)
                 {

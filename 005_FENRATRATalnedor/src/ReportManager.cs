@@ -164,8 +164,7 @@ namespace FENRATRA.Talnedor
         public override int Load(ref ICompoundFile compoundFile, ObjectReadCallback callBack, ref List<string> errorList)
         {
 
-            var countOfReportsInFile = base.Load(ref compoundFile, callBack, ref errorList);
-            return countOfReportsInFile;
+            return base.Load(ref compoundFile, callBack, ref errorList);
         }
 
         #endregion

@@ -1019,38 +1019,31 @@ namespace FENRATRA.Talnedor
                             }
                         case TagDataType.Byte:
                             {
-                                Byte data = Byte.Parse(value);
-                                return data;
+                                return Byte.Parse(value);
                             }
                         case TagDataType.UInt16:
                             {
-                                UInt16 data = UInt16.Parse(value);
-                                return data;
+                                return UInt16.Parse(value);
                             }
                         case TagDataType.UInt32:
                             {
-                                UInt32 data = UInt32.Parse(value);
-                                return data;
+                                return UInt32.Parse(value);
                             }
                         case TagDataType.Float:
                             {
-                                float data = float.Parse(value);
-                                return data;
+                                return float.Parse(value);
                             }
                         case TagDataType.Double:
                             {
-                                double data = double.Parse(value);
-                                return data;
+                                return double.Parse(value);
                             }
                         case TagDataType.Int16:
                             {
-                                Int16 data = Int16.Parse(value);
-                                return data;
+                                return Int16.Parse(value);
                             }
                         case TagDataType.Int32:
                             {
-                                Int32 data = Int32.Parse(value);
-                                return data;
+                                return Int32.Parse(value);
                             }
                         case TagDataType.Char:
                             {

@@ -1547,8 +1547,7 @@ namespace FENRATRA.Talnedor.Controls
             helper.AddElement("OnButtonClickedEventLogText", OnButtonClickedEventLogText);
             
 
-            var returnstr = helper.ToString();
-            return returnstr;
+            return helper.ToString();
         }        
                 
 

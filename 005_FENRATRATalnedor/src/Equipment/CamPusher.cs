@@ -502,8 +502,7 @@ namespace FENRATRA.Talnedor.Equipment
 				long eqId = m_SourcePEIdentifier;
 				if (MComponent3D != null)
 					eqId = MComponent3D.GetPropertyInt64("triggerPoint");
-				IBaseEquipment source = Sym3Project.Equipment.GetByIdentifier(eqId);
-				return source;
+				return Sym3Project.Equipment.GetByIdentifier(eqId);
 			}
 		}
 
@@ -646,8 +645,7 @@ namespace FENRATRA.Talnedor.Equipment
 			{
 				if (MComponent3D != null)
 				{
-					double val = MComponent3D.GetPropertyDouble("rotationSpeed");
-					return val;
+					return MComponent3D.GetPropertyDouble("rotationSpeed");
 				}
 				else
 					return m_RotationSpeed;
@@ -717,8 +715,7 @@ namespace FENRATRA.Talnedor.Equipment
 			{
 				if (MComponent3D != null)
 				{
-					double val = MComponent3D.GetPropertyDouble("transferDelay");
-					return val;
+					return MComponent3D.GetPropertyDouble("transferDelay");
 				}
 				else
 					return m_TransferDelay;
