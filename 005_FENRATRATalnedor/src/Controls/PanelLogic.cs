@@ -21,7 +21,7 @@ namespace FENRATRA.Talnedor.Controls
 
         #region Legacy
 
-        // 2010-10-28 #106: Zu wenig Hintergrund-Farben im Panel:
+        // Zu wenig Hintergrund-Farben im Panel:
         // Es sollte die vorhandende BackgroundColorId umbenannt werden und eine neue hinzugefügt werden
         private void FromXmlStringV0(ref string xmlText)
         {
