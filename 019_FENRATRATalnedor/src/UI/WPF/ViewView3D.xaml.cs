@@ -109,7 +109,7 @@ namespace FENRATRA.Talnedor.UI.WPF
             }
         }
 
-        private void CheckOrUncheck(bool cked, IList selectedItems)
+        private void CheckOrUncheck(bool isChecked, IList selectedItems)
         {
             int index = 0;
             for (int i = 0; i < selectedItems.Count; i++)
@@ -121,11 +121,11 @@ namespace FENRATRA.Talnedor.UI.WPF
                     UIHelpers.FindChildByType<CheckBox>(
                         (DataGridRow) dataGrid.ItemContainerGenerator.ContainerFromIndex(index));
 
-                if (checkBox != null) checkBox.IsChecked = cked;
+                if (checkBox != null) checkBox.IsChecked = isChecked;
             }
         }
 
-        private void CheckOrUncheck(bool cked)
+        private void CheckOrUncheck(bool isChecked)
         {
             // Only rows whose container exists and holds a CheckBox are changed; the others are
             // left as they are.
@@ -135,7 +135,7 @@ namespace FENRATRA.Talnedor.UI.WPF
                     UIHelpers.FindChildByType<CheckBox>(
                         (DataGridRow) dataGrid.ItemContainerGenerator.ContainerFromIndex(i));
 
-                if (checkBox != null) checkBox.IsChecked = cked;
+                if (checkBox != null) checkBox.IsChecked = isChecked;
             }
         }
 

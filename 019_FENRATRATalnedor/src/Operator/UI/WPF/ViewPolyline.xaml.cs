@@ -109,8 +109,8 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
 
     private void CommitCoordinateChange(Talnedor.Equipment.IPolyline polyline, IUndoableEdit beforeEdit, IUndoableEdit afterEdit, string commitMessage)
     {
-      var narg = new OperationCompleteEvent("Coordinates", polyline, beforeEdit, afterEdit, commitMessage);
-      RaiseEvent(new RoutedEventArgs(UserControlPropertiesHolder.OperationCompleteEvent, narg));
+      var completeArgs = new OperationCompleteEvent("Coordinates", polyline, beforeEdit, afterEdit, commitMessage);
+      RaiseEvent(new RoutedEventArgs(UserControlPropertiesHolder.OperationCompleteEvent, completeArgs));
     }
 
     /// <summary>

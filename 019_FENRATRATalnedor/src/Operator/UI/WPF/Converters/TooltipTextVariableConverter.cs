@@ -30,10 +30,10 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Converters
 
             // The first value is the text containing variables, and it is resolved in its ToString
             // form.
-            object oParsern = values[0];
-            if (oParsern == null)
+            object textValue = values[0];
+            if (textValue == null)
                 return null;
-            string strParsern = oParsern.ToString();
+            string text = textValue.ToString();
 
             IBaseObject baseObj = null;
             // The second value is optional context. Without a ViewModelControlTextDisplay, the
@@ -49,7 +49,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.Converters
             }
             // All other resolve arguments are passed as null, so variables are resolved against
             // this base object or none at all.
-            return TextVariables.Resolve(null, null, strParsern, baseObj, null, null);
+            return TextVariables.Resolve(null, null, text, baseObj, null, null);
         }
         /// <summary>
         /// ConvertBack
