@@ -243,14 +243,14 @@ namespace FENRATRA.Talnedor.Interop
 			IView3DData camera = Matrix;
 			// Distance is not clamped. With a step of 10, five ZoomIn calls from the default of 50
 			// reach 0, and further calls make it negative.
-			camera.Distance -= (double)this.m_stepZoom;
+			camera.Distance -= this.m_stepZoom;
 			Matrix = camera;
 		}
 
 		public virtual void ZoomOut()
 		{
 			IView3DData camera = Matrix;
-			camera.Distance += (double)this.m_stepZoom;
+			camera.Distance += this.m_stepZoom;
 			Matrix = camera;
 		}
 
@@ -289,42 +289,42 @@ namespace FENRATRA.Talnedor.Interop
 			IView3DData camera = Matrix;
 			// Forward and backward move along Y, left and right along X, up and down along Z. Each
 			// step is m_step converted to double.
-			camera.TranslateY += (double)this.m_step;
+			camera.TranslateY += this.m_step;
 			Matrix = camera;
 		}
 
 		public virtual void MoveBackward()
 		{
 			IView3DData camera = Matrix;
-			camera.TranslateY -= (double)this.m_step;
+			camera.TranslateY -= this.m_step;
 			Matrix = camera;
 		}
 
 		public virtual void MoveLeft()
 		{
 			IView3DData camera = Matrix;
-			camera.TranslateX -= (double)this.m_step;
+			camera.TranslateX -= this.m_step;
 			Matrix = camera;
 		}
 
 		public virtual void MoveRight()
 		{
 			IView3DData camera = Matrix;
-			camera.TranslateX += (double)this.m_step;
+			camera.TranslateX += this.m_step;
 			Matrix = camera;
 		}
 
 		public virtual void MoveUp()
 		{
 			IView3DData camera = Matrix;
-			camera.TranslateZ += (double)this.m_step;
+			camera.TranslateZ += this.m_step;
 			Matrix = camera;
 		}
 
 		public virtual void MoveDown()
 		{
 			IView3DData camera = Matrix;
-			camera.TranslateZ -= (double)this.m_step;
+			camera.TranslateZ -= this.m_step;
 			Matrix = camera;
 		}
 
