@@ -83,7 +83,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         /// Defaults to 1 until a selection supplies a value; the XAML binds this property to a text
         /// box.
         /// </summary>
-        public static readonly DependencyProperty StrokeWidthProperty = DependencyProperty.Register("StrokeWidth", typeof(int), typeof(ViewModelControlChart), new UIPropertyMetadata((int)1, OnPropertyValueChanged));
+        public static readonly DependencyProperty StrokeWidthProperty = DependencyProperty.Register("StrokeWidth", typeof(int), typeof(ViewModelControlChart), new UIPropertyMetadata(1, OnPropertyValueChanged));
 
         public static readonly DependencyProperty StrokeColorProperty = DependencyProperty.Register("StrokeColor", typeof(IResourceColor), typeof(ViewModelControlChart), new UIPropertyMetadata(null, OnPropertyValueChanged));
 
