@@ -176,15 +176,15 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 			// The child conveyors follow the parent name as "<name>_Straight" and "<name>_Merge",
 			// so renaming the merge keeps both children recognisably tied to it. A child that is
 			// not found is skipped.
-			IBaseEquipment byIdentifier = Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId);
-			if (byIdentifier != null)
+			IBaseEquipment straightConveyor = Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId);
+			if (straightConveyor != null)
 			{
-				byIdentifier.Name = value + "_Straight";
+				straightConveyor.Name = value + "_Straight";
 			}
-			IBaseEquipment byIdentifier2 = Sym3Project.Equipment.GetByIdentifier(m_MergeConveyorId);
-			if (byIdentifier2 != null)
+			IBaseEquipment mergeConveyor = Sym3Project.Equipment.GetByIdentifier(m_MergeConveyorId);
+			if (mergeConveyor != null)
 			{
-				byIdentifier2.Name = value + "_Merge";
+				mergeConveyor.Name = value + "_Merge";
 			}
 		}
 	}
@@ -982,12 +982,12 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 			// The displayed line width is the straight conveyor's value, or the cached width when
 			// that conveyor is missing. The setter writes the
 			// same value to both conveyors so that they stay equal.
-			IBaseEquipment byIdentifier = Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId);
-			if (byIdentifier == null || byIdentifier.ManagedComponent3D == null)
+			IBaseEquipment straightConveyor = Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId);
+			if (straightConveyor == null || straightConveyor.ManagedComponent3D == null)
 			{
 				return Sym3DistanceUnit.ConvertToCurrentUnit(m_lineWidth);
 			}
-			return Sym3DistanceUnit.ConvertToCurrentUnit(byIdentifier.ManagedComponent3D.GetPropertyDouble("lineWidth"));
+			return Sym3DistanceUnit.ConvertToCurrentUnit(straightConveyor.ManagedComponent3D.GetPropertyDouble("lineWidth"));
 		}
 		set
 		{
@@ -996,17 +996,17 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 				ThrowExceptionForUI("Line Width must > 0");
 			}
 			double num = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
-			IBaseEquipment byIdentifier = Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId);
-			IBaseEquipment byIdentifier2 = Sym3Project.Equipment.GetByIdentifier(m_MergeConveyorId);
+			IBaseEquipment straightConveyor = Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId);
+			IBaseEquipment mergeConveyor = Sym3Project.Equipment.GetByIdentifier(m_MergeConveyorId);
 			// Each conveyor is written only if it and its managed component exist. The cached
 			// width is still updated, so a later save works without them.
-			if (byIdentifier != null && byIdentifier.ManagedComponent3D != null)
+			if (straightConveyor != null && straightConveyor.ManagedComponent3D != null)
 			{
-				byIdentifier.ManagedComponent3D.SetPropertyDouble("lineWidth", num);
+				straightConveyor.ManagedComponent3D.SetPropertyDouble("lineWidth", num);
 			}
-			if (byIdentifier2 != null && byIdentifier2.ManagedComponent3D != null)
+			if (mergeConveyor != null && mergeConveyor.ManagedComponent3D != null)
 			{
-				byIdentifier2.ManagedComponent3D.SetPropertyDouble("lineWidth", num);
+				mergeConveyor.ManagedComponent3D.SetPropertyDouble("lineWidth", num);
 			}
 			m_lineWidth = num;
 			NotifyPropertyChanged("LineWidth");
@@ -1349,24 +1349,24 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 	public override void CopyChildren(ref StringBuilder builder, List<IBaseObject> copiedObjects)
 	{
 		base.CopyChildren(ref builder, copiedObjects);
-		ISym3Project obj = base.BaseProject as ISym3Project;
+		ISym3Project project = base.BaseProject as ISym3Project;
 		// The conveyors are looked up by their current names, which follow the merge name as set
 		// in the Name setter.
-		IBaseEquipment baseEquipment = ((IBaseManager)obj.Equipment).Get(StraightConveyor) as IBaseEquipment;
-		if (baseEquipment != null && !copiedObjects.Contains(baseEquipment))
+		IBaseEquipment straightConveyor = ((IBaseManager)project.Equipment).Get(StraightConveyor) as IBaseEquipment;
+		if (straightConveyor != null && !copiedObjects.Contains(straightConveyor))
 		{
-			builder.Append(((IStorable)baseEquipment).ToXmlString());
-			copiedObjects.Add(baseEquipment);
+			builder.Append(((IStorable)straightConveyor).ToXmlString());
+			copiedObjects.Add(straightConveyor);
 		}
 		// Recursion into the conveyor's own children runs even when the conveyor itself was
 		// already copied, so its sub-parts still get their own duplicate check.
-		baseEquipment?.CopyChildren(ref builder, copiedObjects);
-		IBaseEquipment baseEquipment2 = ((IBaseManager)obj.Equipment).Get(MergeConveyor) as IBaseEquipment;
-		if (baseEquipment2 != null && !copiedObjects.Contains(baseEquipment2))
+		straightConveyor?.CopyChildren(ref builder, copiedObjects);
+		IBaseEquipment mergeConveyor = ((IBaseManager)project.Equipment).Get(MergeConveyor) as IBaseEquipment;
+		if (mergeConveyor != null && !copiedObjects.Contains(mergeConveyor))
 		{
-			builder.Append(((IStorable)baseEquipment2).ToXmlString());
-			copiedObjects.Add(baseEquipment2);
+			builder.Append(((IStorable)mergeConveyor).ToXmlString());
+			copiedObjects.Add(mergeConveyor);
 		}
-		baseEquipment2?.CopyChildren(ref builder, copiedObjects);
+		mergeConveyor?.CopyChildren(ref builder, copiedObjects);
 	}
 }
