@@ -218,12 +218,12 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 			{
 				ThrowExceptionForUI("Height must > 0");
 			}
-			double num = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
+			double metres = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
 			if (base.MComponent3D != null)
 			{
-				base.MComponent3D.SetPropertyDouble("height", num);
+				base.MComponent3D.SetPropertyDouble("height", metres);
 			}
-			m_Height = num;
+			m_Height = metres;
 			NotifyPropertyChanged("Height");
 		}
 	}
@@ -254,12 +254,12 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 			{
 				ThrowExceptionForUI("Width must > 0");
 			}
-			double num = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
+			double metres = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
 			if (base.MComponent3D != null)
 			{
-				base.MComponent3D.SetPropertyDouble("width", num);
+				base.MComponent3D.SetPropertyDouble("width", metres);
 			}
-			m_Width = num;
+			m_Width = metres;
 			NotifyPropertyChanged("Width");
 		}
 	}
@@ -374,12 +374,12 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 		{
 			// The field is only a fallback; with a component, the component's connection id is
 			// used.
-			long num = m_StraightSourceId;
+			long sourceId = m_StraightSourceId;
 			if (base.MComponent3D != null)
 			{
-				num = base.MComponent3D.GetPropertyInt64("straightSourceConnection");
+				sourceId = base.MComponent3D.GetPropertyInt64("straightSourceConnection");
 			}
-			return Sym3Project.Equipment.GetByIdentifier(num);
+			return Sym3Project.Equipment.GetByIdentifier(sourceId);
 		}
 		set
 		{
@@ -554,12 +554,12 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 		{
 			// Section lengths have no range check, so zero or negative values are passed to the
 			// component as they are.
-			double num = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
+			double metres = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
 			if (base.MComponent3D != null)
 			{
-				base.MComponent3D.SetPropertyDouble("lengthSectionAtStart", num);
+				base.MComponent3D.SetPropertyDouble("lengthSectionAtStart", metres);
 			}
-			m_LengthSectionAtStart = num;
+			m_LengthSectionAtStart = metres;
 			NotifyPropertyChanged("LengthSectionAtStart");
 		}
 	}
@@ -586,12 +586,12 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 		}
 		set
 		{
-			double num = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
+			double metres = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
 			if (base.MComponent3D != null)
 			{
-				base.MComponent3D.SetPropertyDouble("lengthSectionAtEnd", num);
+				base.MComponent3D.SetPropertyDouble("lengthSectionAtEnd", metres);
 			}
-			m_LengthSectionAtEnd = num;
+			m_LengthSectionAtEnd = metres;
 			NotifyPropertyChanged("LengthSectionAtEnd");
 		}
 	}
@@ -618,12 +618,12 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 		}
 		set
 		{
-			double num = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
+			double metres = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
 			if (base.MComponent3D != null)
 			{
-				base.MComponent3D.SetPropertyDouble("lengthSectionAtMergeStart", num);
+				base.MComponent3D.SetPropertyDouble("lengthSectionAtMergeStart", metres);
 			}
-			m_LengthSectionAtMergeStart = num;
+			m_LengthSectionAtMergeStart = metres;
 			NotifyPropertyChanged("LengthSectionAtMergeStart");
 		}
 	}
@@ -995,20 +995,20 @@ public class Merge : EquipmentBase, IMerge, IComposedEquipment, IBaseEquipment, 
 			{
 				ThrowExceptionForUI("Line Width must > 0");
 			}
-			double num = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
+			double metres = Sym3DistanceUnit.ConvertCurrentUnitToMetres(value);
 			IBaseEquipment straightConveyor = Sym3Project.Equipment.GetByIdentifier(m_StraightConveyorId);
 			IBaseEquipment mergeConveyor = Sym3Project.Equipment.GetByIdentifier(m_MergeConveyorId);
 			// Each conveyor is written only if it and its managed component exist. The cached
 			// width is still updated, so a later save works without them.
 			if (straightConveyor != null && straightConveyor.ManagedComponent3D != null)
 			{
-				straightConveyor.ManagedComponent3D.SetPropertyDouble("lineWidth", num);
+				straightConveyor.ManagedComponent3D.SetPropertyDouble("lineWidth", metres);
 			}
 			if (mergeConveyor != null && mergeConveyor.ManagedComponent3D != null)
 			{
-				mergeConveyor.ManagedComponent3D.SetPropertyDouble("lineWidth", num);
+				mergeConveyor.ManagedComponent3D.SetPropertyDouble("lineWidth", metres);
 			}
-			m_lineWidth = num;
+			m_lineWidth = metres;
 			NotifyPropertyChanged("LineWidth");
 		}
 	}
