@@ -227,12 +227,12 @@ namespace FENRATRA.UI.Controls
 			}
 
 			// 畫 Item 的文字
-			float textX = (float)Bounds.X;
+			float textX = Bounds.X;
 			// Vertically centres one line using the font size in points, for example Y + (22 -
 			// 8.25) / 2 - 1 = Y + 5.875 for a 22-pixel row.
 			float y = Bounds.Y + (Bounds.Height - m_fontSize) / 2 - 1;
 			StringFormat format = new StringFormat();
-			RectangleF layoutRectangle = new RectangleF(textX, y, (float)Bounds.Width, 14f);
+			RectangleF layoutRectangle = new RectangleF(textX, y, Bounds.Width, 14f);
 			format.Trimming = StringTrimming.None;
 			layoutRectangle.X += iconWidth;
 			graphics.DrawString(toolItem.Text, this.m_fontMain, this.m_brushText, layoutRectangle, format);
@@ -278,10 +278,10 @@ namespace FENRATRA.UI.Controls
 			}
 
 			// 畫 Item 的文字
-			float textX = (float)Bounds.X;
+			float textX = Bounds.X;
 			float y = Bounds.Y + (Bounds.Height - m_fontSize) / 2 - 1;
 			StringFormat format = new StringFormat();
-			RectangleF layoutRectangle = new RectangleF(textX, y, (float)Bounds.Width, 14f);
+			RectangleF layoutRectangle = new RectangleF(textX, y, Bounds.Width, 14f);
 			format.Trimming = StringTrimming.EllipsisCharacter;
 			layoutRectangle.X += iconWidth;
 			// The width is reduced by the icon width so that ellipsis trimming cuts the text at
@@ -336,10 +336,10 @@ namespace FENRATRA.UI.Controls
 			}
 
 			// 畫 Item 的文字
-			float textX = (float)Bounds.X;
+			float textX = Bounds.X;
 			float y = Bounds.Y + (Bounds.Height - 15);
 			StringFormat format = new StringFormat();
-			RectangleF layoutRectangle = new RectangleF(textX, y, (float)Bounds.Width, 14f);
+			RectangleF layoutRectangle = new RectangleF(textX, y, Bounds.Width, 14f);
 			format.Trimming = StringTrimming.EllipsisCharacter;
 			layoutRectangle.X += iconWidth;
 			layoutRectangle.Width -= iconWidth;
