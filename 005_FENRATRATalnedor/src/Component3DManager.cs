@@ -47,9 +47,9 @@ namespace FENRATRA.Talnedor
         public void Select(IBaseEquipment equipment)
         {
             //First we deselect all the other objects in the project.
-            foreach (IBaseEquipment objeq in SelectedObjects)
+            foreach (IBaseEquipment selectedEquipment in SelectedObjects)
             {
-                objeq.Selected = false;
+                selectedEquipment.Selected = false;
             }
 
             //We deselect transient objects as a workaround, so they don't stay "selected" forever...
@@ -1726,8 +1726,8 @@ namespace FENRATRA.Talnedor
         {
             HashSet<string> typeNamesThatNeedSimulationScriptRemoval = new HashSet<string>();
             var collection = new List<IBaseEquipment>(equipmentList.Count);
-            foreach (var eqenu in equipmentList)
-                collection.Add(eqenu as IBaseEquipment);
+            foreach (var equipment in equipmentList)
+                collection.Add(equipment as IBaseEquipment);
 
             // Remove inside out
             foreach (var component in collection)

@@ -1234,7 +1234,7 @@ namespace FENRATRA.Talnedor
             if (type == null) return;
 
             ITypeMyEquipmentFromShape et = type as ITypeMyEquipmentFromShape;
-            ITypeMyEquipmentFromType etfr = type as ITypeMyEquipmentFromType;
+            ITypeMyEquipmentFromType typeFromType = type as ITypeMyEquipmentFromType;
             if(et != null)
             {
                 // A shape type without a model file saves none of its own; its children's models
@@ -1248,9 +1248,9 @@ namespace FENRATRA.Talnedor
                 foreach (var item in et.Children)
                     SaveModel(ref compoundFile,item as ITypeMyEquipment, folder);
             }
-            else if(etfr != null)
+            else if(typeFromType != null)
             {
-                foreach (var item in etfr.Children)
+                foreach (var item in typeFromType.Children)
                     SaveModel(ref compoundFile, item as ITypeMyEquipment, folder);
             }
         }
@@ -1260,7 +1260,7 @@ namespace FENRATRA.Talnedor
             if (type == null) return;
 
             ITypeMyEquipmentFromShape et = type as ITypeMyEquipmentFromShape;
-            ITypeMyEquipmentFromType etfr = type as ITypeMyEquipmentFromType;
+            ITypeMyEquipmentFromType typeFromType = type as ITypeMyEquipmentFromType;
             if (et != null)
             {
                 string ext = Path.GetExtension(et.TextureFile);
@@ -1273,9 +1273,9 @@ namespace FENRATRA.Talnedor
                 foreach(var item in et.Children)
                     SaveTexture(ref compoundFile, item as ITypeEquipment, folder);
             }
-            else if (etfr != null)
+            else if (typeFromType != null)
             {
-                foreach (var item in etfr.Children)
+                foreach (var item in typeFromType.Children)
                     SaveTexture(ref compoundFile, item as ITypeEquipment, folder);
             }
         }

@@ -221,9 +221,9 @@ namespace FENRATRA.Talnedor.Equipment
 				if (value == null)
 					return;
 				List<long> list = new List<long>();
-				foreach (IBaseEquipment equi in value)
+				foreach (IBaseEquipment equipment in value)
 				{
-					list.Add(equi.Identifier);
+					list.Add(equipment.Identifier);
 				}
 				// Only identifiers are stored; for example children with identifiers 4 and 9 are
 				// written as the collection [4, 9].
