@@ -439,18 +439,18 @@ namespace FENRATRA.Talnedor.UI.WPF
                         // endpoints.
                         if (string.Compare(child.Label, ds.Name) == 0)
                         {
-                            IMOPCUADataSource uads = ds as IMOPCUADataSource;
+                            IMOPCUADataSource uaDataSource = ds as IMOPCUADataSource;
 
-                            if (uads.Endpoints.Count > 0)
+                            if (uaDataSource.Endpoints.Count > 0)
                             {
                                 if (child.Nodes == null)
                                 {
                                     child.Nodes = new List<TreeNode>();
                                 }
 
-                                for (int idx=0; idx<uads.Endpoints.Count; idx++)
+                                for (int idx=0; idx<uaDataSource.Endpoints.Count; idx++)
                                 {
-                                    IMOPCUAServerEndpoint ep = uads.Endpoints[idx];
+                                    IMOPCUAServerEndpoint ep = uaDataSource.Endpoints[idx];
 
                                     // Endpoint labels are deduplicated, so a repeated event does
                                     // not add the same leaf twice. Two endpoints whose formatted
@@ -463,7 +463,7 @@ namespace FENRATRA.Talnedor.UI.WPF
                                             Parent = child,
                                             NodeType = NodeType.PropertyItem,
                                             Nodes = null,
-                                            OPCUADataSource = uads,
+                                            OPCUADataSource = uaDataSource,
                                             OPCUAEndpointIndex = idx,
                                             DataSourceType = DataSourceTypeEnum.OPC_UA
                                         });

@@ -253,8 +253,8 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
         /// </summary>
         private Assembly GetAssembly(string assemblyTypeName)
         {
-            AppDomain domen = AppDomain.CurrentDomain;
-            Assembly[] assemblies = domen.GetAssemblies();
+            AppDomain domain = AppDomain.CurrentDomain;
+            Assembly[] assemblies = domain.GetAssemblies();
 
             foreach (Assembly a in assemblies)
             {

@@ -477,11 +477,11 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
             get
             {
                 List<FENRATRA.Talnedor.Alarm.Contracts.EventLog> SelectedEvents = new List<Alarm.Contracts.EventLog>();
-                foreach (DataRecord drec in this.xamDataGrid1.SelectedItems.Records)
+                foreach (DataRecord record in this.xamDataGrid1.SelectedItems.Records)
                 {
-                    if (drec != null)
+                    if (record != null)
                     {
-                        FENRATRA.Talnedor.Alarm.Contracts.EventLog e = drec.DataItem as FENRATRA.Talnedor.Alarm.Contracts.EventLog;
+                        FENRATRA.Talnedor.Alarm.Contracts.EventLog e = record.DataItem as FENRATRA.Talnedor.Alarm.Contracts.EventLog;
                         if (e != null)
                         {
                             SelectedEvents.Add(e);

@@ -277,18 +277,18 @@ namespace FENRATRA.Talnedor.UI.WPF.Equipment
             expander.Style = resourceDefaultDictionary["styleExpanderSub"] as Style;
             expander.IsExpanded = true;
 
-            Grid gsub = new Grid();
+            Grid subGrid = new Grid();
             // Column 0 is a fixed indent, column 1 holds the name sized to its content, and column
             // 2 holds the editor filling the rest.
-            gsub.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(20) });
-            gsub.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(50, GridUnitType.Auto) });
-            gsub.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(50, GridUnitType.Star) });
+            subGrid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(20) });
+            subGrid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(50, GridUnitType.Auto) });
+            subGrid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(50, GridUnitType.Star) });
             // The initial row stays empty, and properties are appended after it.
-            gsub.RowDefinitions.Add(new RowDefinition());
-            expander.Content = gsub;
+            subGrid.RowDefinitions.Add(new RowDefinition());
+            expander.Content = subGrid;
             stack.Children.Add(expander);
-            m_listSubGrid.Add(groupName, gsub);
-            return gsub;
+            m_listSubGrid.Add(groupName, subGrid);
+            return subGrid;
         }
 
         /// <summary>

@@ -274,8 +274,8 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
                     }
                     else
                     {
-                        ObservableCollection<FENRATRA.IBaseObject> ocem = new ObservableCollection<FENRATRA.IBaseObject>();
-                        collectionContainerNull.Collection = ocem;
+                        ObservableCollection<FENRATRA.IBaseObject> ocEmpty = new ObservableCollection<FENRATRA.IBaseObject>();
+                        collectionContainerNull.Collection = ocEmpty;
                         // With no placeholder, a null CurrentLogicalProcessor selects nothing in
                         // the combo.
                         nullLogicalProcessor = null;

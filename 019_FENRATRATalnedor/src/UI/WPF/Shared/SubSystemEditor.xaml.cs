@@ -284,8 +284,8 @@ namespace FENRATRA.Talnedor.UI.WPF.Shared
                     }
                     else
                     {
-                        ObservableCollection<FENRATRA.IBaseObject> ocem = new ObservableCollection<FENRATRA.IBaseObject>();
-                        collectionContainerNull.Collection = ocem;
+                        ObservableCollection<FENRATRA.IBaseObject> ocEmpty = new ObservableCollection<FENRATRA.IBaseObject>();
+                        collectionContainerNull.Collection = ocEmpty;
                         // With no placeholder, a null CurrentSubSystem selects null, which leaves
                         // the combo showing no item.
                         nullSubSystem = null;
