@@ -955,19 +955,19 @@ namespace FENRATRA.SAF
         {
             try
             {
-                var sbdr = new StringBuilder();
-                sbdr.AppendLine("<QuickAccessToolbar>");
-                sbdr.AppendLine("<Tools>");
+                var xml = new StringBuilder();
+                xml.AppendLine("<QuickAccessToolbar>");
+                xml.AppendLine("<Tools>");
 
                 foreach (ToolBase item in ApplicationForm.QAT.Tools)
                 {
-                    sbdr.AppendFormat("<Tool key='{0}' />", item.Key);
+                    xml.AppendFormat("<Tool key='{0}' />", item.Key);
                 }
-                sbdr.AppendLine("</Tools>");
+                xml.AppendLine("</Tools>");
 
-                sbdr.AppendLine("</QuickAccessToolbar>");
+                xml.AppendLine("</QuickAccessToolbar>");
 
-                return sbdr.ToString();
+                return xml.ToString();
             }
             catch (System.Exception)
             {
