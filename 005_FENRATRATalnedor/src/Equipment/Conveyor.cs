@@ -108,9 +108,9 @@ namespace FENRATRA.Talnedor.Equipment
         private Dictionary<long, double> m_PESensors = new Dictionary<long, double>();
         private ObservableCollection<ISorterSection> m_SectionList = new ObservableCollection<ISorterSection>();
 
-        private const double NANO_TO_SEC = (double)1e-7;
+        private const double NANO_TO_SEC = 1e-7;
 
-        private const double DEFAULT_DEFAULT_SPEED = (double)1.3;
+        private const double DEFAULT_DEFAULT_SPEED = 1.3;
         private const double DEFAULT_ACCELERATION = 3.33;
         private const double DEFAULT_DECELERATION = 3.33;
 
