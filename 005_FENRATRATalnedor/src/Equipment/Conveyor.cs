@@ -86,8 +86,8 @@ namespace FENRATRA.Talnedor.Equipment
         protected double m_mediumMin = 0.561;  // m
         protected double m_largeMin = 0.721;  // m
         protected double m_largeMax = 0.8; // m
-        protected double m_acceleration = 3.33;
-        protected double m_deceleration = 3.33;
+        protected double m_acceleration = DEFAULT_ACCELERATION;
+        protected double m_deceleration = DEFAULT_DECELERATION;
         protected bool m_accelerateStartStopRequest = true;
         protected double m_adjustmentValue = 25.0 / 1000;  // m
         protected bool m_baseVisible = true;
@@ -101,7 +101,7 @@ namespace FENRATRA.Talnedor.Equipment
         protected uint m_maxDistanceTravelled = uint.MaxValue;
 
         private double m_length = 3.0;
-        private double m_radius = 1.69;
+        private double m_radius = DEFAULT_RADIUS;
         private double m_arc = 90;
         private double m_spiralHeight = 2.0;
 
