@@ -3848,7 +3848,7 @@ namespace FENRATRA.Talnedor.Equipment
                     // Non-positive times are skipped, because the setter would reject them.
                     if (accTime > 0)
                     {
-                        // Issue only if we have a non-zero acceleration time for conveying objects (LSS-12445)
+                        // Issue only if we have a non-zero acceleration time for conveying objects
                         this.AccelerationTime = accTime;
                     }
                 }
@@ -3860,7 +3860,7 @@ namespace FENRATRA.Talnedor.Equipment
                     double decTime = helper.GetDouble("DecelerationTime");
                     if (decTime > 0)
                     {
-                        // Issue only if we have a non-zero deceleration time for conveying objects (LSS-12445)
+                        // Issue only if we have a non-zero deceleration time for conveying objects
                         this.DecelerationTime = decTime;
                     }
                 }
