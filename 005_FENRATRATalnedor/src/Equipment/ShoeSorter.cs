@@ -152,13 +152,13 @@ namespace FENRATRA.Talnedor.Equipment
         protected bool m_baseVisible = true;
         protected bool m_shoesVisible = true;
         protected bool m_slatsVisible = true;
-        protected double m_acceleration = 3.33d;
+        protected double m_acceleration = DEFAULT_ACCELERATION;
         /// <summary>
         /// Sensor positions are kept in metres along the sorter; the setters reject negative values
         /// before converting.
         /// </summary>
         protected double m_chainStretchProxPos = 62d;
-        protected double m_deceleration = 3.33d;
+        protected double m_deceleration = DEFAULT_DECELERATION;
         protected double m_divertAngle = 30;
         protected double m_height = 0.12d;
         protected double m_leftShoeConfirmProxPos = 61d;
