@@ -467,7 +467,7 @@ namespace FENRATRA.Talnedor.Equipment
                 }
 
                 // Friction and mass are passed through with no unit conversion and no range check.
-                return Convert.ToDouble(this.MComponent3D.GetPropertyDouble("friction"));
+                return this.MComponent3D.GetPropertyDouble("friction");
             }
 
             set
@@ -498,7 +498,7 @@ namespace FENRATRA.Talnedor.Equipment
                     return this.m_mass;
                 }
 
-                return Convert.ToDouble(this.MComponent3D.GetPropertyDouble("mass"));
+                return this.MComponent3D.GetPropertyDouble("mass");
             }
 
             set
