@@ -68,11 +68,11 @@ namespace FENRATRA.Talnedor.UI.WPF
             bCancel.Content = LanguageService.Instance.Get("StringCancel");
             bMerge.Content = LanguageService.Instance.Get("StringMerge");
             var view = lvCompare.View as GridView;
-            view.Columns[0].Header = LanguageService.Instance.Get("StringType2");
-            view.Columns[1].Header = LanguageService.Instance.Get("StringName2");
-            view.Columns[2].Header = LanguageService.Instance.Get("StringProperty2");
-            view.Columns[3].Header = LanguageService.Instance.Get("StringLeft");
-            view.Columns[4].Header = LanguageService.Instance.Get("StringRight");
+            view.Columns[COLUMN_TYPE].Header = LanguageService.Instance.Get("StringType2");
+            view.Columns[COLUMN_NAME].Header = LanguageService.Instance.Get("StringName2");
+            view.Columns[COLUMN_PROP].Header = LanguageService.Instance.Get("StringProperty2");
+            view.Columns[COLUMN_LEFT].Header = LanguageService.Instance.Get("StringLeft");
+            view.Columns[COLUMN_RIGHT].Header = LanguageService.Instance.Get("StringRight");
         }
 
         private void SetUI()
