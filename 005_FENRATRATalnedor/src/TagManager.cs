@@ -24,7 +24,7 @@ namespace FENRATRA.Talnedor
 		{
 			_Logger = LoggerFactory.Instance.Create("Sym3Integrator.TagManager");
 
-			// UMX-1775 Need to specify the csv column ordering
+			// Need to specify the csv column ordering
 			CSVHeaderList.Add("TagName");
 			CSVHeaderList.Add("DataSource");
 			CSVHeaderList.Add("Address");
@@ -199,7 +199,7 @@ namespace FENRATRA.Talnedor
 							secondaryTags.Add(tag.PrimaryBitWordTagId.Value, new List<Tag>());
 					}
 
-					// UMX-2660, we need to order the secondary tags by their saved order and then add them to the TagManager
+					// we need to order the secondary tags by their saved order and then add them to the TagManager
 					// datastore at a later time.
 					if (tag.IsSecondaryBitWordTag)
 					{
