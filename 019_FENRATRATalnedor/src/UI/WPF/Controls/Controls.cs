@@ -149,7 +149,6 @@ namespace FENRATRA.Talnedor.UI.WPF.Controls
         {
             // The horrible XamColorPicker code seems to crash if you open the drop down too quickly after enabling it
             // This seems to have fixed the problem
-            // TFS 2825
             return null;
         }
     }
@@ -259,7 +258,7 @@ namespace FENRATRA.Talnedor.UI.WPF.Controls
             }
         }
 
-        //bug 1728 - Deselecting item in DataGridView
+        //Deselecting item in DataGridView
         private void DataGridManager_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             // A click outside any row clears the selection. This covers empty space and column
