@@ -96,8 +96,7 @@ namespace FENRATRA.Talnedor.Reports
 				return 0;
 			// The result is the newest stored value minus the reference value, taken as an
 			// absolute value, so a drop and a rise of the same size chart the same.
-			double diff = Math.Abs(m_ValuesLastX.OrderByDescending(a => a.Key).First().Value - m_LastRemovedValue);
-			return diff;
+			return Math.Abs(m_ValuesLastX.OrderByDescending(a => a.Key).First().Value - m_LastRemovedValue);
 		}
 
 		#endregion
