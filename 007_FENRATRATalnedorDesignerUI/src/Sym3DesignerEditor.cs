@@ -1766,9 +1766,9 @@ namespace FENRATRA.Talnedor.Designer.UI
 						case "length max":
 						{
 							ProductScheduleStruct schedule = dictionary[j];
-							if (double.TryParse(value.ToString(), out var result3))
+							if (double.TryParse(value.ToString(), out var parsed))
 							{
-								schedule.maxLength = result3 * 100.0;
+								schedule.maxLength = parsed * 100.0;
 							}
 							dictionary[j] = schedule;
 							break;
@@ -1776,9 +1776,9 @@ namespace FENRATRA.Talnedor.Designer.UI
 						case "width min":
 						{
 							ProductScheduleStruct schedule = dictionary[j];
-							if (double.TryParse(value.ToString(), out var result4))
+							if (double.TryParse(value.ToString(), out var parsed))
 							{
-								schedule.minWidth = result4 * 100.0;
+								schedule.minWidth = parsed * 100.0;
 							}
 							dictionary[j] = schedule;
 							break;
@@ -1786,9 +1786,9 @@ namespace FENRATRA.Talnedor.Designer.UI
 						case "width max":
 						{
 							ProductScheduleStruct schedule = dictionary[j];
-							if (double.TryParse(value.ToString(), out var result5))
+							if (double.TryParse(value.ToString(), out var parsed))
 							{
-								schedule.maxWidth = result5 * 100.0;
+								schedule.maxWidth = parsed * 100.0;
 							}
 							dictionary[j] = schedule;
 							break;
@@ -1796,9 +1796,9 @@ namespace FENRATRA.Talnedor.Designer.UI
 						case "height min":
 						{
 							ProductScheduleStruct schedule = dictionary[j];
-							if (double.TryParse(value.ToString(), out var result6))
+							if (double.TryParse(value.ToString(), out var parsed))
 							{
-								schedule.minHeight = result6 * 100.0;
+								schedule.minHeight = parsed * 100.0;
 							}
 							dictionary[j] = schedule;
 							break;
@@ -1806,9 +1806,9 @@ namespace FENRATRA.Talnedor.Designer.UI
 						case "height max":
 						{
 							ProductScheduleStruct schedule = dictionary[j];
-							if (double.TryParse(value.ToString(), out var result7))
+							if (double.TryParse(value.ToString(), out var parsed))
 							{
-								schedule.maxHeight = result7 * 100.0;
+								schedule.maxHeight = parsed * 100.0;
 							}
 							dictionary[j] = schedule;
 							break;
