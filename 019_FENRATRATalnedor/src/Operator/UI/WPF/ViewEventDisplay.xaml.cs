@@ -232,7 +232,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
             UpdateProperty(nameof(eventDisplayLogic.HeaderFontColor));
 
             UpdateProperty(nameof(eventDisplayLogic.BackgroundColor));
-            UpdateProperty("HeaderBackgroundStarColort");
+            UpdateProperty("HeaderBackgroundStartColor");
             UpdateProperty(nameof(eventDisplayLogic.HeaderBackgroundEndColor));
         }
 
