@@ -235,7 +235,7 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF
             UpdateProperty("HeaderFontAlignment");
             UpdateProperty("HeaderFontColor");
             UpdateProperty("BackgroundColor");
-            UpdateProperty("HeaderBackgroundStarColort");
+            UpdateProperty("HeaderBackgroundStartColor");
             UpdateProperty("HeaderBackgroundEndColor");
         }
 
