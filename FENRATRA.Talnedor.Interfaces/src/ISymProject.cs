@@ -204,7 +204,7 @@ namespace FENRATRA.Talnedor
         double PhysicsProductDefaultMass { get;  set; }
         double PESensorDefaultHeight { get; set; }
 
-        // Members of the fuller copy in 005 (ISym3Project.cs, left out of the build there), which the
+        // Members of the fuller copy in FENRATRA.Talnedor (ISym3Project.cs, left out of the build there), which the
         // core's callers use; Engine3D stays on Sym3BaseProject (its type is the core's).
         ISimulationContext SimulationContext { get; }
         ILanguage CurrentLanguage { get; set; }

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace FENRATRA.Tests.Core
 {
-	/// <summary>The jobs of the core (005) through the code as the program joins it: projects made by Factory.</summary>
+	/// <summary>The jobs of the core (FENRATRA.Talnedor) through the code as the program joins it: projects made by Factory.</summary>
 	public class CoreJobTests : IDisposable
 	{
 		private readonly string dir = Path.Combine(Path.GetTempPath(), "core-tests-" + Guid.NewGuid().ToString("N"));

@@ -8,7 +8,7 @@ using Xunit;
 namespace FENRATRA.Tests.EquipmentEditor
 {
     /// <summary>
-    /// The equipment editor's library commands, through the 005 calls its view model makes
+    /// The equipment editor's library commands, through the FENRATRA.Talnedor calls its view model makes
     /// (new library, new equipment from a standard type, save as, close, open).
     /// </summary>
     public class LibraryRoundTripTests

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace FENRATRA.Tests.Framework
 {
-	/// <summary>The framework's (004) manager and project rules, on projects and objects as the core (005) makes them.</summary>
+	/// <summary>The framework's (FENRATRA) manager and project rules, on projects and objects as the core (FENRATRA.Talnedor) makes them.</summary>
 	public class FrameworkTests
 	{
 		[Fact]

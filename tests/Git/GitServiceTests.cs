@@ -9,7 +9,7 @@ using Xunit;
 namespace FENRATRA.Tests.Git
 {
 	/// <summary>
-	/// The jobs of 010 on a temporary folder: through GitService as the program joins it (on Linux it picks the
+	/// The jobs of FENRATRA.Talnedor.Git on a temporary folder: through GitService as the program joins it (on Linux it picks the
 	/// LibGit2Sharp implementation, as git.exe is not found) and through the command line implementation on Debian's git.
 	/// </summary>
 	public class GitServiceTests : IDisposable

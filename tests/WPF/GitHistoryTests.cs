@@ -10,7 +10,7 @@ namespace FENRATRA.Tests.WPF
 {
 	/// <summary>
 	/// The Git history view's rows (GitData, HistoryItem), made from the log of a real repository
-	/// written through 010; no WPF type is touched.
+	/// written through FENRATRA.Talnedor.Git; no WPF type is touched.
 	/// </summary>
 	public class GitHistoryTests : IDisposable
 	{

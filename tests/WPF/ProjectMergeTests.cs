@@ -7,7 +7,7 @@ using Xunit;
 namespace FENRATRA.Tests.WPF
 {
 	/// <summary>
-	/// The project merge behind 019's MergeProjectWindow (ProjectCompareResult), on two Designer projects made by
+	/// The project merge behind FENRATRA.Talnedor.UI.WPF's MergeProjectWindow (ProjectCompareResult), on two Designer projects made by
 	/// Factory: objects are paired by name per manager, their exported properties compared, and the merge writes
 	/// the values the user prefers and adds what only the right project holds. No WPF type is touched.
 	/// </summary>

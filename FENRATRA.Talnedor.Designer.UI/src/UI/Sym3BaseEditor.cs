@@ -449,7 +449,7 @@ namespace FENRATRA.Talnedor.UI
 			return resource;
 		}
 
-		/// <summary>A fresh undo history for the project (005's UndoRedo), shown in the undo panels.</summary>
+		/// <summary>A fresh undo history for the project (FENRATRA.Talnedor's UndoRedo), shown in the undo panels.</summary>
 		public void InitializeUndoManager(ISym3Project project)
 		{
 			var undo = new UndoRedo(project);

@@ -41,7 +41,7 @@ namespace FENRATRA.Talnedor.Controls
         BackwardDiagonal = 3,// LinearGradientMode.BackwardDiagonal,
         Radial = 4,// Not supported by Windows LinearGradientMode.
         RadialInverse = 5,
-        // Named by the control logic (no style chosen yet) and 019's gradient converter.
+        // Named by the control logic (no style chosen yet) and the WPF views' gradient converter.
         Undefined = -2, LightToDark = 6, DarkToLight = 7
     }
 

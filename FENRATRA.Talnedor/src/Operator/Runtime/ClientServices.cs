@@ -8,7 +8,7 @@ using Jint.Native;
 
 namespace FENRATRA.Talnedor.Operator.Runtime
 {
-    // The services of the operator client, which 005, 019 and 020 use.
+    // The services of the operator client, which FENRATRA.Talnedor and the WPF views use.
 
     /// <summary>What every client service shares: its client and property change notices.</summary>
     public abstract class RuntimeService : IBaseService

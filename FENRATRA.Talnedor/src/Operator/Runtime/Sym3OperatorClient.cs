@@ -8,7 +8,7 @@ namespace FENRATRA.Talnedor.Operator.Runtime
 {
     /// <summary>
     /// The operator client (ISym3OperatorClient, as the actions, hot keys, live values and text
-    /// variables of 005 use it). It opens
+    /// variables of FENRATRA.Talnedor use it). It opens
     /// an operator project, makes the project's live value service for itself and connects to the
     /// operator server through the project's simulation context.
     /// </summary>
