@@ -145,6 +145,7 @@ namespace NativeEngine
                 catch (IOException) { }
                 catch (ObjectDisposedException) { }
                 catch (InvalidOperationException) { } // the peer was closed before this thread started
+                catch (ArgumentException) { } // its stream was closed before the reader was made
                 lock (peers) peers.Remove(peer);
                 peer.Socket.Close();
             }
@@ -231,6 +232,7 @@ namespace NativeEngine
                 }
                 catch (IOException) { }
                 catch (ObjectDisposedException) { }
+                catch (ArgumentException) { } // the stream was closed before the reader was made
                 if (tags.Remote == this)
                 {
                     tags.Remote = null;
