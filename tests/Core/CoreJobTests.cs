@@ -178,6 +178,31 @@ namespace FENRATRA.Tests.Core
 			Assert.Equal("AlarmRed", ((IBaseObject)other.FontColor).Name);
 		}
 		[Fact]
+		public void TextsWithCommasAndQuotesComeBackFromTheirCsvFile()
+		{
+			ISym3Project project = OperatorProject();
+			var english = (ILanguage)project.Languages.New("English");
+			var french = (ILanguage)project.Languages.New("French");
+			var stop = (IResourceText)project.Texts.New("Stop");
+			stop.Value = "Stop, then wait";
+			stop.SetTranslation(english, "Press \"Stop\", then wait");
+			stop.SetTranslation(french, "Arrêter");
+			string file = Path.Combine(dir, "texts.csv");
+
+			((FENRATRA.Talnedor.ResourceManager.ResourceTextManager)project.Texts).ExportCSV(file);
+			ISym3Project other = OperatorProject();
+			other.Languages.New("English");
+			other.Languages.New("French");
+			var errors = new List<string>();
+			((FENRATRA.Talnedor.ResourceManager.ResourceTextManager)other.Texts).ImportCSV(file, ref errors, null);
+
+			var again = (IResourceText)other.Texts.Get("Stop");
+			Assert.Empty(errors);
+			Assert.Equal("Stop, then wait", again.Value);
+			Assert.Equal("Press \"Stop\", then wait", again.GetTranslation((ILanguage)other.Languages.Get("English")));
+			Assert.Equal("Arrêter", again.GetTranslation((ILanguage)other.Languages.Get("French")));
+		}
+		[Fact]
 		public void SettersAssignedToATemplateRaiseTemplateChangedWhenEdited()
 		{
 			ISym3Project project = OperatorProject();

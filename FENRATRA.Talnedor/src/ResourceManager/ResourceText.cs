@@ -321,15 +321,51 @@ namespace FENRATRA.Talnedor.ResourceManager
         public override string ToCSVString(char splitter = ',')
         {
             // The column order is Key, Value, then one column per project language, matching
-            // UpdateCSVHeaderList; values are not quoted, so a splitter inside a text shifts every
-            // later column.
-            var str = Key;
-            str += splitter + Value;
+            // UpdateCSVHeaderList; a field holding the splitter or a quote is written in quotes,
+            // which SplitCSVLine takes off again.
+            var str = ToCSVField(Key, splitter);
+            str += splitter + ToCSVField(Value, splitter);
             foreach (ILanguage language in Sym3Project.Languages)
             {
-                str += splitter + GetTranslation(language);
+                str += splitter + ToCSVField(GetTranslation(language), splitter);
             }
             return str;
+        }
+
+        /// <summary>
+        /// The text as one CSV field: in double quotes with its quotes doubled when it holds the
+        /// splitter or a quote, else as it is.
+        /// </summary>
+        private static string ToCSVField(string text, char splitter)
+        {
+            if (text == null || (text.IndexOf(splitter) < 0 && text.IndexOf('"') < 0)) { return text; }
+            return "\"" + text.Replace("\"", "\"\"") + "\"";
+        }
+
+        /// <summary>
+        /// The fields of a line written by ToCSVString: a field that begins with a quote runs to
+        /// its closing quote, splitters included, and a doubled quote inside it reads as one.
+        /// </summary>
+        internal static string[] SplitCSVLine(string line, char splitter)
+        {
+            var fields = new List<string>();
+            var field = new System.Text.StringBuilder();
+            var quoted = false;
+            for (int i = 0; i < line.Length; i++)
+            {
+                var c = line[i];
+                if (quoted)
+                {
+                    if (c != '"') { field.Append(c); }
+                    else if (i + 1 < line.Length && line[i + 1] == '"') { field.Append(c); i++; }
+                    else { quoted = false; }
+                }
+                else if (c == '"' && field.Length == 0) { quoted = true; }
+                else if (c == splitter) { fields.Add(field.ToString()); field.Clear(); }
+                else { field.Append(c); }
+            }
+            fields.Add(field.ToString());
+            return fields.ToArray();
         }
 
         public override bool FromCSVString(string[] values, int lineIndex, ref List<string> errorList)
