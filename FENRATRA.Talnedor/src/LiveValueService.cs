@@ -145,6 +145,7 @@ namespace FENRATRA.Talnedor
         foreach(var removedSubscription in removedSubscriptions)
         {
           subscriptions.Remove(removedSubscription);
+          tagSubscriptionManager.Unsubscribe(removedSubscription.Subscriber.clientHandle, removedSubscription.Subscriber.subscriptionHandle);
           m_Logger.Info("REMOVE subscription [H=" + removedSubscription.Subscriber.subscriptionHandle + "] for " + removedSubscription.SourceObject + " PropertyName = " + removedSubscription.PropertyName);
         }
       }

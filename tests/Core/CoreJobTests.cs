@@ -353,6 +353,31 @@ namespace FENRATRA.Tests.Core
 			Assert.Equal(new[] { "(None)", "Call Simulation Script Function" }, designer.ActionService.ActionDefinitions.Select(d => d.DisplayName));
 		}
 
+		/// <summary>Counts the tag updates the tag subscription manager hands out.</summary>
+		private class UpdateCounter : ITagValueUpdateCallback
+		{
+			public int Count;
+			public void UpdateTagValue(int clientHandle, int subscribtionHandle, object value, ushort quality, long time) { Count++; }
+		}
+
+		[Fact]
+		public void AScreenObjectUnsubscribedFromTheLiveValuesGetsNoMoreUpdatesOfItsTag()
+		{
+			var project = (Sym3OperatorProject)OperatorProject();
+			var label = (IBindingNotification)((IWindow)project.Windows.New("Main")).NewControl("ControlLabel");
+			IMTagSubscriptionManager tags = project.SimulationContext.TagSubscriptionManager;
+			var counter = new UpdateCounter();
+
+			using (new FENRATRA.Talnedor.Operator.Runtime.Sym3OperatorClient(project, null))
+			{
+				project.LiveValueService.Subscribe(label, "Text", "Speed");
+				project.LiveValueService.Unsubscribe(label);
+				tags.TagValueUpdateCallback = counter;
+				tags.SetTagValue("Speed", 3);
+			}
+
+			Assert.Equal(0, counter.Count);
+		}
 		[Fact]
 		public void AnIntegratorProjectsWebServiceRunsWithItsSimulation()
 		{
