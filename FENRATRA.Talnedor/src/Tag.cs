@@ -509,15 +509,20 @@ namespace FENRATRA.Talnedor
         {
             if (IsPrimaryBitWordTag)
             {
+                // An override value that is empty or not a number from 0 to 65535 gives no bits:
+                // the secondaries keep their override values and only take the on/off state.
+                bool isWord = UInt16.TryParse(_OverrideValue, out ushort word);
                 for (int i = 0; i < SecondaryBitWordTags.Count; i++)
                 {
                     ITag tag = SecondaryBitWordTags[i];
 
                     // Bit i of the parsed word goes to secondary i. For example, an override value
                     // of 5 gives "1" to secondaries 0 and 2 and "0" to all the others.
-                    // UInt16.Parse throws when the override value is empty or outside 0 to 65535.
-                    int value = (UInt16.Parse(_OverrideValue) & (1 << i)) != 0 ? 1 : 0;
-                    (tag as Tag).OverrideValue = value.ToString();
+                    if (isWord)
+                    {
+                        int value = (word & (1 << i)) != 0 ? 1 : 0;
+                        (tag as Tag).OverrideValue = value.ToString();
+                    }
                     (tag as Tag).OverrideTag = OverrideTag;
                 }
             }

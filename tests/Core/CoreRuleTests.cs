@@ -73,6 +73,19 @@ namespace FENRATRA.Tests.Core
 		}
 
 		[Fact]
+		public void ABitWordOverriddenWithNoValueYetTurnsTheOverrideOnForEachBit()
+		{
+			ISym3Project project = OperatorProject();
+			var word = (Tag)project.Tags.New("Word");
+			word.IsPrimaryBitWordTag = true;
+
+			word.OverrideTag = true;
+
+			Assert.True(word.OverrideTag);
+			Assert.All(word.SecondaryBitWordTags, bit => Assert.True(((Tag)bit).OverrideTag));
+		}
+
+		[Fact]
 		public void LogicalProcessorsKeepTheirIdentifiersAndAreNamedToTheEngine()
 		{
 			ISym3Project project = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
