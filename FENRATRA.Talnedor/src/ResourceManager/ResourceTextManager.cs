@@ -5,7 +5,6 @@ using FENRATRA.Talnedor.Properties;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.IO;
 using System.Linq;
 
 #endregion Directives
@@ -62,28 +61,12 @@ namespace FENRATRA.Talnedor.ResourceManager
         }
 
         /// <summary>
-        /// Adds a text per line after the header as the base import does, each line split by
-        /// ResourceText.SplitCSVLine so a quoted value keeps its splitters and quotes.
+        /// Splits a line of a texts' CSV file with ResourceText.SplitCSVLine, so a quoted value
+        /// keeps its splitters and quotes.
         /// </summary>
-        public override List<IBaseObject> ImportCSV(string fileName, ref List<string> errorList, CSVImportCallback callBack, char splitter = ',', System.Windows.Threading.Dispatcher dispatcher = null)
+        protected override string[] SplitCSVLine(string line, char splitter)
         {
-            var result = new List<IBaseObject>();
-            string[] lines = File.ReadAllLines(fileName);
-            for (int i = 1; i < lines.Length; i++)
-            {
-                callBack?.Invoke(i, lines.Length - 1);
-                if (string.IsNullOrWhiteSpace(lines[i])) { continue; }
-                IBaseObject obj = NewObject();
-                if (obj == null || !obj.FromCSVString(ResourceText.SplitCSVLine(lines[i], splitter), i, ref errorList)) { continue; }
-                if (string.IsNullOrEmpty(obj.Name) || Get(obj.Name) != null)
-                {
-                    errorList.Add(string.Format("Line {0}: name '{1}' is empty or already used", i, obj.Name));
-                    continue;
-                }
-                Add(obj);
-                result.Add(obj);
-            }
-            return result;
+            return ResourceText.SplitCSVLine(line, splitter);
         }
 
         #endregion // IObjectManagerCollection Implementation

@@ -457,7 +457,7 @@ namespace FENRATRA
 				callBack?.Invoke(i, lines.Length - 1);
 				if (string.IsNullOrWhiteSpace(lines[i])) continue;
 				IBaseObject obj = NewObject();
-				if (obj == null || !obj.FromCSVString(lines[i].Split(splitter), i, ref errorList)) continue;
+				if (obj == null || !obj.FromCSVString(SplitCSVLine(lines[i], splitter), i, ref errorList)) continue;
 				if (string.IsNullOrEmpty(obj.Name) || Get(obj.Name) != null)
 				{
 					errorList.Add(string.Format("Line {0}: name '{1}' is empty or already used", i, obj.Name));
@@ -467,6 +467,12 @@ namespace FENRATRA
 				result.Add(obj);
 			}
 			return result;
+		}
+
+		/// <summary>The fields of a line of a CSV file; here the text between the splitters.</summary>
+		protected virtual string[] SplitCSVLine(string line, char splitter)
+		{
+			return line.Split(splitter);
 		}
 
 		#endregion
