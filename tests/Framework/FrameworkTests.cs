@@ -41,6 +41,42 @@ namespace FENRATRA.Tests.Framework
 			Assert.Equal(new object[] { copy }, removed);
 		}
 
+		/// <summary>An operator project with a layer and a camera, as the operator programs make it.</summary>
+		private static ISym3Project ProjectWithCamera(string layerName, out ILayer layer, out ICamera camera)
+		{
+			ISym3Project project = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);
+			((Sym3OperatorProject)project).CreateSimulationContext("");
+			layer = (ILayer)project.Layers.New(layerName);
+			camera = (ICamera)project.Cameras.New("Overview");
+			return project;
+		}
+
+		[Fact]
+		public void ACameraKeepsTheNameOfALayerWithMarkupCharacters()
+		{
+			ILayer layer;
+			ICamera camera;
+			ISym3Project project = ProjectWithCamera("Pick & Place <1>", out layer, out camera);
+			string file = Path.Combine(Path.GetTempPath(), "fw-tests-" + Guid.NewGuid().ToString("N") + ".s3d");
+			try
+			{
+				project.SaveAs(file);
+				ISym3Project reopened = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);
+				((Sym3OperatorProject)reopened).CreateSimulationContext("");
+				var errors = new List<string>();
+				reopened.Open(file, null, ref errors);
+
+				Assert.Empty(errors);
+				var cameraAgain = (ICamera)reopened.Cameras.Get("Overview");
+				var transform = (LayerTransform)cameraAgain.GetLayerTransform((ILayer)reopened.Layers.Get("Pick & Place <1>"));
+				Assert.Equal("Pick & Place <1>", transform.LayerName);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
 		[Fact]
 		public void OpeningAFileThatIsNoProjectFails()
 		{
