@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using FENRATRA.Talnedor;
 using Xunit;
 
@@ -51,30 +53,56 @@ namespace FENRATRA.Tests.Framework
 			return project;
 		}
 
-		[Fact]
-		public void ACameraKeepsTheNameOfALayerWithMarkupCharacters()
+		/// <summary>Saves the project under the given culture, opens it again under the invariant one (point decimals), and gives the reopened camera's transform of the layer.</summary>
+		private static LayerTransform TransformAfterReopening(ISym3Project project, string layerName, CultureInfo savingCulture)
 		{
-			ILayer layer;
-			ICamera camera;
-			ISym3Project project = ProjectWithCamera("Pick & Place <1>", out layer, out camera);
 			string file = Path.Combine(Path.GetTempPath(), "fw-tests-" + Guid.NewGuid().ToString("N") + ".s3d");
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
 			try
 			{
+				Thread.CurrentThread.CurrentCulture = savingCulture;
 				project.SaveAs(file);
+				Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 				ISym3Project reopened = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);
 				((Sym3OperatorProject)reopened).CreateSimulationContext("");
 				var errors = new List<string>();
 				reopened.Open(file, null, ref errors);
 
 				Assert.Empty(errors);
-				var cameraAgain = (ICamera)reopened.Cameras.Get("Overview");
-				var transform = (LayerTransform)cameraAgain.GetLayerTransform((ILayer)reopened.Layers.Get("Pick & Place <1>"));
-				Assert.Equal("Pick & Place <1>", transform.LayerName);
+				var camera = (ICamera)reopened.Cameras.Get("Overview");
+				return (LayerTransform)camera.GetLayerTransform((ILayer)reopened.Layers.Get(layerName));
 			}
 			finally
 			{
+				Thread.CurrentThread.CurrentCulture = culture;
 				File.Delete(file);
 			}
+		}
+
+		[Fact]
+		public void ACameraKeepsTheNameOfALayerWithMarkupCharacters()
+		{
+			ILayer layer;
+			ICamera camera;
+			ISym3Project project = ProjectWithCamera("Pick & Place <1>", out layer, out camera);
+
+			Assert.Equal("Pick & Place <1>", TransformAfterReopening(project, "Pick & Place <1>", CultureInfo.InvariantCulture).LayerName);
+		}
+
+		[Fact]
+		public void ACameraSavedUnderACommaDecimalCultureKeepsItsLayerOffsetsAndScales()
+		{
+			ILayer layer;
+			ICamera camera;
+			ISym3Project project = ProjectWithCamera("Walls", out layer, out camera);
+			var transform = (LayerTransform)camera.GetLayerTransform(layer);
+			transform.XOffset = 1.5;
+			transform.ScaleX = 2.25;
+
+			LayerTransform reopened = TransformAfterReopening(project, "Walls", new CultureInfo("de-DE"));
+
+			Assert.Equal(1.5, reopened.XOffset);
+			Assert.Equal(2.25, reopened.ScaleX);
 		}
 
 		[Fact]
