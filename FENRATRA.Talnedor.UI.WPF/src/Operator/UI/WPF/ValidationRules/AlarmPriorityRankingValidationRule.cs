@@ -1,5 +1,7 @@
 using System.Globalization;
 using System.Windows.Controls;
+using System.Windows.Data;
+using FENRATRA.Talnedor.UI.WPF;
 
 namespace FENRATRA.Talnedor.Operator.UI.WPF.ValidationRules
 {
@@ -9,6 +11,8 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.ValidationRules
         private double _max;
 
         private ISym3Project _Project;
+
+        private IAlarmPriority _Priority;
 
         public AlarmPriorityRankingValidationRule()
         {
@@ -23,6 +27,16 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.ValidationRules
         }
 
         /// <summary>
+        /// The priority being edited is the first object of the view model the binding reads; its
+        /// own rank does not count as used.
+        /// </summary>
+        public override ValidationResult Validate(object value, CultureInfo cultureInfo, BindingExpressionBase owner)
+        {
+            _Priority = ((owner as BindingExpression)?.DataItem as ViewModelBaseEntity)?.FirstObject as IAlarmPriority;
+            return Validate(value, cultureInfo);
+        }
+
+        /// <summary>
         /// Empty input gives rank 0, which still goes through the range and in-use checks. Without
         /// a project or priority list every value passes.
         /// </summary>
@@ -33,9 +47,9 @@ namespace FENRATRA.Talnedor.Operator.UI.WPF.ValidationRules
 
             double rank = 0;
 
-            // The first priority in the list is always the one tested, whatever field is being
-            // edited.
-            IAlarmPriority priorityToTest = Project.AlarmPriorities[0] as IAlarmPriority;
+            // The priority being edited is left out of the in-use check; with none known every
+            // priority counts.
+            IAlarmPriority priorityToTest = _Priority;
 
             try
             {
