@@ -51,7 +51,7 @@ namespace FENRATRA.Tests.Controls
         }
 
         [Fact]
-        public void ACopiedGaugeTakesTheRangeAndValueOfItsSource()
+        public void ACopiedGaugeOrBarTakesTheRangeAndValueOfItsSource()
         {
             ISym3Project project = Operator.NewProject();
             IWindow window = (IWindow)project.Windows.New("Main");
@@ -59,10 +59,16 @@ namespace FENRATRA.Tests.Controls
             source.MaxValue = 300;
             source.MinValue = 200;
             source.Value = 250;
+            IControlBar sourceBar = (IControlBar)window.NewControl("ControlBar"), copyBar = (IControlBar)window.NewControl("ControlBar");
+            sourceBar.Maximum = 300;
+            sourceBar.Minimum = 200;
+            sourceBar.Value = 210;
 
             Assert.True(copy.Clone(source.Id));
+            Assert.True(copyBar.Clone(sourceBar.Id));
 
             Assert.Equal(new[] { 200.0, 300.0, 250.0 }, new[] { copy.MinValue, copy.MaxValue, copy.Value });
+            Assert.Equal(new[] { 200.0, 300.0, 210.0 }, new[] { copyBar.Minimum, copyBar.Maximum, copyBar.Value });
         }
 
         [Fact]

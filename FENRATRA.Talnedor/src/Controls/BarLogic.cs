@@ -66,14 +66,14 @@ namespace FENRATRA.Talnedor.Controls
                 return;
 
             // Order matters: each limit setter re-centres Value and the Value setter clamps it, so
-            // the copied Value is overwritten once Maximum and Minimum are copied. Maximum is copied
-            // again after Minimum, as a limit is refused if it crosses the current opposite limit.
-            Value = logic.Value;
+            // Value is copied after Maximum and Minimum. Maximum is copied again after Minimum, as a
+            // limit is refused if it crosses the current opposite limit.
             ValueColor = logic.ValueColor;
             BackColor = logic.BackColor;
             Maximum = logic.Maximum;
             Minimum = logic.Minimum;
             Maximum = logic.Maximum;
+            Value = logic.Value;
             Orientation = logic.Orientation;
         }
 
