@@ -72,6 +72,20 @@ namespace FENRATRA.Tests.Controls
         }
 
         [Fact]
+        public void APanelTakesInAControlThatHasNoParentYet()
+        {
+            ISym3Project project = Operator.NewProject();
+            IWindow window = (IWindow)project.Windows.New("Main");
+            IControlContainer panel = (IControlContainer)window.NewControl("ControlPanel");
+            IControlLogic label = new LabelLogic(project, window);
+
+            panel.AttachControl(label, false);
+
+            Assert.Contains(label, panel.Controls);
+            Assert.Same(panel, label.Parent);
+        }
+
+        [Fact]
         public void ButtonActionsOpenAWindowChangeTheLanguageAndAcknowledgeSelectedAlarms()
         {
             ISym3Project project = Operator.NewProject();

@@ -1061,15 +1061,18 @@ namespace FENRATRA.Talnedor.Controls
             //the component is detached from the parent
             //so that they can be assigned together to the new parent.
             IControlContainer parentContainer = componentToAttach.Parent as IControlContainer;
-            // Only a control that currently sits in another container is moved. One with no
-            // container parent, or already in this one, is left unchanged.
-            if (parentContainer == null || parentContainer == this)
+            // A control already in this container is left unchanged. One with no container
+            // parent is added without a detach.
+            if (parentContainer == this)
             {
                 return;
             }
 
             // Detach runs first so the control is never listed in two containers at once.
-            parentContainer.DetachControl(componentToAttach, logUndoHistory);
+            if (parentContainer != null)
+            {
+                parentContainer.DetachControl(componentToAttach, logUndoHistory);
+            }
 
             // Add
             m_controls.Add(componentToAttach);
