@@ -258,6 +258,27 @@ namespace FENRATRA.Tests.Controls
         }
 
         [Fact]
+        public void ConvertingOldImagesGoesOnPastAnUnreadableEntry()
+        {
+            string picture = Path.Combine(Path.GetTempPath(), "logo-" + Guid.NewGuid().ToString("N") + ".jpg");
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(4, 4))
+                bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Jpeg);
+            ICompoundFile old = Factory.CreateCompoundFile();
+            old.Create(null);
+            old.AddFile("ResourceImage/Broken.ima", "<ResourceImage><Name>Broken");
+            old.AddFile("ResourceImage/Logo.ima", "<ResourceImage><Name>Logo</Name></ResourceImage>");
+            old.AddDiskFile("ResourceImage/Logo.jpg", picture);
+            File.Delete(picture);
+
+            ISym3Project project = Operator.NewProject();
+            var errors = new List<string>();
+            new FENRATRA.Talnedor.Converters.ConverterResourceImagesV0().Load((IBaseManager)project.Images, ref old, null, ref errors);
+
+            Assert.NotNull(project.Images.Get("Logo"));
+            Assert.Contains(errors, e => e.Contains("Broken"));
+        }
+
+        [Fact]
         public void DatalogRecordsTheValuesOfItsTagInItsStoreType()
         {
             ISym3Project project = Factory.CreateOperatorProject(true, ContextType.HMIDatalogger, DistanceUnit.Metric);

@@ -32,12 +32,12 @@ namespace FENRATRA.Talnedor.Converters
                 string name = Path.GetFileNameWithoutExtension(projectFileName);
 
                 XElement x;
-                // Parsing happens before the try, so unreadable XML or a missing entry throws out
-                // of Load instead of going into errorList.
-                x = XElement.Parse(compoundFile.GetFileContent(projectFileName));
 
                 try
                 {
+                    // Unreadable XML or a missing entry goes into errorList like any other failure.
+                    x = XElement.Parse(compoundFile.GetFileContent(projectFileName));
+
                     ResourceImage ri = new ResourceImage(manager.BaseProject);
 
                     // Set some default values
