@@ -95,6 +95,9 @@ namespace FENRATRA.Talnedor
       ToolXmlFormatterHelper helper = new ToolXmlFormatterHelper(_name);
 
       helper.AddString(base.ToXmlString());
+      helper.AddElement("DefaultX", _DefaultX);
+      helper.AddElement("DefaultY", _DefaultY);
+      helper.AddElement("DisplayAtMousePosition", _DisplayAtMousePosition);
 
       return helper.ToString();
     }
@@ -113,6 +116,20 @@ namespace FENRATRA.Talnedor
 
     public override void FromXmlString(IToolXmlToObjectHelper helper)
     {
+      if (helper.Exists("DefaultX"))
+      {
+        _DefaultX = helper.GetUInteger("DefaultX");
+      }
+
+      if (helper.Exists("DefaultY"))
+      {
+        _DefaultY = helper.GetUInteger("DefaultY");
+      }
+
+      if (helper.Exists("DisplayAtMousePosition"))
+      {
+        _DisplayAtMousePosition = helper.GetBoolean("DisplayAtMousePosition");
+      }
     }
 
     #endregion

@@ -166,6 +166,25 @@ namespace FENRATRA.Tests.Controls
         }
 
         [Fact]
+        public void AlarmPropertiesActionKeepsItsPlacementWhenTheProjectIsSaved()
+        {
+            ISym3Project project = Operator.NewProject();
+            project.HotKeys.New(HotKeyType.F3).ActionDown = new ActionEditAlarmUserProperties { Project = project, DefaultX = 200, DefaultY = 300, DisplayAtMousePosition = true };
+            string folder = Path.Combine(Path.GetTempPath(), "alarmaction-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "hmi.s3o");
+            project.SaveAs(file);
+
+            ISym3Project opened = Factory.CreateOperatorProject(true, ContextType.Operator, DistanceUnit.Metric);
+            var errors = new List<string>();
+            opened.Open(file, null, ref errors);
+            Directory.Delete(folder, true);
+
+            var again = (ActionEditAlarmUserProperties)((IHotKey)opened.HotKeys.Objects.Single()).ActionDown;
+            Assert.Equal(new object[] { 200u, 300u, true }, new object[] { again.DefaultX, again.DefaultY, again.DisplayAtMousePosition });
+        }
+
+        [Fact]
         public void OperatorServerServesATagToAClientAndRunsItsMacro()
         {
             string config = "ServerHost=127.0.0.1\nServerPort=" + Operator.FreePort();
