@@ -86,6 +86,20 @@ namespace FENRATRA.Tests.Controls
         }
 
         [Fact]
+        public void ATextDisplayOfAnOldProjectWithAnUnknownFontKeepsItsNameAndPlace()
+        {
+            ISym3Project project = Operator.NewProject();
+            ((BaseProject)project).FromXmlString("<Solution><Version>1</Version><Name>old</Name></Solution>");
+            IWindow window = (IWindow)project.Windows.New("Main");
+
+            IControlLogic text = window.NewControlFromXml("ControlTextDisplay",
+                "<ControlTextDisplay><Name>Speed</Name><X>40</X><Y>60</Y><FontId>NoSuchFont</FontId></ControlTextDisplay>");
+
+            Assert.Equal("Speed", text.Name);
+            Assert.Equal(new System.Drawing.Point(40, 60), text.Location);
+        }
+
+        [Fact]
         public void ButtonActionsOpenAWindowChangeTheLanguageAndAcknowledgeSelectedAlarms()
         {
             ISym3Project project = Operator.NewProject();

@@ -24,16 +24,17 @@ namespace FENRATRA.Talnedor.Controls
 		{
 
 			var helper = new ToolXmlToObjectHelper(xmlText);
-			// Any font fields found are set before base loading, and base.FromXmlString runs only
-			// if the font converted. A missing or unknown FontId returns early, so nothing else is
-			// loaded.
+			// Any font fields found are set before base loading. A missing or unknown FontId
+			// leaves the font defaults, and the rest is still loaded.
 			var fontDefinition = ConvertFontProperties(helper, "FontId"); // In version 0, the FontId is the hardcoded name
-			if (fontDefinition == null) return;
-			m_FontFamily = fontDefinition.FontFamily;
-			m_FontSize = fontDefinition.FontSize;
-			m_FontStyle = (FontStyle)fontDefinition.FontStyle;
-			m_FontAlignment = (HorizontalAlignment)fontDefinition.FontAlignment;
-			FontColorId = Guid.Parse(fontDefinition.FontColorId);
+			if (fontDefinition != null)
+			{
+				m_FontFamily = fontDefinition.FontFamily;
+				m_FontSize = fontDefinition.FontSize;
+				m_FontStyle = (FontStyle)fontDefinition.FontStyle;
+				m_FontAlignment = (HorizontalAlignment)fontDefinition.FontAlignment;
+				FontColorId = Guid.Parse(fontDefinition.FontColorId);
+			}
 			// This calls the base loader, so the Mapping items are not read for V0 files.
 			base.FromXmlString(xmlText);
 		}
