@@ -602,11 +602,11 @@ namespace FENRATRA.Talnedor
 			if (controlToAttach == null) { return; }
 
 			IControlContainer originalParent = controlToAttach.Parent as IControlContainer;
-			// Only a control that already belongs to a different container is moved. A control
-			// with no parent, or one already in this window, is left unchanged.
-			if (originalParent == null || originalParent == this) { return; }
+			// A control already in this window is left unchanged. One with no container parent is
+			// added without a detach.
+			if (originalParent == this) { return; }
 
-			originalParent.DetachControl(controlToAttach, logUndoHistory);
+			originalParent?.DetachControl(controlToAttach, logUndoHistory);
 
 			// Attaching here does not subscribe to PropertyChanged and does not raise
 			// OnControlAdded, unlike AddControl.

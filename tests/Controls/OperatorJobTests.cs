@@ -83,6 +83,11 @@ namespace FENRATRA.Tests.Controls
 
             Assert.Contains(label, panel.Controls);
             Assert.Same(panel, label.Parent);
+
+            IControlLogic text = new LabelLogic(project, window);
+            ((IControlContainer)window).AttachControl(text, false);
+            Assert.Contains(text, window.Controls);
+            Assert.Same(window, text.Parent);
         }
 
         [Fact]
