@@ -407,5 +407,18 @@ namespace FENRATRA.Tests.Equipment
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void CamPusherWithoutSimulationContext_ConnectionsSet_AreWrittenToItsXml()
+        {
+            ISym3Project project = Factory.CreateDesignerProject(DistanceUnit.Metric, false);
+            ((Sym3BaseProject)project).Init(false);
+            IConveyor infeed = project.Equipment.NewConveyor();
+            ICamPusher pusher = project.Equipment.NewCamPusher();
+            pusher.ConnectionSource = infeed;
+
+            IToolXmlToObjectHelper saved = new ToolXmlToObjectHelper(pusher.ToXmlString());
+            Assert.Equal(infeed.Identifier, saved.GetLong("ConnectionSource"));
+        }
 }
 }

@@ -299,17 +299,16 @@ namespace FENRATRA.Talnedor.Equipment
 			}
 			set
 			{
-				// The Connection is built outside the live-component branch so it can also supply
-				// the identifier. Without a live component its Id stays at its default rather than
-				// coming from value.
+				// The Connection is built outside the live-component branch so it also supplies
+				// the identifier when no live component is attached.
 				Connection connection = new Connection();
+				if (value == null)
+					connection.Id = 0;
+				else
+					connection.Id = value.Identifier;
 
 				if (MComponent3D != null)
 				{
-					if (value == null)
-						connection.Id = 0;
-					else
-						connection.Id = value.Identifier;
 					// The live connection holds both the Id and the Distance, so changing the
 					// source must resend the current distance or it would be lost.
 					connection.Distance = FENRATRA.Sym3DistanceUnit.ConvertCurrentUnitToMetres(ConnectionSourceDistance);
