@@ -414,11 +414,14 @@ namespace FENRATRA.Tests.Equipment
             ISym3Project project = Factory.CreateDesignerProject(DistanceUnit.Metric, false);
             ((Sym3BaseProject)project).Init(false);
             IConveyor infeed = project.Equipment.NewConveyor();
+            IConveyor outfeed = project.Equipment.NewConveyor();
             ICamPusher pusher = project.Equipment.NewCamPusher();
             pusher.ConnectionSource = infeed;
+            pusher.ConnectionDestination = outfeed;
 
             IToolXmlToObjectHelper saved = new ToolXmlToObjectHelper(pusher.ToXmlString());
             Assert.Equal(infeed.Identifier, saved.GetLong("ConnectionSource"));
+            Assert.Equal(outfeed.Identifier, saved.GetLong("ConnectionDestination"));
         }
 }
 }

@@ -405,16 +405,16 @@ namespace FENRATRA.Talnedor.Equipment
 			}
 			set
 			{
-				// Mirrors the source setter: the identifier comes from the Connection, so without
-				// a live component it stays at its default.
+				// Mirrors the source setter: the identifier comes from the Connection, which is
+				// filled from value whether or not a live component is attached.
 				Connection connection = new Connection();
+				if (value == null)
+					connection.Id = 0;
+				else
+					connection.Id = value.Identifier;
 				
 				if (MComponent3D != null)
 				{
-					if (value == null)
-						connection.Id = 0;
-					else
-						connection.Id = value.Identifier;
 					// The existing destination distance is resent so that replacing the equipment
 					// does not reset it.
 					connection.Distance = FENRATRA.Sym3DistanceUnit.ConvertCurrentUnitToMetres(ConnectionDestinationDistance);
