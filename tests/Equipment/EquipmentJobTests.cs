@@ -423,5 +423,21 @@ namespace FENRATRA.Tests.Equipment
             Assert.Equal(infeed.Identifier, saved.GetLong("ConnectionSource"));
             Assert.Equal(outfeed.Identifier, saved.GetLong("ConnectionDestination"));
         }
+
+        [Fact]
+        public void PathSection_WrittenAsFileXml_ReadsBackItsNameLinksAndPoints()
+        {
+            PathSection section = new PathSection { Name = "Bend", PreviousSection = "Infeed", NextSection = "Outfeed" };
+            section.AddPoint(1.5, 2, 0, 0.25);
+
+            PathSection read = new PathSection();
+            read.FromFileXmlString(section.ToFileXmlString());
+
+            Assert.Equal("Bend", read.Name);
+            Assert.Equal("Infeed", read.PreviousSection);
+            Assert.Equal("Outfeed", read.NextSection);
+            Assert.Equal(1.5, read.Points.Single().X, 6);
+            Assert.Equal(0.25, read.Points.Single().Bulge, 6);
+        }
 }
 }

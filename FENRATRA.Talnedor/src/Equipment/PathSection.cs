@@ -144,9 +144,13 @@ namespace FENRATRA.Talnedor.Equipment
             return sb.ToString();
         }
 
+        /// <summary>
+        /// ToFileXmlString output has several top-level elements, so it is read with one wrapping
+        /// root; a single wrapping element is read as itself.
+        /// </summary>
         public virtual void FromFileXmlString(string xmlText)
         {
-            XElement root = XElement.Parse(xmlText);
+            XElement root = ToolXmlToObjectHelper.Parse(xmlText);
             FromFileXmlString(root);
         }
 
