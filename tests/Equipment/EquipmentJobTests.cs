@@ -439,5 +439,19 @@ namespace FENRATRA.Tests.Equipment
             Assert.Equal(1.5, read.Points.Single().X, 6);
             Assert.Equal(0.25, read.Points.Single().Bulge, 6);
         }
+
+        [Fact]
+        public void SavedValuesCheckedAgainstEachOther_ReadBelowTheDefaults_AreTaken()
+        {
+            ISym3Project project = Designer.NewProject();
+            IProductSchedule schedule = project.Equipment.New("ProductSchedule") as IProductSchedule;
+            schedule.CompareFromXmlString("<Component3D><MinProductLength>0.1</MinProductLength><MaxProductLength>0.3</MaxProductLength>"
+                + "<MinProductWidth>0.1</MinProductWidth><MaxProductWidth>0.2</MaxProductWidth>"
+                + "<MinProductHeight>0.05</MinProductHeight><MaxProductHeight>0.1</MaxProductHeight>"
+                + "<MinLateralOffset>-0.2</MinLateralOffset><MaxLateralOffset>-0.1</MaxLateralOffset></Component3D>");
+            ProductSchedule read = (ProductSchedule)schedule;
+            Assert.Equal(new[] { 0.1, 0.3, 0.1, 0.2, 0.05, 0.1, -0.2, -0.1 }, new[] { read.MinProductLength, read.MaxProductLength, read.MinProductWidth, read.MaxProductWidth,
+                read.MinProductHeight, read.MaxProductHeight, read.MinLateralOffset, read.MaxLateralOffset }.Select(v => Math.Round(v, 6)));
+        }
 }
 }

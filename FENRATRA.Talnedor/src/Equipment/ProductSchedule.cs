@@ -1374,14 +1374,19 @@ namespace FENRATRA.Talnedor.Equipment
 
             // Max is set before min for each dimension. A file min above the current default max
             // can then pass once the file's max is in place; the reverse order could throw against
-            // the old max.
+            // the old max. A file min below the current min is set first as well, so a file max
+            // below the current min is then checked against the file's min.
+            if (helper.Exists("MinProductLength") && helper.GetDouble("MinProductLength") < Sym3DistanceUnit.ConvertCurrentUnitToMetres(MinProductLength)) this.MinProductLength = Sym3DistanceUnit.ConvertToCurrentUnit((Double)helper.GetDouble("MinProductLength"));
             if (helper.Exists("MaxProductLength")) this.MaxProductLength = Sym3DistanceUnit.ConvertToCurrentUnit((Double)helper.GetDouble("MaxProductLength"));
             if (helper.Exists("MinProductLength")) this.MinProductLength = Sym3DistanceUnit.ConvertToCurrentUnit((Double)helper.GetDouble("MinProductLength"));
+            if (helper.Exists("MinProductWidth") && helper.GetDouble("MinProductWidth") < Sym3DistanceUnit.ConvertCurrentUnitToMetres(MinProductWidth)) this.MinProductWidth = Sym3DistanceUnit.ConvertToCurrentUnit((Double)helper.GetDouble("MinProductWidth"));
             if (helper.Exists("MaxProductWidth")) this.MaxProductWidth = Sym3DistanceUnit.ConvertToCurrentUnit((Double)helper.GetDouble("MaxProductWidth"));
             if (helper.Exists("MinProductWidth")) this.MinProductWidth = Sym3DistanceUnit.ConvertToCurrentUnit((Double)helper.GetDouble("MinProductWidth"));
+            if (helper.Exists("MinProductHeight") && helper.GetDouble("MinProductHeight") < Sym3DistanceUnit.ConvertCurrentUnitToMetres(MinProductHeight)) this.MinProductHeight = Sym3DistanceUnit.ConvertToCurrentUnit((Double)helper.GetDouble("MinProductHeight"));
             if (helper.Exists("MaxProductHeight")) this.MaxProductHeight = Sym3DistanceUnit.ConvertToCurrentUnit((Double)helper.GetDouble("MaxProductHeight"));
             if (helper.Exists("MinProductHeight")) this.MinProductHeight = Sym3DistanceUnit.ConvertToCurrentUnit((Double)helper.GetDouble("MinProductHeight"));
-            // Lateral offsets also load max before min, for the same reason.
+            // Lateral offsets load in the same order, for the same reason.
+            if (helper.Exists("MinLateralOffset") && helper.GetDouble("MinLateralOffset") < Sym3DistanceUnit.ConvertCurrentUnitToMetres(MinLateralOffset)) this.MinLateralOffset = Sym3DistanceUnit.ConvertToCurrentUnit((Double)helper.GetDouble("MinLateralOffset"));
             if (helper.Exists("MaxLateralOffset")) this.MaxLateralOffset = Sym3DistanceUnit.ConvertToCurrentUnit((Double)helper.GetDouble("MaxLateralOffset"));
             if (helper.Exists("MinLateralOffset")) this.MinLateralOffset = Sym3DistanceUnit.ConvertToCurrentUnit((Double)helper.GetDouble("MinLateralOffset"));
 
