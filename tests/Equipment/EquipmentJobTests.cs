@@ -452,6 +452,12 @@ namespace FENRATRA.Tests.Equipment
             ProductSchedule read = (ProductSchedule)schedule;
             Assert.Equal(new[] { 0.1, 0.3, 0.1, 0.2, 0.05, 0.1, -0.2, -0.1 }, new[] { read.MinProductLength, read.MaxProductLength, read.MinProductWidth, read.MaxProductWidth,
                 read.MinProductHeight, read.MaxProductHeight, read.MinLateralOffset, read.MaxLateralOffset }.Select(v => Math.Round(v, 6)));
+
+            // A gap that fits the saved 5 by 5 cells, though not the 25 by 25 of a new rack.
+            IRack rack = project.Equipment.New("Rack") as IRack;
+            rack.CompareFromXmlString("<Component3D><Length>10</Length><Height>10</Height><CellGap>0.5</CellGap><NumCellH>5</NumCellH><NumCellV>5</NumCellV></Component3D>");
+            Assert.Equal(0.5, rack.CellGap, 6);
+            Assert.Equal(5, rack.NumCellH);
         }
 }
 }

@@ -519,9 +519,9 @@ namespace FENRATRA.Talnedor.Equipment
 
     public override void CompareFromXmlString(IToolXmlToObjectHelper helper)
     {
-      // Width, Length and Height are set before CellGap because the CellGap setter checks against
-      // the current Length and Height. Values in the file are in metres and are converted to the
-      // current unit because the setters expect that unit.
+      // Width, Length, Height and the cell counts are set before CellGap because the CellGap
+      // setter checks against the current Length, Height and cell counts. Values in the file are in
+      // metres and are converted to the current unit because the setters expect that unit.
       if (helper.Exists("Width"))
         this.Width = Sym3DistanceUnit.ConvertToCurrentUnit( helper.GetDouble("Width"));
 
@@ -531,16 +531,14 @@ namespace FENRATRA.Talnedor.Equipment
       if (helper.Exists("Height"))
         this.Height = Sym3DistanceUnit.ConvertToCurrentUnit(helper.GetDouble("Height"));
 
-      // CellGap is checked against the cell counts held before NumCellH and NumCellV below are
-      // loaded.
-      if (helper.Exists("CellGap"))
-        this.CellGap = Sym3DistanceUnit.ConvertToCurrentUnit(helper.GetDouble("CellGap"));
-
       if (helper.Exists("NumCellH"))
         this.NumCellH = helper.GetInteger("NumCellH");
 
       if (helper.Exists("NumCellV"))
         this.NumCellV = helper.GetInteger("NumCellV");
+
+      if (helper.Exists("CellGap"))
+        this.CellGap = Sym3DistanceUnit.ConvertToCurrentUnit(helper.GetDouble("CellGap"));
 
       if (helper.Exists("DisplayParameters"))
         this.DisplayParameters = helper.GetString("DisplayParameters");
