@@ -459,5 +459,25 @@ namespace FENRATRA.Tests.Equipment
             Assert.Equal(0.5, rack.CellGap, 6);
             Assert.Equal(5, rack.NumCellH);
         }
+
+        [Fact]
+        public void DiverterLeftArmDeployed_UndoneAndRedone_RightArmStaysRetracted()
+        {
+            ISym3Project project = Designer.NewProject();
+            IDiverter diverter = project.Equipment.New("Diverter") as IDiverter;
+            FENRATRA.Undo.UndoRedo undo = new FENRATRA.Undo.UndoRedo(project) { Enabled = true };
+            BaseObject edited = (BaseObject)diverter;
+            undo.ObjectEditBefore(diverter.Id, "DeployLeft", edited.MakeUndoableEdit("DeployLeft", false));
+            diverter.DeployLeft = true;
+            undo.ObjectEditAfter(diverter.Id, "DeployLeft", edited.MakeUndoableEdit("DeployLeft", true));
+            undo.Commit("Deploy left arm");
+
+            undo.Undo();
+            Assert.False(diverter.DeployLeft);
+            Assert.False(diverter.DeployRight);
+            undo.Redo();
+            Assert.True(diverter.DeployLeft);
+            Assert.False(diverter.DeployRight);
+        }
 }
 }

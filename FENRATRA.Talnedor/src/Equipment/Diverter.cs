@@ -1481,9 +1481,8 @@ namespace FENRATRA.Talnedor.Equipment
 		#endregion // Public Properties
 		#region Undo Redo
 		/// <summary>
-		/// Undo and redo of DeployLeft or DeployRight always set the other arm to the opposite
-		/// value, so the two arms are restored as a pair. Every other property goes to the base
-		/// handler.
+		/// Undo and redo of DeployLeft or DeployRight set only that arm; the other arm keeps its
+		/// state. Every other property goes to the base handler.
 		/// </summary>
 		public override void ApplyUndoableChange(IUndoableChange change, string propertyName, UndoEditMode mode)
 		{
@@ -1492,18 +1491,12 @@ namespace FENRATRA.Talnedor.Equipment
 			if (propertyName == "DeployLeft")
 			{
 				DeployLeft = (bool)newValue;
-				// This reads DeployLeft back through the getter, so when a 3D model is attached
-				// the opposite value comes from the model's stored state and not from newValue.
-				DeployRight = !DeployLeft;
 				return;
 			}
 
 			if (propertyName == "DeployRight")
 			{
 				DeployRight = (bool)newValue;
-				// This mirrors the DeployLeft branch. After this step exactly one of the two arms
-				// reads as deployed.
-				DeployLeft = !DeployRight;
 				return;
 			}
 			
