@@ -479,5 +479,24 @@ namespace FENRATRA.Tests.Equipment
             Assert.True(diverter.DeployLeft);
             Assert.False(diverter.DeployRight);
         }
+
+        [Fact]
+        public void PhysicsConveyorInAnImperialProject_GivesItsCurrentSpeedInFeet()
+        {
+            ISym3Project project = Factory.CreateDesignerProject(DistanceUnit.Imperial);
+            ((Sym3BaseProject)project).Init(false);
+            try
+            {
+                IPhysicsConveyor conveyor = project.Equipment.New("PhysicsConveyor") as IPhysicsConveyor;
+                // As the engine reports the speed while the simulation runs, in metres per second.
+                conveyor.ManagedComponent3D.SetPropertyDouble("reportCurrentSpeed", 1.25);
+
+                Assert.Equal(1.25 / 0.3048, ((PhysicsConveyor)conveyor).CurrentSpeed, 6);
+            }
+            finally
+            {
+                Sym3DistanceUnit.UseImperialMeasurements = false;
+            }
+        }
 }
 }

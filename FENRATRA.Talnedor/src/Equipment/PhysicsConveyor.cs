@@ -2180,9 +2180,8 @@ namespace FENRATRA.Talnedor.Equipment
 					{
 						this.MComponent3D.SetPropertyBoolean("updateReportProperties", true);
 					}
-					// The speed is read as an integer property and widened to double, so any
-					// fraction is lost.
-					return this.MComponent3D.GetPropertyInteger("reportCurrentSpeed");
+					// The component reports metres per second; the speed is given in the current unit.
+					return Sym3DistanceUnit.ConvertToCurrentUnit(this.MComponent3D.GetPropertyDouble("reportCurrentSpeed"));
 				}
 				return 0;
 			}
