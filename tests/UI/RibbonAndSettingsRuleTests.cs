@@ -49,6 +49,12 @@ namespace FENRATRA.Tests.UI
             }
         }
 
+        public class WindowParams
+        {
+            [FENRATRA.Attributes.ApplicationSettings] public FormWindowState State;
+            [FENRATRA.Attributes.ApplicationSettings] public string Title;
+        }
+
         [Fact]
         public void SettingsKeepTypedValuesAndMarkedFieldsAcrossStarts()
         {
@@ -57,6 +63,7 @@ namespace FENRATRA.Tests.UI
                 ISettings settings = t.App.Settings;
                 Assert.True(settings.SaveValue("MainForm/WindowState", FormWindowState.Maximized));
                 Assert.True(settings.SaveParams("Messages", MessagesSettings.Current(t.App)));
+                Assert.True(settings.SaveParams("Window", new WindowParams { State = FormWindowState.Maximized, Title = "Layout" }));
                 Assert.True(settings.Save());
 
                 using (var again = new TestApplication(t.Company))
@@ -66,6 +73,10 @@ namespace FENRATRA.Tests.UI
                     // Read with another type, the value is not found: the type is part of its path.
                     Assert.Null(read.LoadValue("MainForm/WindowState", typeof(int)));
                     Assert.Contains("<NotShowNextTime>", read.GetXmlString());
+                    var window = new WindowParams();
+                    Assert.True(read.LoadParams("Window", window));
+                    Assert.Equal(FormWindowState.Maximized, window.State);
+                    Assert.Equal("Layout", window.Title);
                 }
                 MessagesSettings.Reset();
             }

@@ -507,7 +507,7 @@ namespace FENRATRA.SAF
 					pFieldInfo = pObject.GetType().GetField(pChild.Name);
 					if(pFieldInfo != null)
 					{
-						pFieldInfo.SetValue(pObject, Convert.ChangeType(pChild.InnerText, pFieldInfo.FieldType));
+						pFieldInfo.SetValue(pObject, pFieldInfo.FieldType.IsEnum ? Enum.Parse(pFieldInfo.FieldType, pChild.InnerText) : Convert.ChangeType(pChild.InnerText, pFieldInfo.FieldType));
 					}
 				}
 
