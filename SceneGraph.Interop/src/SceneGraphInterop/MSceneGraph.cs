@@ -24,8 +24,6 @@ namespace SceneGraphInterop
             m_Proxy = proxy;
         }
 
-        protected MGeometry() { } // for the shape subclasses, which declare no constructor
-
         public unsafe FENRATRA.Talnedor.SceneGraph.IGeometry* GetProxy()
         {
             return m_Proxy;
@@ -33,16 +31,17 @@ namespace SceneGraphInterop
     }
 
     /// <summary>
-    /// Shape wrappers declare no constructor, so building one needs a parameterless MGeometry
-    /// constructor, which the base does not declare.
+    /// Shape wrappers pass their typed pointer to MGeometry as the generic geometry pointer and
+    /// keep it typed for getInterface.
     /// </summary>
     public class MConeGeometry : MGeometry
     {
-        /// <summary>
-        /// The typed pointer is never assigned in the shown code, so getInterface returns null
-        /// unless it is set elsewhere.
-        /// </summary>
         private unsafe FENRATRA.Talnedor.SceneGraph.IConeGeometry* m_ProxyCone;
+
+        public unsafe MConeGeometry(FENRATRA.Talnedor.SceneGraph.IConeGeometry* proxy) : base((FENRATRA.Talnedor.SceneGraph.IGeometry*)proxy)
+        {
+            m_ProxyCone = proxy;
+        }
         
         public unsafe FENRATRA.Talnedor.SceneGraph.IConeGeometry* getInterface()
         {
@@ -54,6 +53,11 @@ namespace SceneGraphInterop
     {
         private unsafe FENRATRA.Talnedor.SceneGraph.ICylinderGeometry* m_ProxyCylinder;
 
+        public unsafe MCylinderGeometry(FENRATRA.Talnedor.SceneGraph.ICylinderGeometry* proxy) : base((FENRATRA.Talnedor.SceneGraph.IGeometry*)proxy)
+        {
+            m_ProxyCylinder = proxy;
+        }
+
         public unsafe FENRATRA.Talnedor.SceneGraph.ICylinderGeometry* getInterface()
         {
             return m_ProxyCylinder;
@@ -63,6 +67,11 @@ namespace SceneGraphInterop
     public class MExtrusionGeometry : MGeometry
     {
         private unsafe FENRATRA.Talnedor.SceneGraph.IExtrusionGeometry* m_ProxyExtrusion;
+
+        public unsafe MExtrusionGeometry(FENRATRA.Talnedor.SceneGraph.IExtrusionGeometry* proxy) : base((FENRATRA.Talnedor.SceneGraph.IGeometry*)proxy)
+        {
+            m_ProxyExtrusion = proxy;
+        }
 
         public unsafe FENRATRA.Talnedor.SceneGraph.IExtrusionGeometry* getInterface()
         {
@@ -74,6 +83,11 @@ namespace SceneGraphInterop
     {
         private unsafe FENRATRA.Talnedor.SceneGraph.ILineGeometry* m_ProxyLine;
 
+        public unsafe MLineGeometry(FENRATRA.Talnedor.SceneGraph.ILineGeometry* proxy) : base((FENRATRA.Talnedor.SceneGraph.IGeometry*)proxy)
+        {
+            m_ProxyLine = proxy;
+        }
+
         public unsafe FENRATRA.Talnedor.SceneGraph.ILineGeometry* getInterface()
         {
             return m_ProxyLine;
@@ -83,6 +97,11 @@ namespace SceneGraphInterop
     public class MLineSequenceGeometry : MGeometry
     {
         private unsafe FENRATRA.Talnedor.SceneGraph.ILineSequenceGeometry* m_ProxyLine;
+
+        public unsafe MLineSequenceGeometry(FENRATRA.Talnedor.SceneGraph.ILineSequenceGeometry* proxy) : base((FENRATRA.Talnedor.SceneGraph.IGeometry*)proxy)
+        {
+            m_ProxyLine = proxy;
+        }
 
         public unsafe FENRATRA.Talnedor.SceneGraph.ILineSequenceGeometry* getInterface()
         {
@@ -112,6 +131,11 @@ namespace SceneGraphInterop
     public class MCubeGeometry : MGeometry
     {
         private unsafe FENRATRA.Talnedor.SceneGraph.ICubeGeometry* m_ProxyCube;
+
+        public unsafe MCubeGeometry(FENRATRA.Talnedor.SceneGraph.ICubeGeometry* proxy) : base((FENRATRA.Talnedor.SceneGraph.IGeometry*)proxy)
+        {
+            m_ProxyCube = proxy;
+        }
 
         public unsafe FENRATRA.Talnedor.SceneGraph.ICubeGeometry* getInterface()
         {
@@ -237,6 +261,11 @@ namespace SceneGraphInterop
     {
         private unsafe FENRATRA.Talnedor.SceneGraph.IPyramidGeometry* m_ProxyPyramid;
 
+        public unsafe MPyramidGeometry(FENRATRA.Talnedor.SceneGraph.IPyramidGeometry* proxy) : base((FENRATRA.Talnedor.SceneGraph.IGeometry*)proxy)
+        {
+            m_ProxyPyramid = proxy;
+        }
+
         public unsafe FENRATRA.Talnedor.SceneGraph.IPyramidGeometry* getInterface()
         {
             return m_ProxyPyramid;
@@ -247,6 +276,11 @@ namespace SceneGraphInterop
     {
         private unsafe FENRATRA.Talnedor.SceneGraph.ISphereGeometry* m_ProxySphere;
 
+        public unsafe MSphereGeometry(FENRATRA.Talnedor.SceneGraph.ISphereGeometry* proxy) : base((FENRATRA.Talnedor.SceneGraph.IGeometry*)proxy)
+        {
+            m_ProxySphere = proxy;
+        }
+
         public unsafe FENRATRA.Talnedor.SceneGraph.ISphereGeometry* getInterface()
         {
             return m_ProxySphere;
@@ -256,6 +290,11 @@ namespace SceneGraphInterop
     public class MQuadSequenceGeometry : MGeometry
     {
         private unsafe FENRATRA.Talnedor.SceneGraph.IQuadSequenceGeometry* m_ProxyQuad;
+
+        public unsafe MQuadSequenceGeometry(FENRATRA.Talnedor.SceneGraph.IQuadSequenceGeometry* proxy) : base((FENRATRA.Talnedor.SceneGraph.IGeometry*)proxy)
+        {
+            m_ProxyQuad = proxy;
+        }
 
         public unsafe FENRATRA.Talnedor.SceneGraph.IQuadSequenceGeometry* getInterface()
         {
