@@ -767,10 +767,10 @@ namespace FENRATRA.Talnedor.UI.WPF
                     return TagDataType.SInt;
 
                 case (int)System.Runtime.InteropServices.VarEnum.VT_I2:            // 2: // short
-                    return TagDataType.Word;
+                    return TagDataType.Int;
 
                 case (int)System.Runtime.InteropServices.VarEnum.VT_I4:            // 3: // long
-                    return TagDataType.DWord;
+                    return TagDataType.DInt;
 
                 case (int)System.Runtime.InteropServices.VarEnum.VT_R4:            // 4: // float
                     return TagDataType.Real;
@@ -785,16 +785,16 @@ namespace FENRATRA.Talnedor.UI.WPF
                     return TagDataType.Bool;
 
                 case (int)System.Runtime.InteropServices.VarEnum.VT_I1:            // 16: // signed byte
-                    return TagDataType.Byte;
-
-                case (int)System.Runtime.InteropServices.VarEnum.VT_UI1:           // 17: // unsigned byte
                     return TagDataType.SInt;
 
+                case (int)System.Runtime.InteropServices.VarEnum.VT_UI1:           // 17: // unsigned byte
+                    return TagDataType.Byte;
+
                 case (int)System.Runtime.InteropServices.VarEnum.VT_UI2:           // 18: // unsigned short
-                    return TagDataType.Int;
+                    return TagDataType.Word;
 
                 case (int)System.Runtime.InteropServices.VarEnum.VT_UI4:           // 19: // unsigned long
-                    return TagDataType.DInt;
+                    return TagDataType.DWord;
 
                 default:
                     return TagDataType.None;
