@@ -379,6 +379,19 @@ namespace FENRATRA.Tests.Core
 			Assert.Equal(0, counter.Count);
 		}
 		[Fact]
+		public void TheClassBuiltForAShapeTypeMakesAPieceWithNoArguments()
+		{
+			ISym3Project project = Factory.CreateDesignerProject(DistanceUnit.Metric);
+			((Sym3BaseProject)project).Init(false);
+			ITypeMyEquipmentFromShape shapeType = project.MyEquipmentTypes.NewFromShape();
+			Type builderType = typeof(Factory).Assembly.GetType("FENRATRA.Talnedor.Equipment.UserEquipmentTypeBuilder");
+			object builder = Activator.CreateInstance(builderType, shapeType);
+
+			object piece = builderType.GetMethod("GetInstance", Type.EmptyTypes).Invoke(builder, null);
+
+			Assert.IsAssignableFrom<FENRATRA.Talnedor.Equipment.IMyEquipmentInstanceFromShape>(piece);
+		}
+		[Fact]
 		public void AnIntegratorProjectsWebServiceRunsWithItsSimulation()
 		{
 			// Web services are the Integrator's, whose project Factory makes only after its licence check: the test

@@ -101,9 +101,9 @@ namespace FENRATRA.Talnedor.Equipment
     // Creates an instance of a dynamically created type
     public object GetInstance()
     {
-      // Every emitted constructor takes at least one argument, so this parameterless activation
-      // has no public constructor to match and throws.
-      return Activator.CreateInstance(UserType);
+      // A type built on a base class has only the emitted constructors, so it is made through the
+      // one taking IBaseProject, with no project.
+      return m_dotNetToBuild == null ? Activator.CreateInstance(UserType) : GetInstance(UserType, null);
     }
     public static object GetInstance(Type type, IBaseProject project)
     {
