@@ -128,7 +128,7 @@ namespace FENRATRA.Talnedor
                 }
 
                 // The source is looked up by id only once and then cached. Setting DataSourceId
-                // directly does not clear this cache; only the DataSource setter replaces it.
+                // to another id clears this cache, so the next read looks the new id up.
                 if (_DataSource == null)
                 {
                     _DataSource = ((ISym3Project)baseProject).DataSources.GetById((Guid)DataSourceId) as IDataSource;
@@ -192,6 +192,10 @@ namespace FENRATRA.Talnedor
                     return;
                 }
 
+                if (_DataSource?.Id != value)
+                {
+                    _DataSource = null;
+                }
                 _dataSourceId = value;
             }
         }

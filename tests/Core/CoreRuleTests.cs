@@ -86,6 +86,21 @@ namespace FENRATRA.Tests.Core
 		}
 
 		[Fact]
+		public void ATagWhoseDataSourceIdIsEditedGivesTheNewSource()
+		{
+			ISym3Project project = OperatorProject();
+			var first = (IDataSource)project.DataSources.New("PLC1");
+			var second = (IDataSource)project.DataSources.New("PLC2");
+			var tag = (Tag)project.Tags.New("Speed");
+			tag.DataSourceId = first.Id;
+			Assert.Same(first, tag.DataSource);
+
+			tag.DataSourceId = second.Id;
+
+			Assert.Same(second, tag.DataSource);
+		}
+
+		[Fact]
 		public void LogicalProcessorsKeepTheirIdentifiersAndAreNamedToTheEngine()
 		{
 			ISym3Project project = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
