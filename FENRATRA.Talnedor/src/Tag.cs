@@ -992,9 +992,8 @@ namespace FENRATRA.Talnedor
                 return (string.Empty);
             }
 
-            // Reached for data types with no case above. A null value here throws, because the
-            // catch only covers the try block.
-            return (value.ToString());
+            // Reached for data types with no case above. A null value gives an empty string.
+            return (value == null ? string.Empty : value.ToString());
         }
 
         void OpcTag_OnTagValueChanged(TagValue args)

@@ -101,6 +101,16 @@ namespace FENRATRA.Tests.Core
 		}
 
 		[Fact]
+		public void ANullValueOfATextTagConvertsToEmptyText()
+		{
+			ISym3Project project = OperatorProject();
+			var tag = (Tag)project.Tags.New("Label");
+			tag.DataType = TagDataType.String;
+
+			Assert.Equal("", tag.DataConversion(null));
+		}
+
+		[Fact]
 		public void LogicalProcessorsKeepTheirIdentifiersAndAreNamedToTheEngine()
 		{
 			ISym3Project project = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
