@@ -1029,33 +1029,47 @@ namespace FENRATRA.Talnedor
                             {
                                 return Byte.Parse(value);
                             }
+                        case TagDataType.SInt:
+                            {
+                                return SByte.Parse(value);
+                            }
                         case TagDataType.UInt16:
+                        case TagDataType.Word:
                             {
                                 return UInt16.Parse(value);
                             }
                         case TagDataType.UInt32:
+                        case TagDataType.DWord:
                             {
                                 return UInt32.Parse(value);
                             }
                         case TagDataType.Float:
+                        case TagDataType.Real:
                             {
                                 return float.Parse(value);
                             }
                         case TagDataType.Double:
+                        case TagDataType.LReal:
                             {
                                 return double.Parse(value);
                             }
                         case TagDataType.Int16:
+                        case TagDataType.Int:
                             {
                                 return Int16.Parse(value);
                             }
                         case TagDataType.Int32:
+                        case TagDataType.DInt:
                             {
                                 return Int32.Parse(value);
                             }
                         case TagDataType.Char:
                             {
                                 return value[0];
+                            }
+                        case TagDataType.String:
+                            {
+                                return value;
                             }
                             case TagDataType.DateTime:
                             {

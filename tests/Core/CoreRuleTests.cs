@@ -111,6 +111,24 @@ namespace FENRATRA.Tests.Core
 		}
 
 		[Fact]
+		public void AnOverrideOfAnOpcTagOfAPlcTypeIsWrittenAsItsNumberOrText()
+		{
+			ISym3Project project = OperatorProject();
+			var count = (Tag)project.Tags.New("Count");
+			count.DataType = TagDataType.DInt;
+			var item = new FENRATRA.Talnedor.OpcDAClient.OpcDaItem(new FENRATRA.Talnedor.OpcDAClient.DaTagConfig { Address = "N7:0" });
+			count.OpcTag = item;
+			count.OverrideTag = true;
+
+			count.OverrideValue = "5";
+			Assert.Equal(5, item.ReadValue().Value);
+
+			count.DataType = TagDataType.String;
+			count.OverrideValue = "Full";
+			Assert.Equal("Full", item.ReadValue().Value);
+		}
+
+		[Fact]
 		public void LogicalProcessorsKeepTheirIdentifiersAndAreNamedToTheEngine()
 		{
 			ISym3Project project = Factory.CreateDesignerProject(true, DistanceUnit.Metric);
