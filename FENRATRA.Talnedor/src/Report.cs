@@ -435,9 +435,10 @@ namespace FENRATRA.Talnedor
             this.FilePath = source.FilePath;
             this.LogFormat = source.LogFormat;
             this.GraphType = source.GraphType;
-            // The source's list instance is shared, not copied, so adding or removing counters on
-            // either report affects both.
-            this.counters = source.Counters;
+            // The copy gets a list of its own holding copies of the source's counters, in place of
+            // any it had, so adding or removing counters on either report leaves the other as it is.
+            this.counters = new List<IReportCounter>();
+            this.AddCounters(source.Counters);
         }
 
         #region XML

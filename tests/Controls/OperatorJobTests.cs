@@ -6,6 +6,7 @@ using FENRATRA.Talnedor;
 using FENRATRA.Talnedor.Controls;
 using FENRATRA.Talnedor.Operator.Runtime;
 using FENRATRA.Talnedor.Operator.Server;
+using FENRATRA.Talnedor.Reports;
 using Xunit;
 
 namespace FENRATRA.Tests.Controls
@@ -69,6 +70,20 @@ namespace FENRATRA.Tests.Controls
 
             Assert.Equal(new[] { 200.0, 300.0, 250.0 }, new[] { copy.MinValue, copy.MaxValue, copy.Value });
             Assert.Equal(new[] { 200.0, 300.0, 210.0 }, new[] { copyBar.Minimum, copyBar.Maximum, copyBar.Value });
+        }
+
+        [Fact]
+        public void ACopiedChartHasCountersOfItsOwn()
+        {
+            ISym3Project project = Operator.NewProject();
+            IWindow window = (IWindow)project.Windows.New("Main");
+            IReport source = (IReport)window.NewControl("ControlChart"), copy = (IReport)window.NewControl("ControlChart");
+            source.NewSumAllValues();
+
+            Assert.True(copy.Clone(source.Id));
+            copy.RemoveCounter(copy.Counters.Single());
+
+            Assert.Single(source.Counters);
         }
 
         [Fact]
