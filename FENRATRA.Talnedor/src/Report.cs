@@ -1115,8 +1115,9 @@ namespace FENRATRA.Talnedor
         {
             try
             {
-                // Any failure while opening the file or starting counters is swallowed, so a bad
-                // path just leaves recording off without an error.
+                // A failure while opening the file or starting counters stops the counters started
+                // so far, closes the file and is passed on to the caller, so a bad path leaves
+                // recording off and is reported.
                 UpdateOutputFile();
 
                 foreach (IReportCounter counter in counters)
@@ -1129,6 +1130,9 @@ namespace FENRATRA.Talnedor
             }
             catch (Exception)
             {
+                StopRecording();
+                CloseOutputFile();
+                throw;
             }
         }
 

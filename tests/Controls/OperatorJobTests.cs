@@ -87,6 +87,16 @@ namespace FENRATRA.Tests.Controls
         }
 
         [Fact]
+        public void AChartRecordingWithNoFilePathFailsToStart()
+        {
+            ISym3Project project = Operator.NewProject();
+            IReport chart = (IReport)((IWindow)project.Windows.New("Main")).NewControl("ControlChart");
+            chart.Recording = true;
+
+            Assert.ThrowsAny<Exception>(() => chart.StartRecording(DateTime.Now));
+        }
+
+        [Fact]
         public void APanelTakesInAControlThatHasNoParentYet()
         {
             ISym3Project project = Operator.NewProject();
