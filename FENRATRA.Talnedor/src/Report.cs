@@ -1189,9 +1189,10 @@ namespace FENRATRA.Talnedor
 
         private void project_OnSimulationStateChanged(ISym3Project project, SimulationRunningState previousState, DateTime time)
         {
-            // Stored so the delayed tick can pass the original state-change time to
-            // StartRecording.
-            m_simulationStateChangeTime = time;
+            // Stored so the delayed tick can pass the start's time to StartRecording; a pause,
+            // resume or stop comes with DateTime.MinValue (no time) and leaves it as it is.
+            if (time != DateTime.MinValue)
+                m_simulationStateChangeTime = time;
             switch (project.SimulationState)
             {
                 case SimulationRunningState.Stopped:
