@@ -498,5 +498,23 @@ namespace FENRATRA.Tests.Equipment
                 Sym3DistanceUnit.UseImperialMeasurements = false;
             }
         }
+
+        [Fact]
+        public void ChuteAndShoeSorter_SensorListLoadedTwice_KeepTheirSensors()
+        {
+            ISym3Project project = Designer.NewProject();
+            string xml = "<Component3D><PESensors><Item><PESensorId>7</PESensorId><Distance>0.5</Distance></Item></PESensors></Component3D>";
+            Chute chute = (Chute)project.Equipment.New("Chute");
+            ShoeSorter sorter = (ShoeSorter)project.Equipment.New("ShoeSorter");
+
+            // As a custom type's changed settings are applied to its instances, once and again.
+            chute.CompareFromXmlString(xml);
+            chute.CompareFromXmlString(xml);
+            sorter.CompareFromXmlString(xml);
+            sorter.CompareFromXmlString(xml);
+
+            Assert.Equal(new Dictionary<long, double> { { 7, 0.5 } }, chute.PESensorIds);
+            Assert.Equal(new Dictionary<long, double> { { 7, 0.5 } }, sorter.PESensorIds);
+        }
 }
 }

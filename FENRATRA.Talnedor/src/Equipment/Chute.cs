@@ -1746,8 +1746,10 @@ namespace FENRATRA.Talnedor.Equipment
             XElement loadTrigger = helper.GetXElement("PESensors");
             if (loadTrigger != null)
             {
-                // Each child of PESensors is handed to PESensorsFromXML; children without a
-                // PESensorId element are skipped there rather than rejected.
+                // The map is replaced by the loaded list. Each child of PESensors is handed to
+                // PESensorsFromXML; children without a PESensorId element are skipped there rather
+                // than rejected.
+                m_PESensors.Clear();
                 foreach (XElement node in from c in loadTrigger.Elements() select c)
                 {
                     PESensorsFromXML(node);
@@ -1776,9 +1778,8 @@ namespace FENRATRA.Talnedor.Equipment
                 // Distance is read only under the PESensorId check, so an item with an id but no
                 // Distance element relies on whatever GetDouble returns for a missing key.
                 double dist = helper.GetDouble("Distance");
-                // Dictionary.Add throws on a repeated PESensorId, and entries are appended to the
-                // existing map without clearing it, so loading the same list twice into one
-                // instance fails on the first shared id.
+                // Dictionary.Add throws on a PESensorId repeated within one list; the caller
+                // clears the map before each list.
                 m_PESensors.Add(id, dist);
             }
         }

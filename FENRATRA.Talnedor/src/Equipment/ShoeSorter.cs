@@ -3340,9 +3340,11 @@ namespace FENRATRA.Talnedor.Equipment
             XElement sensorRoot = helper.GetXElement("PESensors");
             if (sensorRoot != null)
             {
+                // The map is replaced by the loaded list.
+                m_PESensors.Clear();
                 foreach (XElement element in from item in sensorRoot.Elements() select item)
                 {
-                    // A repeated sensor id throws from Dictionary.Add.
+                    // A sensor id repeated within the list throws from Dictionary.Add.
                     this.PESensorsFromXML(element);
                 }
             }
